@@ -1,0 +1,74 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.VisualStudio.ComponentModelHost;
+using Microsoft.VisualStudio.Text;
+using Microsoft.VisualStudio.Text.Editor;
+using Microsoft.VisualStudio.Text.Formatting;
+using Microsoft.VisualStudio.Text.Tagging;
+using Microsoft.VisualStudio.Utilities;
+using Microsoft.VisualStudio.Shell;
+using Microsoft.VisualStudio.LanguageServices;
+using System.Diagnostics;
+using EnvDTE;
+using EnvDTE80;
+using Microsoft.VisualStudio.Debugger.Interop;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.Text.Editor.OverviewMargin;
+
+using System.Security.Policy;
+using System.Security.Cryptography;
+using System.Windows.Media.Converters;
+using Microsoft.VisualStudio.PlatformUI;
+using Microsoft.VisualStudio.Threading;
+using Microsoft.VisualStudio;
+using System.Runtime.CompilerServices;
+
+
+namespace IxreLix
+{
+    /// <summary>
+    /// MEF creates this listener once and calls TextViewCreated for each new document-role view
+    /// whose content type is "text" or derives from it.
+    /// </summary>
+    [Export(typeof(IWpfTextViewCreationListener))]
+    [ContentType("text")]
+    [TextViewRole(PredefinedTextViewRoles.Document)]
+    public sealed class AdornmentTextViewCreationListener : IWpfTextViewCreationListener
+    {
+
+        /// <summary>
+        /// This field only exports the adornment layer definition, which is ordered above the caret
+        /// layer.
+        /// </summary>
+        [Export(typeof(AdornmentLayerDefinition))]
+        [Name("IxreLixAdornmentLayer")]
+        [Order(After = PredefinedAdornmentLayers.Caret)]
+        AdornmentLayerDefinition editorAdornmentLayer;
+
+        public void TextViewCreated(IWpfTextView textView)
+        {
+          // While GlobalCatch.Catching is set, new views get no controller.
+          if (GlobalCatch.Catching) return;
+          try
+          {
+            Utils.Trace(Resources.AuxSvcsControllerTextViewCreated);
+
+            // The package service is called before the Controller is built, so the host package is
+            // ready first.
+            IInlineWatchEnsurePackage svc = ServiceProvider.GlobalProvider.GetService(typeof(SID_InlineWatchEnsurePackageService)) as IInlineWatchEnsurePackage;
+            svc.GetSomething();
+
+            Controller c = new Controller(textView);
+
+            Utils.Trace(Resources.AuxSvcsControllerTextViewCreatedEnd);
+          }
+          catch (Exception ex)
+          {
+            // Exceptions go to GlobalCatch.UExc instead of reaching the editor.
+            GlobalCatch.UExc(ex);
+          }
+        }
+      }
+}

@@ -1,0 +1,424 @@
+using EnvDTE;
+using EnvDTE80;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.Debugger.Interop;
+using Microsoft.VisualStudio.Shell.Interop;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Runtime.InteropServices;
+
+namespace IxreLix
+{
+    partial class DebuggerEventListener : IDebugEventCallback2
+    {
+        static readonly Guid breakEventGuid =
+            new Guid(zzcfz.zz1af4zz("dFxeL18yK 10sJi 0r Kys mLVs q XiYxL C ldJixeXF9fKiorW18rK3Y."));
+        static readonly Guid resetEventGuid =
+            new Guid(zzcfz.zz1af4zz("dF 8 qM jJ bK1wr J jExX14mLVwuXSZaKV9dJlpaKS0vWyldXCldXHY."));
+        static readonly Guid runEventGuid =
+            new Guid(zzcfz.zz1af4zz("dC syXitdLVopJi4pLF4mL V4qMCYy Kl5aJl5 aKSsqL j ApWjEuMHY."));
+        static readonly Guid runEventGuid2 =
+            new Guid(zzcfz.zz1af4zz("dF4qLT BeMl 4sJi8tL SkmLSk w LCZaMF swJlovLi4yK 1wwKi1bLnY."));
+        static readonly Guid keepThreadEventGuid =
+            new Guid(zzcfz.zz1af4zz("dCsvKi5d MltcJ ioy L TEmLV 0rK i Y xKl5eJjBaMi8s XyspXF8uMnY."));
+        static readonly Guid localsFilterGuid =
+            new Guid(zzcfz.zz1af4zz("WyspK V8 w Ky4 mXjArLi YtXC4 sJl ssL1omKl5cKzBaXl8qK15f"));
+
+        zzffz owner;
+        zze5z logger = new zze5z();
+        System.Windows.Forms.Timer refreshTimer;
+        Dictionary<string, zzfez> taggers = new Dictionary<string, zzfez>();
+        DTE2 dte;
+        IVsDebugger vsDebugger;
+        SolutionEvents solutionEvents;
+        DTEEvents dteEvents;
+
+        string lastFileName;
+        string lastFunctionID;
+
+        IDebugThread2 activeThread;
+        Guid lastEventGuid;
+
+        bool flag;
+
+        public DebuggerEventListener(zzffz owner)
+        {
+            this.owner = owner;
+            zz149z.zz180z();
+        }
+
+        internal bool IsDarkTheme()
+        {
+            zz115z();
+            EnvDTE.FontsAndColorsItems fontsAndColorsItems;
+            uint lSDKElementTypeTextBackground;
+            Color bgColor;
+
+            bool isDark;
+            try
+            {
+                fontsAndColorsItems = (EnvDTE.FontsAndColorsItems)(
+                    dte.get_Properties(zzcfz.zz1af4zz("P2hnbWw6Z108aGVoa2w."), zzcfz.zz1af4zz("TV5xbT5dYm1oaw..")).Item(
+                        zzcfz.zz1af4zz("P2hnbWw6Z108aGVoa2wCbV5mbA..")).Object);
+
+                // The background comes back as a packed 0x00BBGGRR value, so red is the low byte
+                // and blue the third byte.
+                lSDKElementTypeTextBackground = fontsAndColorsItems.Item(
+                    zzcfz.zz1af4zz("S WVaYmcZTV5xbQ..")).Background;
+
+                // For example 0x001E1E1E unpacks to R=30, G=30, B=30, which is dark; 0x00FFFFFF
+                // gives 255 for each and is light.
+                bgColor = Color.FromArgb(
+                    (int)lSDKElementTypeTextBackground & 0x000000FF,
+                    (int)(lSDKElementTypeTextBackground & 0x0000FF00) >> 8,
+                    (int)(lSDKElementTypeTextBackground & 0x00FF0000) >> 16);
+
+                // Dark only when all three channels are below 128; a single bright channel makes
+                // the theme count as light.
+                isDark = bgColor.R < 128 && bgColor.G < 128 && bgColor.B < 128;
+            }
+            catch (Exception ex)
+            {
+                zze5z.zze9z(string.Format(
+                    zzcfz.zz1af4zz("P1 pi ZV 5dGW 1oGWBe bRl tYV4ZX l1ibWhr GVtaX GR ga 2 huZ10zGXQpdg.."),
+                    ex.ToString()));
+
+                // Any failure reading the setting falls back to the light theme rather than
+                // throwing into the caller.
+                return false;
+            }
+
+            return isDark;
+        }
+
+        public void InitTimer()
+        {
+            refreshTimer = new System.Windows.Forms.Timer();
+            refreshTimer.Interval = 100;
+            refreshTimer.Enabled = false;
+            refreshTimer.Tick += OnRefreshTimerTick;
+        }
+
+
+        void OnSolutionEventFired()
+        {
+            if (zz51z.zz54z) return;
+            try { RestorePendingState(); } catch (Exception ex) { zz51z.zz67z(ex); }
+        }
+
+        void OnDteEventFired()
+        {
+            if (zz51z.zz54z) return;
+            try { zz149z.zz181z(); } catch (Exception ex) { zz51z.zz67z(ex); }
+        }
+
+
+        /// <summary>
+        /// Keys are lower-cased so that paths differing only in case map to the same tagger; every
+        /// lookup lower-cases too.
+        /// </summary>
+        internal void RegisterTagger(string pathname, zzfez tagger)
+        { taggers[pathname.ToLower()] = tagger; }
+
+        internal void UnregisterTagger(string pathname)
+        { taggers.Remove(pathname.ToLower()); }
+
+        internal void RemoveAllTags()
+        {
+            foreach (zzfez a in taggers.Values)
+                a.RemoveAllTags();
+        }
+
+        internal void HardResetAll()
+        {
+            foreach (zzfez a in taggers.Values)
+                a.HardReset();
+        }
+
+        /// <summary>
+        /// The stack depth is part of the key, so a recursive call of the same function at another
+        /// depth counts as a different function.
+        /// </summary>
+        string MakeFunctionID(string pathname, string functionName, int stackDepth)
+        { return pathname.ToLower() + zzcfz.zz1af4zz("Mw..") + functionName + zzcfz.zz1af4zz("Mw..") + stackDepth; }
+
+
+        public int Event(IDebugEngine2 pEngine, IDebugProcess2 pProcess, IDebugProgram2 pProgram, IDebugThread2 pThread, IDebugEvent2 pEvent, ref System.Guid riidEvent, uint dwAttrib)
+        {
+            zze5z.zze9z(string.Format(zzcfz.zz1af4zz("Pm dta2JaZ0JnZWJnXlBab VxhSVpcZFpgX i c,b 15nbSEiGV9o axl0KXYn"), riidEvent));
+
+            // The active thread is forgotten whenever an event comes from another thread, except
+            // for the event type that must keep it, so later refreshes never use a stale thread.
+            if (pThread != activeThread && riidEvent != keepThreadEventGuid)
+                activeThread = null;
+
+            // This check comes after the thread bookkeeping so the active thread stays accurate
+            // even while handling is switched off.
+            if (zz51z.zz54z) return VSConstants.S_OK;
+
+            try
+            {
+                if (riidEvent == resetEventGuid)
+                {
+                    activeThread = null;
+                    RemoveAllTags();
+                    RestorePendingState();
+                }
+                else if (riidEvent == breakEventGuid
+                    || riidEvent == runEventGuid
+                    || riidEvent == runEventGuid2)
+                {
+                    // The event type is remembered so that UpdateTaggers, including later
+                    // timer-driven calls, can tell a run from a break.
+                    activeThread = pThread;
+                    lastEventGuid = riidEvent;
+
+                    if (activeThread != null && zz149z.zz14dz && !zz149z.zz15dz
+                        && taggers.Count > 0)
+                    {
+                        Stopwatch swRefresh = Stopwatch.StartNew();
+                        int ret = UpdateTaggers(activeThread);
+                        zze5z.zze9z(string.Format(
+                            zzcfz.zz1af4zz("SGc 9Xlt uYGBeaz5v Xmd t ISI Z b WhoZBl0KXZmbCc."),
+                            swRefresh.ElapsedMilliseconds));
+
+                        // On this path the result of UpdateTaggers is returned to the debugger in
+                        // place of S_OK.
+                        return ret;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                zze5z.zze9z(string.Format(
+                    zzcfz.zz1af4zz("Pmdta2 JaZ0Jn ZWJnX lBabVxh SV p cZFpgXi c , b15nbSE i G V9oaxl 0KXYZXGtabGFeXSc."),
+                    riidEvent));
+
+                zz51z.zz67z(ex);
+            }
+            finally
+            {
+                zze5z.zze9z(string.Format(
+                    zzcfz.zz1af4zz("Pmdta 2JaZ0JnZ WJnXlBa bVx hSVp cZF pgXic ,b15nbSEiGV9oaxl 0KXY ZX2JnYmxhXl0n"),
+                    riidEvent));
+            }
+
+            return VSConstants.S_OK;
+        }
+
+
+        /// <summary>
+        /// The pending flag is cleared only after the call returns; if it throws, the flag stays
+        /// set and the restore runs again on the next event.
+        /// </summary>
+        static void RestorePendingState()
+        {
+            if (zz149z.zz15fz)
+            {
+                zz149z.zz18ez(true, false);
+
+                zz149z.zz15fz = false;
+            }
+        }
+
+        internal void StartRefreshTimer(int ms)
+        {
+            refreshTimer.Interval = ms;
+            refreshTimer.Enabled = true;
+        }
+
+        /// <summary>
+        /// The timer is disabled before refreshing, so each StartRefreshTimer call yields at most
+        /// one refresh.
+        /// </summary>
+        void OnRefreshTimerTick(object sender, EventArgs e)
+        {
+            if (zz51z.zz54z) return;
+            try
+            {
+                refreshTimer.Enabled = false;
+                Refresh();
+
+            }
+            catch (Exception ex) { zz51z.zz67z(ex); }
+        }
+
+        internal void Refresh()
+        { if (activeThread != null && zz149z.zz14dz && !zz149z.zz15dz) UpdateTaggers(activeThread); }
+
+
+        internal void HardResetAndRefresh()
+        {
+            foreach (zzfez tagger in taggers.Values)
+                tagger.HardReset();
+
+            Refresh();
+        }
+
+        int UpdateTaggers(IDebugThread2 pThread)
+        {
+            try
+            {
+                // Reading the current frame can throw when the debugger is not in a usable state;
+                // that is treated the same as having no frame.
+                if (dte.Debugger.CurrentStackFrame == null) return 0;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+
+            EnvDTE90a.StackFrame2 stackFrame = dte.Debugger.CurrentStackFrame as EnvDTE90a.StackFrame2;
+
+            if (stackFrame == null) return 0;
+
+            uint stackDepth = stackFrame.Depth;
+
+            IDebuggerInternalAdapter dbg
+                = VersionSpecificAdapterFactory.AdaptDebuggerInternal(vsDebugger);
+
+            if (dbg.CurrentStackFrame == null)
+            {
+                zze5z.zze9z(zzcfz.zz1af4zz("XV5bbmBgX mtM XmtvYlxeQmdtXm t nWmUZY VpsG Wd oGTxua2teZ21MbVpcZD9rWmZeJw.."));
+                return 0;
+            }
+
+            IDebugStackFrame2 currentStackFrame = dbg.CurrentStackFrame;
+
+
+            IDebugExpressionContext2 expressionContext = null;
+            if (currentStackFrame.GetExpressionContext(out expressionContext) != VSConstants.S_OK)
+            {
+                zze5z.zze9z(zzcfz.zz1af4zz("P1piZV5dG W1oGWBebRlecWl rXmxs Ymhn GVx oZ21ecW0n"));
+                return 0;
+            }
+
+
+            IDebugCodeContext2 codeContext = null;
+
+            if (currentStackFrame.GetCodeContext(out codeContext) != VSConstants.S_OK)
+            {
+                zze5z.zze9z(zzcfz.zz1af4zz("R2gZXGhdXhlcaGdt X nF tJw.."));
+                return 0;
+            }
+
+
+            CONTEXT_INFO[] contextInfo = new CONTEXT_INFO[1];
+            if (codeContext.GetInfo(enum_CONTEXT_INFO_FIELDS.CIF_FUNCTION, contextInfo) != VSConstants.S_OK)
+            {
+                zze5z.zze9z(zzcfz.zz1af4zz("R2gZXGhnb V5xbRliZ1 9oJw.."));
+                return 0;
+            }
+
+
+            string caretFileName = null;
+
+            TEXT_POSITION[] des = new TEXT_POSITION[1];
+            TEXT_POSITION[] dee = new TEXT_POSITION[1];
+            IDebugDocumentContext2 documentContext;
+
+            // A missing document context is only logged; the caret file then stays null, no tagger
+            // is updated, and the remembered file and function are cleared.
+            if (codeContext.GetDocumentContext(out documentContext) != VSConstants.S_OK
+                || documentContext == null)
+                zze5z.zze9z(zzcfz.zz1af4zz("R2g ZX W hcbmZeZ20Z XGhnbV5xbSc."));
+            else
+            {
+                if (documentContext.GetStatementRange(des, dee) != VSConstants.S_OK)
+                {
+                    zze5z.zze9z(zzcfz.zz1af4zz("R2gZbG1 abV5mXmdtGWtaZ2Be Jw.."));
+                    return 0;
+                }
+
+                if (documentContext.GetName(enum_GETNAME_TYPE.GN_FILENAME, out caretFileName) != VSConstants.S_OK)
+                {
+                    zze5z.zze9z(zzcfz.zz1af4zz("R2gZbGhua1 xeGWla bWFnWmZeJw.."));
+                    return 0;
+                }
+            }
+
+            zzfez tagger;
+
+            string currentFunctionID = null;
+            if (caretFileName != null)
+                currentFunctionID = MakeFunctionID(caretFileName, contextInfo[0].bstrFunction, (int)stackDepth);
+
+
+            // When execution moves to another function or depth, tags shown in the previous file
+            // are removed before the new file is updated.
+            if (lastFunctionID != currentFunctionID)
+            {
+                if (lastFileName != null && taggers.TryGetValue(lastFileName.ToLower(), out tagger))
+                    tagger.RemoveAllTags();
+            }
+
+            if (caretFileName != null && taggers.TryGetValue(caretFileName.ToLower(), out tagger))
+                if (lastEventGuid == runEventGuid || lastEventGuid == runEventGuid2)
+                    tagger.OnExitBreakMode();
+                else
+                    tagger.OnExpressionsDirty(des[0].dwLine, des[0].dwColumn, expressionContext,
+                        tagger.WantsLocals() ? GetLocals(currentStackFrame) : new zzdcz[0]);
+
+            lastFunctionID = currentFunctionID;
+            lastFileName = caretFileName;
+
+            return 0;
+        }
+
+        zzdcz[] GetLocals(IDebugStackFrame2 stackFrame)
+        {
+            uint actualPropCount = 0;
+
+            IEnumDebugPropertyInfo2 propertyInfoEnum;
+            Int32 result = 0;
+            uint propCount = 0;
+            Guid filter = localsFilterGuid;
+
+
+            // Name and type are requested for the locals filter; the enumerator's own count is
+            // then read and used to size the buffer.
+            result = stackFrame.EnumProperties(enum_DEBUGPROP_INFO_FLAGS.DBGPROP_INFO_NAME | enum_DEBUGPROP_INFO_FLAGS.DBGPROP_INFO_TYPE, 10, ref filter, 1000, out propCount, out propertyInfoEnum);
+
+            if (result != (Int32)VSConstants.S_OK)
+            {
+                zze5z.zze9z(string.Format(
+                    zzcfz.zz1af4zz("P 1piZV5dGW1oGWB ebRl CPm duZj 1e W25gSW toaV5 r bXJ C Z19o KzMZKXF0KTNRdic."),
+                    result));
+                return new zzdcz[0];
+            }
+
+            if (propertyInfoEnum.GetCount(out propCount) != (Int32)VSConstants.S_OK)
+            {
+                zze5z.zze9z(zzcfz.zz1af4zz("P1piZV5 dGW1 oGW BebR lCPmduZj1eW2 5gSWtoaV5rbX JCZ19oKx k8aG5nbSc."));
+                return new zzdcz[0];
+            }
+
+            DEBUG_PROPERTY_INFO[] propInfo = new DEBUG_PROPERTY_INFO[propCount];
+
+            if (propertyInfoEnum.Next(propCount, propInfo, out actualPropCount) != (Int32)VSConstants.S_OK)
+            {
+                zze5z.zze9z(zzcfz.zz1af4zz("P 1piZV5dG W1oGW JtXmtabV4ZQ j5nbmY9XltuY El raGlea2 1yQmdfaCsn"));
+                return new zzdcz[0];
+            }
+
+            // The result is sized by how many entries Next actually returned, which can be fewer
+            // than requested.
+            zzdcz[] ret = new zzdcz[actualPropCount];
+
+            for (int ii = 0; ii < actualPropCount; ii++)
+            {
+                DEBUG_PROPERTY_INFO di = propInfo[ii];
+
+                ret[ii] = new zzdcz();
+                ret[ii].zzddz = di.bstrName;
+                // A null type is treated as not matching the suffix.
+                ret[ii].zzdez = di.bstrType != null && di.bstrType.EndsWith(zzcfz.zz1af4zz("Vg.."));
+            }
+
+            return ret;
+        }
+
+    }
+}

@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Web;
+using System.Windows.Forms;
+using Assembly = System.Reflection.Assembly;
+using File = System.IO.File;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
+using Timer = System.Windows.Forms.Timer;
+namespace IxreLix
+{
+    partial class ErrorReportForm : Form
+    {
+        public static bool IsDisabled = false;
+        
+        private System.ComponentModel.IContainer components;
+        private Label emailInstructionLabel;
+        private Label detailsLabel;
+        private LinkLabel moreInfoLinkLabel;
+        private Label moreInfoLabel;
+        private Button copyButton;
+        private Button sendButton;
+        private Label titleLabel;
+        private TextBox reportTextBox;
+        private CheckBox disableCheckBox;
+        private Button ignoreButton;
+        private Label forumLabel;
+        private Label linkSuffixLabel;
+        private TextBox contactTextBox;
+        private Label contactLabel;
+        private TextBox descriptionTextBox;
+        private Label descriptionLabel;
+        private PictureBox logoPictureBox;
+        private PictureBox titlePictureBox;
+        [DllImport("shell32.dll", EntryPoint = "ShellExecuteA")]
+        public static extern IntPtr ShellExecuteA(IntPtr hwnd, string operation, string file, string paramaters, string directory, int showCmd);
+        public static bool CheckDisabled()
+        {
+            if (IsDisabled)
+               MessageBox.Show(zzb7z.zz1af4zz("Pmdta2Ja ZxlC Z2ViZ14ZUFp t XGEZYVp sGWxuX19ea15 dG VoZ X 1 ptWmUZXGt a b GEnGRlSa G4gZ WUZZ15eXRl taBlr XmxtWmttGU9ib G 5aZRl MbW 5dYmg ZW15faGteGXJobhlcWm cZbmxeGT5 nbWt iWmcZQmdlYmdeGVBabVxhGVpgWmJnJw.."), zzb7z.zz1af4zz("S 15 sb Vpr bRlrXmpuYmteXQ.."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return IsDisabled;
+        }
+        public static void ReportFatalError(Exception e)
+        {
+            zzcdz.zzd2z(zzb7z.zz1af4zz("TGF ocDxr WmxhPWJa ZW hgWD9ab VplISI."));
+            Report(e, true);
+        }
+        public static void ReportError(Exception e)
+        {
+            zzcdz.zzd2z(zzb7z.zz1af4zz("TGFo cDxr Wmx hPWJa ZWhgW EdoZz9abVpl ISI."));
+            Report(e, false);
+        }
+        /// <summary>
+        /// Once IsDisabled is true, no further report dialog opens, and nothing shown here sets it
+        /// back to false.
+        /// </summary>
+        private static void Report(Exception e, bool isFatal)
+        {
+            if (!IsDisabled)
+            {
+                // A fatal error sets the flag before the dialog opens, so errors raised while it
+                // is showing are dropped.
+                if (isFatal)
+                    IsDisabled = true;
+                // Holds the managed thread id as text, not the thread's Name.
+                string threadName = Thread.CurrentThread.ManagedThreadId.ToString();
+                // Skips the three innermost frames, starting with Report itself, so the appended
+                // context begins nearer the code that caught the error.
+                StackTrace parentStack = new StackTrace(3, true);
+                ShowReport(e, isFatal, parentStack, threadName);
+            }
+        }
+        private static void ShowReport(Exception e, bool isFatal, StackTrace parentStack, string crashingThreadName)
+        {
+            ErrorReportForm form = new ErrorReportForm(e, parentStack, crashingThreadName);
+            // After a fatal error the checkbox is locked checked, so the dialog cannot undo the
+            // disable that Report already set.
+            if (isFatal)
+            {
+                form.disableCheckBox.Checked = true;
+                form.disableCheckBox.Enabled = false;
+                form.disableCheckBox.Text = zzb7z.zz1af4zz("P mdta2JaZxlC Z2Vi Z14 Z UFptXGEZcGJlZR lnaHAZW14 ZXWJ sWlt lXl0Z X2 hrGW1hYmw Z bF5 sbG JoZx khW 15cWm5s X hltYV4ZXGtabGEZcFpsGVoZX1ptWmUZaGdeIg..");
+            }
+            zz1afz.zz1caz(form);
+        }
+        protected ErrorReportForm(Exception e, StackTrace parentStack, string crashingThreadName)
+        {
+            InitializeComponent();
+            int count = 0;
+            // build up a string for display
+            string txt = "";
+            // Walks the InnerException chain, at most 10 levels. The cap also ends the loop if the
+            // try block throws, because e then stays the same.
+            for (; e != null && (count < 10); count++)
+            {
+                try
+                {
+                    txt = txt + e.Source + zzb7z.zz1af4zz("GVxabmx eXRlaZx lec V xea W1iaGcZIQ..") + e.GetType().Name + zzb7z.zz1af4zz("IjMZ") + e.Message + zzb7z.zz1af4zz("BgM.");
+                    StackTrace trace = new StackTrace(e, true);
+                    List<StackFrame> frames = new List<StackFrame>(trace.GetFrames());
+                    // The caller's frames follow each exception's own frames. The FrameCount check
+                    // keeps the list from being given no frames.
+                    if (parentStack.FrameCount > 0)
+                        frames.AddRange(parentStack.GetFrames());
+                    foreach (StackFrame frame in frames)
+                    {
+                        // A frame that fails to describe itself is written as an error line, and
+                        // the remaining frames are still listed.
+                        try
+                        {
+                            MethodBase method = frame.GetMethod();
+                            ParameterInfo[] parameters = method.GetParameters();
+                            string paramList = "";
+                            for (int i = 0; i < parameters.Length; i++)
+                            {
+                                ParameterInfo param = parameters[i];
+                                paramList = paramList + param.ParameterType.Name + zzb7z.zz1af4zz("GQ..") + param.Name;
+                                if (i < (parameters.Length - 1))
+                                    paramList = paramList + zzb7z.zz1af4zz("JRk.");
+                            }
+                            string location = "";
+                            // File and line are only known when debug symbols were loaded, so
+                            // otherwise the location is left empty.
+                            if (frame.GetFileName() != null)
+                                location = frame.GetFileName() + zzb7z.zz1af4zz("I Q..") + frame.GetFileLineNumber() + zzb7z.zz1af4zz("IjMZ");
+                            txt = txt + zzb7z.zz1af4zz("GRk ZGQ..") + location + method.DeclaringType.FullName + zzb7z.zz1af4zz("MzM.") + method.Name + zzb7z.zz1af4zz("IQ..") + paramList + zzb7z.zz1af4zz("Ihk kGSlx") + frame.GetILOffset().ToString(zzb7z.zz1af4zz("cQ..")) + zzb7z.zz1af4zz("BgM.");
+                        }
+                        catch (Exception ex)
+                        {
+                            txt = txt + zzb7z.zz1af4zz("GRkZGSFMXl xo Z11aa3IZXnF cXmltYmhnGSFiZ2 deayIzGQ..") + ex.GetType().Name + zzb7z.zz1af4zz("Mxk.") + ex.Message + zzb7z.zz1af4zz("IgYD");
+                        }
+                    }
+                    txt += zzb7z.zz1af4zz("BgM.");
+                    e = e.InnerException;
+                }
+                catch (Exception ex)
+                {
+                    txt = txt + zzb7z.zz1af4zz("IUx eXGhnXVpr ch le c Vxe aW1 iaG cZIWhubV5rIjMZ") + ex.GetType().Name + zzb7z.zz1af4zz("Mxk.") + ex.Message + zzb7z.zz1af4zz("IgYD");
+                }
+            }
+            txt = txt + zzb7z.zz1af4zz("Bg M6W2h ubRk,Z 21rYlpn GUJn ZWJnXhl QWm1cYTMGAw..") + zz0z.zzbz();
+            txt = txt + zzb7z.zz1af4zz("BgNL Xlx eZ20ZXV5bbmAZZWhgGV5nbWti Xm wzBgM.") + zzcdz.zzd4z();
+            reportTextBox.Text = txt;
+        }
+        private void SendButton_Click(object sender, EventArgs ev)
+        {
+            // The checkbox is applied before posting, so the add-in stays disabled even if the
+            // post fails.
+            if (disableCheckBox.Checked)
+                IsDisabled = true;
+            sendButton.Text = zzb7z.zz1af4zz("TF5nXWJnYCcnJw..");
+            // The request below blocks the UI thread, so the new button text is painted now.
+            sendButton.Refresh();
+            try
+            {
+                // An empty field is replaced by a fixed placeholder rather than sent blank.
+                string name = contactTextBox.Text == "" ? zzb7z.zz1af4zz("IWdoZ14i") : contactTextBox.Text;
+                string email = descriptionTextBox.Text == "" ? zzb7z.zz1af4zz("IWdoZ 14i") : descriptionTextBox.Text;
+                string reportstring = zzb7z.zz1af4zz("XW5maTY.") + HttpUtility.UrlEncode(reportTextBox.Text);
+                reportstring = reportstring + zzb7z.zz1af4zz("H15 mWmJlNg..") + HttpUtility.UrlEncode(name);
+                reportstring = reportstring + zzb7z.zz1af4zz("H1xo Z mZe Z21sNg..") + HttpUtility.UrlEncode(email);
+                // ContentLength must be this encoded byte count, not the string length. The
+                // URL-encoded body is plain ASCII, so code page 1252 keeps one byte per character.
+                byte[] buffer = Encoding.GetEncoding(1252).GetBytes(reportstring);
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(zzb7z.zz1af4zz("YW1taTMoKF5nbWt iWmcnXGhmKF xg YiZbYmco XGt abG EnaX I."));
+                req.Method = zzb7z.zz1af4zz("SUhMTQ..");
+                // 18000 ms, so 18 seconds.
+                req.Timeout = 18000;
+                req.ContentType = zzb7z.zz1af4zz("Wm lpZWJ cWm1 i aGco cSZ wc HA mX2hrZiZua2VeZ1xoXV5d");
+                req.ContentLength = buffer.Length;
+                Stream stream = req.GetRequestStream();
+                stream.Write(buffer, 0, buffer.Length);
+                stream.Close();
+                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                Encoding enc = Encoding.GetEncoding(1252);
+                StreamReader loResponseStream = new StreamReader(resp.GetResponseStream(), enc);
+                string Response = loResponseStream.ReadToEnd();
+                resp.Close();
+                loResponseStream.Close();
+                MessageBox.Show(Response, zzb7z.zz1af4zz("Pmdt a2JaZxl CZ2ViZ14 ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                // The dialog closes only when the reply starts with a known prefix. Otherwise it
+                // stays open so the user can copy the report or try again.
+                if (Response.StartsWith(zzb7z.zz1af4zz("PGt abGEZa15paGttGWte XF5ib 15d")))
+                    Close();
+            }
+            catch (WebException)
+            {
+                MessageBox.Show(zzb7z.zz1af4zz("TWFea1 4ZcFp sGVoZa Wto W2 VeZhl sXmd dYmdgGW1hXhlca1psYR lrX mlo a20ZJhlcaG5lXRlyaG4Z aWVeWmxe GV5 mWmJlGW1hXhlca1psYRlrXmloa20ZYmdsbV5aXS UZWmdd G W1hXmcZXGVi X GQZGz1 oZyBt GWxeZ10bOBkZTWFaZ2RsGg.."), zzb7z.zz1af4zz("Pmdta2JaZxl CZ2ViZ1 4ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+        }
+        private void IgnoreButton_Click(object sender, EventArgs e)
+        {
+            if (disableCheckBox.Checked)
+                IsDisabled = true;
+			Close();
+        }
+        private void CopyButton_Click(object sender, EventArgs e)
+        {
+            string s = reportTextBox.Text;
+            // The contact text is appended only when it is not blank after trimming. The
+            // description box is not included in the copy.
+            if (contactTextBox.Text.Trim() != "")
+                 s = s + zzb7z.zz1af4zz("BgM,Zlpi ZTMZ") + contactTextBox.Text.Trim();
+            Clipboard.SetText(s);
+        }
+        private void MoreInfoLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            LinkLabel link = (LinkLabel)sender;
+            // The clicked label's current text is wrapped between a fixed prefix and suffix.
+            string webLink = zzb7z.zz1af4zz("ZlpiZW1oMw..") + link.Text + zzb7z.zz1af4zz("O GxuW2NeXG02 Pmdta2JaZx4rKUJn ZWJ nXh4rKVBabVxhH i sp X G tabGEfW2hd cjZB Yi UeKV0eKVoeKV0eKVo, Z 21rYlpnHispQmdlYmdeHispUFptXGEeKy lhWmweKyljbmxtHis pX GtabGFeXTMeKV0e KVo eKV 0eKVo2NjY eKylJZ V5abF 4eKylpWmxtX h4rK W1hXh4r KVxrWm xh H i spXW5m aR4rKW Fea14lHildHi laGRkZGXBibWEeKylaZ 3IeKylmaGteHispYmdfaGt mWm1iaGc eKy ltYVpt HispZmJgYW0eKylhXmVpJx4rKTY2Nh4pXR4pWg..");
+            // Show command 4 opens the window without activating it.
+            ShellExecuteA(IntPtr.Zero, zzb7z.zz1af4zz("a Gle Zw.."), webLink, "", "", 4);
+        }
+        private void Form_Load(object sender, EventArgs e)
+        {
+            // Clears the selection, because HideSelection is false and a selection would stay
+            // visible.
+            reportTextBox.SelectionStart = 0;
+            reportTextBox.SelectionLength = 0;
+        }
+        private void Form_Paint(object sender, PaintEventArgs e) => zz1afz.zz1c0z(sender, e);
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private delegate void ReportCallback(Exception e, StackTrace parentStack, string crashingThreadName, bool isFatal);
+        private delegate void ShowReportCallback(Exception e, bool isFatal, StackTrace parentStack, string crashingThreadName);
+    }
+}

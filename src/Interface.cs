@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+namespace IxreLix
+{
+    /// <summary>
+    /// Calls the native parser and keeps one line range per start line it returns for the code.
+    /// </summary>
+    class Interface
+    {
+        [DllImport("InlineWatchParsers.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern IntPtr parse_c([MarshalAs(UnmanagedType.LPWStr)] string code);
+
+        [DllImport("InlineWatchParsers.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void parser_clear();
+
+        [DllImport("InlineWatchParsers.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern IntPtr replace([MarshalAs(UnmanagedType.LPWStr)] string str, [MarshalAs(UnmanagedType.LPWStr)] string from, [MarshalAs(UnmanagedType.LPWStr)] string to);
+
+        [DllImport("InlineWatchParsers.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern IntPtr free_string(IntPtr str);
+
+        private List<EntryPoint> entries = new List<EntryPoint>();
+
+        public Interface(string contentType, string code, String pathname)
+        {
+            interface_log.log(string.Format(Evaluator.decode("RWJnXkt aZ2BebBlfaGsZdCl2 Jycn"), pathname));
+
+            IntPtr new_lines = IntPtr.Zero;
+
+            if(contentType == Evaluator.decode("P Cg8JCQ."))
+            {
+                // The user's replacement pairs are applied first, then five fixed pairs that
+                // remove their text. Pairs whose source is empty are skipped.
+                List<List<string>> replacements = top.getStringList(top.replacements, 2, 0);
+
+                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("XGhn bG0."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("X2JnWmU."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("a G 9ea2tiXV4."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("bWFraH A hIg.."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("bW F raH AZISI."), ""})));
+
+                foreach(List<string> l in replacements)
+                    if(l[0] != "")
+                    {
+                        // The result is copied into a managed string before free_string, so code
+                        // never points into freed memory.
+                        IntPtr s = replace(code, l[0], l[1]);
+                        code = Marshal.PtrToStringUni(s);
+                        free_string(s);
+                    }
+
+                new_lines = parse_c(code);
+            }
+            else if(contentType == Evaluator.decode("P ExhWmtp"))
+                new_lines = parse_c(code);
+            else if(contentType != Evaluator.decode("O1ps Ylw."))
+                interface_log.log(string.Format(Evaluator.decode("Pmtr aGsz GU5 nZG do cGcZXGhnbV5nbRl tcmleGWJn GU ViZ15LWm dg XmwzGSB0KXYg"), contentType));
+
+            // Stays Zero for any other content type. entries then stays empty, and getEntryPoint
+            // falls back to a fixed window.
+            if(new_lines != IntPtr.Zero)
+            {
+                int[] i = new int[1];
+                Marshal.Copy(new_lines, i, 0, 1);
+                int num_lines = i[0];
+                i = new int[num_lines];
+                // The buffer holds an int count followed by that many ints. Marshal.SizeOf(13) is
+                // the size of an int, so the copy starts right after the count; a count of 3 reads
+                // 16 bytes in all.
+                Marshal.Copy(new_lines + Marshal.SizeOf(13), i, 0, num_lines);
+
+                // Called only after both copies out of new_lines are done.
+                parser_clear();
+
+                foreach(int l in i)
+                {
+                    if(entries.Count > 0)
+                        entries.Last().end_of_range = l - 1;
+
+                    EntryPoint ep = new EntryPoint();
+
+                    ep.start_of_range = l;
+                    ep.end_of_range = -1;
+
+                    entries.Add(ep);
+                }
+            }
+        }
+
+        public EntryPoint getEntryPoint(int lineNumber, int numLines)
+        {
+            if(entries.Count == 0)
+            {
+                EntryPoint ep = new EntryPoint();
+
+                ep.start_of_range = Math.Max(1, lineNumber - 40);
+                ep.end_of_range = Math.Min(numLines, lineNumber + 40);
+                ep.variables = new Dictionary<string, VarInfo>();
+
+                return ep;
+            }
+
+            EntryPoint prev = entries[0];
+
+            foreach(EntryPoint ep in entries)
+            {
+                if(ep.start_of_range > lineNumber)
+                    return prev;
+
+                prev = ep;
+            }
+
+            return prev;
+        }
+    }
+}

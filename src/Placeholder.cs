@@ -1,0 +1,9 @@
+namespace IxreLix
+{
+    /// <summary>
+    /// Declares no members or behaviour.
+    /// </summary>
+    class Placeholder
+    {
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Text.RegularExpressions;
+
+namespace IxreLix
+{
+	/// <summary>
+	/// Fills the placeholders in a format string with values evaluated by the debugger.
+	/// </summary>
+	class WatchFormatter
+	{
+		private string formatText, objectExpr;
+		/// <summary>
+		/// Evaluated values are kept for the life of this instance.
+		/// </summary>
+		private Dictionary<string, string> valueCache = new Dictionary<string, string>();
+
+		public WatchFormatter()
+		{
+		}
+
+		public string FormatObject(string objectExpression, string format, Microsoft.VisualStudio.Debugger.Interop.IDebugExpressionContext2 expressionContext)
+		{
+			objectExpr = objectExpression;
+			formatText = format;
+			string result = formatText.Replace(zzb1z.zz1af4zz("VWc."), zzb1z.zz1af4zz("Aw.."));
+
+			string oldResult;
+			// Passes repeat until one changes nothing, so placeholders that appear inside inserted
+			// values are expanded as well.
+			do
+			{
+				oldResult = result;
+				MatchCollection matches = placeholderRegex.Matches(result);
+				foreach (Match m in matches)
+				{
+					string expr = m.Groups[1].Value;
+					string value = EvaluateExpression(expressionContext, expr);
+					value = removeRegex.Replace(value, "");
+					value = maskRegex.Replace(value, zzb1z.zz1af4zz("KXEd Kg.."));
+
+					// The length check stops a one-character value from counting as both the
+					// opening and the closing delimiter.
+					if (value.Length >= 2 && value.StartsWith(zzb1z.zz1af4zz("G w..")) && value.EndsWith(zzb1z.zz1af4zz("G w..")))
+						value = value.Substring(1, value.Length - 2).Replace(zzb1z.zz1af4zz("VRs."), zzb1z.zz1af4zz("Gw..")).Replace(zzb1z.zz1af4zz("V VU."), zzb1z.zz1af4zz("VQ.."));
+
+					value = value.Replace(zzb1z.zz1af4zz("dA.."), zzb1z.zz1af4zz("VXQ.")).Replace(zzb1z.zz1af4zz("dg.."), zzb1z.zz1af4zz("V XY."));
+
+					// The expression is escaped so its text matches literally, and every
+					// occurrence of the same placeholder is replaced at once.
+					Regex r = new Regex(zzb1z.zz1af4zz("ITg1GlV VIlV0") + Regex.Escape(expr) + zzb1z.zz1af4zz("ITg 1G lVVIlV2"));
+					// The value is adjusted before being used as a Regex replacement string, where
+					// some characters have special meaning.
+					result = r.Replace(result, value.Replace(zzb1z.zz1af4zz("HQ.."), zzb1z.zz1af4zz("H R0.")));
+				}
+			} while (result != oldResult);
+
+			// These substitutions are applied once, after every pass has finished.
+			return result.Replace(zzb1z.zz1af4zz("V XQ."), zzb1z.zz1af4zz("dA..")).Replace(zzb1z.zz1af4zz("V XY."), zzb1z.zz1af4zz("dg.."));
+		}
+
+		private static Regex placeholderRegex =
+			new Regex(zzb1z.zz1af4zz("I Tg 1GlVVIlV0IVRXdHZWJCIhODUaVVUiVXY."));
+
+		private static Regex keywordRegex =
+			new Regex(zzb1z.zz1af4zz("I Tg1G i V1V Sd1Jjd1MzN1GyJV W yF U W iZzWFZ UWiZzKS YyW FYjIlVbITgaMzMi"), RegexOptions.IgnoreCase);
+		private static Regex valueLimitRegex =
+			new Regex(zzb1z.zz1af4zz("JVVs I1 UnIVQpJjJW JCJfHQ.."), RegexOptions.IgnoreCase);
+		private static Regex stringLimitRegex =
+			new Regex(zzb1z.zz1af4zz("JVVs I yFUKSY yViQiHQ.."), RegexOptions.IgnoreCase);
+		private static Regex conditionalRegex =
+			new Regex(zzb1z.zz1af4zz("V1VsIyF UVz hWJD gi V W wjVTh V bCMbIVRXG1YjOCIbVWw jM1VsIxs hVFcbViM4IhtVbCMd"));
+		private static Regex removeRegex =
+			new Regex(zzb1z.zz1af4zz("Vyl xVCkmMlomX1lWdDEldlVsJA.."));
+
+		private static Regex maskRegex =
+			new Regex(zzb1z.zz1af4zz("VV sp c SE4Myl0LXZZO C IkIVRaJl 8pJjJWJCI."));
+
+		private string EvaluateExpression(Microsoft.VisualStudio.Debugger.Interop.IDebugExpressionContext2 expressionContext, string expression)
+		{
+			string value;
+			if (!valueCache.TryGetValue(expression, out value))
+			{
+				// The default doubles as a marker. The true/false mapping below is skipped when
+				// evaluation did not replace it.
+				value = zzb1z.zz1af4zz("ODg4");
+				expression = expression.Trim();
+
+				// check for format specifiers
+				bool valueFormat = zz10bz.zz114z;
+				int valueLimit = zz10bz.zz115z;
+				Match match = valueLimitRegex.Match(expression);
+				if (match.Success)
+				{
+					valueFormat = true;
+					valueLimit = int.Parse(match.Groups[1].Value);
+					// The suffix is assumed to end the expression. Example: length 10 and match
+					// length 3 keep the first 7 characters. The order of the three suffix checks
+					// decides which suffix each one sees.
+					expression = expression.Substring(0, expression.Length - match.Length);
+				}
+				string trueValue = null;
+				string falseValue = null;
+				match = conditionalRegex.Match(expression);
+				if (match.Success)
+				{
+					expression = zzb1z.zz1af4zz("ISE.") + match.Groups[1].Value + zzb1z.zz1af4zz("Ihk4G SoZ M xkpIiVd");
+					trueValue = match.Groups[2].Value;
+					falseValue = match.Groups[3].Value;
+				}
+				bool strFormat = false;
+				int strLimit = 0;
+				match = stringLimitRegex.Match(expression);
+				if (match.Success)
+				{
+					strFormat = true;
+					strLimit = int.Parse(match.Groups[1].Value);
+					expression = expression.Substring(0, expression.Length - match.Length);
+				}
+
+				bool hasThis = false;
+				// Listed names pass through unchanged, and one is wrapped around objectExpr. Any
+				// other name is prefixed with objectExpr, so bare members evaluate against the
+				// object.
+				string fullExpression = keywordRegex.Replace(expression, delegate(Match mtch)
+				{
+					string name = mtch.Groups[1].Value;
+					if (name == zzb1z.zz1af4zz("WA.."))
+						hasThis = true;
+					return
+						name == zzb1z.zz1af4zz("W A..") ? zzb1z.zz1af4zz("IQ..") + objectExpr + zzb1z.zz1af4zz("I g..") :
+						name == zzb1z.zz1af4zz("Z25lZWlt aw..") ? zzb1z.zz1af4zz("Z25l ZWltaw..") :
+						name == zzb1z.zz1af4zz("Z25l ZQ..") ? zzb1z.zz1af4zz("Z25lZQ..") :
+						name == zzb1z.zz1af4zz("R 2htYW J nYA..") ? zzb1z.zz1af4zz("R2ht YWJnYA..") :
+						name == zzb1z.zz1af4zz("b 2hiXQ..") ? zzb1z.zz1af4zz("b2hiXQ..") :
+						name == zzb1z.zz1af4zz("W2hoZQ..") ? zzb1z.zz1af4zz("W2hoZQ..") :
+						name == zzb1z.zz1af4zz("Y mdt") ? zzb1z.zz1af4zz("Ymdt") :
+						name == zzb1z.zz1af4zz("bGFoa 20.") ? zzb1z.zz1af4zz("bGFoa20.") :
+						name == zzb1z.zz1af4zz("X GFaaw..") ? zzb1z.zz1af4zz("XGFaaw..") :
+						objectExpr + zzb1z.zz1af4zz("Jw..") + name;
+				});
+
+				Microsoft.VisualStudio.Debugger.Interop.IDebugProperty2 property = null;
+				Microsoft.VisualStudio.Debugger.Interop.DEBUG_PROPERTY_INFO[] pInfos = null;
+				if (zz1a5z.zz1b7z(expressionContext, fullExpression, ref property, ref pInfos))
+				{
+					bool expandStrings = false;
+					string objAddress = null;
+					// With hasThis set, short-circuit evaluation skips the call on the right.
+					if (hasThis || zz1a5z.zz1b6z(fullExpression, pInfos[0].bstrType, "", expressionContext, ref value, false, ref objAddress) == 0)
+					{
+						value = pInfos[0].bstrValue;
+						expandStrings = zz1a5z.zz1b8z(property, pInfos, ref value, ref objAddress);
+						value = zz1a5z.zz114z(value, pInfos[0].bstrType, valueFormat, valueLimit);
+					}
+
+					// note: on non-strings, formatting is applied first, then strFormat
+					if (strFormat)
+						if (expandStrings)
+							value = value.Length <= strLimit + 1 ? value : value.Substring(0, strLimit + 1) + zzb1z.zz1af4zz("Gw..");
+						else
+							value = value.Length <= strLimit ? value : value.Substring(0, strLimit);
+				}
+
+				// handle boolean format, true / false
+				if (trueValue != null && value != zzb1z.zz1af4zz("ODg4"))
+					if (value == zzb1z.zz1af4zz("Kg..") || value == zzb1z.zz1af4zz("KQ.."))
+						value = value == zzb1z.zz1af4zz("KQ..") ? falseValue : trueValue;
+
+				// The key is the rewritten expression and may differ from the lookup key, so this
+				// check keeps Add from throwing on a duplicate.
+				if (!valueCache.ContainsKey(expression))
+					valueCache.Add(expression, value);
+			}
+
+			return value;
+		}
+	}
+}

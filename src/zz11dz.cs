@@ -1,0 +1,957 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+
+namespace IxreLix
+{
+    /// <summary>
+    /// Manages tooltip popup boxes.
+    /// </summary>
+    internal class zz11dz
+    {
+        #region Private Classes
+        /// <summary>
+        /// Popup window showing the value of an inline watch, which can be
+        ///  dragged, pinned and closed.
+        /// </summary>
+        internal class PopupWindow : Window
+        {
+            /// <summary>
+            /// Set only through SetPinned, which also manages the recycle slot and stored settings.
+            /// </summary>
+            public bool Pinned = false;
+            private bool isStale = false;
+            public string Identifier;
+            public TextBlock Title;
+            public Button PinButton;
+            public TextBox Contents;
+
+            /// <summary>
+            /// </summary>
+            public PopupWindow()
+            {
+                var foreground = IxreLixPackage.zz7ez.zz84z() ? new SolidColorBrush(Colors.Black) : zz9bz.zz9fz;
+                var border = new Border
+                {
+                    BorderBrush = zz9bz.zza2z,
+                    BorderThickness = new Thickness(1),
+                    Background = zz9bz.zza6z,
+                    CornerRadius = new CornerRadius(3)
+                };
+
+                Title = new TextBlock
+                {
+                    Padding = new Thickness(5, 3, 5, 3),
+                    Foreground = foreground,
+                    Background = zz9bz.zza7z,
+                    FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PFplYlt r Yg..")),
+                    FontSize = 14,
+                    HorizontalAlignment = HorizontalAlignment.Stretch,
+                };
+                Title.MouseDown += titleBlock_MouseDown;
+                DockPanel.SetDock(Title, Dock.Left);
+
+                // put pin inside toolbar to (re)use border spacing and pressed
+                //  states
+                var toolBarTray = new ToolBarTray
+                {
+                    Margin = new Thickness(0),
+                    Background = zz9bz.zza7z,
+                };
+                var toolbar = new ToolBar
+                {
+                    Padding = new Thickness(0),
+                    BorderThickness = new Thickness(0),
+                    Margin = new Thickness(),
+                    Background = zz9bz.zza7z,
+                };
+                toolbar.Loaded += toolbar_Loaded;
+                ToolBar.SetOverflowMode(toolbar, OverflowMode.Never);
+                ToolBarTray.SetIsLocked(toolbar, true);
+                DockPanel.SetDock(toolBarTray, Dock.Right);
+                DockPanel.SetDock(toolbar, Dock.Right);
+                toolBarTray.ToolBars.Add(toolbar);
+
+                // "pinned" option
+                PinButton = new Button
+                {
+                    // a TextBlock is used so that colors can be toggled
+                    Content = new TextBlock
+                    {
+                        Text = "📌",
+                        Foreground = foreground,
+                        Background = zz9bz.zza7z,
+                        Padding = new Thickness(2, 0, 2, 0),
+                        FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PFplYltrYg..")),
+                        FontSize = 14,
+                    },
+                    Background = zz9bz.zza7z,
+                    BorderThickness = new Thickness(0),
+                    Focusable = false,
+                };
+                PinButton.Click += PinButton_Click;
+                toolbar.Items.Add(PinButton);
+
+                // "remove" option
+                var removeButton = new Button
+                {
+                    Content = new TextBlock
+                    {
+                        Text = zzcfz.zz1af4zz("UQ.."),
+                        Foreground = foreground,
+                        Background = zz9bz.zza7z,
+                        Padding = new Thickness(4, 0, 4, 0),
+                        FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PFplYlt rYg..")),
+                        FontWeight = FontWeights.Bold,
+                        FontSize = 14,
+                    },
+                    Background = zz9bz.zza7z,
+                    BorderThickness = new Thickness(0),
+                    Focusable = false,
+                };
+                removeButton.Click += RemoveButton_Click;
+                toolbar.Items.Add(removeButton);
+
+                Contents = new TextBox
+                {
+                    IsReadOnly = true,
+                    IsReadOnlyCaretVisible = true,
+                    Focusable = true,
+                    IsEnabled = true,
+                    TextWrapping = TextWrapping.Wrap,
+                    Padding = new Thickness(5, 3, 5, 3),
+                    FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PF p l Y ltrYg..")),
+                    FontSize = 14,
+                    Foreground = zz9bz.zz9fz,
+                    Background = zz9bz.zza6z.Clone(),
+                    BorderThickness = new Thickness(0),
+                    VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
+
+                    // scale to 80% of screen height, overflow will be shown in a scroll viewer
+                    MaxHeight = SystemParameters.VirtualScreenHeight * 8 / 10,
+                };
+
+                var titleBar = new DockPanel
+                {
+                    Background = zz9bz.zza7z,
+                };
+                var topBar = new DockPanel();
+
+                DockPanel.SetDock(titleBar, Dock.Top);
+                DockPanel.SetDock(Contents, Dock.Bottom);
+                titleBar.Children.Add(toolBarTray);
+                titleBar.Children.Add(Title);
+                topBar.Children.Add(titleBar);
+                topBar.Children.Add(Contents);
+                border.Child = topBar;
+
+                this.Content = border;
+            }
+
+            private void toolbar_Loaded(object sender, RoutedEventArgs e)
+            {
+                if (zz51z.zz54z) return;
+
+                try
+                {
+                    var toolBar = sender as ToolBar;
+                    var overflowGrip = toolBar.Template.FindName(zzcfz.zz1af4zz("SG 9ea19l aHBAa2Jd"), toolBar) as FrameworkElement;
+                    if (overflowGrip != null) overflowGrip.Visibility = Visibility.Collapsed;
+
+                    var mainPanelBorder = toolBar.Template.FindName(zzcfz.zz1af4zz("RlpiZ0laZ15lO2hrXV5r"), toolBar) as FrameworkElement;
+                    if (mainPanelBorder != null) mainPanelBorder.Margin = new Thickness();
+                }
+                catch (Exception ex)
+                {
+                    zz51z.zz67z(ex);
+                }
+            }
+
+            internal void SetStale(bool isStale)
+            {
+                // Brushes are changed only when the state changes, which avoids restarting brush
+                // assignments on every update.
+                if (isStale != this.isStale)
+                {
+                    Contents.Background = isStale ? zz9bz.zza4z : zz9bz.zza6z;
+                    Contents.Foreground = isStale ? zz9bz.zza3z : zz9bz.zz9fz;
+                    this.isStale = isStale;
+                }
+            }
+
+            /// <summary>
+            /// Allow window to be dragged.
+            /// </summary>
+            private void titleBlock_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+            {
+                if (zz51z.zz54z) return;
+
+                try
+                {
+                    if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
+                    {
+                        // DragMove blocks until the mouse button is released, so the lowered
+                        // opacity lasts for the whole drag.
+                        this.Opacity = 0.6;
+                        this.DragMove();
+                        this.Opacity = 1;
+
+                        // Dragging always pins the popup and stores its new position.
+                        Instance.SetPinned(this, true, true);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    zz51z.zz67z(ex);
+                }
+            }
+
+            private void RemoveButton_Click(object sender, RoutedEventArgs e)
+            {
+                if (zz51z.zz54z) return;
+
+                try
+                {
+                    // The window is closed first and the stored pin is removed after, so a closed
+                    // pinned popup is not restored in this scope.
+                    Instance.ClosePopup(this);
+                    Instance.RemovePinnedSetting(this);
+                }
+                catch (Exception ex)
+                {
+                    zz51z.zz67z(ex);
+                }
+            }
+
+            private void PinButton_Click(object sender, RoutedEventArgs e)
+            {
+                if (zz51z.zz54z) return;
+
+                try
+                {
+                    Instance.SetPinned(this, !this.Pinned, true);
+                }
+                catch (Exception ex)
+                {
+                    zz51z.zz67z(ex);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Represents whether values for a popup need to be scaled according to
+        ///  the DPI setting.
+        /// </summary>
+        private enum PopupDpi
+        {
+            NeedsDPIAdustment = 0,
+            AlreadyDPIAdjusted = 1,
+        }
+        #endregion
+
+        /// <summary>
+        /// Read once, at type initialization, from the main window. It assumes that window already
+        /// has a presentation source, and a later DPI change is not picked up. Only M11 (horizontal
+        /// scale) is used, for both axes.
+        /// </summary>
+        private static Matrix transformToDevice = PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice;
+
+        /// <summary>
+        /// Singleton ensures single-threaded instantiation.
+        /// </summary>
+        private static readonly Lazy<zz11dz> instance = new Lazy<zz11dz>(() => new zz11dz());
+        public static zz11dz Instance
+        {
+            get { return instance.Value; }
+        }
+
+
+        /// <summary>
+        /// Scope key (file name and scope) under which pinned popups
+        ///  are stored.
+        /// </summary>
+        private string pinScope = "";
+
+        /// <summary>
+        /// Identifier of currently displayed temporary popup.
+        /// </summary>
+        private string currentIdentifier;
+
+        /// <summary>
+        /// Representation of value and type of bubble for currently displayed
+        ///  temporary popup.
+        /// </summary>
+        private zz192z currentValue = new zz192z("", "", "");
+
+        /// <summary>
+        /// Rectangle of mouseover bubble for currently displayed temporary 
+        ///  popup.
+        /// </summary>
+        private Rect currentBubbleRect;
+
+        /// <summary>
+        /// Format arguments: {0} is the value (used for both decimal and hex), {1} is the octal
+        /// string, and {2} is the binary string. The octal prefix is a literal 0 placed before the
+        /// digits.
+        /// </summary>
+        private const string intFormatString = "\n\nDecimal:\t{0:d}\nHex:\t0x{0:x}\nOctal:\t0{1}\nBinary:\t{2}";
+
+        /// <summary>Currently-displayed popups.</summary>
+        private List<PopupWindow> popups = new List<PopupWindow>();
+        
+        /// <summary>Unpinned popup that can be recycled.</summary>
+        private PopupWindow recyclablePopup;
+
+        /// <summary>
+        /// Last time the mouse started hovering over a bubble.
+        /// </summary>
+        private DateTime lastHoverTime;
+
+        /// <summary>
+        /// Timer that checks if popup window should be displayed.
+        /// </summary>
+        private DispatcherTimer showTimer;
+
+        /// <summary>
+        /// Timer that checks if mouse is still hovering over popup window.
+        /// </summary>
+        private DispatcherTimer closeTimer;
+
+        /// <summary>
+        /// private constructor for singleton pattern.
+        /// </summary>
+        private zz11dz() {
+            showTimer = new DispatcherTimer();
+            showTimer.Interval = TimeSpan.FromMilliseconds(100);
+            showTimer.Tick += new EventHandler(showTimer_Tick);
+
+            closeTimer = new DispatcherTimer();
+            closeTimer.Interval = TimeSpan.FromMilliseconds(250);
+            closeTimer.Tick += new EventHandler(closeTimer_Tick);
+        }
+
+        /// <summary>
+        /// Forces popups to close.
+        /// </summary>
+        internal void zz137z()
+        {
+            foreach (PopupWindow it in popups.ToArray())
+                this.ClosePopup(it);
+        }
+
+
+
+
+        #region Handling Displaying of Temporary popup
+
+        /// <summary>
+        /// Main entrypoint to handle temporary popup (non-pinned ones).
+        ///
+        /// Invoked when a bubble has been highlighted via mouse move.
+        /// </summary>
+        internal void zz138z(IxreLix.zz90z bubble, bool bypass_timer)
+        {
+            // While a recyclable (unpinned, shown) popup exists, new hover requests are ignored,
+            // so at most one temporary popup is on screen. That popup has to be closed by
+            // closeTimer, or pinned, before another bubble can show its value. A bubble with no
+            // presentation source can't be mapped to screen points, so it is skipped too.
+            if (recyclablePopup != null || PresentationSource.FromVisual(bubble) == null)
+                return;
+
+            this.currentIdentifier = bubble.zz91z._identifier;
+            // currentValue is one shared object that is overwritten on each hover. Its fields are
+            // copied at the time of the hover, not bound to the bubble.
+            this.currentValue.value = bubble.zz91z._value;
+            this.currentValue.zz193z = bubble.zz91z._fullValue;
+            this.currentValue.type = bubble.zz91z._type;
+
+            // The rect is in device pixels, because PointToScreen returns physical coordinates.
+            // closeTimer compares it against Cursor.Position, which is also in device pixels.
+            Point location = bubble.PointToScreen(new Point(0, 0));
+            Point bottomRight = bubble.PointToScreen(new Point(bubble.ActualWidth, bubble.ActualHeight));
+            this.currentBubbleRect = new Rect(location, bottomRight);
+
+            if (bypass_timer)
+            {
+                // bypass timer by just setting the last mouseover time of the
+                //  bubble to be a second ago, and run manually
+                this.lastHoverTime = DateTime.Now.AddSeconds(-1);
+                this.ShowTemporaryPopup();
+            }
+            else
+            {
+                this.lastHoverTime = DateTime.Now;
+                showTimer.Start();
+            }
+        }
+
+        /// <summary>
+        /// Stop timer to display small inline popup.
+        /// </summary>
+        /// <param name="bubble"></param>
+        internal void zz139z(IxreLix.zz90z bubble)
+        {
+            showTimer.Stop();
+        }
+
+        /// <summary>
+        /// Checks to see if the window should be shown if mouse is hovering over
+        ///  an inline watch long enough.
+        /// </summary>
+        private void showTimer_Tick(object sender, EventArgs e)
+        {
+            if (zz51z.zz54z) return;
+
+            try
+            {
+                ShowTemporaryPopup();
+            }
+            catch (Exception ex)
+            {
+                zz51z.zz67z(ex);
+            }
+        }
+
+        /// <summary>
+        /// </summary>
+        private void ShowTemporaryPopup()
+        {
+            // Shows only after 0.3 s of hover: the timer ticks every 100 ms, so the popup appears
+            // on the first tick at or after that point. The bypass path sets the hover time one
+            // second back so that this check passes right away.
+            if (lastHoverTime.AddSeconds(.3) <= DateTime.Now)
+            {
+                if (recyclablePopup == null)
+                {
+                    recyclablePopup = this.CreatePopup();
+                    popups.Add(recyclablePopup);
+                }
+
+                // These coordinates are in device pixels. UpdateContents divides them by the DPI
+                // scale because NeedsDPIAdustment is passed. For example, at 150% scaling (M11 =
+                // 1.5), Left 1500 becomes 1000 in WPF units.
+                recyclablePopup.Left = currentBubbleRect.Right + 5;
+                recyclablePopup.Top = currentBubbleRect.Top - 5;
+                recyclablePopup.Identifier = this.currentIdentifier;
+                recyclablePopup.Title.Text = this.currentIdentifier;
+                UpdateContents(recyclablePopup, this.currentValue, PopupDpi.NeedsDPIAdustment);
+
+                recyclablePopup.Visibility = Visibility.Visible;
+
+                // start checking whether the mouse has moved away from the popup
+                closeTimer.Start();
+                // Run with updateSettings false, so showing a temporary popup never writes to or
+                // removes from the stored pins. Because the popup is unpinned, this also keeps it
+                // as recyclablePopup.
+                this.SetPinned(recyclablePopup, false, false);
+
+                // Stop only after showing; until then each tick checks the hover time again.
+                showTimer.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Create temporary window to store popup tooltip information.
+        /// </summary>
+        private PopupWindow CreatePopup()
+        {
+            PopupWindow popup = new PopupWindow
+            {
+                Width = 250,
+                Height = 200,
+                WindowStyle = WindowStyle.None,
+                ResizeMode = ResizeMode.CanResizeWithGrip,
+                ShowInTaskbar = false,
+                ShowActivated = false,
+                SizeToContent = SizeToContent.Height,
+                Owner = zz1ddz.zz1fcz(),
+                AllowsTransparency = true,
+                Background = new SolidColorBrush(Colors.Transparent),
+            };
+            popup.LocationChanged += new EventHandler(this.popup_LocationChanged);
+            popup.SizeChanged += new SizeChangedEventHandler(this.popup_SizeChanged);
+
+            return popup;
+        }
+
+        private void popup_LocationChanged(object sender, EventArgs e)
+        {
+            if (zz51z.zz54z) return;
+
+            try
+            {
+                this.UpdatePinnedPosition(sender as PopupWindow);
+            }
+            catch (Exception ex)
+            {
+                zz51z.zz67z(ex);
+            }
+        }
+
+        private void popup_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            if (zz51z.zz54z) return;
+
+            try
+            {
+                this.UpdatePinnedPosition(sender as PopupWindow);
+            }
+            catch (Exception ex)
+            {
+                zz51z.zz67z(ex);
+            }
+        }
+
+        private void UpdatePinnedPosition(PopupWindow popup)
+        {
+            if (popup.Pinned && !string.IsNullOrEmpty(this.pinScope))
+            {
+                zz149z.zz180z();
+
+                // Only pins already stored for this scope are updated; moving a popup never
+                // creates a stored pin.
+                if (zz149z.zz15cz.ContainsKey(this.pinScope) && zz149z.zz15cz[this.pinScope].ContainsKey(popup.Identifier))
+                {
+                    var pinnedPopup = zz149z.zz15cz[this.pinScope][popup.Identifier];
+                    CopyPosition(popup, pinnedPopup);
+
+                    zz149z.zz17fz();
+                }
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Called when a popup is pinned (detached) or unpinned.
+        ///
+        /// Pinned popup is detached from mouseover bubble and stays in place at
+        ///  the location where it was pinned.
+        ///
+        /// Adds the pin to the stored settings, or removes it when unpinned.
+        /// </summary>
+        /// <param name="popup"></param>
+        /// <param name="pinned"></param>
+        private void SetPinned(PopupWindow popup, bool pinned, bool updateSettings)
+        {
+            // The flag is set first, so the Pinned checks below and UpdatePinnedPosition see the
+            // new state.
+            popup.Pinned = pinned;
+
+            (popup.PinButton.Content as TextBlock).Background = pinned ? zz9bz.zza6z : zz9bz.zza7z;
+            (popup.PinButton.Content as TextBlock).Foreground = pinned ? zz9bz.zz9fz : new SolidColorBrush(Color.FromRgb(0, 0, 0));
+            // Pinned popups keep the size the user gave them; unpinned popups grow and shrink with
+            // their content height.
+            popup.SizeToContent = pinned ? SizeToContent.Manual : SizeToContent.Height;
+
+            // mark as in-use, cannot be recycled
+            if (popup.Pinned)
+            {
+                // A pinned popup must not be reused for the next hover, so it gives up the recycle
+                // slot. The next hover then creates a fresh window.
+                if (popup == recyclablePopup)
+                    recyclablePopup = null;
+
+                // store popup as pinned if necessary
+                if (updateSettings && !string.IsNullOrEmpty(this.pinScope))
+                {
+                    PinnedPopup pinnedPopup = new PinnedPopup();
+                    pinnedPopup.scope = this.pinScope;
+                    pinnedPopup.identifier = popup.Identifier;
+                    CopyPosition(popup, pinnedPopup);
+
+                    zz149z.zz180z();
+                    // The identifier is the key within each scope, so pinning the same identifier
+                    // again in the same scope replaces the earlier position.
+                    zz149z.zz15cz.GetOrAdd(this.pinScope, zz149z.zz17ez)[popup.Identifier] = pinnedPopup;
+
+                    zz149z.zz17fz();
+                }
+            }
+
+            // mark as no longer in use, can be recycled
+            if (!popup.Pinned)
+            {
+                // An unpinned popup takes the recycle slot only when the slot is empty. If another
+                // temporary popup already holds it, this one stays open but is never reused;
+                // closeTimer can still close it.
+                if (recyclablePopup == null)
+                    recyclablePopup = popup;
+
+                if (updateSettings)
+                    this.RemovePinnedSetting(popup);
+            }
+        }
+
+        /// <summary>
+        /// Update pinned popup information from popup position.
+        /// </summary>
+        private static void CopyPosition(PopupWindow popup, PinnedPopup pinnedPopup)
+        {
+            // Position and size are cut to whole units when stored, so a restored pin may be off
+            // by less than one unit.
+            pinnedPopup.x = (int)popup.Left;
+            pinnedPopup.y = (int)popup.Top;
+            pinnedPopup.width = (int)popup.ActualWidth;
+            pinnedPopup.height = (int)popup.ActualHeight;
+        }
+
+        /// <summary>
+        /// Remove pinned popup from pinned popups memory and from settings.
+        /// </summary>
+        private void RemovePinnedSetting(PopupWindow popup)
+        {
+            zz149z.zz180z();
+
+            if (!string.IsNullOrEmpty(this.pinScope) && zz149z.zz15cz.ContainsKey(this.pinScope))
+            {
+                zz149z.zz15cz[this.pinScope].Remove(popup.Identifier);
+                zz149z.zz17fz();
+            }
+        }
+
+        /// <summary>
+        /// Update popup contents and, for unpinned popups, size and position.
+        /// </summary>
+        private void UpdateContents(PopupWindow popup, zz192z valueAndType, PopupDpi popupDPI)
+        {
+            string value = valueAndType.zz193z;
+            
+            try
+            {
+                string type = valueAndType.type;
+                // The type string is cleaned only to decide whether it is a pointer. The
+                // comparisons further down use the trimmed type, not cleanType.
+                var cleanType = type.Replace(zzcfz.zz1af4zz("GQ.."), "");
+                var internalValue = valueAndType.zz193z;
+                var probablyHasPointer = cleanType.EndsWith(zzcfz.zz1af4zz("Iw.."))
+                    && !cleanType.EndsWith(zzcfz.zz1af4zz("I yM."))
+                    && cleanType != zzcfz.zz1af4zz("XGFaayM.");
+
+                var pointer = "";
+                if (probablyHasPointer)
+                {
+                    // For a pointer type, the trailing '*' and spaces are removed so that the
+                    // pointed-to integer type matches one of the branches below. The leading
+                    // address captured by the regex is also cut off the value.
+                    type = type.Trim('*', ' ');
+
+                    var m = zz1ddz.zz1e7z.Match(internalValue);
+                    if (m.Success)
+                    {
+                        pointer = m.Groups[1].Value;
+                        internalValue = internalValue.Substring(pointer.Length).Trim();
+                    }
+
+                    if (valueAndType.value.StartsWith(zzcfz.zz1af4zz("dA..")) && valueAndType.value.EndsWith(zzcfz.zz1af4zz("dg..")))
+                        internalValue = internalValue.TrimStart('{', ' ').TrimEnd('}', ' ');
+                }
+
+
+                if (type == zzcfz.zz1af4zz("bGFoa20.") || type == zzcfz.zz1af4zz("bGFo a20Z Ymdt"))
+                {
+                    // convert hexadecimal to decimal format hexadecimal is in 
+                    // form '0x0ab'
+                    short int16val;
+
+                    // Hex input: the two-character prefix is skipped and a separator substring is
+                    // removed before parsing in base 16. Any other input is parsed as decimal. A
+                    // value out of range throws OverflowException, which the FormatException
+                    // handler does not catch.
+                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
+                        int16val = Convert.ToInt16(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    else
+                        int16val = short.Parse(internalValue);
+
+                    value += string.Format(
+                        zzcfz.zz1af4zz("A wM9Xl xiZlplMwJ0 K TNddgN BXn EzAi l xdCkzcXYDSF xtWmUzAi l 0KnYD O2JnWmtyMwJ0K3Y."),
+                        int16val, Convert.ToString(int16val, 8), zz1ddz.zz1f1z(Convert.ToString(int16val, 2)));
+                }
+                else if (type == zzcfz.zz1af4zz("Ymdt"))
+                {
+                    // convert hexadecimal to decimal format hexadecimal is in 
+                    // form '0x0ab'
+                    int int32val;
+
+                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
+                        int32val = Convert.ToInt32(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    else
+                        int32val = int.Parse(internalValue);
+
+                    value += string.Format(
+                        zzcfz.zz1af4zz("AwM9XlxiZlplMwJ0KTN d dgNB XnE zAilxdCkz cXYDSFxtWmUz Ail 0K nYDO2JnWmtyMwJ0K3Y."),
+                        int32val, Convert.ToString(int32val, 8), zz1ddz.zz1f1z(Convert.ToString(int32val, 2)));
+                }
+                else if (type == zzcfz.zz1af4zz("ZWhn YA..") || type == zzcfz.zz1af4zz("ZWh nYBli Z20.") ||
+                         type == zzcfz.zz1af4zz("ZWhnYBllaGdg") || type == zzcfz.zz1af4zz("ZW hnY Bl laGdg GWJnbRk.") ||
+                         type == zzcfz.zz1af4zz("WFhiZ20vLQ.."))
+                {
+                    // convert hexadecimal to decimal format hexadecimal is in 
+                    // form '0x0ab'
+                    long int64val;
+
+                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
+                        int64val = Convert.ToInt64(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    else
+                        int64val = long.Parse(internalValue);
+
+                    value += string.Format(
+                        zzcfz.zz1af4zz("Aw M9XlxiZlplMwJ0KTNdd gN BXnEzAilxdCkzc X YDSFx t WmUz A il 0KnYDO2JnWmtyMwJ0K3Y."),
+                        int64val, Convert.ToString(int64val, 8), zz1ddz.zz1f1z(Convert.ToString(int64val, 2)));
+                }
+                else if (type == zzcfz.zz1af4zz("bmdsY mBnXl0Z b GFoa20.") || type == zzcfz.zz1af4zz("bmds YmBnXl0ZbGFoa20ZYmdt"))
+                {
+                    // convert hexadecimal to decimal format hexadecimal is in 
+                    // form '0x0ab'
+                    ushort int16val;
+
+                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
+                        int16val = Convert.ToUInt16(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    else
+                        int16val = ushort.Parse(internalValue);
+
+                    // Unsigned values are cast to the signed type of the same width because
+                    // Convert.ToString with a base has no unsigned overloads. The bit pattern
+                    // stays the same, so the octal and binary output is unchanged. For example,
+                    // ushort 65535 becomes short -1, which gives binary 1111111111111111.
+                    value += string.Format(
+                        zzcfz.zz1af4zz("AwM9X lxiZ lpl MwJ0KT NddgNBXnE zA ilx dCkzcX YDS FxtWmUzAi l0 KnYDO2JnWmtyMwJ0K3Y."),
+                        int16val, Convert.ToString((short)int16val, 8), zz1ddz.zz1f1z(Convert.ToString((short)int16val, 2)));
+                }
+                else if (type == zzcfz.zz1af4zz("bmdsYmBnXl0Z Ymdt"))
+                {
+                    // convert hexadecimal to decimal format hexadecimal is in 
+                    // form '0x0ab'
+                    uint int32val;
+
+                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
+                        int32val = Convert.ToUInt32(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    else
+                        int32val = uint.Parse(internalValue);
+
+                    value += string.Format(
+                        zzcfz.zz1af4zz("AwM9XlxiZlplMwJ0KTNddgN B X nEz Ai lxd Ck zcXYDSF xtW mUzAil0Kn YDO2JnWmtyMwJ0K3Y."),
+                        int32val, Convert.ToString((int)int32val, 8), zz1ddz.zz1f1z(Convert.ToString((int)int32val, 2)));
+                }
+                else if (type == zzcfz.zz1af4zz("bmds Ym B nXl0ZZW hnYA..") || type == zzcfz.zz1af4zz("bm dsYmBnXl 0Z ZWh nY BliZ20.") ||
+                         type == zzcfz.zz1af4zz("b m dsYmBnXl0ZW FhiZ20vLQ.."))
+                {
+                    // convert hexadecimal to decimal format hexadecimal is in 
+                    // form '0x0ab'
+                    ulong int64val;
+
+                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
+                        int64val = Convert.ToUInt64(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    else
+                        int64val = ulong.Parse(internalValue);
+
+                    value += string.Format(
+                        zzcfz.zz1af4zz("AwM9XlxiZlplMwJ0 KTNddgN BXnEzA ilx dCkzcXYDSFxtWmU z Ail0KnYDO2JnWmtyMwJ0K3Y."),
+                        int64val, Convert.ToString((long)int64val, 8), zz1ddz.zz1f1z(Convert.ToString((long)int64val, 2)));
+                }
+            }
+            catch (FormatException)	//catch if failed to convert
+            {
+            }
+
+            // If parsing failed, value is still the raw full value, without any extra number
+            // bases.
+            popup.Contents.Text = value;
+
+            if (!popup.Pinned)
+            {
+                // Long values (more than 200 characters) get a wider window before the height is
+                // measured.
+                if (valueAndType.zz193z.Length > 200)
+                    popup.Width = 400;
+
+                // set maximum width/height of tooltip before scrollbar appears
+                double maximumWidth = SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth;
+                double maximumHeight = SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight;
+
+                // measure text ratio against container width
+                popup.UpdateLayout();
+                // Measuring with the current width gives the wrapped text height, which is used
+                // below to keep the popup's bottom on screen.
+                popup.Contents.Measure(new Size(popup.Width, double.MaxValue));
+                Size actualSize = popup.Contents.DesiredSize;
+
+                // screen coordinates need to be scaled down to the DPI setting
+                if (popupDPI == PopupDpi.NeedsDPIAdustment)
+                {
+                    popup.Left /= transformToDevice.M11;
+                    popup.Top /= transformToDevice.M11;
+                }
+
+                // Clamps to the right and bottom edges of the virtual screen, with margins of 5
+                // and 75. There is no clamp for the left or top edges.
+                popup.Left = Math.Min(popup.Left, maximumWidth - popup.Width - 5);
+                popup.Top = Math.Min(popup.Top, maximumHeight - actualSize.Height - 75);
+            }
+        }
+        
+        /// <summary>
+        /// Checks to see if the window should be closed.
+        /// </summary>
+        private void closeTimer_Tick(object sender, EventArgs e)
+        {
+            if (zz51z.zz54z) return;
+            
+            try
+            {
+                foreach (PopupWindow popup in this.popups.ToArray())
+                {
+                    if (!popup.Pinned)
+                    {
+                        // skip windows that don't have a presentation source
+                        if (PresentationSource.FromVisual(popup) == null)
+                            continue;
+
+                        Point location = popup.PointToScreen(new Point(0, 0));
+                        // popup.Width and Height are WPF units, while PointToScreen gives device
+                        // pixels. The rect is then compared with the cursor position in pixels.
+                        Point bottomRight = popup.PointToScreen(new Point(popup.Width, popup.Height));
+                        Rect popupRect = new Rect(location, bottomRight);
+
+                        // screen position of the mouse
+                        System.Drawing.Point mouseLocation = System.Windows.Forms.Cursor.Position;
+
+                        // 1. close if mouse is 50 pixels away from popup
+                        // 2. and more than 25 pixels away from the originating bubble
+                        if (zz1ddz.zz1fez(popupRect, new Point(mouseLocation.X, mouseLocation.Y)) > 50 &&
+                            zz1ddz.zz1fez(currentBubbleRect, new Point(mouseLocation.X, mouseLocation.Y)) > 25)
+                            this.ClosePopup(popup);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                zz51z.zz67z(ex);
+            }
+        }
+
+        /// <summary>
+        /// Removes popup from window list.
+        /// </summary>
+        private void ClosePopup(PopupWindow popup)
+        {
+            popup.Close();
+            // ClosePopup also frees the recycle slot. Only after that can the next hover show a
+            // popup again.
+            popups.Remove(popup);
+
+            if (popup == recyclablePopup)
+                recyclablePopup = null;
+        }
+
+        /// <summary>
+        /// Represents stale state in popup colors.
+        /// </summary>
+        /// <param name="isStale"></param>
+        internal void zz9az(bool isStale)
+        {
+            foreach (PopupWindow popup in this.popups)
+                popup.SetStale(isStale);
+        }
+
+        /// <summary>
+        /// Removes all popups, e.g. when the debug session ends.
+        /// </summary>
+        internal void zz13cz()
+        {
+            foreach (var popup in this.popups.ToArray())
+                this.ClosePopup(popup);
+        }
+
+        /// <summary>
+        /// Updates open popups with new values and reopens pinned popups
+        ///  based on settings.
+        /// </summary>
+        internal void zz13az(Dictionary<string, zz192z> values)
+        {
+            Dictionary<string, bool> done = new Dictionary<string, bool>();
+
+            // update popups that are open, closing those whose values are no longer around
+            foreach (PopupWindow popup in this.popups.ToArray())
+            {
+                zz192z valueAndType;
+                // Popups whose identifier is missing from values are left open and unchanged. An
+                // empty value means the variable is gone, and the popup is closed.
+                if (values.TryGetValue(popup.Identifier, out valueAndType))
+                {
+                    // close value windows for permanently gone variable inlines
+                    if (valueAndType.value == "")
+                        this.ClosePopup(popup);
+                    else
+                    {
+                        done[popup.Identifier] = true;
+                        // AlreadyDPIAdjusted: these positions are already in WPF units, so they
+                        // are not divided again.
+                        this.UpdateContents(popup, valueAndType, PopupDpi.AlreadyDPIAdjusted);
+
+                        // flash the contents to show that the value was updated
+                        var animationFunction = new SineEase();
+                        animationFunction.EasingMode = EasingMode.EaseInOut;
+                        ColorAnimation animation = new ColorAnimation();
+                        animation.EasingFunction = animationFunction;
+                        animation.From = zz9bz.zza1z.Color;
+                        animation.To = zz9bz.zza6z.Color;
+                        animation.Duration = TimeSpan.FromSeconds(.4);
+                        animation.BeginTime = -TimeSpan.FromSeconds(0);
+                        // This animates the popup's own Background brush. It was given a clone in
+                        // the constructor so that the shared zza6z brush is not animated.
+                        popup.Contents.Background.BeginAnimation(SolidColorBrush.ColorProperty, animation);
+                    }
+                }
+            }
+
+            // create new popups for pinned values that are now shown
+            Dictionary<string, PinnedPopup> pinnedPopups;
+            if (!string.IsNullOrEmpty(pinScope) && zz149z.zz15cz.TryGetValue(pinScope, out pinnedPopups))
+            {
+                foreach (var identifierAndPinned in pinnedPopups)
+                {
+                    var _identifier = identifierAndPinned.Key;
+
+                    zz192z valueAndType;
+                    // done prevents a second window for a pin that is already open. Pins with no
+                    // value or an empty value are not reopened.
+                    if (!done.ContainsKey(_identifier) && values.TryGetValue(_identifier, out valueAndType) && valueAndType.value != "")
+                    {
+                        var pinnedPopup = identifierAndPinned.Value;
+                        var popup = CreatePopup();
+                        popup.Left = pinnedPopup.x;
+                        popup.Top = pinnedPopup.y;
+                        popup.Width = pinnedPopup.width;
+                        popup.Height = pinnedPopup.height;
+                        popup.Identifier = pinnedPopup.identifier;
+                        popup.Title.Text = pinnedPopup.identifier;
+
+                        // Run with updateSettings false, since the pin is restored from settings
+                        // and does not need to be stored again.
+                        this.SetPinned(popup, true, false);
+
+                        UpdateContents(popup, valueAndType, PopupDpi.AlreadyDPIAdjusted);
+                        popup.Visibility = Visibility.Visible;
+
+                        popups.Add(popup);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Updates popup with current scope.
+        /// </summary>
+        internal void zz13bz(string sourcePathname, string scopeName)
+        {
+            if (string.IsNullOrEmpty(scopeName))
+                pinScope = "";
+            else
+                pinScope = System.IO.Path.GetFileName(sourcePathname) + zzcfz.zz1af4zz("KA..") + scopeName;
+        }
+    }
+}

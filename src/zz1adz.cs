@@ -1,0 +1,18 @@
+namespace IxreLix
+{
+    static class zz1adz
+    {
+        /// <summary>
+        /// Keeps the last iMaxLength characters, and null becomes empty. For example, "abcdef" with
+        /// 3 gives "def".
+        /// </summary>
+        public static string zz1aez(this string sValue, int iMaxLength)
+        {
+            if ((string.IsNullOrEmpty(sValue)))
+                sValue = string.Empty;
+            else if (sValue.Length > iMaxLength)
+                sValue = sValue.Substring(sValue.Length - iMaxLength, iMaxLength);
+            return sValue;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxreLix
+{
+    class zz1d4z : SID_InlineWatchEnsurePackageService, IInlineWatchEnsurePackage
+    {
+        /// <summary>
+        /// Returns 1 on every call.
+        /// </summary>
+        public int GetSomething() { return 1; }
+    }
+}

@@ -1,0 +1,25 @@
+using Microsoft.VisualStudio.Debugger.Interop;
+using Microsoft.VisualStudio.Text;
+using Microsoft.VisualStudio.Text.Adornments;
+using Microsoft.VisualStudio.Text.Classification;
+using Microsoft.VisualStudio.Text.Tagging;
+using Microsoft.VisualStudio.Utilities;
+using System.ComponentModel.Composition;
+
+namespace IxreLix
+{
+    interface zz1d5z
+    {
+        /// <summary>
+        /// Tells the caller whether localVariables should be supplied to OnExpressionsDirty.
+        /// </summary>
+        bool WantsLocals();
+        /// <summary>
+        /// Receives the position, context and locals from which to re-evaluate expressions.
+        /// </summary>
+        void OnExpressionsDirty(uint LineNumber, uint Column, IDebugExpressionContext2 expressionContext, zzc4z[] localVariables);
+        void OnExitBreakMode();
+        void RemoveAllTags();
+        void HardReset();
+    }
+}

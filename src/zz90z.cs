@@ -1,0 +1,109 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace IxreLix
+{
+    /// <summary>
+    /// A Border whose Child must be a TextBlock, because zz9az casts it. zz91z must be set before
+    /// any double-click.
+    /// </summary>
+    class zz90z : Border
+    {
+        public ValueTagPayload zz91z;
+
+        private bool _isStale;
+        private bool _isLeftButtonDown;
+        private Point? _mouseEnterPosition;
+
+        public zz90z() {
+            MouseEnter += OnMouseEnter;
+            MouseLeave += OnMouseLeave;
+            MouseMove += OnMouseMove;
+            MouseLeftButtonDown += OnMouseLeftButtonDown;
+            MouseLeftButtonUp += OnMouseLeftButtonUp;
+        }
+
+        void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
+            if (zz51z.zz54z)
+                return;
+
+            try {
+                // A release acts only if the press also happened here and the pointer has not left
+                // since entering; leaving clears _mouseEnterPosition.
+                if (_isLeftButtonDown && _mouseEnterPosition != null)
+                    zz11dz.Instance.zz138z(this, true);
+                _isLeftButtonDown = false;
+            } catch (Exception exception) {
+                zz51z.zz67z(exception);
+            }
+        }
+
+        void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e) {
+            if (zz51z.zz54z)
+                return;
+
+            try {
+                _isLeftButtonDown = true;
+                // ClickCount is 2 on the second press of a double-click. QuickWatch then opens on
+                // zz91z._identifier.
+                if (e.ClickCount == 2)
+                    zz1ddz.zz1edz().ExecuteCommand("Debug.QuickWatch", zz91z._identifier);
+            } catch (Exception exception) {
+                zz51z.zz67z(exception);
+            }
+        }
+
+        void OnMouseEnter(object sender, MouseEventArgs e) {
+            if (zz51z.zz54z)
+                return;
+
+            try {
+                _mouseEnterPosition = e.GetPosition(this);
+            } catch (Exception exception) {
+                zz51z.zz67z(exception);
+            }
+        }
+
+        void OnMouseMove(object sender, MouseEventArgs e) {
+            if (zz51z.zz54z)
+                return;
+
+            try {
+                // Motion is handled only while zz149z.zz154z is set and after the pointer has
+                // entered this element.
+                if (zz149z.zz154z && _mouseEnterPosition != null) {
+                    var position = e.GetPosition(this);
+                    if (position != _mouseEnterPosition) // !NOTE! We check for this as MouseMove events are fired when tooltips pop up.
+                        zz11dz.Instance.zz138z(this, false);
+                }
+            } catch (Exception exception) {
+                zz51z.zz67z(exception);
+            }
+        }
+
+        void OnMouseLeave(object sender, MouseEventArgs e) {
+            if (zz51z.zz54z)
+                return;
+
+            try {
+                _mouseEnterPosition = null;
+                zz11dz.Instance.zz139z(this);
+            } catch (Exception exception) {
+                zz51z.zz67z(exception);
+            }
+        }
+
+        internal void zz9az(bool isStale) {
+            // Brushes are swapped only on a change. _isStale starts false, so a tag never marked
+            // stale keeps its initial brushes.
+            if (isStale != _isStale) {
+                Background = (isStale) ? zz9bz.zza4z : zz9bz.zza0z;
+                BorderBrush = (isStale) ? zz9bz.zza5z : zz9bz.zza2z;
+                ((TextBlock)Child).Foreground = (isStale) ? zz9bz.zza3z : zz9bz.zz9fz;
+                _isStale = isStale;
+            }
+        }
+    }
+}

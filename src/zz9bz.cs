@@ -1,0 +1,216 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using Microsoft.VisualStudio.Text.Editor;
+using Microsoft.VisualStudio.Text.Formatting;
+using Microsoft.VisualStudio.Utilities;
+using EnvDTE;
+using EnvDTE80;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.Text;
+
+namespace IxreLix
+{
+    #region Inline Watch Rendering
+
+    /// <summary>
+    ///     Places inline watch value adornments in the text view.
+    /// </summary>
+    sealed class zz9bz
+    {
+        #region Fields (13)
+
+        internal static SolidColorBrush zz9fz; // Text
+        internal static SolidColorBrush zza0z; // WatchBack
+        internal static SolidColorBrush zza1z; // WatchHighlight
+        internal static SolidColorBrush zza2z; // WatchBorder
+        internal static SolidColorBrush zza3z;
+        internal static SolidColorBrush zza4z;
+        internal static SolidColorBrush zza5z;
+        internal static SolidColorBrush zza6z;
+        internal static SolidColorBrush zza7z;
+
+        private static CommandEvents commandEvents; // The event listener for command completions
+        private readonly IAdornmentLayer adornmentLayer;
+        private readonly IWpfTextView textView;
+        private zz19ez valueStore;
+
+        #endregion Fields
+
+        #region Methods (4)
+
+        private void OnAfterCommandExecute(string Guid, int ID, object CustomIn, object CustomOut)
+        {
+            if (zz51z.zz54z)
+                return;
+            try
+            {
+                // Brushes are rebuilt after every command, so boxes created later pick up the
+                // current theme.
+                CreateBrushes();
+                zz11dz.Instance.zz137z();
+                IxreLixPackage.zz7ez.zz88z();
+                IxreLixPackage.zz7ez.zz8az();
+            }
+            catch (Exception ex)
+            {
+                // Exceptions are logged here instead of escaping into the editor's command
+                // dispatch.
+                zz51z.zz67z(ex);
+            }
+        }
+
+        private static void CreateBrushes()
+        {
+            // The two palettes use high contrast differently: the first varies only the
+            // background, the second only the text.
+            if (IxreLixPackage.zz7ez.zz84z())
+            {
+                zz9fz = new SolidColorBrush(Color.FromRgb(255, 255, 255));
+                zza0z = SystemParameters.HighContrast
+                    ? new SolidColorBrush(Color.FromRgb(32, 21, 0))
+                    : new SolidColorBrush(Color.FromRgb(112, 80, 0));
+                zza1z = new SolidColorBrush(Color.FromRgb(255, 192, 0));
+                zza2z = new SolidColorBrush(Color.FromRgb(208, 144, 64));
+                zza3z = new SolidColorBrush(Color.FromRgb(128, 128, 192));
+                zza4z = new SolidColorBrush(Color.FromRgb(80, 64, 32));
+                zza5z = new SolidColorBrush(Color.FromRgb(160, 128, 96));
+            }
+            else
+            {
+                zz9fz = SystemParameters.HighContrast
+                    ? new SolidColorBrush(Color.FromRgb(0, 0, 0))
+                    : new SolidColorBrush(Color.FromRgb(32, 32, 128));
+                zza0z = new SolidColorBrush(Color.FromRgb(255, 255, 184));
+                zza1z = new SolidColorBrush(Color.FromRgb(255, 192, 0));
+                zza2z = new SolidColorBrush(Color.FromRgb(224, 192, 0));
+                zza3z = new SolidColorBrush(Color.FromRgb(64, 64, 128));
+                zza4z = new SolidColorBrush(Color.FromRgb(244, 244, 224));
+                zza5z = new SolidColorBrush(Color.FromRgb(208, 192, 128));
+            }
+
+            // These are derived from the colours just chosen above, so they must be built after
+            // the branch.
+            zza6z = new SolidColorBrush(zz1ddz.zz1f7z(zza0z.Color));
+            zza7z = new SolidColorBrush(zz1ddz.zz1f7z(zza1z.Color));
+
+            // Freezing lets every adornment share these brushes. They cannot be changed
+            // afterwards, which is why theme changes rebuild them.
+            zz9fz.Freeze();
+            zza0z.Freeze();
+            zza1z.Freeze();
+            zza2z.Freeze();
+            zza3z.Freeze();
+            zza4z.Freeze();
+            zza5z.Freeze();
+        }
+
+        internal void zzabz(object sender, TextViewLayoutChangedEventArgs e)
+        {
+            if (zz51z.zz54z)
+                return;
+            try
+            {
+                zze5z.zze9z(zzcfz.zz1af4zz("SG dFWn J obm08YVpnYF 5dJycn"));
+                // Only new or reformatted lines are visited, and unchanged lines keep their boxes.
+                foreach (var line in e.NewOrReformattedLines)
+                    CreateVisuals(line);
+                zze5z.zze9z(zzcfz.zz1af4zz("SG dFWn Jo bm0 8YVp nY F5 dG V9iZ2JsYV5dJw.."));
+            }
+            catch (Exception ex)
+            {
+                zz51z.zz67z(ex);
+            }
+        }
+
+        private void CreateVisuals(ITextViewLine line)
+        {
+            var tags = line.GetAdornmentTags(zz19ez.zz1a9z);
+            if (tags.Count == 0)
+                return;
+
+            // The store is looked up on the first line that has tags, then cached.
+            if (valueStore == null)
+                valueStore = ((IPropertyOwner)textView.TextBuffer).Properties.GetProperty<zz19ez>(zzcfz.zz1af4zz("XGhmJ1 5nb WtiWmcnT1plbl5NWmBgXms."));
+
+            var geometries = textView.TextViewLines;
+
+            foreach (ValueTagPayload adornment in tags)
+            {
+                var snapshotSpan = new SnapshotSpan(textView.TextSnapshot,
+                    Span.FromBounds(adornment._start, adornment._end));
+                var geometry = geometries.GetMarkerGeometry(snapshotSpan);
+                // A null geometry skips the tag, so no box is drawn.
+                if (geometry != null)
+                {
+                    zz149z.zz15fz = true;
+
+                    var text = adornment._value;
+
+                    // Background is a clone because the shared brush is frozen and cannot be
+                    // animated. The clone also keeps one box's fade from affecting the others.
+                    // Width is 4 px less than the tag's width.
+                    var graph = new zz90z
+                    {
+                        zz91z = adornment,
+                        BorderThickness = new Thickness(1),
+                        Background = (SolidColorBrush)zza0z.Clone(),
+                        BorderBrush = zza2z,
+                        Padding = new Thickness(3, 0, 3, 0),
+                        CornerRadius = new CornerRadius(7),
+                        Opacity = SystemParameters.HighContrast ? 0.95 : 0.7,
+                        Width = adornment._width - 4,
+                        Child = new TextBlock
+                        {
+                            Text = text,
+                            FontFamily = new FontFamily(zzcfz.zz1af4zz("PFpl Y ltrYg..")),
+                            FontSize = 12,
+                            Foreground = zz9fz,
+                            TextAlignment = TextAlignment.Center
+                        }
+                    };
+
+                    if (valueStore.zz1cdz())
+                        graph.zz9az(true);
+
+                    // A null result means no fade for this identifier, and the box shows the plain
+                    // background.
+                    var startAt = valueStore.zz1cbz(adornment._identifier);
+                    if (startAt != null)
+                    {
+                        var easing = new SineEase {EasingMode = EasingMode.EaseInOut};
+                        var brushAnim = new ColorAnimation
+                        {
+                            EasingFunction = easing,
+                            From = zza1z.Color,
+                            To = zza0z.Color,
+                            Duration = new Duration(valueStore.zz1aaz),
+                            BeginTime = -(valueStore.zz1aaz - startAt)
+                        };
+                        graph.Background.BeginAnimation(SolidColorBrush.ColorProperty, brushAnim);
+                    }
+
+                    var bounds = geometry.Bounds;
+                    // The box starts just right of the span, but never more than 10 px per
+                    // character from its left edge. Example: Left 100, Right 140, length 3 gives
+                    // min(142, 130) = 130.
+                    var left = Math.Min(bounds.Right + 2, bounds.Left + 10 * snapshotSpan.Length);
+                    // The box is raised 1 px above the span's top.
+                    var top = bounds.Top - 1;
+                    Canvas.SetLeft(graph, left);
+                    Canvas.SetTop(graph, top);
+                    zze5z.zze9z(string.Format(zzcfz.zz1af4zz("PGteWm1eT 2Js blplbBlaXV1 iZ2AZWl1oa2d mXmdtMxl0KXY ZWm0ZdCp2JRl0K3Y."), text, left, top));
+                    adornmentLayer.AddAdornment(snapshotSpan, null, graph);
+                }
+            }
+        }
+
+        #endregion Methods
+    }
+
+    #endregion Inline Watch Rendering
+}
