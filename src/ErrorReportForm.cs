@@ -51,12 +51,12 @@ namespace IxreLix
         }
         public static void ReportFatalError(Exception e)
         {
-            zzcdz.zzd2z(zzb7z.zz1af4zz("TGF ocDxr WmxhPWJa ZW hgWD9ab VplISI."));
+            DebugLog.Log(zzb7z.zz1af4zz("TGF ocDxr WmxhPWJa ZW hgWD9ab VplISI."));
             Report(e, true);
         }
         public static void ReportError(Exception e)
         {
-            zzcdz.zzd2z(zzb7z.zz1af4zz("TGFo cDxr Wmx hPWJa ZWhgW EdoZz9abVpl ISI."));
+            DebugLog.Log(zzb7z.zz1af4zz("TGFo cDxr Wmx hPWJa ZWhgW EdoZz9abVpl ISI."));
             Report(e, false);
         }
         /// <summary>
@@ -90,7 +90,7 @@ namespace IxreLix
                 form.disableCheckBox.Enabled = false;
                 form.disableCheckBox.Text = zzb7z.zz1af4zz("P mdta2JaZxlC Z2Vi Z14 Z UFptXGEZcGJlZR lnaHAZW14 ZXWJ sWlt lXl0Z X2 hrGW1hYmw Z bF5 sbG JoZx khW 15cWm5s X hltYV4ZXGtabGEZcFpsGVoZX1ptWmUZaGdeIg..");
             }
-            zz1afz.zz1caz(form);
+            Utils.ShowDialog(form);
         }
         protected ErrorReportForm(Exception e, StackTrace parentStack, string crashingThreadName)
         {
@@ -148,7 +148,7 @@ namespace IxreLix
                 }
             }
             txt = txt + zzb7z.zz1af4zz("Bg M6W2h ubRk,Z 21rYlpn GUJn ZWJnXhl QWm1cYTMGAw..") + zz0z.zzbz();
-            txt = txt + zzb7z.zz1af4zz("BgNL Xlx eZ20ZXV5bbmAZZWhgGV5nbWti Xm wzBgM.") + zzcdz.zzd4z();
+            txt = txt + zzb7z.zz1af4zz("BgNL Xlx eZ20ZXV5bbmAZZWhgGV5nbWti Xm wzBgM.") + DebugLog.GetRecent();
             reportTextBox.Text = txt;
         }
         private void SendButton_Click(object sender, EventArgs ev)
@@ -227,7 +227,7 @@ namespace IxreLix
             reportTextBox.SelectionStart = 0;
             reportTextBox.SelectionLength = 0;
         }
-        private void Form_Paint(object sender, PaintEventArgs e) => zz1afz.zz1c0z(sender, e);
+        private void Form_Paint(object sender, PaintEventArgs e) => Utils.PaintBackground(sender, e);
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)

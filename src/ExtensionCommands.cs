@@ -44,7 +44,7 @@ namespace IxreLix
 			this.package = package;
 
 			// When disabled, the package is kept but no commands are registered.
-			if (ExtensionState.IsDisabled)
+			if (ErrorReportForm.IsDisabled)
 				return;
 	
 			try
@@ -68,16 +68,16 @@ namespace IxreLix
 					// follows the current value; when disabled, Checked is left unchanged.
 					toggleDisplayCmd.BeforeQueryStatus += delegate(object sender, EventArgs evt)
 					{
-						if (ExtensionState.IsDisabled) {
+						if (ErrorReportForm.IsDisabled) {
 							return;
 						}
 						try {
 							var cmd = (OleMenuCommand)sender;
-							cmd.Checked = DisplaySettings.IsDisplayEnabled;
+							cmd.Checked = Settings.IsEnabled;
 						}
 						catch (Exception e)
 						{
-							ExtensionState.HandleException(e);
+							ErrorReportForm.ReportError(e);
 						}
 					};
 
@@ -97,7 +97,7 @@ namespace IxreLix
 			{
 				// Registration failures go to HandleException instead of escaping; commands added
 				// before the failure stay registered.
-				ExtensionState.HandleException(e);
+				ErrorReportForm.ReportError(e);
 			}
 		}
 
@@ -137,20 +137,20 @@ namespace IxreLix
 		private void OnConfigure(object sender, EventArgs e)
 		{
 			DebugLog.Log("Running spillexed state machine to reset connection...");
-			Configuration.Open();
+			OptionsForm.ShowOptions();
 			DebugLog.Log("Spill reset done.");
 		}
 
 		private void OnToggleDisplay(object sender, EventArgs e)
 		{
 			DebugLog.Log("Toggling display of IxreLix window...");
-			if (!ExtensionState.IsUnavailable())
+			if (!ErrorReportForm.CheckDisabled())
 			{
 				// Loads before flipping so the toggle starts from the stored value; Save then
 				// persists it.
-				DisplaySettings.Load();
-				DisplaySettings.SetDisplayEnabled(!DisplaySettings.IsDisplayEnabled);
-				DisplaySettings.Save();
+				Settings.Load();
+				Settings.SetEnabled(!Settings.IsEnabled);
+				Settings.Save();
 			}
 			DebugLog.Log("Toggling done.");
 		}

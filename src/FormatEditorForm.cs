@@ -25,9 +25,9 @@ namespace IxreLix
 		public FormatEditorForm()
 		{
 			InitializeComponent();
-			zz10bz.zz142z();
-			formatTextBox.Text = zz10bz.zz10dz;
-			if (zz10bz.zz120z)
+			Settings.Load();
+			formatTextBox.Text = Settings.LicenseKey;
+			if (Settings.IsLicensed)
 			{
 				closeButton.Select();
 				closeButton.Focus();
@@ -36,12 +36,12 @@ namespace IxreLix
 
 		private void formatTextBox_TextChanged(object sender, EventArgs e)
 		{
-			zz10bz.zz142z();
-			zz10bz.zz10dz = formatTextBox.Text;
-			zz10bz.zz141z();
+			Settings.Load();
+			Settings.LicenseKey = formatTextBox.Text;
+			Settings.Save();
 
 			string summaryInfo, breadcrumbInfo, errors;
-			if (zzb1z.zzb2z(formatTextBox.Text, out summaryInfo, out breadcrumbInfo, out errors))
+			if (Licensing.Verify(formatTextBox.Text, out summaryInfo, out breadcrumbInfo, out errors))
 			{
 				summaryValueLabel.Text = summaryInfo;
 				breadcrumbValueLabel.Text = breadcrumbInfo;
@@ -75,7 +75,7 @@ namespace IxreLix
 
 		private void FormatEditorForm_Paint(object sender, PaintEventArgs e)
 		{
-			zz1a5z.zz1b1z(sender, e);
+			Utils.PaintBackground(sender, e);
 		}
 
 		protected override void Dispose(bool disposing)

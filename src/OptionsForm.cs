@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using EnvDTE80;
+using StringDecoder = IxreLix.Licensing;
 
 namespace IxreLix {
 internal class OptionsForm : Form {
@@ -84,18 +85,18 @@ internal class OptionsForm : Form {
     public OptionsForm() {
         InitializeComponent();
         Settings.Load();
-        enabledCheckBox.Checked = Settings.Enabled;
-        limitTextBox.Text = string.Format(StringDecoder.Decode("dCl2"), Settings.Limit);
-        firstOptionCheckBox.Checked = Settings.FirstOption;
-        countCheckBox.Checked = Settings.CountEnabled;
+        enabledCheckBox.Checked = Settings.IsEnabled;
+        limitTextBox.Text = string.Format(StringDecoder.Decode("dCl2"), Settings.MaxWidth);
+        firstOptionCheckBox.Checked = Settings.ShowRawPointers;
+        countCheckBox.Checked = Settings.LimitDecimals;
         // countUpDown allows 0 to 30, so a stored Count outside that range makes this assignment
         // throw.
-        countUpDown.Value = Settings.Count;
-        lastOptionCheckBox.Checked = Settings.LastOption;
-        logTextBox.Text = Log.GetText();
-        licenseButton.Text = StringDecoder.Decode("G Q..") + Settings.LicenseText;
+        countUpDown.Value = Settings.LimitDecimalsTo;
+        lastOptionCheckBox.Checked = Settings.HoverPopups;
+        logTextBox.Text = DebugLog.GetAll();
+        licenseButton.Text = StringDecoder.Decode("G Q..") + Settings.LicenseStatus;
         // Both notices are shown only when LicenseState is 2 or more.
-        firstNoticeLabel.Visible = secondNoticeLabel.Visible = Settings.LicenseState >= 2;
+        firstNoticeLabel.Visible = secondNoticeLabel.Visible = Settings.PendingPinnedPopups >= 2;
         var shortcutText = "";
         var commands = (Commands2)Utils.GetDte().Commands;
         EnvDTE.Command command = null;
@@ -123,24 +124,24 @@ internal class OptionsForm : Form {
         }
         enabledCheckBox.Text += shortcutText;
         var builder = new StringBuilder();
-        foreach (List<string> row in Settings.TwoColumnRules) {
+        foreach (List<string> row in Settings.Substitutions) {
             var line = string.Join(StringDecoder.Decode("Ag.."), row) + StringDecoder.Decode("BgM.");
             builder.Append(line);
         }
         twoColumnTextBox.Text = builder.ToString();
         builder.Clear();
-        foreach (List<string> row in Settings.ThreeColumnRules) {
+        foreach (List<string> row in Settings.Accessors) {
             var line = string.Join(StringDecoder.Decode("Ag.."), row) + StringDecoder.Decode("BgM.");
             builder.Append(line);
         }
         threeColumnTextBox.Text = builder.ToString();
         builder.Clear();
-        foreach (List<string> row in Settings.VariableColumnRules) {
+        foreach (List<string> row in Settings.Formats) {
             var line = string.Join(StringDecoder.Decode("Ag.."), row) + StringDecoder.Decode("BgM.");
             builder.Append(line);
         }
         variableColumnTextBox.Text = builder.ToString();
-        Settings.Sync(false, true);
+        Settings.CheckTrial(false, true);
     }
     private void OnApplyClick(object sender, EventArgs e) {
         // All three tables and the limit are checked before anything is written to Settings, so
@@ -172,16 +173,16 @@ internal class OptionsForm : Form {
         }
         // Reloads first, so settings this form does not edit keep their stored values when saved.
         Settings.Load();
-        Settings.Sync(false, true);
-        Settings.Limit = limit;
-        Settings.FirstOption = firstOptionCheckBox.Checked;
-        Settings.CountEnabled = countCheckBox.Checked;
-        Settings.Count = (int)countUpDown.Value;
-        Settings.LastOption = lastOptionCheckBox.Checked;
+        Settings.CheckTrial(false, true);
+        Settings.MaxWidth = limit;
+        Settings.ShowRawPointers = firstOptionCheckBox.Checked;
+        Settings.LimitDecimals = countCheckBox.Checked;
+        Settings.LimitDecimalsTo = (int)countUpDown.Value;
+        Settings.HoverPopups = lastOptionCheckBox.Checked;
         Settings.SetEnabled(enabledCheckBox.Checked);
-        Settings.SetTwoColumnRules(twoColumnRows);
-        Settings.SetThreeColumnRules(threeColumnRows);
-        Settings.SetVariableColumnRules(variableColumnRows);
+        Settings.SetSubstitutions(twoColumnRows);
+        Settings.SetAccessors(threeColumnRows);
+        Settings.SetFormats(variableColumnRows);
         Settings.Save();
     }
     private void OnCancelClick(object sender, EventArgs e) {
@@ -317,9 +318,9 @@ internal class OptionsForm : Form {
         return base.ProcessCmdKey(ref msg, keyData);
     }
     private void OnLicenseClick(object sender, EventArgs e) {
-        Utils.ShowDialog(new LicenseForm());
+        Utils.ShowDialog(new FormatEditorForm());
         // Refreshed because the licence dialog can change LicenseText.
-        licenseButton.Text = StringDecoder.Decode("GQ..") + Settings.LicenseText;
+        licenseButton.Text = StringDecoder.Decode("GQ..") + Settings.LicenseStatus;
     }
     protected override void Dispose(bool disposing) {
         if (disposing && components != null)

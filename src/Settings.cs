@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Windows.Forms;
+using WatchManager = IxreLix.IxreLixPackage;
 namespace IxreLix
 {
     class Settings
@@ -474,7 +475,7 @@ namespace IxreLix
             remaining = Math.Max(0, TrialDaysRemaining - 1);
             if (message && (remaining == 10 || remaining == 5 || remaining <= 2)) // time for the reminder?
             {
-                Popups.Show(new TrialReminder(TrialDaysRemaining));
+                Utils.ShowDialog(new TrialReminder(TrialDaysRemaining));
             }
             IsExpired = TrialDaysRemaining == 0;
         }

@@ -1,0 +1,135 @@
+// Stand-in for Visual Studio, the program that loads the package: it creates IxreLixPackage, hands
+// it what the shell would (the DTE stand-in) through the package's own service container, runs
+// the package's initialization as the shell does after siting it, then runs the menu commands
+// named on its command line through the package's IMenuCommandService.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Design;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.VisualStudio.Shell;
+using Microsoft.VisualStudio.Shell.Interop;
+
+namespace IxreLix.Host
+{
+    public static class Host
+    {
+        public static Form MainWindow;
+        public static Dte Dte;
+        public static IxreLixPackage Package;
+
+        /// <summary>
+        /// Usage: IxreLix.Host.exe [configure | toggle] ...
+        /// Every window the extension opens is listed; the host answers it (closes it) after
+        /// IXRELIX_HOST_ANSWER_AFTER seconds, 5 by default.
+        /// </summary>
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            double seconds;
+            if (!double.TryParse(Environment.GetEnvironmentVariable("IXRELIX_HOST_ANSWER_AFTER"), out seconds))
+                seconds = 5;
+            var answerer = new DialogAnswerer(TimeSpan.FromSeconds(seconds));
+            Start();
+            foreach (var command in args)
+                Run(command);
+            while (Application.OpenForms.Count > 1)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            answerer.Dispose();
+            return 0;
+        }
+
+        /// <summary>
+        /// Creates and initializes the package, as the shell does when the extension loads.
+        /// </summary>
+        public static IxreLixPackage Start()
+        {
+            MainWindow = new Form();
+            MainWindow.Text = "Visual Studio (stand-in host)";
+            MainWindow.CreateControl();
+            Dte = new Dte("17.0", MainWindow);
+            Dte.CommandTable.Add(new NamedCommand("Tools.ConfigureIxreLix", ExtensionCommands.CommandSet, ExtensionCommands.IxreLixConfigure));
+            Dte.CommandTable.Add(new NamedCommand("Tools.ShowIxreLixValues", ExtensionCommands.CommandSet, ExtensionCommands.IxreLixToggleDisplay));
+            Package = new IxreLixPackage();
+            ((IServiceContainer)Package).AddService(typeof(SDTE), Dte);
+            typeof(IxreLixPackage).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Package, null);
+            return Package;
+        }
+
+        /// <summary>
+        /// The package's menu command with the given ID, from its own command service.
+        /// </summary>
+        public static OleMenuCommand Command(int id)
+        {
+            var service = (IMenuCommandService)((IServiceProvider)Package).GetService(typeof(IMenuCommandService));
+            return (OleMenuCommand)service.FindCommand(new CommandID(ExtensionCommands.CommandSet, id));
+        }
+
+        /// <summary>
+        /// Runs one command as the menu does: the status query, then the command itself.
+        /// </summary>
+        public static void Run(string name)
+        {
+            Console.WriteLine("> " + name);
+            if (name == "configure")
+                Command(ExtensionCommands.IxreLixConfigure).Invoke();
+            else if (name == "toggle")
+            {
+                var toggle = Command(ExtensionCommands.IxreLixToggleDisplay);
+                toggle.Invoke();
+                var status = toggle.OleStatus;
+                Console.WriteLine("toggle: " + (toggle.Checked ? "[x] checked" : "[ ] not checked"));
+            }
+            else
+                Console.WriteLine("unknown command: " + name);
+        }
+    }
+
+    /// <summary>
+    /// Plays the user at the screen: prints each window the extension opens, with its texts, and
+    /// closes it after a while.
+    /// </summary>
+    class DialogAnswerer : IDisposable
+    {
+        readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        readonly Dictionary<Form, DateTime> seen = new Dictionary<Form, DateTime>();
+
+        public DialogAnswerer(TimeSpan after)
+        {
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form == Host.MainWindow || !form.Visible)
+                        continue;
+                    if (!seen.ContainsKey(form))
+                    {
+                        seen[form] = DateTime.Now;
+                        Console.WriteLine("[window] " + form.GetType().Name);
+                        // A message box draws its text itself.
+                        var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        if (text != null)
+                            Console.WriteLine("    " + text.GetValue(form));
+                    }
+                    else if (DateTime.Now - seen[form] > after)
+                    {
+                        Console.WriteLine("[closed] " + form.GetType().Name);
+                        form.Close();
+                        break;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+}
