@@ -98,7 +98,7 @@ namespace IxreLix
 
                 ep.start_of_range = Math.Max(1, lineNumber - 40);
                 ep.end_of_range = Math.Min(numLines, lineNumber + 40);
-                ep.variables = new Dictionary<string, VarInfo>();
+                ep.variables = new Dictionary<string, LocalVariable>();
 
                 return ep;
             }

@@ -8,6 +8,6 @@ namespace IxreLix
     {
         public int start;
         public int end;
-        public Dictionary<string, zzdcz> values = new Dictionary<string, zzdcz>();
+        public Dictionary<string, LocalVariable> values = new Dictionary<string, LocalVariable>();
     }
 }

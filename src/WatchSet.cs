@@ -9,13 +9,13 @@ namespace IxreLix
     {
         public int start_of_range;
         public int end_of_range;
-        public Dictionary<string, VarInfo> variables = new Dictionary<string, VarInfo>();
+        public Dictionary<string, LocalVariable> variables = new Dictionary<string, LocalVariable>();
     }
 
-    class VarInfo
+    class LocalVariable
     {
-        public string text;
-        public bool is_correct;
-        public int err_pos;
+        public string Expression;
+        public bool Modified;
+        public int FirstLine;
     }
 }

@@ -136,6 +136,6 @@ namespace IxreLix
 	class LineRange
 	{
 		public int Start, End;
-		public Dictionary<string, zzbez> Variables = new Dictionary<string, zzbez>();
+		public Dictionary<string, LocalVariable> Variables = new Dictionary<string, LocalVariable>();
 	}
 }

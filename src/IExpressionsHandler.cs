@@ -19,12 +19,12 @@ namespace IxreLix
     /// <summary>
     /// Inline-value state implements these to react to debugger events and clear tags.
     /// </summary>
-    interface IStateHolder {
+    interface IExpressionsHandler {
 	bool WantsLocals();
 	/// <summary>
 	/// Receives the break position, an expression context and the local variables.
 	/// </summary>
-	void OnExpressionsDirty(uint LineNumber, uint Column, IDebugExpressionContext2 expressionContext, StructDebuggedVarInfo[] localVariables);
+	void OnExpressionsDirty(uint LineNumber, uint Column, IDebugExpressionContext2 expressionContext, LocalVariable[] localVariables);
 	void OnExitBreakMode();
 	void RemoveAllTags();
 	void HardReset();
