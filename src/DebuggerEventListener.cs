@@ -26,10 +26,9 @@ namespace IxreLix
         static readonly Guid localsFilterGuid =
             new Guid(zzcfz.zz1af4zz("WyspK V8 w Ky4 mXjArLi YtXC4 sJl ssL1omKl5cKzBaXl8qK15f"));
 
-        zzffz owner;
-        zze5z logger = new zze5z();
+        IxreLixPackage owner;
         System.Windows.Forms.Timer refreshTimer;
-        Dictionary<string, zzfez> taggers = new Dictionary<string, zzfez>();
+        Dictionary<string, IExpressionsHandler> taggers = new Dictionary<string, IExpressionsHandler>();
         DTE2 dte;
         IVsDebugger vsDebugger;
         SolutionEvents solutionEvents;
@@ -43,10 +42,10 @@ namespace IxreLix
 
         bool flag;
 
-        public DebuggerEventListener(zzffz owner)
+        public DebuggerEventListener(IxreLixPackage owner)
         {
             this.owner = owner;
-            zz149z.zz180z();
+            Settings.Load();
         }
 
         internal bool IsDarkTheme()
@@ -81,7 +80,7 @@ namespace IxreLix
             }
             catch (Exception ex)
             {
-                zze5z.zze9z(string.Format(
+                DebugLog.Log(string.Format(
                     zzcfz.zz1af4zz("P1 pi ZV 5dGW 1oGWBe bRl tYV4ZX l1ibWhr GVtaX GR ga 2 huZ10zGXQpdg.."),
                     ex.ToString()));
 
@@ -104,14 +103,14 @@ namespace IxreLix
 
         void OnSolutionEventFired()
         {
-            if (zz51z.zz54z) return;
-            try { RestorePendingState(); } catch (Exception ex) { zz51z.zz67z(ex); }
+            if (ErrorReportForm.IsDisabled) return;
+            try { RestorePendingState(); } catch (Exception ex) { ErrorReportForm.ReportError(ex); }
         }
 
         void OnDteEventFired()
         {
-            if (zz51z.zz54z) return;
-            try { zz149z.zz181z(); } catch (Exception ex) { zz51z.zz67z(ex); }
+            if (ErrorReportForm.IsDisabled) return;
+            try { Settings.ClearPendingPopups(); } catch (Exception ex) { ErrorReportForm.ReportError(ex); }
         }
 
 
@@ -119,7 +118,7 @@ namespace IxreLix
         /// Keys are lower-cased so that paths differing only in case map to the same tagger; every
         /// lookup lower-cases too.
         /// </summary>
-        internal void RegisterTagger(string pathname, zzfez tagger)
+        internal void RegisterTagger(string pathname, IExpressionsHandler tagger)
         { taggers[pathname.ToLower()] = tagger; }
 
         internal void UnregisterTagger(string pathname)
@@ -127,13 +126,13 @@ namespace IxreLix
 
         internal void RemoveAllTags()
         {
-            foreach (zzfez a in taggers.Values)
+            foreach (IExpressionsHandler a in taggers.Values)
                 a.RemoveAllTags();
         }
 
         internal void HardResetAll()
         {
-            foreach (zzfez a in taggers.Values)
+            foreach (IExpressionsHandler a in taggers.Values)
                 a.HardReset();
         }
 
@@ -147,7 +146,7 @@ namespace IxreLix
 
         public int Event(IDebugEngine2 pEngine, IDebugProcess2 pProcess, IDebugProgram2 pProgram, IDebugThread2 pThread, IDebugEvent2 pEvent, ref System.Guid riidEvent, uint dwAttrib)
         {
-            zze5z.zze9z(string.Format(zzcfz.zz1af4zz("Pm dta2JaZ0JnZWJnXlBab VxhSVpcZFpgX i c,b 15nbSEiGV9o axl0KXYn"), riidEvent));
+            DebugLog.Log(string.Format(zzcfz.zz1af4zz("Pm dta2JaZ0JnZWJnXlBab VxhSVpcZFpgX i c,b 15nbSEiGV9o axl0KXYn"), riidEvent));
 
             // The active thread is forgotten whenever an event comes from another thread, except
             // for the event type that must keep it, so later refreshes never use a stale thread.
@@ -156,7 +155,7 @@ namespace IxreLix
 
             // This check comes after the thread bookkeeping so the active thread stays accurate
             // even while handling is switched off.
-            if (zz51z.zz54z) return VSConstants.S_OK;
+            if (ErrorReportForm.IsDisabled) return VSConstants.S_OK;
 
             try
             {
@@ -175,12 +174,12 @@ namespace IxreLix
                     activeThread = pThread;
                     lastEventGuid = riidEvent;
 
-                    if (activeThread != null && zz149z.zz14dz && !zz149z.zz15dz
+                    if (activeThread != null && Settings.IsEnabled && !Settings.IsExpired
                         && taggers.Count > 0)
                     {
                         Stopwatch swRefresh = Stopwatch.StartNew();
                         int ret = UpdateTaggers(activeThread);
-                        zze5z.zze9z(string.Format(
+                        DebugLog.Log(string.Format(
                             zzcfz.zz1af4zz("SGc 9Xlt uYGBeaz5v Xmd t ISI Z b WhoZBl0KXZmbCc."),
                             swRefresh.ElapsedMilliseconds));
 
@@ -192,15 +191,15 @@ namespace IxreLix
             }
             catch (Exception ex)
             {
-                zze5z.zze9z(string.Format(
+                DebugLog.Log(string.Format(
                     zzcfz.zz1af4zz("Pmdta2 JaZ0Jn ZWJnX lBabVxh SV p cZFpgXi c , b15nbSE i G V9oaxl 0KXYZXGtabGFeXSc."),
                     riidEvent));
 
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
             finally
             {
-                zze5z.zze9z(string.Format(
+                DebugLog.Log(string.Format(
                     zzcfz.zz1af4zz("Pmdta 2JaZ0JnZ WJnXlBa bVx hSVp cZF pgXic ,b15nbSEiGV9oaxl 0KXY ZX2JnYmxhXl0n"),
                     riidEvent));
             }
@@ -215,11 +214,11 @@ namespace IxreLix
         /// </summary>
         static void RestorePendingState()
         {
-            if (zz149z.zz15fz)
+            if (Settings.WasPurchased)
             {
-                zz149z.zz18ez(true, false);
+                Settings.CheckTrial(true, false);
 
-                zz149z.zz15fz = false;
+                Settings.WasPurchased = false;
             }
         }
 
@@ -235,23 +234,23 @@ namespace IxreLix
         /// </summary>
         void OnRefreshTimerTick(object sender, EventArgs e)
         {
-            if (zz51z.zz54z) return;
+            if (ErrorReportForm.IsDisabled) return;
             try
             {
                 refreshTimer.Enabled = false;
                 Refresh();
 
             }
-            catch (Exception ex) { zz51z.zz67z(ex); }
+            catch (Exception ex) { ErrorReportForm.ReportError(ex); }
         }
 
         internal void Refresh()
-        { if (activeThread != null && zz149z.zz14dz && !zz149z.zz15dz) UpdateTaggers(activeThread); }
+        { if (activeThread != null && Settings.IsEnabled && !Settings.IsExpired) UpdateTaggers(activeThread); }
 
 
         internal void HardResetAndRefresh()
         {
-            foreach (zzfez tagger in taggers.Values)
+            foreach (IExpressionsHandler tagger in taggers.Values)
                 tagger.HardReset();
 
             Refresh();
@@ -281,7 +280,7 @@ namespace IxreLix
 
             if (dbg.CurrentStackFrame == null)
             {
-                zze5z.zze9z(zzcfz.zz1af4zz("XV5bbmBgX mtM XmtvYlxeQmdtXm t nWmUZY VpsG Wd oGTxua2teZ21MbVpcZD9rWmZeJw.."));
+                DebugLog.Log(zzcfz.zz1af4zz("XV5bbmBgX mtM XmtvYlxeQmdtXm t nWmUZY VpsG Wd oGTxua2teZ21MbVpcZD9rWmZeJw.."));
                 return 0;
             }
 
@@ -291,7 +290,7 @@ namespace IxreLix
             IDebugExpressionContext2 expressionContext = null;
             if (currentStackFrame.GetExpressionContext(out expressionContext) != VSConstants.S_OK)
             {
-                zze5z.zze9z(zzcfz.zz1af4zz("P1piZV5dG W1oGWBebRlecWl rXmxs Ymhn GVx oZ21ecW0n"));
+                DebugLog.Log(zzcfz.zz1af4zz("P1piZV5dG W1oGWBebRlecWl rXmxs Ymhn GVx oZ21ecW0n"));
                 return 0;
             }
 
@@ -300,7 +299,7 @@ namespace IxreLix
 
             if (currentStackFrame.GetCodeContext(out codeContext) != VSConstants.S_OK)
             {
-                zze5z.zze9z(zzcfz.zz1af4zz("R2gZXGhdXhlcaGdt X nF tJw.."));
+                DebugLog.Log(zzcfz.zz1af4zz("R2gZXGhdXhlcaGdt X nF tJw.."));
                 return 0;
             }
 
@@ -308,7 +307,7 @@ namespace IxreLix
             CONTEXT_INFO[] contextInfo = new CONTEXT_INFO[1];
             if (codeContext.GetInfo(enum_CONTEXT_INFO_FIELDS.CIF_FUNCTION, contextInfo) != VSConstants.S_OK)
             {
-                zze5z.zze9z(zzcfz.zz1af4zz("R2gZXGhnb V5xbRliZ1 9oJw.."));
+                DebugLog.Log(zzcfz.zz1af4zz("R2gZXGhnb V5xbRliZ1 9oJw.."));
                 return 0;
             }
 
@@ -323,23 +322,23 @@ namespace IxreLix
             // is updated, and the remembered file and function are cleared.
             if (codeContext.GetDocumentContext(out documentContext) != VSConstants.S_OK
                 || documentContext == null)
-                zze5z.zze9z(zzcfz.zz1af4zz("R2g ZX W hcbmZeZ20Z XGhnbV5xbSc."));
+                DebugLog.Log(zzcfz.zz1af4zz("R2g ZX W hcbmZeZ20Z XGhnbV5xbSc."));
             else
             {
                 if (documentContext.GetStatementRange(des, dee) != VSConstants.S_OK)
                 {
-                    zze5z.zze9z(zzcfz.zz1af4zz("R2gZbG1 abV5mXmdtGWtaZ2Be Jw.."));
+                    DebugLog.Log(zzcfz.zz1af4zz("R2gZbG1 abV5mXmdtGWtaZ2Be Jw.."));
                     return 0;
                 }
 
                 if (documentContext.GetName(enum_GETNAME_TYPE.GN_FILENAME, out caretFileName) != VSConstants.S_OK)
                 {
-                    zze5z.zze9z(zzcfz.zz1af4zz("R2gZbGhua1 xeGWla bWFnWmZeJw.."));
+                    DebugLog.Log(zzcfz.zz1af4zz("R2gZbGhua1 xeGWla bWFnWmZeJw.."));
                     return 0;
                 }
             }
 
-            zzfez tagger;
+            IExpressionsHandler tagger;
 
             string currentFunctionID = null;
             if (caretFileName != null)
@@ -359,7 +358,7 @@ namespace IxreLix
                     tagger.OnExitBreakMode();
                 else
                     tagger.OnExpressionsDirty(des[0].dwLine, des[0].dwColumn, expressionContext,
-                        tagger.WantsLocals() ? GetLocals(currentStackFrame) : new zzdcz[0]);
+                        tagger.WantsLocals() ? GetLocals(currentStackFrame) : new LocalVariable[0]);
 
             lastFunctionID = currentFunctionID;
             lastFileName = caretFileName;
@@ -367,7 +366,7 @@ namespace IxreLix
             return 0;
         }
 
-        zzdcz[] GetLocals(IDebugStackFrame2 stackFrame)
+        LocalVariable[] GetLocals(IDebugStackFrame2 stackFrame)
         {
             uint actualPropCount = 0;
 
@@ -379,42 +378,42 @@ namespace IxreLix
 
             // Name and type are requested for the locals filter; the enumerator's own count is
             // then read and used to size the buffer.
-            result = stackFrame.EnumProperties(enum_DEBUGPROP_INFO_FLAGS.DBGPROP_INFO_NAME | enum_DEBUGPROP_INFO_FLAGS.DBGPROP_INFO_TYPE, 10, ref filter, 1000, out propCount, out propertyInfoEnum);
+            result = stackFrame.EnumProperties(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME | enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE, 10, ref filter, 1000, out propCount, out propertyInfoEnum);
 
             if (result != (Int32)VSConstants.S_OK)
             {
-                zze5z.zze9z(string.Format(
+                DebugLog.Log(string.Format(
                     zzcfz.zz1af4zz("P 1piZV5dGW1oGWB ebRl CPm duZj 1e W25gSW toaV5 r bXJ C Z19o KzMZKXF0KTNRdic."),
                     result));
-                return new zzdcz[0];
+                return new LocalVariable[0];
             }
 
             if (propertyInfoEnum.GetCount(out propCount) != (Int32)VSConstants.S_OK)
             {
-                zze5z.zze9z(zzcfz.zz1af4zz("P1piZV5 dGW1 oGW BebR lCPmduZj1eW2 5gSWtoaV5rbX JCZ19oKx k8aG5nbSc."));
-                return new zzdcz[0];
+                DebugLog.Log(zzcfz.zz1af4zz("P1piZV5 dGW1 oGW BebR lCPmduZj1eW2 5gSWtoaV5rbX JCZ19oKx k8aG5nbSc."));
+                return new LocalVariable[0];
             }
 
             DEBUG_PROPERTY_INFO[] propInfo = new DEBUG_PROPERTY_INFO[propCount];
 
             if (propertyInfoEnum.Next(propCount, propInfo, out actualPropCount) != (Int32)VSConstants.S_OK)
             {
-                zze5z.zze9z(zzcfz.zz1af4zz("P 1piZV5dG W1oGW JtXmtabV4ZQ j5nbmY9XltuY El raGlea2 1yQmdfaCsn"));
-                return new zzdcz[0];
+                DebugLog.Log(zzcfz.zz1af4zz("P 1piZV5dG W1oGW JtXmtabV4ZQ j5nbmY9XltuY El raGlea2 1yQmdfaCsn"));
+                return new LocalVariable[0];
             }
 
             // The result is sized by how many entries Next actually returned, which can be fewer
             // than requested.
-            zzdcz[] ret = new zzdcz[actualPropCount];
+            LocalVariable[] ret = new LocalVariable[actualPropCount];
 
             for (int ii = 0; ii < actualPropCount; ii++)
             {
                 DEBUG_PROPERTY_INFO di = propInfo[ii];
 
-                ret[ii] = new zzdcz();
-                ret[ii].zzddz = di.bstrName;
+                ret[ii] = new LocalVariable();
+                ret[ii].Expression = di.bstrName;
                 // A null type is treated as not matching the suffix.
-                ret[ii].zzdez = di.bstrType != null && di.bstrType.EndsWith(zzcfz.zz1af4zz("Vg.."));
+                ret[ii].Modified = di.bstrType != null && di.bstrType.EndsWith(zzcfz.zz1af4zz("Vg.."));
             }
 
             return ret;

@@ -21,6 +21,12 @@ namespace IxreLix
         public static IxreLixPackage Instance { get; private set; }
 
         /// <summary>
+        /// The one debugger event listener; it hands the debugger's events to the handler
+        /// registered for each file.
+        /// </summary>
+        DebuggerEventListener listener;
+
+        /// <summary>
         /// Initialization, run by the shell once the package is sited.
         /// </summary>
         protected override void Initialize()
@@ -30,7 +36,7 @@ namespace IxreLix
             new DebugLog();
             DebugLog.Log("Initializing the package.");
             ((IServiceContainer)this).AddService(typeof(SID_InlineWatchEnsurePackageService), new EnsurePackageService(), true);
-            Settings.Load();
+            listener = new DebuggerEventListener(this);
             Settings.CheckTrial(false, false);
             ExtensionCommands.Initialize(this);
         }
@@ -41,19 +47,63 @@ namespace IxreLix
         }
 
         /// <summary>
-        /// The settings switched the values on.
+        /// Connects the listener to the DTE and the debugger, once, before the first handler.
         /// </summary>
-        public void Enable()
+        public void EnsureInitialized()
         {
-            DebugLog.Log("Values enabled.");
+            listener.zz115z();
+        }
+
+        public void EnsureEventsRegistered()
+        {
+            listener.zz115z();
         }
 
         /// <summary>
-        /// The settings switched the values off, or the trial expired.
+        /// Registers the handler of a file, replacing any earlier one.
+        /// </summary>
+        internal void ForceNewExpressionHandler(string fileName, IExpressionsHandler handler)
+        {
+            listener.RegisterTagger(fileName, handler);
+        }
+
+        public void UnForceExpressionHandler(string fileName)
+        {
+            listener.UnregisterTagger(fileName);
+        }
+
+        /// <summary>
+        /// Refreshes the values once, after the given delay.
+        /// </summary>
+        public void ConnectToPipe(int milliseconds)
+        {
+            listener.StartRefreshTimer(milliseconds);
+        }
+
+        public bool IsDarkTheme()
+        {
+            return listener.IsDarkTheme();
+        }
+
+        public void HardResetAll()
+        {
+            listener.HardResetAll();
+        }
+
+        /// <summary>
+        /// The settings switched the values on: they are shown again.
+        /// </summary>
+        public void Enable()
+        {
+            listener.Refresh();
+        }
+
+        /// <summary>
+        /// The settings switched the values off, or the trial expired: the values go.
         /// </summary>
         public void Disable()
         {
-            DebugLog.Log("Values disabled.");
+            listener.RemoveAllTags();
         }
 
         /// <summary>
@@ -61,7 +111,7 @@ namespace IxreLix
         /// </summary>
         public void Refresh()
         {
-            DebugLog.Log("Values refreshed.");
+            listener.Refresh();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace IxreLix
     {
         public static IDebuggerInternalAdapter AdaptDebuggerInternal(object debugger)
         {
-            var version = new Version(InlineWatch.GetDTE().Version);
+            var version = new Version(Utils.GetDte().Version);
 
             if (version.Major >= 11)
                 return new DebuggerInternal11Adapter((IDebuggerInternal11)debugger);

@@ -1,5 +1,6 @@
 // Stand-in for Visual Studio's automation model (EnvDTE's DTE2), as the stand-in host hands it
-// to the package. Only the members the extension calls do work; the others throw.
+// to the package: its version, main window, named commands, debugger and events. Only the
+// members the extension calls do work; the others throw.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace IxreLix.Host
         public string Version { get; set; }
         public object CommandBars => throw new NotImplementedException();
         public EnvDTE.Windows Windows => throw new NotImplementedException();
-        public EnvDTE.Events Events => throw new NotImplementedException();
+        public EnvDTE.Events Events { get; } = new Events();
         public EnvDTE.AddIns AddIns => throw new NotImplementedException();
         public EnvDTE.Window MainWindow { get; }
         public EnvDTE.Window ActiveWindow => throw new NotImplementedException();
@@ -55,7 +56,7 @@ namespace IxreLix.Host
         public EnvDTE.ContextAttributes ContextAttributes => throw new NotImplementedException();
         public EnvDTE.SourceControl SourceControl => throw new NotImplementedException();
         public bool SuppressUI { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public EnvDTE.Debugger Debugger => throw new NotImplementedException();
+        public EnvDTE.Debugger Debugger { get; set; }
         public string Edition => throw new NotImplementedException();
         public EnvDTE80.ToolWindows ToolWindows => throw new NotImplementedException();
         public void Quit() => throw new NotImplementedException();
@@ -65,6 +66,64 @@ namespace IxreLix.Host
         public EnvDTE.wizardResult LaunchWizard(string VSZFile, ref object[] ContextParams) => throw new NotImplementedException();
         public string SatelliteDllPath(string Path, string Name) => throw new NotImplementedException();
         public uint GetThemeColor(EnvDTE80.vsThemeColors Element) => throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// The events the extension hooks: the solution's and the environment's.
+    /// </summary>
+    public class Events : EnvDTE.Events
+    {
+        public EnvDTE.CommandBarEvents get_CommandBarEvents(object CommandBarControl) => throw new NotImplementedException();
+        public EnvDTE.CommandEvents get_CommandEvents(string Guid, int ID) => throw new NotImplementedException();
+        public EnvDTE.SelectionEvents SelectionEvents => throw new NotImplementedException();
+        public EnvDTE.SolutionEvents SolutionEvents { get; } = new SolutionEvents();
+        public EnvDTE.BuildEvents BuildEvents => throw new NotImplementedException();
+        public EnvDTE.WindowEvents get_WindowEvents(EnvDTE.Window WindowFilter) => throw new NotImplementedException();
+        public EnvDTE.OutputWindowEvents get_OutputWindowEvents(string Pane) => throw new NotImplementedException();
+        public EnvDTE.FindEvents FindEvents => throw new NotImplementedException();
+        public EnvDTE.TaskListEvents get_TaskListEvents(string Filter) => throw new NotImplementedException();
+        public EnvDTE.DTEEvents DTEEvents { get; } = new DTEEvents();
+        public EnvDTE.DocumentEvents get_DocumentEvents(EnvDTE.Document Document) => throw new NotImplementedException();
+        public EnvDTE.ProjectItemsEvents SolutionItemsEvents => throw new NotImplementedException();
+        public EnvDTE.ProjectItemsEvents MiscFilesEvents => throw new NotImplementedException();
+        public EnvDTE.DebuggerEvents DebuggerEvents => throw new NotImplementedException();
+        public EnvDTE.TextEditorEvents get_TextEditorEvents(EnvDTE.TextDocument TextDocumentFilter) => throw new NotImplementedException();
+        public object GetObject(string Name) => throw new NotImplementedException();
+    }
+
+    public class SolutionEvents : EnvDTE.SolutionEvents
+    {
+        public event EnvDTE._dispSolutionEvents_OpenedEventHandler Opened;
+        public event EnvDTE._dispSolutionEvents_AfterClosingEventHandler AfterClosing;
+        public event EnvDTE._dispSolutionEvents_BeforeClosingEventHandler BeforeClosing;
+        public event EnvDTE._dispSolutionEvents_QueryCloseSolutionEventHandler QueryCloseSolution;
+        public event EnvDTE._dispSolutionEvents_RenamedEventHandler Renamed;
+        public event EnvDTE._dispSolutionEvents_ProjectAddedEventHandler ProjectAdded;
+        public event EnvDTE._dispSolutionEvents_ProjectRemovedEventHandler ProjectRemoved;
+        public event EnvDTE._dispSolutionEvents_ProjectRenamedEventHandler ProjectRenamed;
+
+        public void RaiseOpened()
+        {
+            Opened?.Invoke();
+        }
+
+        public void RaiseAfterClosing()
+        {
+            AfterClosing?.Invoke();
+        }
+    }
+
+    public class DTEEvents : EnvDTE.DTEEvents
+    {
+        public event EnvDTE._dispDTEEvents_OnBeginShutdownEventHandler OnBeginShutdown;
+        public event EnvDTE._dispDTEEvents_OnStartupCompleteEventHandler OnStartupComplete;
+        public event EnvDTE._dispDTEEvents_ModeChangedEventHandler ModeChanged;
+        public event EnvDTE._dispDTEEvents_OnMacrosRuntimeResetEventHandler OnMacrosRuntimeReset;
+
+        public void RaiseOnBeginShutdown()
+        {
+            OnBeginShutdown?.Invoke();
+        }
     }
 
     /// <summary>

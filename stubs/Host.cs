@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -17,10 +18,11 @@ namespace IxreLix.Host
     {
         public static Form MainWindow;
         public static Dte Dte;
+        public static Debugger Debugger;
         public static IxreLixPackage Package;
 
         /// <summary>
-        /// Usage: IxreLix.Host.exe [configure | toggle] ...
+        /// Usage: IxreLix.Host.exe [configure | toggle | break FILE LINE [FUNCTION]] ...
         /// Every window the extension opens is listed; the host answers it (closes it) after
         /// IXRELIX_HOST_ANSWER_AFTER seconds, 5 by default.
         /// </summary>
@@ -32,8 +34,17 @@ namespace IxreLix.Host
                 seconds = 5;
             var answerer = new DialogAnswerer(TimeSpan.FromSeconds(seconds));
             Start();
-            foreach (var command in args)
-                Run(command);
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "break" && i + 2 < args.Length)
+                {
+                    int count = args.Length > i + 3 && !IsCommand(args[i + 3]) ? 3 : 2;
+                    Break(args[i + 1], int.Parse(args[i + 2]), count == 3 ? args[i + 3] : "main");
+                    i += count;
+                }
+                else
+                    Run(args[i]);
+            }
             while (Application.OpenForms.Count > 1)
             {
                 Application.DoEvents();
@@ -52,12 +63,36 @@ namespace IxreLix.Host
             MainWindow.Text = "Visual Studio (stand-in host)";
             MainWindow.CreateControl();
             Dte = new Dte("17.0", MainWindow);
+            Debugger = new Debugger();
+            Dte.Debugger = new DteDebugger(Debugger);
             Dte.CommandTable.Add(new NamedCommand("Tools.ConfigureIxreLix", ExtensionCommands.CommandSet, ExtensionCommands.IxreLixConfigure));
             Dte.CommandTable.Add(new NamedCommand("Tools.ShowIxreLixValues", ExtensionCommands.CommandSet, ExtensionCommands.IxreLixToggleDisplay));
             Package = new IxreLixPackage();
             ((IServiceContainer)Package).AddService(typeof(SDTE), Dte);
+            ((IServiceContainer)Package).AddService(typeof(SVsShellDebugger), Debugger);
             typeof(IxreLixPackage).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Package, null);
             return Package;
+        }
+
+        static bool IsCommand(string arg)
+        {
+            return arg == "configure" || arg == "toggle" || arg == "break";
+        }
+
+        /// <summary>
+        /// The debuggee stops at a breakpoint at the 1-based line of a file, and the log lines the
+        /// extension wrote while handling it are printed.
+        /// </summary>
+        public static void Break(string file, int line, string function)
+        {
+            Console.WriteLine("> break " + file + " " + line + " " + function);
+            // What the editor's tagger provider does when a code file opens.
+            Package.EnsureInitialized();
+            Package.EnsureEventsRegistered();
+            var before = DebugLog.GetAll().Split('\n').Length;
+            Debugger.Break(new Frame(file, function, line - 1, 0));
+            foreach (var logged in DebugLog.GetAll().Split('\n').Skip(before))
+                Console.WriteLine("log: " + logged);
         }
 
         /// <summary>
