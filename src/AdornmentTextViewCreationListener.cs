@@ -9,13 +9,11 @@ using Microsoft.VisualStudio.Text.Formatting;
 using Microsoft.VisualStudio.Text.Tagging;
 using Microsoft.VisualStudio.Utilities;
 using Microsoft.VisualStudio.Shell;
-using Microsoft.VisualStudio.LanguageServices;
 using System.Diagnostics;
 using EnvDTE;
 using EnvDTE80;
 using Microsoft.VisualStudio.Debugger.Interop;
 using Microsoft.VisualStudio;
-using Microsoft.VisualStudio.Text.Editor.OverviewMargin;
 
 using System.Security.Policy;
 using System.Security.Cryptography;
@@ -49,25 +47,25 @@ namespace IxreLix
 
         public void TextViewCreated(IWpfTextView textView)
         {
-          // While GlobalCatch.Catching is set, new views get no controller.
-          if (GlobalCatch.Catching) return;
+          // While the extension is disabled, new views get no controller.
+          if (ErrorReportForm.IsDisabled) return;
           try
           {
-            Utils.Trace(Resources.AuxSvcsControllerTextViewCreated);
+            DebugLog.Log(Properties.Resources.AuxSvcsControllerTextViewCreated);
 
             // The package service is called before the Controller is built, so the host package is
             // ready first.
             IInlineWatchEnsurePackage svc = ServiceProvider.GlobalProvider.GetService(typeof(SID_InlineWatchEnsurePackageService)) as IInlineWatchEnsurePackage;
             svc.GetSomething();
 
-            Controller c = new Controller(textView);
+            zz9bz c = new zz9bz(textView);
 
-            Utils.Trace(Resources.AuxSvcsControllerTextViewCreatedEnd);
+            DebugLog.Log(Properties.Resources.AuxSvcsControllerTextViewCreatedEnd);
           }
           catch (Exception ex)
           {
-            // Exceptions go to GlobalCatch.UExc instead of reaching the editor.
-            GlobalCatch.UExc(ex);
+            // Exceptions go to the crash report instead of reaching the editor.
+            ErrorReportForm.ReportError(ex);
           }
         }
       }

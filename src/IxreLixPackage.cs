@@ -27,6 +27,12 @@ namespace IxreLix
         DebuggerEventListener listener;
 
         /// <summary>
+        /// The pipe to a test harness: ValueTagger writes the displayed values to it while the
+        /// harness's DTE global exists, and connects it on its first write.
+        /// </summary>
+        internal readonly NamedPipeClientStream QAPipe = new NamedPipeClientStream(".", "IxreLixQA", PipeDirection.Out);
+
+        /// <summary>
         /// Initialization, run by the shell once the package is sited.
         /// </summary>
         protected override void Initialize()

@@ -20,6 +20,7 @@ namespace IxreLix
 	using Microsoft.VisualStudio.Text.Tagging;
 
 	using Timer = System.Windows.Forms.Timer;
+	using EncodedStrings = Licensing;
 
 	/// <summary>
 	/// The tagger's only job is to return ValueTags for each identifier in the text
@@ -54,7 +55,7 @@ namespace IxreLix
 		 enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_BASECLASS |
 		 enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_INTERFACE |
 		 enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_INNERCLASS |
-		 enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_MOSTDERIVED);
+		 enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_MOSTDERIVEDCLASS);
 
 		internal TimeSpan StaleValuePeriodSeconds = TimeSpan.FromSeconds(0.4);
 
@@ -69,7 +70,12 @@ namespace IxreLix
 		private bool CanMakeOneStepExecutionThisCallstack = true;
 
 		private static Regex localDeclarationRegex = new Regex(EncodedStrings.Decode("V1VsJF9oa1VsI1Uh"));
-		public static TaggerSharedState SharedState = new TaggerSharedState();
+		public static EmptyComponent SharedState = new EmptyComponent();
+		/// <summary>
+		/// The provider tag of every value adornment: the Controller asks each line for the
+		/// adornment tags under it.
+		/// </summary>
+		internal static readonly object _dummy_ui = new object();
 		/// <summary>
 		/// Static, so shared by every tagger.
 		/// </summary>
@@ -99,12 +105,12 @@ namespace IxreLix
 			this.View = textView;
 
 			// Every handler also returns early when this flag is set.
-			if(Common.DebugDetach)
+			if(ErrorReportForm.IsDisabled)
 				return;
 
 			try
 			{
-				Logger.LogEvents(EncodedStrings.Decode("PGhnbG1uXG1iZ2 AZT1p lbl5NWmBgXmsnJyc."));
+				DebugLog.Log(EncodedStrings.Decode("PGhnbG1uXG1iZ2 AZT1p lbl5NWmBgXmsnJyc."));
 
 				// Intialize our CodeChanged and other events
 				this.TextBuffer.Changed += CodeChanged;
@@ -112,7 +118,7 @@ namespace IxreLix
 				ITextDocument doc = buffer.Properties.GetProperty(typeof(ITextDocument)) as ITextDocument;
 				this.FileName = doc.FilePath;
 
-				Logger.LogEvents(String.Format(EncodedStrings.Decode("GRlfaGsZ dCl2Jycn"), this.FileName));
+				DebugLog.Log(String.Format(EncodedStrings.Decode("GRlfaGsZ dCl2Jycn"), this.FileName));
 
 				this.Dte = IxreLixPackage.Instance.GetServiceObject(typeof(SDTE)) as DTE2;
 
@@ -128,43 +134,43 @@ namespace IxreLix
 				IxreLixPackage.Instance.ForceNewExpressionHandler(this.FileName, this);
 				IxreLixPackage.Instance.ConnectToPipe(100);
 
-				Logger.LogEvents(EncodedStrings.Decode("T1p lbl5NWm BgXms ZX GhnbG1rbl xtYmhnGV1oZ14nJyc."));
+				DebugLog.Log(EncodedStrings.Decode("T1p lbl5NWm BgXms ZX GhnbG1rbl xtYmhnGV1oZ14nJyc."));
 			}
 			catch (Exception x)
 			{
-				Common.LogException(x);
+				ErrorReportForm.ReportError(x);
 			}
 		}
 
 		void CodeChanged(Object sender, TextContentChangedEventArgs e)
 		{
-			if(Common.DebugDetach)
+			if(ErrorReportForm.IsDisabled)
 				return;
 			try
 			{
-				Logger.LogEvents(String.Format(EncodedStrings.Decode("WFtuX19 ea1g8YVpn YF 5d GV 9oaxl0KXYnJyc."), this.FileName));
+				DebugLog.Log(String.Format(EncodedStrings.Decode("WFtuX19 ea1g8YVpn YF 5d GV 9oaxl0KXYnJyc."), this.FileName));
 				this.EdittedSinceLastBreak = true;
-				Logger.LogEvents(String.Format(EncodedStrings.Decode("WFtuX19ea1g8YVpnYF 5d GV9oax l0KXY ZX2JnYmxhXl0n"), this.FileName));
+				DebugLog.Log(String.Format(EncodedStrings.Decode("WFtuX19ea1g8YVpnYF 5d GV9oax l0KXY ZX2JnYmxhXl0n"), this.FileName));
 			}
 			catch (Exception x)
 			{
-				Common.LogException(x);
+				ErrorReportForm.ReportError(x);
 			}
 		}
 
 		void ViewClosed(Object sender, EventArgs e)
 		{
-			if(Common.DebugDetach)
+			if(ErrorReportForm.IsDisabled)
 				return;
 			try
 			{
-				Logger.LogEvents(String.Format(EncodedStrings.Decode("WG1ecW1PYl5wWDx la GxeXRlfaG sZdCl2Jycn"), this.FileName));
+				DebugLog.Log(String.Format(EncodedStrings.Decode("WG1ecW1PYl5wWDx la GxeXRlfaG sZdCl2Jycn"), this.FileName));
 				IxreLixPackage.Instance.UnForceExpressionHandler(this.FileName);
-				Logger.LogEvents(String.Format(EncodedStrings.Decode("WG1ecW1PYl5 w WDxlaGxeXRlf aGs Zd C l 2GV9iZ2JsYV5dJw.."), this.FileName));
+				DebugLog.Log(String.Format(EncodedStrings.Decode("WG1ecW1PYl5 w WDxlaGxeXRlf aGs Zd C l 2GV9iZ2JsYV5dJw.."), this.FileName));
 			}
 			catch (Exception x)
 			{
-				Common.LogException(x);
+				ErrorReportForm.ReportError(x);
 			}
 		}
 
@@ -193,12 +199,12 @@ namespace IxreLix
 
 		public void OnExpressionsDirty(uint statementLineNumber, uint statementColumn, IDebugExpressionContext2 expressionContext, LocalVariable[] localVariables)
 		{
-			if(Common.DebugDetach)
+			if(ErrorReportForm.IsDisabled)
 				return;
 
 			try
 			{
-				Logger.LogEvents(String.Format(EncodedStrings.Decode("SGc, cWlrXmxs YmhnbD 1ia21 y Mxl0KX YzdC p2 M3QrdicnJw.."), this.FileName, statementLineNumber, statementColumn));
+				DebugLog.Log(String.Format(EncodedStrings.Decode("SGc, cWlrXmxs YmhnbD 1ia21 y Mxl0KX YzdC p2 M3QrdicnJw.."), this.FileName, statementLineNumber, statementColumn));
 
 				// Start with a clean slate
 				StopRetryingExpressionEvaluations();
@@ -224,7 +230,7 @@ namespace IxreLix
 					&& this.MinLineToParse <= this.LastLineNumberEvaluated
 					&& this.LastLineNumberEvaluated <= this.MaxLineToParse)
 				{
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("TFxoaV4ZX2h r GXQpdhlrXmZaYmdsGW1hXh l sWmZeGV9oaxl l YmdeGXQ qdjMZdCt2GW 1oGXQsdg.."), this.FileName, this.LastLineNumberEvaluated, this.MinLineToParse, this.MaxLineToParse));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("TFxoaV4ZX2h r GXQpdhlrXmZaYmdsGW1hXh l sWmZeGV9oaxl l YmdeGXQ qdjMZdCt2GW 1oGXQsdg.."), this.FileName, this.LastLineNumberEvaluated, this.MinLineToParse, this.MaxLineToParse));
 				}
 				else
 				{
@@ -235,13 +241,13 @@ namespace IxreLix
 
 				// After two slow lookups, a fresh range is taken only from the scope map or the
 				// line window.
-				if (this.MinLineToParse == -1 && Settings.TooManyErrors >= 2)
+				if (this.MinLineToParse == -1 && Settings.PendingPinnedPopups >= 2)
 				{
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("QmBnaG tiZ 2AZP GhdXj1 IRhl faGsZd Cl2GV1uXhltaBle cVxebGxi b14ZZVpgbCc."), this.FileName));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("QmBnaG tiZ 2AZP GhdXj1 IRhl faGsZd Cl2GV1uXhltaBle cVxebGxi b14ZZVpgbCc."), this.FileName));
 				}
 				else if (MinLineToParse == -1)
 				{
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("RWhoZ GJnYBluaRk 8aF1ePUh GGV 9 oaxl0 KXYnJyc."), this.FileName));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("RWhoZ GJnYBluaRk 8aF1ePUh GGV 9 oaxl0 KXYnJyc."), this.FileName));
 
 					#region Determine the bounds of the current function
 
@@ -278,24 +284,24 @@ namespace IxreLix
 						}
 						else
 						{
-							Logger.LogEvents(String.Format(EncodedStrings.Decode("Qm1 eZkhpXmt a bW JoZ 2wnSGl eZz9iZV4ZX1pi ZW5r XhlfaGsZdCl2"), this.FileName));
+							DebugLog.Log(String.Format(EncodedStrings.Decode("Qm1 eZkhpXmt a bW JoZ 2wnSGl eZz9iZV4ZX1pi ZW5r XhlfaGsZdCl2"), this.FileName));
 						}
 
 						if (element == null)
 						{
 							if (window != null)
-								Logger.LogEvents(String.Format(EncodedStrings.Decode("PGhdXj1IRhlla Gh k bmkZ X1piZW5rXhlfaGsZdCl2"), this.FileName));
+								DebugLog.Log(String.Format(EncodedStrings.Decode("PGhdXj1IRhlla Gh k bmkZ X1piZW5rXhlfaGsZdCl2"), this.FileName));
 						}
 						else if (element.Kind != vsCMElement.vsCMElementFunction)
 						{
-							Logger.LogEvents(String.Format(EncodedStrings.Decode("PGhdXj1 IRhlmYmxmWm1cYR lfaG s Z dCl2Mxl0K n YZb WgZd Ct2GSFk YmddGXQsdiI."), this.FileName, element.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, element.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, element.Kind.ToString()));
+							DebugLog.Log(String.Format(EncodedStrings.Decode("PGhdXj1 IRhlmYmxmWm1cYR lfaG s Z dCl2Mxl0K n YZb WgZd Ct2GSFk YmddGXQsdiI."), this.FileName, element.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, element.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, element.Kind.ToString()));
 						}
 						else
 						{
 							MinLineToParse = element.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1;
 							MaxLineToParse = element.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line;
 							MethodNameAtLastBreak = element.FullName;
-							Logger.LogEvents(String.Format(EncodedStrings.Decode("PGhd Xj1I RhllaG h kbmk ZbG5c XF5sb Bl faG s Z dCl2 Mxl0 K nYZb WgZdCt2G SFkYmdd GXQsdjMZdC12NBl0LnYi"), this.FileName, MinLineToParse, MaxLineToParse, element.Kind.ToString(), element.Name, element.FullName));
+							DebugLog.Log(String.Format(EncodedStrings.Decode("PGhd Xj1I RhllaG h kbmk ZbG5c XF5sb Bl faG s Z dCl2 Mxl0 K nYZb WgZdCt2G SFkYmdd GXQsdjMZdC12NBl0LnYi"), this.FileName, MinLineToParse, MaxLineToParse, element.Kind.ToString(), element.Name, element.FullName));
 
 							// Keeps the bound a valid line index in the current snapshot.
 							MaxLineToParse = Math.Min(MaxLineToParse, this.TextBuffer.CurrentSnapshot.LineCount - 1);
@@ -303,14 +309,14 @@ namespace IxreLix
 					}
 					catch (Exception ex)
 					{
-						Logger.LogEvents(String.Format(EncodedStrings.Decode("P Gh dXj1IRhl laGhkbm kZXnFcX mltYmhnGV9oa xl0KX YzGXQqdg.."), this.FileName, ex.ToString()));
+						DebugLog.Log(String.Format(EncodedStrings.Decode("P Gh dXj1IRhl laGhkbm kZXnFcX mltYmhnGV9oa xl0KX YzGXQqdg.."), this.FileName, ex.ToString()));
 					}
 					watch.Stop();
 
 					// Multiplying before dividing keeps sub-second precision. For example,
 					// 25,000,000 ticks at a frequency of 10,000,000 gives 2500 ms.
 					long timeMs = watch.ElapsedTicks * 1000 / Stopwatch.Frequency;
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("PGhdXj1IRh l la Ghkbm k ZX2hrGXQpd hltaG hk GXQqdmZsAw.."), FileName, timeMs));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("PGhdXj1IRh l la Ghkbm k ZX2hrGXQpd hltaG hk GXQqdmZsAw.."), FileName, timeMs));
 
 					// Moves the start time forward by the lookup time, so a slow code model lookup
 					// does not use up the 20-second window checked further down.
@@ -318,7 +324,7 @@ namespace IxreLix
 					// A lookup over 10 s counts as an error. Once the count reaches 2, the check
 					// above skips the code model lookup for every later break.
 					if (timeMs > 10000)
-						Settings.TooManyErrors++;
+						Settings.PendingPinnedPopups++;
 
 					#endregion
 				}
@@ -333,7 +339,7 @@ namespace IxreLix
 					MinLineToParse = range.Start - 1;
 					MaxLineToParse = (range.End == -1 ? snapshotLineCount : range.End) - 1;
 
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("SV prbF5rGV9oa xl0KXYZZWJ nXhl0KnYZbFpybDMZdCt2GW 1oGXQsdg.."), this.FileName, statementLineNumber, MinLineToParse, MaxLineToParse));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("SV prbF5rGV9oa xl0KXYZZWJ nXhl0KnYZbFpybDMZdCt2GW 1oGXQsdg.."), this.FileName, statementLineNumber, MinLineToParse, MaxLineToParse));
 				}
 
 				if (MinLineToParse == -1)
@@ -341,10 +347,10 @@ namespace IxreLix
 					MinLineToParse = Math.Max(0, LastLineNumberEvaluated - 40);
 					MaxLineToParse = Math.Min(LastLineNumberEvaluated + 40, this.TextBuffer.CurrentSnapshot.LineCount - 1);
 
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("P1plZVtaXGQZX2 hrG X Q p dhl lYmdeGXQq djMZdCt2GW1oGXQsdg.."), this.FileName, LastLineNumberEvaluated, MinLineToParse, MaxLineToParse));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("P1plZVtaXGQZX2 hrG X Q p dhl lYmdeGXQq djMZdCt2GW1oGXQsdg.."), this.FileName, LastLineNumberEvaluated, MinLineToParse, MaxLineToParse));
 				}
 
-				InlineWatchService.Instance.SetCurrentMethod(this.FileName, this.MethodNameAtLastBreak);
+				zz11dz.Instance.zz13bz(this.FileName, this.MethodNameAtLastBreak);
 
 				#region Locate locals and rebuild map if needed
 
@@ -415,7 +421,7 @@ namespace IxreLix
 								InlineWatchItem item = GetExpressionMark(expression, line, i, ref numIdentifiersFound);
 								item.SpanLineNumbers.Add(i);
 
-								Logger.LogEvents(String.Format(EncodedStrings.Decode("P 2huZ10ZdCl2 GW hnG WViZ 14Z dCp2Aw.."), expression, i));
+								DebugLog.Log(String.Format(EncodedStrings.Decode("P 2huZ10ZdCl2 GW hnG WViZ 14Z dCp2Aw.."), expression, i));
 
 								// A call also gets an entry for its main identifier
 								if (expression.EndsWith(EncodedStrings.Decode("ISI.")))
@@ -423,13 +429,13 @@ namespace IxreLix
 									InlineWatchItem secondTryItem = GetExpressionMark(item.MainIdentifier, line, i, ref numIdentifiersFound);
 									secondTryItem.SpanLineNumbers.Add(i);
 
-									Logger.LogEvents(String.Format(EncodedStrings.Decode("P2huZ10ZdCl2 GSFbWmxeQl1 eZ21iX2Je ayIZaGcZZW Jn Xhl0KnYD"), item.MainIdentifier, i));
+									DebugLog.Log(String.Format(EncodedStrings.Decode("P2huZ10ZdCl2 GSFbWmxeQl1 eZ21iX2Je ayIZaGcZZW Jn Xhl0KnYD"), item.MainIdentifier, i));
 								}
 							}
 						}
 					}
 
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("P2huZ10Zd Cl2GV 5xaWte bGxiaGchbCIZW15tc F5 e ZxllYmdeGX Qqdh laZ10Z ZWJnXhl0K3YD"), numIdentifiersFound, MinLineToParse, MaxLineToParse));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("P2huZ10Zd Cl2GV 5xaWte bGxiaGchbCIZW15tc F5 e ZxllYmdeGX Qqdh laZ10Z ZWJnXhl0K3YD"), numIdentifiersFound, MinLineToParse, MaxLineToParse));
 
 					// &= means that once this flag is false it stays false for the life of the
 					// tagger. It stays true only while no identifiers are found and the break is
@@ -463,11 +469,11 @@ namespace IxreLix
 
 				PerformExpressionEvaluations(expressionContext);
 
-				Logger.LogEvents(EncodedStrings.Decode("SGc,c W l rXm xs YmhnbD1ia21yGV9iZ2 JsYV5dJw.."));
+				DebugLog.Log(EncodedStrings.Decode("SGc,c W l rXm xs YmhnbD1ia21yGV9iZ2 JsYV5dJw.."));
 			}
 			catch (Exception x)
 			{
-				Common.LogException(x);
+				ErrorReportForm.ReportError(x);
 			}
 		}
 
@@ -522,14 +528,14 @@ namespace IxreLix
 				{
 					foreach (IAdornmentLayerElement element in layer.Elements)
 					{
-						ValueAdornment adornment = element.Adornment as ValueAdornment;
+						zz90z adornment = element.Adornment as zz90z;
 						if (adornment != null)
-							adornment.SetValuesStale(isStale);
+							adornment.zz9az(isStale);
 					}
 				}
 			}
 
-			InlineWatchService.Instance.SetValuesStale(isStale);
+			zz11dz.Instance.zz9az(isStale);
 		}
 
 		private void QAPipeTimerTick(object sender, EventArgs e)
@@ -554,9 +560,9 @@ namespace IxreLix
 				{
 					foreach (IAdornmentLayerElement element in layer.Elements)
 					{
-						ValueAdornment adornment = element.Adornment as ValueAdornment;
+						zz90z adornment = element.Adornment as zz90z;
 						if (adornment != null)
-							entries.Add(new AdornmentEntry() { Position = adornment.Payload._end, value = adornment.Payload._value });
+							entries.Add(new AdornmentEntry() { Position = adornment.zz91z._end, value = adornment.zz91z._value });
 					}
 				}
 			}
@@ -598,19 +604,19 @@ namespace IxreLix
 
 		public void OnExitBreakMode()
 		{
-			if (Common.DebugDetach)
+			if (ErrorReportForm.IsDisabled)
 				return;
 
 			try
 			{
-				Logger.LogEvents(EncodedStrings.Decode("SGc,cWJ tO2teW mRGaF1eJycn"));
+				DebugLog.Log(EncodedStrings.Decode("SGc,cWJ tO2teW mRGaF1eJycn"));
 				DoneWithExpressionEvaluations();
 				StartStaleTimer();
-				Logger.LogEvents(EncodedStrings.Decode("SG c,c WJ tO2teWmRGaF1eG V9iZ2JsYV5dJw.."));
+				DebugLog.Log(EncodedStrings.Decode("SG c,c WJ tO2teWmRGaF1eG V9iZ2JsYV5dJw.."));
 			}
 			catch (Exception x)
 			{
-				Common.LogException(x);
+				ErrorReportForm.ReportError(x);
 			}
 		}
 
@@ -640,7 +646,7 @@ namespace IxreLix
 
 		private void StaleTimerTick(object sender, EventArgs e)
 		{
-			Logger.LogEvents(EncodedStrings.Decode("T1plbl 5NWmBgXmsnW G1i Zl5r WE1iXGQ."));
+			DebugLog.Log(EncodedStrings.Decode("T1plbl 5NWmBgXmsnW G1i Zl5r WE1iXGQ."));
 			// Forms timers repeat, so each tick stops its own timer before acting.
 			StopRetryingExpressionEvaluations();
 
@@ -677,7 +683,7 @@ namespace IxreLix
 		/// <param name="expressionContext"></param>
 		private void PerformExpressionEvaluations(IDebugExpressionContext2 expressionContext)
 		{
-			Logger.LogEvents(EncodedStrings.Decode("TG 1aa21AXm1PWmVuXmxQa GtkXmsn"));
+			DebugLog.Log(EncodedStrings.Decode("TG 1aa21AXm1PWmVuXmxQa GtkXmsn"));
 			CurrentLocalIdentifierState = new LocalIdentifierState(expressionContext);
 
 			// Input priority lets pending user input run between evaluation slices.
@@ -687,7 +693,7 @@ namespace IxreLix
 
 		private void DoneWithExpressionEvaluations()
 		{
-			Logger.LogEvents(EncodedStrings.Decode("TG1 oaUBebU9aZ W5ebFBoa2R eayc."));
+			DebugLog.Log(EncodedStrings.Decode("TG1 oaUBebU9aZ W5ebFBoa2R eayc."));
 			CurrentLocalIdentifierState = null;
 		}
 
@@ -696,21 +702,21 @@ namespace IxreLix
 		/// </summary>
 		private void EvaluateSubExpressions()
 		{
-			if (Common.DebugDetach)
+			if (ErrorReportForm.IsDisabled)
 				return;
 
 			try
 			{
 				if (CurrentLocalIdentifierState != null)
 				{
-					Logger.LogEvents(EncodedStrings.Decode("S Gd CXWVeGVxaZ W JnYBlAXm1P WmVuXmxQaGt kX m tFaGhpJw.."));
+					DebugLog.Log(EncodedStrings.Decode("S Gd CXWVeGVxaZ W JnYBlAXm1P WmVuXmxQaGt kX m tFaGhpJw.."));
 					evaluateParseStatement();
 
 					// Keys are added only for WatchItems entries, so equal counts mean every item
 					// has been handled in this round.
 					if (CurrentLocalIdentifierState.EvaluatedKeys.Count == WatchItems.Count)
 					{
-						Logger.LogEvents(EncodedStrings.Decode("SG dCX W VeGVxlXlprYmdg GXBo a2ReaxlsbVptXic."));
+						DebugLog.Log(EncodedStrings.Decode("SG dCX W VeGVxlXlprYmdg GXBo a2ReaxlsbVptXic."));
 
 						CurrentLocalIdentifierState = null;
 
@@ -730,7 +736,7 @@ namespace IxreLix
 			{
 				// Any exception ends the round; no further slices are queued.
 				CurrentLocalIdentifierState = null;
-				Common.LogException(x);
+				ErrorReportForm.ReportError(x);
 			}
 		}
 
@@ -803,7 +809,7 @@ namespace IxreLix
 					int idEnd = idStart + 1;
 					string guardedIdentifier = expression.Substring(idEnd, expression.Length - idStart - 3);
 
-					if (Settings.SmellsLikeMethod(guardedIdentifier))
+					if (Settings.IsAccessor(guardedIdentifier))
 					{
 						// Walks back over '.', '-' and '>' characters, and only the two separators
 						// tested below are accepted.
@@ -853,7 +859,7 @@ namespace IxreLix
 					IDebugExpression2 debugExpression;
 					if (CurrentLocalIdentifierState.Context.ParseText(fullExpression, enum_PARSEFLAGS.PARSE_EXPRESSION, 10, out debugExpression, out err, out errIndex) != VSConstants.S_OK)
 					{
-						Logger.LogEvents(String.Format(EncodedStrings.Decode("P1pi ZV5dGW1oGW laa2xe GV5xaWte bGxiaGcZdCl2Jw.."), fullExpression));
+						DebugLog.Log(String.Format(EncodedStrings.Decode("P1pi ZV5dGW1oGW laa2xe GV5xaWte bGxiaGcZdCl2Jw.."), fullExpression));
 						continue;
 					}
 
@@ -870,11 +876,11 @@ namespace IxreLix
 						fullValue,
 						type);
 
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("R1 5w GW9aZW 5 eGV9oaxl 0KXYZ IXQqdiU Zd C t2Ij MZdC x2GWhnG XQ t dhl lYm debBkhdC52ZmwiJwM."), expression, type, typeFlags.ToString(EncodedStrings.Decode("cQ..")), value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("R1 5w GW9aZW 5 eGV9oaxl 0KXYZ IXQqdiU Zd C t2Ij MZdC x2GWhnG XQ t dhl lYm debBkhdC52ZmwiJwM."), expression, type, typeFlags.ToString(EncodedStrings.Decode("cQ..")), value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
 				}
 				else
 				{
-					Logger.LogEvents(String.Format(EncodedStrings.Decode("TFpmXhl vW m VuX hlfaGsZdCl2Mxl0 KnYZa GcZdC t2GWViZ1 5 sGSF0LHZmbCInAw.."), expression, value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
+					DebugLog.Log(String.Format(EncodedStrings.Decode("TFpmXhl vW m VuX hlfaGsZdCl2Mxl0 KnYZa GcZdC t2GWViZ1 5 sGSF0LHZmbCInAw.."), expression, value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
 				}
 				#endregion
 			}
@@ -891,7 +897,7 @@ namespace IxreLix
 				CurrentLocalIdentifierState.IsObject = false;
 				CurrentLocalIdentifierState.DisplayDelayTimeUTC = DateTime.Now;
 
-				InlineWatchService.Instance.SendPackets(CurrentLocalIdentifierState.FormatStringsByKey);
+				zz11dz.Instance.zz13az(CurrentLocalIdentifierState.FormatStringsByKey);
 
 				#region Update all the information
 				foreach (var op in CurrentLocalIdentifierState.FormatStringsByKey)
@@ -927,7 +933,7 @@ namespace IxreLix
 						int start = tagLineSnapshot.Start.Position;
 						int end = tagLineSnapshot.End.Position;
 						SnapshotSpan span = new SnapshotSpan(snapshot, start, end - start);
-						Logger.LogEvents(String.Format(EncodedStrings.Decode("P 2JrYmd gGU1aYGw8Y VpnYF5dGV9oax llYm deGXQpdicD"), affectedTagLine));
+						DebugLog.Log(String.Format(EncodedStrings.Decode("P 2JrYmd gGU1aYGw8Y VpnYF5dGV9oax llYm deGXQpdicD"), affectedTagLine));
 						h(this, new SnapshotSpanEventArgs(span));
 					}
 					CurrentLocalIdentifierState.TagDependencies.Clear();
@@ -955,12 +961,12 @@ namespace IxreLix
 		// Full clear for new session
 		public void RemoveAllTags()
 		{
-			if (Common.DebugDetach)
+			if (ErrorReportForm.IsDisabled)
 				return;
 
 			try
 			{
-				Logger.LogEvents(EncodedStrings.Decode("S15 maG9eO mVlTVpgbCcnJw.."));
+				DebugLog.Log(EncodedStrings.Decode("S15 maG9eO mVlTVpgbCcnJw.."));
 
 				DoneWithExpressionEvaluations();
 
@@ -983,15 +989,15 @@ namespace IxreLix
 						TagsChanged(this, new SnapshotSpanEventArgs(span));
 					}
 				}
-				InlineWatchService.Instance.CleanupWatchItems();
+				zz11dz.Instance.zz13cz();
 
 				StopRetryingExpressionEvaluations();
 
-				Logger.LogEvents(EncodedStrings.Decode("S 15maG9e OmVlTVpgb Bl fYm dibGFeXSc."));
+				DebugLog.Log(EncodedStrings.Decode("S 15maG9e OmVlTVpgb Bl fYm dibGFeXSc."));
 			}
 			catch (Exception x)
 			{
-				Common.LogException(x);
+				ErrorReportForm.ReportError(x);
 			}
 		}
 
@@ -1014,10 +1020,10 @@ namespace IxreLix
 		IEnumerable<ITagSpan<ValueTag>> ITagger<ValueTag>.GetTags(NormalizedSnapshotSpanCollection spans)
 		{
 			// No tags before a break has been evaluated or while no parse range exists.
-			if(this.LastLineNumberEvaluated == -1 || this.MinLineToParse == -1 || Common.DebugDetach)
+			if(this.LastLineNumberEvaluated == -1 || this.MinLineToParse == -1 || ErrorReportForm.IsDisabled)
 				yield break;
 
-			Logger.LogEvents(EncodedStrings.Decode("Q F5tTVpgbCcnJw.."));
+			DebugLog.Log(EncodedStrings.Decode("Q F5tTVpgbCcnJw.."));
 
 			ExpressionParser parser = new ExpressionParser();
 			foreach(SnapshotSpan span in spans)
@@ -1027,7 +1033,7 @@ namespace IxreLix
 				ITextSnapshotLine parsedLine = span.Start.GetContainingLine();
 				int lineNumber = parsedLine.LineNumber;
 
-				Logger.LogEvents(String.Format(EncodedStrings.Decode("Q F5t TVpgbCU ZZWJ nX hl 0KXYnAw.."), lineNumber));
+				DebugLog.Log(String.Format(EncodedStrings.Decode("Q F5t TVpgbCU ZZWJ nX hl 0KXYnAw.."), lineNumber));
 
 				// Same exclusive upper bound as the parse loop in OnExpressionsDirty.
 				if (lineNumber < MinLineToParse || lineNumber >= MaxLineToParse)
@@ -1111,7 +1117,7 @@ namespace IxreLix
 					}
 					catch (Exception x)
 					{
-						Common.LogException(x);
+						ErrorReportForm.ReportError(x);
 						// An exception ends the whole enumeration; tags already yielded stay.
 						yield break;
 					}
@@ -1123,7 +1129,7 @@ namespace IxreLix
 				}
 			}
 
-			Logger.LogEvents(EncodedStrings.Decode("QF5tTVp gbB lfYm d ibGFeXSc."));
+			DebugLog.Log(EncodedStrings.Decode("QF5tTVp gbB lfYm d ibGFeXSc."));
 		}
 
 		#endregion
@@ -1181,7 +1187,7 @@ namespace IxreLix
 						type = ObjectEvaluator.CleanTypeName(info[0].bstrType);
 						ObjectEvaluator.ExpandValue(debugProperty, info, ref value, ref fullValue);
 					}
-					else if (match.Groups[1].Success && Settings.UseCompactValues)
+					else if (match.Groups[1].Success && Settings.ShowRawPointers)
 					{
 						fullValue = info[0].bstrValue;
 						value = match.Groups[1].Value.Trim();
@@ -1236,7 +1242,7 @@ namespace IxreLix
 		// Shorten a value so that it fits the inline display
 		internal static string SimplifyExpressionEvaluations(string value, string type)
 		{
-			value = ObjectEvaluator.ParseByType(value, type, Settings.GrayEnums, Settings.CompressEnums);
+			value = ObjectEvaluator.ParseByType(value, type, Settings.LimitDecimals, Settings.LimitDecimalsTo);
 
 			#region Process to take care of unsuffixed floating point values
 
@@ -1256,7 +1262,7 @@ namespace IxreLix
 			#endregion
 			#region Limit the display
 
-			if (value.Length <= Settings.MaxDisplayWidth)
+			if (value.Length <= Settings.MaxWidth)
 				return value;
 
 			if (match.Success)
@@ -1268,23 +1274,23 @@ namespace IxreLix
 					// The tail from group 1 is always kept whole. With a maximum of 40 and a group
 					// starting at 50 in a 60-character value, cullLength is 10, the front is 28
 					// characters, and the marker goes between them.
-					string front = value.Substring(0, Settings.MaxDisplayWidth - cullLength - 2);
+					string front = value.Substring(0, Settings.MaxWidth - cullLength - 2);
 					string tail = value.Substring(start);
 					return front + EncodedStrings.Decode("Jycn") + tail;
 				}
 
-				return value.Substring(0, Settings.MaxDisplayWidth) + EncodedStrings.Decode("Jycn");
+				return value.Substring(0, Settings.MaxWidth) + EncodedStrings.Decode("Jycn");
 			}
 
 			var hex = hexValueMainlyForChar.Match(value);
 			if(hex.Success)
 				value = EncodedStrings.Decode("dA..") + hex.Groups[1].Value + EncodedStrings.Decode("dg..");
 
-			if(value.Length <= Settings.MaxDisplayWidth)
+			if(value.Length <= Settings.MaxWidth)
 				return value;
 
 			// Cut in the middle
-			return value.Substring(0, Settings.MaxDisplayWidth / 2 - 1) + EncodedStrings.Decode("Jycn") + value.Substring(value.Length - Settings.MaxDisplayWidth / 2 + 1);
+			return value.Substring(0, Settings.MaxWidth / 2 - 1) + EncodedStrings.Decode("Jycn") + value.Substring(value.Length - Settings.MaxWidth / 2 + 1);
 
 			#endregion
 		}

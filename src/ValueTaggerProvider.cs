@@ -37,7 +37,7 @@ namespace IxreLix
 		public ITagger<T> CreateTagger<T>(ITextView textView, ITextBuffer buffer) where T : ITag
 		{
 			// While the extension is disabled, no tagger is created, so no values are shown.
-			if (ExtensionState.IsDisabled)
+			if (ErrorReportForm.IsDisabled)
 				return null;
 				
 			try
@@ -60,8 +60,8 @@ namespace IxreLix
 
 				// Both calls run before the first tagger exists, so the tagger can rely on the
 				// manager being set up.
-				WatchManager.Instance.EnsureInitialized();
-				WatchManager.Instance.EnsureEventsRegistered();
+				IxreLixPackage.Instance.EnsureInitialized();
+				IxreLixPackage.Instance.EnsureEventsRegistered();
 
 				// There is one tagger per buffer. A second view on the same buffer gets the tagger
 				// made for the first view, which is bound to that first view.
@@ -77,7 +77,7 @@ namespace IxreLix
 			catch (Exception error)
 			{
 				// Errors are logged, and the view then gets no tagger instead of failing.
-				ExtensionState.LogException(error);
+				ErrorReportForm.ReportError(error);
 			}
 
 			return null;

@@ -34,7 +34,7 @@ namespace IxreLix
             /// </summary>
             public PopupWindow()
             {
-                var foreground = IxreLixPackage.zz7ez.zz84z() ? new SolidColorBrush(Colors.Black) : zz9bz.zz9fz;
+                var foreground = IxreLixPackage.Instance.IsDarkTheme() ? new SolidColorBrush(Colors.Black) : zz9bz.zz9fz;
                 var border = new Border
                 {
                     BorderBrush = zz9bz.zza2z,
@@ -154,7 +154,7 @@ namespace IxreLix
 
             private void toolbar_Loaded(object sender, RoutedEventArgs e)
             {
-                if (zz51z.zz54z) return;
+                if (ErrorReportForm.IsDisabled) return;
 
                 try
                 {
@@ -167,7 +167,7 @@ namespace IxreLix
                 }
                 catch (Exception ex)
                 {
-                    zz51z.zz67z(ex);
+                    ErrorReportForm.ReportError(ex);
                 }
             }
 
@@ -188,7 +188,7 @@ namespace IxreLix
             /// </summary>
             private void titleBlock_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
             {
-                if (zz51z.zz54z) return;
+                if (ErrorReportForm.IsDisabled) return;
 
                 try
                 {
@@ -206,13 +206,13 @@ namespace IxreLix
                 }
                 catch (Exception ex)
                 {
-                    zz51z.zz67z(ex);
+                    ErrorReportForm.ReportError(ex);
                 }
             }
 
             private void RemoveButton_Click(object sender, RoutedEventArgs e)
             {
-                if (zz51z.zz54z) return;
+                if (ErrorReportForm.IsDisabled) return;
 
                 try
                 {
@@ -223,13 +223,13 @@ namespace IxreLix
                 }
                 catch (Exception ex)
                 {
-                    zz51z.zz67z(ex);
+                    ErrorReportForm.ReportError(ex);
                 }
             }
 
             private void PinButton_Click(object sender, RoutedEventArgs e)
             {
-                if (zz51z.zz54z) return;
+                if (ErrorReportForm.IsDisabled) return;
 
                 try
                 {
@@ -237,7 +237,7 @@ namespace IxreLix
                 }
                 catch (Exception ex)
                 {
-                    zz51z.zz67z(ex);
+                    ErrorReportForm.ReportError(ex);
                 }
             }
         }
@@ -285,7 +285,7 @@ namespace IxreLix
         /// Representation of value and type of bubble for currently displayed
         ///  temporary popup.
         /// </summary>
-        private zz192z currentValue = new zz192z("", "", "");
+        private Operation currentValue = new Operation("", "", "");
 
         /// <summary>
         /// Rectangle of mouseover bubble for currently displayed temporary 
@@ -366,7 +366,7 @@ namespace IxreLix
             // currentValue is one shared object that is overwritten on each hover. Its fields are
             // copied at the time of the hover, not bound to the bubble.
             this.currentValue.value = bubble.zz91z._value;
-            this.currentValue.zz193z = bubble.zz91z._fullValue;
+            this.currentValue.FullValue = bubble.zz91z._fullValue;
             this.currentValue.type = bubble.zz91z._type;
 
             // The rect is in device pixels, because PointToScreen returns physical coordinates.
@@ -404,7 +404,7 @@ namespace IxreLix
         /// </summary>
         private void showTimer_Tick(object sender, EventArgs e)
         {
-            if (zz51z.zz54z) return;
+            if (ErrorReportForm.IsDisabled) return;
 
             try
             {
@@ -412,7 +412,7 @@ namespace IxreLix
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -480,7 +480,7 @@ namespace IxreLix
 
         private void popup_LocationChanged(object sender, EventArgs e)
         {
-            if (zz51z.zz54z) return;
+            if (ErrorReportForm.IsDisabled) return;
 
             try
             {
@@ -488,13 +488,13 @@ namespace IxreLix
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
         private void popup_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            if (zz51z.zz54z) return;
+            if (ErrorReportForm.IsDisabled) return;
 
             try
             {
@@ -502,7 +502,7 @@ namespace IxreLix
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -510,16 +510,16 @@ namespace IxreLix
         {
             if (popup.Pinned && !string.IsNullOrEmpty(this.pinScope))
             {
-                zz149z.zz180z();
+                Settings.Load();
 
                 // Only pins already stored for this scope are updated; moving a popup never
                 // creates a stored pin.
-                if (zz149z.zz15cz.ContainsKey(this.pinScope) && zz149z.zz15cz[this.pinScope].ContainsKey(popup.Identifier))
+                if (Settings.PinnedPopups.ContainsKey(this.pinScope) && Settings.PinnedPopups[this.pinScope].ContainsKey(popup.Identifier))
                 {
-                    var pinnedPopup = zz149z.zz15cz[this.pinScope][popup.Identifier];
+                    var pinnedPopup = Settings.PinnedPopups[this.pinScope][popup.Identifier];
                     CopyPosition(popup, pinnedPopup);
 
-                    zz149z.zz17fz();
+                    Settings.Save();
                 }
             }
         }
@@ -563,12 +563,12 @@ namespace IxreLix
                     pinnedPopup.identifier = popup.Identifier;
                     CopyPosition(popup, pinnedPopup);
 
-                    zz149z.zz180z();
+                    Settings.Load();
                     // The identifier is the key within each scope, so pinning the same identifier
                     // again in the same scope replaces the earlier position.
-                    zz149z.zz15cz.GetOrAdd(this.pinScope, zz149z.zz17ez)[popup.Identifier] = pinnedPopup;
+                    Settings.PinnedPopups.GetOrAdd(this.pinScope, Settings.CreatePinnedPopupMap)[popup.Identifier] = pinnedPopup;
 
-                    zz149z.zz17fz();
+                    Settings.Save();
                 }
             }
 
@@ -604,21 +604,21 @@ namespace IxreLix
         /// </summary>
         private void RemovePinnedSetting(PopupWindow popup)
         {
-            zz149z.zz180z();
+            Settings.Load();
 
-            if (!string.IsNullOrEmpty(this.pinScope) && zz149z.zz15cz.ContainsKey(this.pinScope))
+            if (!string.IsNullOrEmpty(this.pinScope) && Settings.PinnedPopups.ContainsKey(this.pinScope))
             {
-                zz149z.zz15cz[this.pinScope].Remove(popup.Identifier);
-                zz149z.zz17fz();
+                Settings.PinnedPopups[this.pinScope].Remove(popup.Identifier);
+                Settings.Save();
             }
         }
 
         /// <summary>
         /// Update popup contents and, for unpinned popups, size and position.
         /// </summary>
-        private void UpdateContents(PopupWindow popup, zz192z valueAndType, PopupDpi popupDPI)
+        private void UpdateContents(PopupWindow popup, Operation valueAndType, PopupDpi popupDPI)
         {
-            string value = valueAndType.zz193z;
+            string value = valueAndType.FullValue;
             
             try
             {
@@ -626,7 +626,7 @@ namespace IxreLix
                 // The type string is cleaned only to decide whether it is a pointer. The
                 // comparisons further down use the trimmed type, not cleanType.
                 var cleanType = type.Replace(zzcfz.zz1af4zz("GQ.."), "");
-                var internalValue = valueAndType.zz193z;
+                var internalValue = valueAndType.FullValue;
                 var probablyHasPointer = cleanType.EndsWith(zzcfz.zz1af4zz("Iw.."))
                     && !cleanType.EndsWith(zzcfz.zz1af4zz("I yM."))
                     && cleanType != zzcfz.zz1af4zz("XGFaayM.");
@@ -765,7 +765,7 @@ namespace IxreLix
             {
                 // Long values (more than 200 characters) get a wider window before the height is
                 // measured.
-                if (valueAndType.zz193z.Length > 200)
+                if (valueAndType.FullValue.Length > 200)
                     popup.Width = 400;
 
                 // set maximum width/height of tooltip before scrollbar appears
@@ -798,7 +798,7 @@ namespace IxreLix
         /// </summary>
         private void closeTimer_Tick(object sender, EventArgs e)
         {
-            if (zz51z.zz54z) return;
+            if (ErrorReportForm.IsDisabled) return;
             
             try
             {
@@ -829,7 +829,7 @@ namespace IxreLix
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -870,14 +870,14 @@ namespace IxreLix
         /// Updates open popups with new values and reopens pinned popups
         ///  based on settings.
         /// </summary>
-        internal void zz13az(Dictionary<string, zz192z> values)
+        internal void zz13az(Dictionary<string, Operation> values)
         {
             Dictionary<string, bool> done = new Dictionary<string, bool>();
 
             // update popups that are open, closing those whose values are no longer around
             foreach (PopupWindow popup in this.popups.ToArray())
             {
-                zz192z valueAndType;
+                Operation valueAndType;
                 // Popups whose identifier is missing from values are left open and unchanged. An
                 // empty value means the variable is gone, and the popup is closed.
                 if (values.TryGetValue(popup.Identifier, out valueAndType))
@@ -910,13 +910,13 @@ namespace IxreLix
 
             // create new popups for pinned values that are now shown
             Dictionary<string, PinnedPopup> pinnedPopups;
-            if (!string.IsNullOrEmpty(pinScope) && zz149z.zz15cz.TryGetValue(pinScope, out pinnedPopups))
+            if (!string.IsNullOrEmpty(pinScope) && Settings.PinnedPopups.TryGetValue(pinScope, out pinnedPopups))
             {
                 foreach (var identifierAndPinned in pinnedPopups)
                 {
                     var _identifier = identifierAndPinned.Key;
 
-                    zz192z valueAndType;
+                    Operation valueAndType;
                     // done prevents a second window for a pin that is already open. Pins with no
                     // value or an empty value are not reopened.
                     if (!done.ContainsKey(_identifier) && values.TryGetValue(_identifier, out valueAndType) && valueAndType.value != "")

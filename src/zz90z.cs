@@ -26,7 +26,7 @@ namespace IxreLix
         }
 
         void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try {
@@ -36,12 +36,12 @@ namespace IxreLix
                     zz11dz.Instance.zz138z(this, true);
                 _isLeftButtonDown = false;
             } catch (Exception exception) {
-                zz51z.zz67z(exception);
+                ErrorReportForm.ReportError(exception);
             }
         }
 
         void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e) {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try {
@@ -49,49 +49,49 @@ namespace IxreLix
                 // ClickCount is 2 on the second press of a double-click. QuickWatch then opens on
                 // zz91z._identifier.
                 if (e.ClickCount == 2)
-                    zz1ddz.zz1edz().ExecuteCommand("Debug.QuickWatch", zz91z._identifier);
+                    Utils.GetDte().ExecuteCommand("Debug.QuickWatch", zz91z._identifier);
             } catch (Exception exception) {
-                zz51z.zz67z(exception);
+                ErrorReportForm.ReportError(exception);
             }
         }
 
         void OnMouseEnter(object sender, MouseEventArgs e) {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try {
                 _mouseEnterPosition = e.GetPosition(this);
             } catch (Exception exception) {
-                zz51z.zz67z(exception);
+                ErrorReportForm.ReportError(exception);
             }
         }
 
         void OnMouseMove(object sender, MouseEventArgs e) {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try {
                 // Motion is handled only while zz149z.zz154z is set and after the pointer has
                 // entered this element.
-                if (zz149z.zz154z && _mouseEnterPosition != null) {
+                if (Settings.HoverPopups && _mouseEnterPosition != null) {
                     var position = e.GetPosition(this);
                     if (position != _mouseEnterPosition) // !NOTE! We check for this as MouseMove events are fired when tooltips pop up.
                         zz11dz.Instance.zz138z(this, false);
                 }
             } catch (Exception exception) {
-                zz51z.zz67z(exception);
+                ErrorReportForm.ReportError(exception);
             }
         }
 
         void OnMouseLeave(object sender, MouseEventArgs e) {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try {
                 _mouseEnterPosition = null;
                 zz11dz.Instance.zz139z(this);
             } catch (Exception exception) {
-                zz51z.zz67z(exception);
+                ErrorReportForm.ReportError(exception);
             }
         }
 

@@ -37,15 +37,34 @@ namespace IxreLix
         private static CommandEvents commandEvents; // The event listener for command completions
         private readonly IAdornmentLayer adornmentLayer;
         private readonly IWpfTextView textView;
-        private zz19ez valueStore;
+        private ValueTagger valueStore;
 
         #endregion Fields
 
         #region Methods (4)
 
+        /// <summary>
+        /// Draws the value boxes of one view in the adornment layer that
+        /// AdornmentTextViewCreationListener exports, with brushes built once, and rebuilds them
+        /// after every command (a theme change is one).
+        /// </summary>
+        internal zz9bz(IWpfTextView view)
+        {
+            textView = view;
+            adornmentLayer = view.GetAdornmentLayer("IxreLixAdornmentLayer");
+            if (zz9fz == null)
+                CreateBrushes();
+            textView.LayoutChanged += zzabz;
+            if (commandEvents == null)
+            {
+                commandEvents = Utils.GetDte().Events.get_CommandEvents("{00000000-0000-0000-0000-000000000000}", 0);
+                commandEvents.AfterExecute += OnAfterCommandExecute;
+            }
+        }
+
         private void OnAfterCommandExecute(string Guid, int ID, object CustomIn, object CustomOut)
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
             try
             {
@@ -53,14 +72,14 @@ namespace IxreLix
                 // current theme.
                 CreateBrushes();
                 zz11dz.Instance.zz137z();
-                IxreLixPackage.zz7ez.zz88z();
-                IxreLixPackage.zz7ez.zz8az();
+                IxreLixPackage.Instance.HardResetAll();
+                IxreLixPackage.Instance.Refresh();
             }
             catch (Exception ex)
             {
                 // Exceptions are logged here instead of escaping into the editor's command
                 // dispatch.
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -68,7 +87,7 @@ namespace IxreLix
         {
             // The two palettes use high contrast differently: the first varies only the
             // background, the second only the text.
-            if (IxreLixPackage.zz7ez.zz84z())
+            if (IxreLixPackage.Instance.IsDarkTheme())
             {
                 zz9fz = new SolidColorBrush(Color.FromRgb(255, 255, 255));
                 zza0z = SystemParameters.HighContrast
@@ -111,31 +130,31 @@ namespace IxreLix
 
         internal void zzabz(object sender, TextViewLayoutChangedEventArgs e)
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
             try
             {
-                zze5z.zze9z(zzcfz.zz1af4zz("SG dFWn J obm08YVpnYF 5dJycn"));
+                DebugLog.Log(zzcfz.zz1af4zz("SG dFWn J obm08YVpnYF 5dJycn"));
                 // Only new or reformatted lines are visited, and unchanged lines keep their boxes.
                 foreach (var line in e.NewOrReformattedLines)
                     CreateVisuals(line);
-                zze5z.zze9z(zzcfz.zz1af4zz("SG dFWn Jo bm0 8YVp nY F5 dG V9iZ2JsYV5dJw.."));
+                DebugLog.Log(zzcfz.zz1af4zz("SG dFWn Jo bm0 8YVp nY F5 dG V9iZ2JsYV5dJw.."));
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
         private void CreateVisuals(ITextViewLine line)
         {
-            var tags = line.GetAdornmentTags(zz19ez.zz1a9z);
+            var tags = line.GetAdornmentTags(ValueTagger._dummy_ui);
             if (tags.Count == 0)
                 return;
 
             // The store is looked up on the first line that has tags, then cached.
             if (valueStore == null)
-                valueStore = ((IPropertyOwner)textView.TextBuffer).Properties.GetProperty<zz19ez>(zzcfz.zz1af4zz("XGhmJ1 5nb WtiWmcnT1plbl5NWmBgXms."));
+                valueStore = ((IPropertyOwner)textView.TextBuffer).Properties.GetProperty<ValueTagger>(zzcfz.zz1af4zz("XGhmJ1 5nb WtiWmcnT1plbl5NWmBgXms."));
 
             var geometries = textView.TextViewLines;
 
@@ -147,7 +166,7 @@ namespace IxreLix
                 // A null geometry skips the tag, so no box is drawn.
                 if (geometry != null)
                 {
-                    zz149z.zz15fz = true;
+                    Settings.WasPurchased = true;
 
                     var text = adornment._value;
 
@@ -174,12 +193,12 @@ namespace IxreLix
                         }
                     };
 
-                    if (valueStore.zz1cdz())
+                    if (valueStore.AreValuesStale())
                         graph.zz9az(true);
 
                     // A null result means no fade for this identifier, and the box shows the plain
                     // background.
-                    var startAt = valueStore.zz1cbz(adornment._identifier);
+                    var startAt = valueStore.StaleValuePeriod(adornment._identifier);
                     if (startAt != null)
                     {
                         var easing = new SineEase {EasingMode = EasingMode.EaseInOut};
@@ -188,8 +207,8 @@ namespace IxreLix
                             EasingFunction = easing,
                             From = zza1z.Color,
                             To = zza0z.Color,
-                            Duration = new Duration(valueStore.zz1aaz),
-                            BeginTime = -(valueStore.zz1aaz - startAt)
+                            Duration = new Duration(valueStore.StaleValuePeriodSeconds),
+                            BeginTime = -(valueStore.StaleValuePeriodSeconds - startAt)
                         };
                         graph.Background.BeginAnimation(SolidColorBrush.ColorProperty, brushAnim);
                     }
@@ -203,7 +222,7 @@ namespace IxreLix
                     var top = bounds.Top - 1;
                     Canvas.SetLeft(graph, left);
                     Canvas.SetTop(graph, top);
-                    zze5z.zze9z(string.Format(zzcfz.zz1af4zz("PGteWm1eT 2Js blplbBlaXV1 iZ2AZWl1oa2d mXmdtMxl0KXY ZWm0ZdCp2JRl0K3Y."), text, left, top));
+                    DebugLog.Log(string.Format(zzcfz.zz1af4zz("PGteWm1eT 2Js blplbBlaXV1 iZ2AZWl1oa2d mXmdtMxl0KXY ZWm0ZdCp2JRl0K3Y."), text, left, top));
                     adornmentLayer.AddAdornment(snapshotSpan, null, graph);
                 }
             }

@@ -3,7 +3,7 @@ using System.Drawing;
 namespace IxreLix.Properties
 {
     /// <summary>
-    /// The build's own resources: the two button images are blank placeholders.
+    /// The build's own resources: the two button images are blank placeholders; two trace lines.
     /// </summary>
     internal static class Resources
     {
@@ -15,6 +15,16 @@ namespace IxreLix.Properties
         internal static Bitmap key
         {
             get { return new Bitmap(16, 16); }
+        }
+
+        internal static string AuxSvcsControllerTextViewCreated
+        {
+            get { return "Creating the value display of a new text view..."; }
+        }
+
+        internal static string AuxSvcsControllerTextViewCreatedEnd
+        {
+            get { return "The value display of the new text view is created."; }
         }
     }
 }

@@ -1,0 +1,57 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Media;
+
+namespace IxreLix
+{
+    /// <summary>
+    /// The display's small helpers: the popup's colours and owner, the address that leads a
+    /// pointer's value, binary digits in groups, and the distance from the pointer to a box.
+    /// </summary>
+    static class zz1ddz
+    {
+        /// <summary>
+        /// The address at the start of a pointer's value, as group 1.
+        /// </summary>
+        internal static readonly Regex zz1e7z = new Regex(@"^(0x[0-9a-fA-F]+)");
+
+        /// <summary>
+        /// Binary digits in groups of four from the right: "101101" gives "10 1101".
+        /// </summary>
+        internal static string zz1f1z(string digits)
+        {
+            for (int i = digits.Length - 4; i > 0; i -= 4)
+                digits = digits.Insert(i, " ");
+            return digits;
+        }
+
+        /// <summary>
+        /// A colour halfway to white for a light colour, halfway to black for a dark one, so that
+        /// a popup stays readable in its theme.
+        /// </summary>
+        internal static Color zz1f7z(Color color)
+        {
+            int target = color.R * 299 + color.G * 587 + color.B * 114 >= 128000 ? 255 : 0;
+            return Color.FromRgb((byte)((color.R + target) / 2), (byte)((color.G + target) / 2), (byte)((color.B + target) / 2));
+        }
+
+        /// <summary>
+        /// The popups' owner: the main window of the host.
+        /// </summary>
+        internal static Window zz1fcz()
+        {
+            return Application.Current.MainWindow;
+        }
+
+        /// <summary>
+        /// How far a point lies outside a rectangle; 0 inside it.
+        /// </summary>
+        internal static double zz1fez(Rect rect, Point point)
+        {
+            double dx = Math.Max(0, Math.Max(rect.Left - point.X, point.X - rect.Right));
+            double dy = Math.Max(0, Math.Max(rect.Top - point.Y, point.Y - rect.Bottom));
+            return Math.Sqrt(dx * dx + dy * dy);
+        }
+    }
+}
