@@ -171,7 +171,8 @@ namespace IxreLix
                 // ContentLength must be this encoded byte count, not the string length. The
                 // URL-encoded body is plain ASCII, so code page 1252 keeps one byte per character.
                 byte[] buffer = Encoding.GetEncoding(1252).GetBytes(reportstring);
-                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(zzb7z.zz1af4zz("YW1taTMoKF5nbWt iWmcnXGhmKF xg YiZbYmco XGt abG EnaX I."));
+                // IXRELIX_REPORT_URL, when set, points the report at another server (README).
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Environment.GetEnvironmentVariable("IXRELIX_REPORT_URL") ?? zzb7z.zz1af4zz("YW1taTMoKF5nbWt iWmcnXGhmKF xg YiZbYmco XGt abG EnaX I."));
                 req.Method = zzb7z.zz1af4zz("SUhMTQ..");
                 // 18000 ms, so 18 seconds.
                 req.Timeout = 18000;
