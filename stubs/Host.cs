@@ -20,7 +20,7 @@ namespace IxreLix.Host
         public static IxreLixPackage Package;
 
         /// <summary>
-        /// Usage: IxreLix.Host.exe [configure | toggle] ...
+        /// Usage: IxreLix.Host.exe [configure | toggle | server | report | send] ...
         /// Every window the extension opens is listed; the host answers it (closes it) after
         /// IXRELIX_HOST_ANSWER_AFTER seconds, 5 by default.
         /// </summary>
@@ -84,6 +84,34 @@ namespace IxreLix.Host
                 var status = toggle.OleStatus;
                 Console.WriteLine("toggle: " + (toggle.Checked ? "[x] checked" : "[ ] not checked"));
             }
+            else if (name == "server")
+            {
+                // The report dialog's Send posts to IXRELIX_REPORT_URL when it is set.
+                var folder = Environment.GetEnvironmentVariable("IXRELIX_REPORTS") ?? System.IO.Path.GetTempPath() + "ixrelix-reports";
+                var server = new ReportServer(folder);
+                Environment.SetEnvironmentVariable("IXRELIX_REPORT_URL", server.Url);
+                Console.WriteLine("report server: " + server.Url + ", keeping reports in " + folder);
+            }
+            else if (name == "report" || name == "send")
+            {
+                // A handler's exception goes to the crash-report facade; for "send" the user
+                // presses Send on the dialog as soon as it opens.
+                var press = new System.Windows.Forms.Timer { Interval = 200 };
+                press.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms)
+                        if (form is ErrorReportForm && form.Visible)
+                        {
+                            press.Dispose();
+                            ((Button)form.Controls["sendButton"]).PerformClick();
+                            break;
+                        }
+                };
+                if (name == "send")
+                    press.Start();
+                try { throw new InvalidOperationException("Raised by the host's " + name + " command."); }
+                catch (Exception e) { ErrorReportForm.ReportError(e); }
+            }
             else
                 Console.WriteLine("unknown command: " + name);
         }
@@ -103,8 +131,10 @@ namespace IxreLix.Host
             timer.Interval = 100;
             timer.Tick += delegate
             {
-                foreach (Form form in Application.OpenForms)
+                // The newest window only: a window that opened another one closes after it.
+                for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
                 {
+                    var form = Application.OpenForms[i];
                     if (form == Host.MainWindow || !form.Visible)
                         continue;
                     if (!seen.ContainsKey(form))
@@ -120,8 +150,8 @@ namespace IxreLix.Host
                     {
                         Console.WriteLine("[closed] " + form.GetType().Name);
                         form.Close();
-                        break;
                     }
+                    break;
                 }
             };
             timer.Start();
