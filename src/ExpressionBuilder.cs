@@ -5,7 +5,7 @@ namespace IxreLix
     /// Reads a line's tokens one at a time as a small state machine and returns the longest
     /// member-access expression read so far, plus how many tokens the caller should step back.
     /// </summary>
-    class ExpressionBuilder
+    class ExpressionParser
     {
         private enum State
         {
@@ -47,12 +47,12 @@ namespace IxreLix
             return TokenKind.unknown;
         }
 
-        public ExpressionBuilder()
+        public ExpressionParser()
         {
-            Reset();
+            RetryExpression();
         }
 
-        public void Reset()
+        public void RetryExpression()
         {
             isFirst = true;
             tokens = new List<string>();
@@ -99,7 +99,7 @@ namespace IxreLix
             backtrack = tokens.Count - committedCount;
             overhang = committedOverhang;
             // Resetting here lets one builder read every expression of a line, one after another.
-            Reset();
+            RetryExpression();
             return result;
         }
 
@@ -108,7 +108,7 @@ namespace IxreLix
         /// token, so each token is read once. A null next classification means the line has ended
         /// and whatever is committed gets returned.
         /// </summary>
-        public string Next(string token, string classification, string nextToken, string nextClassification, out int backtrack, out int overhang)
+        public string ParseExpression(string token, string classification, string nextToken, string nextClassification, out int backtrack, out int overhang)
         {
             if (isFirst)
             {

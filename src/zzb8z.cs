@@ -21,12 +21,12 @@ namespace IxreLix
 	/// Splits one snapshot line into tokens in classifier order, adding tokens for unclassified
 	/// non-blank text found between spans.
 	/// </summary>
-	class LineTokens
+	class ScopeParser
 	{
 		public int Count;
 		private List<TokenItem> items = new List<TokenItem>();
 
-		public LineTokens(ITextSnapshotLine line, IClassifier classifier, string contentType)
+		public ScopeParser(ITextSnapshotLine line, IClassifier classifier, string contentType)
 		{
 			string text = line.Extent.GetText();
 			SnapshotSpan lineSpan = line.Extent;
@@ -83,12 +83,12 @@ namespace IxreLix
 					}
 			}
 
-			// Count includes the gap tokens, so valid indices for GetTokenInfo and TokenStart are
-			// 0 to Count - 1.
+			// Count includes the gap tokens, so valid indices for GetTokenParseInfo and GetTokenStart
+			// are 0 to Count - 1.
 			Count = items.Count;
 		}
 
-		public void GetTokenInfo(int i, out SnapshotPoint start, out SnapshotPoint end, out string token, out string className, out string nextToken, out string nextClassName)
+		public void GetTokenParseInfo(int i, out SnapshotPoint start, out SnapshotPoint end, out string token, out string className, out string nextToken, out string nextClassName)
 		{
 			TokenItem item = items[i];
 			token = item.Text;
@@ -108,7 +108,7 @@ namespace IxreLix
 			}
 		}
 
-		public SnapshotPoint TokenStart(int i)
+		public SnapshotPoint GetTokenStart(int i)
 		{
 			return items[i].Start;
 		}

@@ -1,0 +1,162 @@
+// Stand-in for Visual Studio's code editor as the extension's parsers read it: a text snapshot
+// with its lines (ITextSnapshot, ITextSnapshotLine) and the classifier that marks a line's
+// identifiers, keywords, numbers, operators, strings and comments with the editor's predefined
+// classification names (IClassifier). Only the members the extension calls do work; the others
+// throw.
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Microsoft.VisualStudio.Language.StandardClassification;
+using Microsoft.VisualStudio.Text;
+using Microsoft.VisualStudio.Text.Classification;
+using Microsoft.VisualStudio.Utilities;
+
+namespace IxreLix.Host
+{
+    /// <summary>
+    /// A text and its lines; a line ends before its line break.
+    /// </summary>
+    public class TextSnapshot : ITextSnapshot
+    {
+        readonly string text;
+        readonly List<int> lineStarts = new List<int> { 0 };
+
+        public TextSnapshot(string text)
+        {
+            this.text = text;
+            for (int i = 0; i < text.Length; i++)
+                if (text[i] == '\n')
+                    lineStarts.Add(i + 1);
+        }
+
+        public int Length => text.Length;
+        public int LineCount => lineStarts.Count;
+        public string GetText(Span span) => text.Substring(span.Start, span.Length);
+        public string GetText(int startIndex, int length) => text.Substring(startIndex, length);
+        public string GetText() => text;
+        public char this[int position] => text[position];
+
+        public ITextSnapshotLine GetLineFromLineNumber(int lineNumber)
+        {
+            int start = lineStarts[lineNumber];
+            int next = lineNumber + 1 < lineStarts.Count ? lineStarts[lineNumber + 1] : text.Length;
+            int end = next;
+            if (end > start && text[end - 1] == '\n')
+                end--;
+            if (end > start && text[end - 1] == '\r')
+                end--;
+            return new TextSnapshotLine(this, lineNumber, start, end, next);
+        }
+
+        public ITextSnapshotLine GetLineFromPosition(int position) => GetLineFromLineNumber(GetLineNumberFromPosition(position));
+
+        public int GetLineNumberFromPosition(int position)
+        {
+            int line = lineStarts.BinarySearch(position);
+            return line >= 0 ? line : ~line - 1;
+        }
+
+        public IEnumerable<ITextSnapshotLine> Lines
+        {
+            get
+            {
+                for (int i = 0; i < lineStarts.Count; i++)
+                    yield return GetLineFromLineNumber(i);
+            }
+        }
+
+        public ITextBuffer TextBuffer => throw new NotImplementedException();
+        public IContentType ContentType => throw new NotImplementedException();
+        public ITextVersion Version => throw new NotImplementedException();
+        public char[] ToCharArray(int startIndex, int length) => throw new NotImplementedException();
+        public void CopyTo(int sourceIndex, char[] destination, int destinationIndex, int count) => throw new NotImplementedException();
+        public ITrackingPoint CreateTrackingPoint(int position, PointTrackingMode trackingMode) => throw new NotImplementedException();
+        public ITrackingPoint CreateTrackingPoint(int position, PointTrackingMode trackingMode, TrackingFidelityMode trackingFidelity) => throw new NotImplementedException();
+        public ITrackingSpan CreateTrackingSpan(Span span, SpanTrackingMode trackingMode) => throw new NotImplementedException();
+        public ITrackingSpan CreateTrackingSpan(Span span, SpanTrackingMode trackingMode, TrackingFidelityMode trackingFidelity) => throw new NotImplementedException();
+        public ITrackingSpan CreateTrackingSpan(int start, int length, SpanTrackingMode trackingMode) => throw new NotImplementedException();
+        public ITrackingSpan CreateTrackingSpan(int start, int length, SpanTrackingMode trackingMode, TrackingFidelityMode trackingFidelity) => throw new NotImplementedException();
+        public void Write(System.IO.TextWriter writer, Span span) => throw new NotImplementedException();
+        public void Write(System.IO.TextWriter writer) => throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// One line of a snapshot.
+    /// </summary>
+    public class TextSnapshotLine : ITextSnapshotLine
+    {
+        readonly TextSnapshot snapshot;
+        readonly int start, end, next;
+
+        public TextSnapshotLine(TextSnapshot snapshot, int lineNumber, int start, int end, int next)
+        {
+            this.snapshot = snapshot;
+            LineNumber = lineNumber;
+            this.start = start;
+            this.end = end;
+            this.next = next;
+        }
+
+        public ITextSnapshot Snapshot => snapshot;
+        public int LineNumber { get; }
+        public SnapshotSpan Extent => new SnapshotSpan(snapshot, start, end - start);
+        public SnapshotSpan ExtentIncludingLineBreak => new SnapshotSpan(snapshot, start, next - start);
+        public SnapshotPoint Start => new SnapshotPoint(snapshot, start);
+        public SnapshotPoint End => new SnapshotPoint(snapshot, end);
+        public SnapshotPoint EndIncludingLineBreak => new SnapshotPoint(snapshot, next);
+        public int Length => end - start;
+        public int LengthIncludingLineBreak => next - start;
+        public int LineBreakLength => next - end;
+        public string GetText() => snapshot.GetText(start, end - start);
+        public string GetTextIncludingLineBreak() => snapshot.GetText(start, next - start);
+        public string GetLineBreakText() => snapshot.GetText(end, next - end);
+    }
+
+    /// <summary>
+    /// Marks the identifiers, keywords, numbers, operators, strings, character literals and
+    /// comments of C, C++ and C# text; other punctuation (parentheses, commas, semicolons, braces)
+    /// stays unclassified.
+    /// </summary>
+    public class Classifier : IClassifier
+    {
+        static readonly Regex tokenPattern = new Regex(@"(?<comment>//.*|/\*.*?(\*/|$))|(?<string>@?""(\\.|[^""\\])*""?|'(\\.|[^'\\])*'?)|(?<number>\b\d[\w.]*)|(?<word>[A-Za-z_]\w*)"
+            + @"|(?<operator>->|::|\+\+|--|&&|\|\||<<|>>|[-+*/%=<>!&|^]=|[-+*/%=<>!&|^~.\[\]?:])");
+        static readonly HashSet<string> keywords = new HashSet<string>(("if else for foreach while do switch case default break continue return goto new delete this base "
+            + "class struct enum union namespace using public private protected internal static const readonly virtual override "
+            + "void int long short char bool float double unsigned signed auto var true false null nullptr sizeof typeof is as in "
+            + "out ref try catch finally throw").Split(' '));
+
+        public IList<ClassificationSpan> GetClassificationSpans(SnapshotSpan span)
+        {
+            var spans = new List<ClassificationSpan>();
+            foreach (Match match in tokenPattern.Matches(span.GetText()))
+            {
+                string name = match.Groups["comment"].Success ? PredefinedClassificationTypeNames.Comment
+                    : match.Groups["string"].Success ? PredefinedClassificationTypeNames.String
+                    : match.Groups["number"].Success ? PredefinedClassificationTypeNames.Number
+                    : match.Groups["operator"].Success ? PredefinedClassificationTypeNames.Operator
+                    : keywords.Contains(match.Value) ? PredefinedClassificationTypeNames.Keyword
+                    : PredefinedClassificationTypeNames.Identifier;
+                spans.Add(new ClassificationSpan(new SnapshotSpan(span.Snapshot, span.Start.Position + match.Index, match.Length), new ClassificationType(name)));
+            }
+            return spans;
+        }
+
+        public event EventHandler<ClassificationChangedEventArgs> ClassificationChanged { add { } remove { } }
+    }
+
+    /// <summary>
+    /// A classification by its name.
+    /// </summary>
+    public class ClassificationType : IClassificationType
+    {
+        public ClassificationType(string classification)
+        {
+            Classification = classification;
+        }
+
+        public string Classification { get; }
+        public bool IsOfType(string type) => type == Classification;
+        public IEnumerable<IClassificationType> BaseTypes => new IClassificationType[0];
+    }
+}
