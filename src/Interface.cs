@@ -8,7 +8,7 @@ namespace IxreLix
     /// <summary>
     /// Calls the native parser and keeps one line range per start line it returns for the code.
     /// </summary>
-    class Interface
+    class CodeScopeMap
     {
         [DllImport("InlineWatchParsers.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr parse_c([MarshalAs(UnmanagedType.LPWStr)] string code);
@@ -22,11 +22,11 @@ namespace IxreLix
         [DllImport("InlineWatchParsers.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr free_string(IntPtr str);
 
-        private List<EntryPoint> entries = new List<EntryPoint>();
+        private List<LineRange> entries = new List<LineRange>();
 
-        public Interface(string contentType, string code, String pathname)
+        public CodeScopeMap(string contentType, string code, String pathname)
         {
-            interface_log.log(string.Format(Evaluator.decode("RWJnXkt aZ2BebBlfaGsZdCl2 Jycn"), pathname));
+            DebugLog.Log(string.Format(Evaluator.decode("RWJnXkt aZ2BebBlfaGsZdCl2 Jycn"), pathname));
 
             IntPtr new_lines = IntPtr.Zero;
 
@@ -34,7 +34,7 @@ namespace IxreLix
             {
                 // The user's replacement pairs are applied first, then five fixed pairs that
                 // remove their text. Pairs whose source is empty are skipped.
-                List<List<string>> replacements = top.getStringList(top.replacements, 2, 0);
+                List<List<string>> replacements = Settings.FilterByLength(Settings.Substitutions, 2, 0);
 
                 replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("XGhn bG0."), ""})));
                 replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("X2JnWmU."), ""})));
@@ -57,10 +57,10 @@ namespace IxreLix
             else if(contentType == Evaluator.decode("P ExhWmtp"))
                 new_lines = parse_c(code);
             else if(contentType != Evaluator.decode("O1ps Ylw."))
-                interface_log.log(string.Format(Evaluator.decode("Pmtr aGsz GU5 nZG do cGcZXGhnbV5nbRl tcmleGWJn GU ViZ15LWm dg XmwzGSB0KXYg"), contentType));
+                DebugLog.Log(string.Format(Evaluator.decode("Pmtr aGsz GU5 nZG do cGcZXGhnbV5nbRl tcmleGWJn GU ViZ15LWm dg XmwzGSB0KXYg"), contentType));
 
-            // Stays Zero for any other content type. entries then stays empty, and getEntryPoint
-            // falls back to a fixed window.
+            // Stays Zero for any other content type. entries then stays empty, and
+            // GetTopLevelClassDef falls back to a fixed window.
             if(new_lines != IntPtr.Zero)
             {
                 int[] i = new int[1];
@@ -78,36 +78,36 @@ namespace IxreLix
                 foreach(int l in i)
                 {
                     if(entries.Count > 0)
-                        entries.Last().end_of_range = l - 1;
+                        entries.Last().End = l - 1;
 
-                    EntryPoint ep = new EntryPoint();
+                    LineRange ep = new LineRange();
 
-                    ep.start_of_range = l;
-                    ep.end_of_range = -1;
+                    ep.Start = l;
+                    ep.End = -1;
 
                     entries.Add(ep);
                 }
             }
         }
 
-        public EntryPoint getEntryPoint(int lineNumber, int numLines)
+        public LineRange GetTopLevelClassDef(int lineNumber, int numLines)
         {
             if(entries.Count == 0)
             {
-                EntryPoint ep = new EntryPoint();
+                LineRange ep = new LineRange();
 
-                ep.start_of_range = Math.Max(1, lineNumber - 40);
-                ep.end_of_range = Math.Min(numLines, lineNumber + 40);
-                ep.variables = new Dictionary<string, LocalVariable>();
+                ep.Start = Math.Max(1, lineNumber - 40);
+                ep.End = Math.Min(numLines, lineNumber + 40);
+                ep.Variables = new Dictionary<string, LocalVariable>();
 
                 return ep;
             }
 
-            EntryPoint prev = entries[0];
+            LineRange prev = entries[0];
 
-            foreach(EntryPoint ep in entries)
+            foreach(LineRange ep in entries)
             {
-                if(ep.start_of_range > lineNumber)
+                if(ep.Start > lineNumber)
                     return prev;
 
                 prev = ep;

@@ -49,5 +49,67 @@ namespace IxreLix.Tests
         {
             Assert.Equal(new[] { "p->x@4", "arr[i]->y@16", "ns::Type::member@35" }, Expressions("p->x = arr[i]->y + ns::Type::member;"));
         }
+
+        [Fact]
+        public void ScopeOfALineInCIsItsTopLevelFunctionAfterTheUsersSubstitutions()
+        {
+            var saved = Settings.Substitutions;
+            Settings.Substitutions = new List<List<string>> { new List<string> { "BEGIN", "{" } };
+            try
+            {
+                var map = new CodeScopeMap(Licensing.Decode("PCg8JCQ."), string.Join("\n",
+                    "#include <stdio.h>",
+                    "",
+                    "static int twice(int x)",
+                    "{",
+                    "    return 2 * x;",
+                    "}",
+                    "",
+                    "/* the entry point { */",
+                    "int main(void)",
+                    "BEGIN",
+                    "    printf(\"}\");",
+                    "    return twice(3);",
+                    "}"), "main.c");
+                LineRange first = map.GetTopLevelClassDef(5, 13), last = map.GetTopLevelClassDef(12, 13);
+                Assert.Equal(new[] { 3, 8, 9, -1 }, new[] { first.Start, first.End, last.Start, last.End });
+            }
+            finally
+            {
+                Settings.Substitutions = saved;
+            }
+        }
+
+        [Fact]
+        public void ScopeOfALineInCSharpIsItsClassInsideTheNamespace()
+        {
+            var map = new CodeScopeMap(Licensing.Decode("PExhWmtp"), string.Join("\n",
+                "using System;",
+                "",
+                "namespace Shapes",
+                "{",
+                "    [Serializable]",
+                "    class Point",
+                "    {",
+                "        public int X;",
+                "        string Path = @\"C:\\\";",
+                "    }",
+                "",
+                "    class Circle",
+                "    {",
+                "        double R => 1.0;",
+                "    }",
+                "}"), "Shapes.cs");
+            LineRange first = map.GetTopLevelClassDef(8, 16), last = map.GetTopLevelClassDef(14, 16);
+            Assert.Equal(new[] { 5, 11, 12, -1 }, new[] { first.Start, first.End, last.Start, last.End });
+        }
+
+        [Fact]
+        public void ScopeIsTheFortyLinesAroundWhenTheParserFindsNoBlock()
+        {
+            var map = new CodeScopeMap(Licensing.Decode("PCg8JCQ."), "int a;\nint b;\n", "globals.c");
+            LineRange middle = map.GetTopLevelClassDef(50, 200), near = map.GetTopLevelClassDef(5, 30);
+            Assert.Equal(new[] { 10, 90, 1, 30 }, new[] { middle.Start, middle.End, near.Start, near.End });
+        }
     }
 }
