@@ -3,19 +3,19 @@ using System.Windows.Forms;
 namespace IxreLix
 {
 	/// <summary>
-	/// Raw value, formatted value and type of one result. The constructor takes them as value,
-	/// formatted value, type.
+	/// Value, full value and type of one result. The constructor takes them as value,
+	/// full value, type.
 	/// </summary>
-	class DisplayValue
+	class Operation
 	{
-		public string FormattedValue;
+		public string FullValue;
 		public string value = "";
 		public string type = "";
 
-		public DisplayValue(string v, string fv, string t)
+		public Operation(string v, string fv, string t)
 		{
 			value = v;
-			FormattedValue = fv;
+			FullValue = fv;
 			type = t;
 		}
 	}
