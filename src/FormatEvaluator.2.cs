@@ -74,8 +74,8 @@ namespace IxreLix
                 // skipped when it is still present.
                 valueString = zzcfz.zz1af4zz("ODg4");
                 expression = expression.Trim();
-                bool formatAs = zz149z.zz152z;
-                int formatLen = zz149z.zz153z;
+                bool formatAs = Settings.LimitDecimals;
+                int formatLen = Settings.LimitDecimalsTo;
                 Match match = formatSuffixRegex.Match(expression);
                 if (match.Success) {
                     formatAs = true;
@@ -122,21 +122,21 @@ namespace IxreLix
                 });
                 IDebugProperty2 prop = null;
                 DEBUG_PROPERTY_INFO[] propInfo = null;
-                if (zz1ddz.zz1f5z(expressionContext, expression2, ref prop, ref propInfo)) {
+                if (ObjectEvaluator.EvaluateExpression(expressionContext, expression2, ref prop, ref propInfo)) {
                     bool hasMoreToSL = false;
                     string hasMoreToStr = null;
-                    zz1ddz.zz1dez foundCode = zz1ddz.zz1dez.RuleNotFound;
+                    ObjectEvaluator.RuleResult foundCode = ObjectEvaluator.RuleResult.RuleNotFound;
                     // Rules are looked up only when the self accessor was not used.
                     if (!hasThis)
-                        foundCode = zz1ddz.zz1f4z(expression2, propInfo[0].bstrType, "", expressionContext, ref valueString, false, ref hasMoreToStr);
-                    if (foundCode == zz1ddz.zz1dez.BlankRuleFound) {
+                        foundCode = ObjectEvaluator.DeriveValue(expression2, propInfo[0].bstrType, "", expressionContext, ref valueString, false, ref hasMoreToStr);
+                    if (foundCode == ObjectEvaluator.RuleResult.BlankRuleFound) {
                         valueString = "";
-                    } else if (foundCode == zz1ddz.zz1dez.RuleFound) {
+                    } else if (foundCode == ObjectEvaluator.RuleResult.RuleNotFound) {
                         valueString = propInfo[0].bstrValue;
-                        hasMoreToSL = zz1ddz.zz1f6z(prop, propInfo, ref valueString, ref hasMoreToStr);
-                        valueString = zz1ddz.zz152z(valueString, propInfo[0].bstrType, formatAs, formatLen);
+                        hasMoreToSL = ObjectEvaluator.ExpandValue(prop, propInfo, ref valueString, ref hasMoreToStr);
+                        valueString = ObjectEvaluator.ParseByType(valueString, propInfo[0].bstrType, formatAs, formatLen);
                         if (formatMin > 0) {
-                            valueString = zz1ddz.zz1f0z(valueString, formatMin);
+                            valueString = ObjectEvaluator.ApplyPrecision(valueString, formatMin);
                         }
                     }
                     if (limitLength) {

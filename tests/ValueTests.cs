@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using IxreLix.Host;
+using Microsoft.VisualStudio.Debugger.Interop;
 using Microsoft.VisualStudio.Text;
 using Xunit;
 
@@ -110,6 +112,119 @@ namespace IxreLix.Tests
             var map = new CodeScopeMap(Licensing.Decode("PCg8JCQ."), "int a;\nint b;\n", "globals.c");
             LineRange middle = map.GetTopLevelClassDef(50, 200), near = map.GetTopLevelClassDef(5, 30);
             Assert.Equal(new[] { 10, 90, 1, 30 }, new[] { middle.Start, middle.End, near.Start, near.End });
+        }
+
+        /// <summary>
+        /// A placeholder of a format or accessor, built from the delimiters the code itself wraps an
+        /// accessor in (Settings.UpgradeAccessor).
+        /// </summary>
+        static string Placeholder(string expression)
+        {
+            return Licensing.Decode("dA..") + expression + Licensing.Decode("dg..");
+        }
+
+        static readonly IDebugExpressionContext2 context = new ExpressionContext(new List<Variable>
+        {
+            new Variable("p", "Point", "{...}", new Variable("x", "int", "3"), new Variable("y", "int", "4")),
+            new Variable("line", "struct Line", "{...}", new Variable("a", "Point", "{...}", new Variable("x", "int", "1"), new Variable("y", "int", "2")),
+                new Variable("hidden", "Secret", "{...}")),
+            new Variable("c", "Circle", "{...}", new Variable("r", "double", "2.718281828"), new Variable("at", "int *", "0x0012ff00", new Variable("*at", "int", "7"))),
+        });
+
+        /// <summary>
+        /// Runs the body with the given formats and accessors stored, as the options dialog stores
+        /// them, and restores the settings after it.
+        /// </summary>
+        static void WithRules(List<List<string>> formats, List<List<string>> accessors, Action body) => Ui.Run(() =>
+        {
+            var saved = Tuple.Create(Settings.Formats, Settings.Accessors, Settings.Done086Upgrade, Settings.Done095Upgrade, Settings.LimitDecimals, Settings.LimitDecimalsTo);
+            try
+            {
+                Settings.Done086Upgrade = true;
+                Settings.SetFormats(formats);
+                // Accessors from before the upgrade are wrapped into a placeholder.
+                Settings.Done095Upgrade = false;
+                Settings.SetAccessors(accessors);
+                body();
+            }
+            finally
+            {
+                Settings.SetFormats(saved.Item1);
+                Settings.SetAccessors(saved.Item2);
+                Settings.Done086Upgrade = saved.Item3;
+                Settings.Done095Upgrade = saved.Item4;
+                Settings.LimitDecimals = saved.Item5;
+                Settings.LimitDecimalsTo = saved.Item6;
+            }
+        });
+
+        static ObjectEvaluator.RuleResult Derive(string objectExpression, string type, string accessor, out string value, out string fullValue)
+        {
+            value = "before";
+            fullValue = "before";
+            return ObjectEvaluator.DeriveValue(objectExpression, type, accessor, context, ref value, true, ref fullValue);
+        }
+
+        [Fact]
+        public void StoredFormatRendersTheObjectsMembersAndTheirOwnFormats() => WithRules(new List<List<string>>
+        {
+            new List<string> { "Point", Placeholder("x") + "," + Placeholder("y"), "x " + Placeholder("x") },
+            new List<string> { "Line", Placeholder("a") + Placeholder("hidden") },
+            new List<string> { "Secret" },
+        }, new List<List<string>>(), () =>
+        {
+            string value, fullValue;
+            Assert.Equal(ObjectEvaluator.RuleResult.RuleFound, Derive("p", "Point", "", out value, out fullValue));
+            Assert.True(value == "3,4" && fullValue == "x 3", "the short and the full format");
+            // A member with a format of its own is rendered with it, one with a blank format is
+            // left out, and the full value is the value when the type has no full format.
+            Assert.Equal(ObjectEvaluator.RuleResult.RuleFound, Derive("line", "struct Line", "", out value, out fullValue));
+            Assert.True(value == "1,2" && fullValue == "1,2", "the nested formats");
+            Assert.Equal(ObjectEvaluator.RuleResult.BlankRuleFound, Derive("line.hidden", "Secret", "", out value, out fullValue));
+            Assert.Equal(ObjectEvaluator.RuleResult.RuleNotFound, Derive("c", "Circle", "", out value, out fullValue));
+            Assert.Equal("before", value);
+        });
+
+        [Fact]
+        public void AccessorIsEvaluatedOnTheObject() => WithRules(new List<List<string>>(), new List<List<string>>
+        {
+            new List<string> { "Point", "GetY", "y" },
+        }, () =>
+        {
+            string value, fullValue;
+            Assert.Equal(ObjectEvaluator.RuleResult.RuleFound, Derive("p", "Point", "GetY", out value, out fullValue));
+            Assert.Equal(new[] { "4", "4" }, new[] { value, fullValue });
+            Assert.Equal(ObjectEvaluator.RuleResult.RuleNotFound, Derive("p", "Point", "GetX", out value, out fullValue));
+        });
+
+        [Fact]
+        public void FormatLimitsDecimalsAsSetAndShowsWhatAPointerPointsTo() => WithRules(new List<List<string>>
+        {
+            new List<string> { "Circle", Placeholder("r") + " " + Placeholder("at") },
+        }, new List<List<string>>(), () =>
+        {
+            string value, fullValue;
+            Settings.LimitDecimals = true;
+            Settings.LimitDecimalsTo = 2;
+            Derive("c", "Circle", "", out value, out fullValue);
+            Assert.True(value == "2.72 7", "decimals limited");
+            Settings.LimitDecimals = false;
+            Derive("c", "Circle", "", out value, out fullValue);
+            Assert.True(value == "2.718281828 7", "decimals as the debugger shows them");
+        });
+
+        [Fact]
+        public void PointerAndTypeNameRules()
+        {
+            Assert.Equal("Point *", ObjectEvaluator.CleanTypeName("const struct  Point *"));
+            var info = new[] { new DEBUG_PROPERTY_INFO { bstrType = "const char *" } };
+            Assert.True(ObjectEvaluator.IsPointer(info));
+            string quoted = Licensing.Decode("Gw..") + "hi" + Licensing.Decode("Gw..");
+            string value = "0x00401000 " + quoted, fullValue = value;
+            Assert.True(ObjectEvaluator.ExpandValue(null, info, ref value, ref fullValue));
+            Assert.True(value == quoted, "the text the pointer points to");
+            info[0].bstrType = "Point";
+            Assert.False(ObjectEvaluator.IsPointer(info));
         }
     }
 }
