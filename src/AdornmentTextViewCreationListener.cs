@@ -45,6 +45,11 @@ namespace IxreLix
         [Order(After = PredefinedAdornmentLayers.Caret)]
         AdornmentLayerDefinition editorAdornmentLayer;
 
+        /// <summary>
+        /// The name under which the layer is exported, as the tagger and the Controller ask for it.
+        /// </summary>
+        internal const string LayerName = "IxreLixAdornmentLayer";
+
         public void TextViewCreated(IWpfTextView textView)
         {
           // While the extension is disabled, new views get no controller.

@@ -523,7 +523,7 @@ namespace IxreLix
 			IWpfTextView wpfView = this.View as IWpfTextView;
 			if (wpfView != null)
 			{
-				IAdornmentLayer layer = wpfView.GetAdornmentLayer(EncodedStrings.Decode("Pmdta2J aZ 0JnZ W J nXl Ba b VxhOl1oa2 dm XmdtRVpyXms."));
+				IAdornmentLayer layer = wpfView.GetAdornmentLayer(AdornmentTextViewCreationListener.LayerName);
 				if (layer != null)
 				{
 					foreach (IAdornmentLayerElement element in layer.Elements)
@@ -555,7 +555,7 @@ namespace IxreLix
 			IWpfTextView wpfView = this.View as IWpfTextView;
 			if (wpfView != null)
 			{
-				IAdornmentLayer layer = wpfView.GetAdornmentLayer(EncodedStrings.Decode("P mdta2Ja Z0JnZWJnXlBabVxhOl1oa2dmXmd tR VpyXms."));
+				IAdornmentLayer layer = wpfView.GetAdornmentLayer(AdornmentTextViewCreationListener.LayerName);
 				if (layer != null)
 				{
 					foreach (IAdornmentLayerElement element in layer.Elements)

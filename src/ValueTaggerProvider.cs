@@ -34,6 +34,12 @@ namespace IxreLix
 		[Import]
 		internal IClassifierAggregatorService AggregatorService;
 
+		/// <summary>
+		/// The buffer property under which CreateTagger keeps the buffer's tagger, as the
+		/// Controller reads it.
+		/// </summary>
+		internal const string TaggerKey = "InlineWatchValueTagger";
+
 		public ITagger<T> CreateTagger<T>(ITextView textView, ITextBuffer buffer) where T : ITag
 		{
 			// While the extension is disabled, no tagger is created, so no values are shown.

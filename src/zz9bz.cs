@@ -51,7 +51,7 @@ namespace IxreLix
         internal zz9bz(IWpfTextView view)
         {
             textView = view;
-            adornmentLayer = view.GetAdornmentLayer("IxreLixAdornmentLayer");
+            adornmentLayer = view.GetAdornmentLayer(AdornmentTextViewCreationListener.LayerName);
             if (zz9fz == null)
                 CreateBrushes();
             textView.LayoutChanged += zzabz;
@@ -154,7 +154,7 @@ namespace IxreLix
 
             // The store is looked up on the first line that has tags, then cached.
             if (valueStore == null)
-                valueStore = ((IPropertyOwner)textView.TextBuffer).Properties.GetProperty<ValueTagger>(zzcfz.zz1af4zz("XGhmJ1 5nb WtiWmcnT1plbl5NWmBgXms."));
+                valueStore = ((IPropertyOwner)textView.TextBuffer).Properties.GetProperty<ValueTagger>(ValueTaggerProvider.TaggerKey);
 
             var geometries = textView.TextViewLines;
 

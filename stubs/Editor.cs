@@ -1,14 +1,18 @@
-// Stand-in for Visual Studio's code editor as the extension's parsers read it: a text snapshot
-// with its lines (ITextSnapshot, ITextSnapshotLine) and the classifier that marks a line's
-// identifiers, keywords, numbers, operators, strings and comments with the editor's predefined
-// classification names (IClassifier). Only the members the extension calls do work; the others
-// throw.
+// Stand-in for Visual Studio's code editor as the extension reads it: a text snapshot with its
+// lines (ITextSnapshot, ITextSnapshotLine), the classifier that marks a line's identifiers,
+// keywords, numbers, operators, strings and comments with the editor's predefined classification
+// names (IClassifier), and a code file open in a view (ITextBuffer with its ITextDocument,
+// ITextView, content type, classifier service). Only the members the extension calls do work; the
+// others throw.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Microsoft.VisualStudio.Language.StandardClassification;
 using Microsoft.VisualStudio.Text;
 using Microsoft.VisualStudio.Text.Classification;
+using Microsoft.VisualStudio.Text.Editor;
+using Microsoft.VisualStudio.Text.Formatting;
+using Microsoft.VisualStudio.Text.Projection;
 using Microsoft.VisualStudio.Utilities;
 
 namespace IxreLix.Host
@@ -158,5 +162,161 @@ namespace IxreLix.Host
         public string Classification { get; }
         public bool IsOfType(string type) => type == Classification;
         public IEnumerable<IClassificationType> BaseTypes => new IClassificationType[0];
+    }
+
+    /// <summary>
+    /// A content type by its name.
+    /// </summary>
+    public class ContentType : IContentType
+    {
+        public ContentType(string typeName)
+        {
+            TypeName = typeName;
+        }
+
+        public string TypeName { get; }
+        public override string ToString() => TypeName;
+        public string DisplayName => throw new NotImplementedException();
+        public IEnumerable<IContentType> BaseTypes => throw new NotImplementedException();
+        public bool IsOfType(string type) => throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// The text of a code file, with its document when it was opened from a file.
+    /// </summary>
+    public class TextBuffer : ITextBuffer
+    {
+        public TextBuffer(string contentType, string text, string filePath)
+        {
+            ContentType = new ContentType(contentType);
+            CurrentSnapshot = new TextSnapshot(text);
+            if (filePath != null)
+                Properties.AddProperty(typeof(ITextDocument), new TextDocument(this, filePath));
+        }
+
+        public IContentType ContentType { get; }
+        public ITextSnapshot CurrentSnapshot { get; }
+        public PropertyCollection Properties { get; } = new PropertyCollection();
+        public event EventHandler<TextContentChangedEventArgs> Changed;
+        public bool EditInProgress => throw new NotImplementedException();
+        public event EventHandler<SnapshotSpanEventArgs> ReadOnlyRegionsChanged;
+        public event EventHandler<TextContentChangedEventArgs> ChangedLowPriority;
+        public event EventHandler<TextContentChangedEventArgs> ChangedHighPriority;
+        public event EventHandler<TextContentChangingEventArgs> Changing;
+        public event EventHandler PostChanged;
+        public event EventHandler<ContentTypeChangedEventArgs> ContentTypeChanged;
+        public ITextEdit CreateEdit(EditOptions options, int? reiteratedVersionNumber, object editTag) => throw new NotImplementedException();
+        public ITextEdit CreateEdit() => throw new NotImplementedException();
+        public IReadOnlyRegionEdit CreateReadOnlyRegionEdit() => throw new NotImplementedException();
+        public void TakeThreadOwnership() => throw new NotImplementedException();
+        public bool CheckEditAccess() => throw new NotImplementedException();
+        public void ChangeContentType(IContentType newContentType, object editTag) => throw new NotImplementedException();
+        public ITextSnapshot Insert(int position, string text) => throw new NotImplementedException();
+        public ITextSnapshot Delete(Span deleteSpan) => throw new NotImplementedException();
+        public ITextSnapshot Replace(Span replaceSpan, string replaceWith) => throw new NotImplementedException();
+        public bool IsReadOnly(int position) => throw new NotImplementedException();
+        public bool IsReadOnly(int position, bool isEdit) => throw new NotImplementedException();
+        public bool IsReadOnly(Span span) => throw new NotImplementedException();
+        public bool IsReadOnly(Span span, bool isEdit) => throw new NotImplementedException();
+        public NormalizedSpanCollection GetReadOnlyExtents(Span span) => throw new NotImplementedException();
+    }
+
+    public class TextDocument : ITextDocument
+    {
+        public TextDocument(ITextBuffer buffer, string filePath)
+        {
+            TextBuffer = buffer;
+            FilePath = filePath;
+        }
+
+        public string FilePath { get; }
+        public ITextBuffer TextBuffer { get; }
+        public bool IsDirty => throw new NotImplementedException();
+        public DateTime LastSavedTime => throw new NotImplementedException();
+        public DateTime LastContentModifiedTime => throw new NotImplementedException();
+        public System.Text.Encoding Encoding { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public bool IsReloading => throw new NotImplementedException();
+        public event EventHandler<EncodingChangedEventArgs> EncodingChanged;
+        public event EventHandler<TextDocumentFileActionEventArgs> FileActionOccurred;
+        public event EventHandler DirtyStateChanged;
+        public void SetEncoderFallback(System.Text.EncoderFallback fallback) => throw new NotImplementedException();
+        public void Rename(string newFilePath) => throw new NotImplementedException();
+        public ReloadResult Reload() => throw new NotImplementedException();
+        public ReloadResult Reload(EditOptions options) => throw new NotImplementedException();
+        public void Save() => throw new NotImplementedException();
+        public void SaveAs(string filePath, bool overwrite) => throw new NotImplementedException();
+        public void SaveAs(string filePath, bool overwrite, bool createFolder) => throw new NotImplementedException();
+        public void SaveAs(string filePath, bool overwrite, IContentType newContentType) => throw new NotImplementedException();
+        public void SaveAs(string filePath, bool overwrite, bool createFolder, IContentType newContentType) => throw new NotImplementedException();
+        public void SaveCopy(string filePath, bool overwrite) => throw new NotImplementedException();
+        public void SaveCopy(string filePath, bool overwrite, bool createFolder) => throw new NotImplementedException();
+        public void UpdateDirtyState(bool isDirty, DateTime lastContentModifiedTime) => throw new NotImplementedException();
+        public void Dispose() => throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// A view of a buffer; closing it raises Closed.
+    /// </summary>
+    public class TextView : ITextView
+    {
+        public TextView(ITextBuffer buffer)
+        {
+            TextBuffer = buffer;
+        }
+
+        public ITextBuffer TextBuffer { get; }
+        public bool IsClosed { get; private set; }
+        public event EventHandler Closed;
+
+        public void Close()
+        {
+            IsClosed = true;
+            Closed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public PropertyCollection Properties => throw new NotImplementedException();
+        public bool InLayout => throw new NotImplementedException();
+        public IViewScroller ViewScroller => throw new NotImplementedException();
+        public ITextViewLineCollection TextViewLines => throw new NotImplementedException();
+        public ITextCaret Caret => throw new NotImplementedException();
+        public ITextSelection Selection => throw new NotImplementedException();
+        public ITrackingSpan ProvisionalTextHighlight { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public ITextViewRoleSet Roles => throw new NotImplementedException();
+        public IBufferGraph BufferGraph => throw new NotImplementedException();
+        public ITextSnapshot TextSnapshot => throw new NotImplementedException();
+        public ITextSnapshot VisualSnapshot => throw new NotImplementedException();
+        public ITextViewModel TextViewModel => throw new NotImplementedException();
+        public ITextDataModel TextDataModel => throw new NotImplementedException();
+        public double MaxTextRightCoordinate => throw new NotImplementedException();
+        public double ViewportLeft { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+        public double ViewportTop => throw new NotImplementedException();
+        public double ViewportRight => throw new NotImplementedException();
+        public double ViewportBottom => throw new NotImplementedException();
+        public double ViewportWidth => throw new NotImplementedException();
+        public double ViewportHeight => throw new NotImplementedException();
+        public double LineHeight => throw new NotImplementedException();
+        public IEditorOptions Options => throw new NotImplementedException();
+        public bool IsMouseOverViewOrAdornments => throw new NotImplementedException();
+        public bool HasAggregateFocus => throw new NotImplementedException();
+        public event EventHandler<TextViewLayoutChangedEventArgs> LayoutChanged;
+        public event EventHandler ViewportLeftChanged;
+        public event EventHandler ViewportHeightChanged;
+        public event EventHandler ViewportWidthChanged;
+        public event EventHandler<MouseHoverEventArgs> MouseHover;
+        public event EventHandler LostAggregateFocus;
+        public event EventHandler GotAggregateFocus;
+        public void DisplayTextLineContainingBufferPosition(SnapshotPoint bufferPosition, double verticalDistance, ViewRelativePosition relativeTo) => throw new NotImplementedException();
+        public void DisplayTextLineContainingBufferPosition(SnapshotPoint bufferPosition, double verticalDistance, ViewRelativePosition relativeTo, double? viewportWidthOverride, double? viewportHeightOverride) => throw new NotImplementedException();
+        public SnapshotSpan GetTextElementSpan(SnapshotPoint point) => throw new NotImplementedException();
+        public void QueueSpaceReservationStackRefresh() => throw new NotImplementedException();
+        public ITextViewLine GetTextViewLineContainingBufferPosition(SnapshotPoint bufferPosition) => throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// The editor's classifier service: one classifier for any buffer.
+    /// </summary>
+    public class ClassifierAggregatorService : IClassifierAggregatorService
+    {
+        public IClassifier GetClassifier(ITextBuffer textBuffer) => new Classifier();
     }
 }
