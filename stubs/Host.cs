@@ -45,7 +45,7 @@ namespace IxreLix.Host
                 else
                     Run(args[i]);
             }
-            while (Application.OpenForms.Count > 1)
+            while (Application.OpenForms.Cast<Form>().Any(form => form != MainWindow))
             {
                 Application.DoEvents();
                 Thread.Sleep(20);
