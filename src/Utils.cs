@@ -43,6 +43,30 @@ namespace IxreLix
         }
 
         /// <summary>
+        /// Lays out a small dialog: its title, one line of text and the button that closes it.
+        /// </summary>
+        public static void LayOutMessage(Form form, string title, string message, string button)
+        {
+            var text = new Label();
+            text.AutoSize = true;
+            text.Location = new Point(16, 16);
+            text.Text = message;
+            var closeButton = new Button();
+            closeButton.Text = button;
+            closeButton.DialogResult = DialogResult.OK;
+            closeButton.Location = new Point(16, 48);
+            form.Text = title;
+            form.ClientSize = new Size(300, 84);
+            form.FormBorderStyle = FormBorderStyle.FixedDialog;
+            form.MaximizeBox = form.MinimizeBox = false;
+            form.StartPosition = FormStartPosition.CenterParent;
+            form.AcceptButton = closeButton;
+            form.Controls.Add(text);
+            form.Controls.Add(closeButton);
+            form.Paint += PaintBackground;
+        }
+
+        /// <summary>
         /// Fills the form with a light vertical gradient behind its controls.
         /// </summary>
         public static void PaintBackground(object sender, PaintEventArgs e)
