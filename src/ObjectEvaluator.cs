@@ -31,7 +31,10 @@ namespace IxreLix
         private static Regex typeKeywordRegex = new Regex(@"\b(?:class|struct|union|enum|const|volatile)\b\s*");
         private static Regex spacesRegex = new Regex(@"\s+");
         private static Regex floatTypeRegex = new Regex(@"^(?:float|double|long double|decimal|System\.(?:Single|Double|Decimal))$");
-        private static Regex addressRegex = new Regex(@"^0x[0-9a-fA-F]+\s*");
+        /// <summary>
+        /// The address at the start of a pointer's value, as group 1, with the spaces after it.
+        /// </summary>
+        internal static readonly Regex AddressRegex = new Regex(@"^(0x[0-9a-fA-F]+)\s*");
         private static Regex wholeNumberRegex = new Regex(@"^(-?0x|-?)((?<=x)[0-9a-fA-F]+|\d+)$");
 
         /// <summary>
@@ -107,7 +110,7 @@ namespace IxreLix
         /// </summary>
         public static bool ExpandValue(IDebugProperty2 property, DEBUG_PROPERTY_INFO[] info, ref string value, ref string fullValue)
         {
-            Match address = addressRegex.Match(value);
+            Match address = AddressRegex.Match(value);
             if (IsPointer(info) && address.Success)
             {
                 string target = value.Substring(address.Length);
@@ -121,7 +124,7 @@ namespace IxreLix
                     target = member[0].bstrValue;
                 if (target != "")
                 {
-                    fullValue = address.Value.Trim() + " " + target;
+                    fullValue = address.Groups[1].Value + " " + target;
                     value = target;
                 }
             }

@@ -639,7 +639,7 @@ namespace IxreLix
                     // address captured by the regex is also cut off the value.
                     type = type.Trim('*', ' ');
 
-                    var m = zz1ddz.zz1e7z.Match(internalValue);
+                    var m = ObjectEvaluator.AddressRegex.Match(internalValue);
                     if (m.Success)
                     {
                         pointer = m.Groups[1].Value;

@@ -1,21 +1,15 @@
 using System;
-using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Media;
 
 namespace IxreLix
 {
     /// <summary>
-    /// The display's small helpers: the popup's colours and owner, the address that leads a
-    /// pointer's value, binary digits in groups, and the distance from the pointer to a box.
+    /// The display's small helpers: the popup's colours and owner, binary digits in groups, and
+    /// the distance from the mouse pointer to a box.
     /// </summary>
     static class zz1ddz
     {
-        /// <summary>
-        /// The address at the start of a pointer's value, as group 1.
-        /// </summary>
-        internal static readonly Regex zz1e7z = new Regex(@"^(0x[0-9a-fA-F]+)");
-
         /// <summary>
         /// Binary digits in groups of four from the right: "101101" gives "10 1101".
         /// </summary>
