@@ -33,6 +33,8 @@ namespace IxreLix.Host
             if (!double.TryParse(Environment.GetEnvironmentVariable("IXRELIX_HOST_ANSWER_AFTER"), out seconds))
                 seconds = 5;
             var answerer = new DialogAnswerer(TimeSpan.FromSeconds(seconds));
+            // Visual Studio catches what its UI thread raises and goes on; so does the host.
+            Application.ThreadException += (sender, e) => Console.WriteLine(e.Exception);
             Start();
             for (int i = 0; i < args.Length; i++)
             {
@@ -61,7 +63,9 @@ namespace IxreLix.Host
         {
             MainWindow = new Form();
             MainWindow.Text = "Visual Studio (stand-in host)";
-            MainWindow.CreateControl();
+            // Shown on the whole screen, as Visual Studio's main window is: the dialogs are centred on it.
+            MainWindow.Bounds = Screen.PrimaryScreen.WorkingArea;
+            MainWindow.Show();
             Dte = new Dte("17.0", MainWindow);
             Debugger = new Debugger();
             Dte.Debugger = new DteDebugger(Debugger);
@@ -129,6 +133,9 @@ namespace IxreLix.Host
             }
             else if (name == "report" || name == "send")
             {
+                // The report goes to the stand-in server, never to the address the code names.
+                if (Environment.GetEnvironmentVariable("IXRELIX_REPORT_URL") == null)
+                    Run("server");
                 // A handler's exception goes to the crash-report facade; for "send" the user
                 // presses Send on the dialog as soon as it opens.
                 var press = new System.Windows.Forms.Timer { Interval = 200 };
