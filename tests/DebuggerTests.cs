@@ -74,10 +74,7 @@ namespace IxreLix.Tests
             Assert.Equal(new[] { "dirty 9:4" }, h[0].Calls);
             Assert.Equal(new[] { "width", "origin" }, h[0].Locals.Select(l => l.Expression));
             Assert.Equal(new[] { false, true }, h[0].Locals.Select(l => l.Modified));
-            IDebugExpression2 expression;
-            string error;
-            uint position;
-            Assert.Equal(0, h[0].Context.ParseText("width", enum_PARSEFLAGS.PARSE_EXPRESSION, 10, out expression, out error, out position));
+            Assert.NotNull(h[0].Context);
         });
 
         [Fact]

@@ -23,8 +23,8 @@ namespace IxreLix.Tests
         }
 
         /// <summary>
-        /// Stores known settings, runs the body with the options dialog open, then closes the
-        /// dialog and stores the settings as they were.
+        /// Stores known settings, runs the body with the options dialog opened by the configure
+        /// command, then closes the dialog and stores the settings as they were.
         /// </summary>
         static void WithOptions(Action<OptionsForm> body)
         {
@@ -46,7 +46,7 @@ namespace IxreLix.Tests
             OptionsForm form = null;
             try
             {
-                Ui.Answering(OptionsForm.ShowOptions);
+                Ui.Answering(Host.Host.Command(ExtensionCommands.IxreLixConfigure).Invoke);
                 form = Field<OptionsForm>(null, "instance");
                 body(form);
             }
@@ -89,7 +89,7 @@ namespace IxreLix.Tests
                 Assert.Contains("size()", Field<TextBox>(form, "threeColumnTextBox").Text);
                 Assert.Contains("{x}", Field<TextBox>(form, "variableColumnTextBox").Text);
                 Assert.Contains("options test mark", Field<TextBox>(form, "logTextBox").Text);
-                OptionsForm.ShowOptions();
+                Host.Host.Command(ExtensionCommands.IxreLixConfigure).Invoke();
                 Assert.Same(form, Field<OptionsForm>(null, "instance"));
                 Assert.Single(Application.OpenForms.OfType<OptionsForm>());
             });
@@ -188,7 +188,7 @@ namespace IxreLix.Tests
                         var key = (TextBox)typeof(FormatEditorForm).GetField("formatTextBox", Private).GetValue(window);
                         Ui.Answering(() => key.Text = "typed key");
                     }
-                    catch (Exception)
+                    catch (ArgumentNullException e) when (e.StackTrace.Contains("Licensing.Verify"))
                     {
                         // The check refuses by throwing: its public key is absent (README).
                     }
@@ -199,6 +199,16 @@ namespace IxreLix.Tests
                 Assert.Equal("typed key", Settings.LicenseKey);
                 Assert.False(Settings.IsLicensed);
                 Settings.LicenseKey = "";
+            });
+        });
+
+        [Fact]
+        public void AboutOpensTheScriptDialogWithTheVersion() => Ui.Run(() =>
+        {
+            WithOptions(form =>
+            {
+                var about = Ui.Answering(Field<Button>(form, "scriptButton").PerformClick).OfType<ScriptForm>().Single();
+                Assert.Contains(typeof(ScriptForm).Assembly.GetName().Version.ToString(), about.Controls.OfType<Label>().Single().Text);
             });
         });
 

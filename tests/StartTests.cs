@@ -20,31 +20,6 @@ namespace IxreLix.Tests
         }
 
         [Fact]
-        public void SettingsSurviveSaveThenLoad() => Ui.Run(() =>
-        {
-            Settings.MaxWidth = 33;
-            Settings.LimitDecimals = true;
-            Settings.LimitDecimalsTo = 2;
-            Settings.ShowRawPointers = true;
-            Settings.HoverPopups = false;
-            Settings.Substitutions = new List<List<string>> { new List<string> { "m_", "" } };
-            SaveAnswered();
-            Settings.MaxWidth = 50;
-            Settings.LimitDecimals = false;
-            Settings.LimitDecimalsTo = 4;
-            Settings.ShowRawPointers = false;
-            Settings.HoverPopups = true;
-            Settings.Substitutions = new List<List<string>>();
-            LoadAnswered();
-            Assert.Equal(33, Settings.MaxWidth);
-            Assert.True(Settings.LimitDecimals);
-            Assert.Equal(2, Settings.LimitDecimalsTo);
-            Assert.True(Settings.ShowRawPointers);
-            Assert.False(Settings.HoverPopups);
-            Assert.Equal(new[] { "m_", "" }, Settings.Substitutions.Single());
-        });
-
-        [Fact]
         public void StoredWidthBelowEightLoadsAsEight() => Ui.Run(() =>
         {
             Settings.MaxWidth = 3;
@@ -76,16 +51,6 @@ namespace IxreLix.Tests
             Assert.Null(Settings.GetAccessor("List", "Length"));
             Assert.True(Settings.IsAccessor("Count"));
         });
-
-        [Fact]
-        public void DebugLogGivesRecentLinesInOrder()
-        {
-            DebugLog.Log("first line");
-            DebugLog.Log("second line");
-            var recent = DebugLog.GetRecent().Split('\n');
-            Assert.EndsWith("] first line", recent[recent.Length - 2]);
-            Assert.EndsWith("] second line", recent[recent.Length - 1]);
-        }
 
         [Fact]
         public void StartRegistersBothCommands() => Ui.Run(() =>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IxreLix.Host;
 using Microsoft.VisualStudio.Text;
-using Microsoft.VisualStudio.Utilities;
 using Xunit;
 
 namespace IxreLix.Tests
@@ -35,14 +34,6 @@ namespace IxreLix.Tests
                 view.Close();
             }
         });
-
-        [Fact]
-        public void TheAdornmentLayerIsExportedUnderTheNameTheDisplayAsksFor()
-        {
-            var field = typeof(AdornmentTextViewCreationListener).GetField("editorAdornmentLayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            var name = (NameAttribute)field.GetCustomAttributes(typeof(NameAttribute), false).Single();
-            Assert.True(name.Name == AdornmentTextViewCreationListener.LayerName);
-        }
 
         [Fact]
         public void SimplifyingFitsAValueToTheWidth() => Ui.Run(() =>

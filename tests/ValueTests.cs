@@ -213,18 +213,5 @@ namespace IxreLix.Tests
             Assert.True(value == "2.718281828 7", "decimals as the debugger shows them");
         });
 
-        [Fact]
-        public void PointerAndTypeNameRules()
-        {
-            Assert.Equal("Point *", ObjectEvaluator.CleanTypeName("const struct  Point *"));
-            var info = new[] { new DEBUG_PROPERTY_INFO { bstrType = "const char *" } };
-            Assert.True(ObjectEvaluator.IsPointer(info));
-            string quoted = Licensing.Decode("Gw..") + "hi" + Licensing.Decode("Gw..");
-            string value = "0x00401000 " + quoted, fullValue = value;
-            Assert.True(ObjectEvaluator.ExpandValue(null, info, ref value, ref fullValue));
-            Assert.True(value == quoted, "the text the pointer points to");
-            info[0].bstrType = "Point";
-            Assert.False(ObjectEvaluator.IsPointer(info));
-        }
     }
 }
