@@ -212,6 +212,5 @@ namespace IxreLix.Tests
             Derive("c", "Circle", "", out value, out fullValue);
             Assert.True(value == "2.718281828 7", "decimals as the debugger shows them");
         });
-
     }
 }
