@@ -124,9 +124,10 @@ namespace IxreLix
 					// A fresh trace with file info is built from the exception, because
 					// e.StackTrace is only a string and has no file or line data.
 					var trace = new StackTrace (e, true);
-					var frames = new List<StackFrame> (trace.GetFrames ());
-					// An empty StackTrace can return null from GetFrames, and AddRange(null) would
-					// throw. The guard keeps that case out.
+					// An empty StackTrace, as of an exception that was never thrown, returns null from
+					// GetFrames, and the list and AddRange(null) would throw. The ?? and the guard keep
+					// that case out.
+					var frames = new List<StackFrame> (trace.GetFrames () ?? new StackFrame [0]);
 					if (parentStack.FrameCount > 0)
 						frames.AddRange (parentStack.GetFrames ());
 					foreach (var frame in frames) {
@@ -183,6 +184,7 @@ namespace IxreLix
 
 			// The request below runs on the UI thread and blocks it. Refresh paints the new
 			// caption now; otherwise it would not show until the send ended.
+			var caption = sendButton.Text;
 			sendButton.Text = zzb1z.zz1af4zz("TF5nX WJn YCc nJw..");
 			sendButton.Refresh ();
 
@@ -211,17 +213,15 @@ namespace IxreLix
 				// GetRequestStream.
 				request.ContentLength = bytes.LongLength;
 
-				Stream reqStream = request.GetRequestStream ();
-				reqStream.Write (bytes, 0, bytes.Length);
-				reqStream.Close ();
+				// The stream, the response and the reader are closed on every path.
+				using (Stream reqStream = request.GetRequestStream ())
+					reqStream.Write (bytes, 0, bytes.Length);
 
-				var webResponse = (HttpWebResponse)request.GetResponse ();
+				string txt;
 				var encoding2 = Encoding.GetEncoding (1252);
-				var reader = new StreamReader (webResponse.GetResponseStream (), encoding2);
-				var txt = reader.ReadToEnd ();
-
-				webResponse.Close ();
-				reader.Close ();
+				using (var webResponse = (HttpWebResponse)request.GetResponse ())
+				using (var reader = new StreamReader (webResponse.GetResponseStream (), encoding2))
+					txt = reader.ReadToEnd ();
 
 				MessageBox.Show (txt, zzb1z.zz1af4zz("P mdta2JaZxlCZ2ViZ14ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
@@ -229,9 +229,12 @@ namespace IxreLix
 				// shown, and the dialog stays open so the user can retry or copy.
 				if (txt.StartsWith (zzb1z.zz1af4zz("PGtabGE Za15p aGttGWte X F5ib15d")))
 					Close ();
-			} catch (WebException) {
+			} catch (Exception ex) when (ex is WebException || ex is IOException) {
+				(ex as WebException)?.Response?.Close ();
 				MessageBox.Show (zzb1z.zz1af4zz("TWFea1 4 ZcFpsGVoZaWto W2VeZhl sX md dYmdgGW1 hXh lca1psYRlrX mlo a 20ZJhlcaG5lX Rl yaG 4ZaW VeWmxe GV5mWmJ lGW1hXhlc a1psYRlr Xmloa20Z YmdsbV5aXSUZWmd dGW1hXmcZXG V iXGQZ Gz1 oZyBtGWxeZ10bOBkZTWFaZ2RsGg.."), zzb1z.zz1af4zz("Pmdt a2 JaZxlCZ2ViZ14ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
+			// The dialog stays open after a failed send or another reply, ready to send again.
+			sendButton.Text = caption;
 		}
 
 		private void closeButton_Click (object sender, EventArgs e)

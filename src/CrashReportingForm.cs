@@ -131,7 +131,8 @@ namespace IxreLix
 					
 					StackTrace currentStackTrace = new StackTrace(e, true); //Get the stack trace from where the exception was CREATED
 
-					List<StackFrame> stackFrames = new List<StackFrame>(currentStackTrace.GetFrames());
+					// An exception that was never thrown has no frames, and GetFrames returns null.
+					List<StackFrame> stackFrames = new List<StackFrame>(currentStackTrace.GetFrames() ?? new StackFrame[0]);
 					// The caller's frames are appended after each exception's own frames, so every
 					// entry in the chain ends with the same parent frames.
 					if(parentStack.FrameCount>0)
@@ -194,6 +195,7 @@ namespace IxreLix
 			if(preventFurtherCrashesCheckBox.Checked)
 				IsInFatalState = true; //Prevent any of the windows later crashing for the remainder of this instance.
 
+			string caption = sendButton.Text;
 			sendButton.Text = Strings.Get("TF5nXW J nYCcnJw..");
 			sendButton.Refresh();			
 			try
@@ -217,18 +219,15 @@ namespace IxreLix
 				request.ContentType = Strings.Get("W mlp Z WJcWm1iaGcocSZw cHA mX2hrZiZu a2VeZ1xoXV5d");
 				request.ContentLength = sendBufferPtr.Length;
 			
-				Stream sendStreamPtr = request.GetRequestStream();
-				sendStreamPtr.Write(sendBufferPtr,0,sendBufferPtr.Length);
-				sendStreamPtr.Close();			
+				// The stream, the response and the reader are closed also when the connection drops.
+				using(Stream sendStreamPtr = request.GetRequestStream())
+					sendStreamPtr.Write(sendBufferPtr,0,sendBufferPtr.Length);
 			
-				HttpWebResponse response = (HttpWebResponse) request.GetResponse();
+				string responseString;
 				Encoding encode = Encoding.GetEncoding(1252);
-				StreamReader responseReader = new StreamReader(response.GetResponseStream(), encode );
-			
-				string responseString = responseReader.ReadToEnd();
-					
-				response.Close();
-				responseReader.Close();
+				using(HttpWebResponse response = (HttpWebResponse) request.GetResponse())
+				using(StreamReader responseReader = new StreamReader(response.GetResponseStream(), encode ))
+					responseString = responseReader.ReadToEnd();
 
 				MessageBox.Show(responseString,Strings.Get("Pmdta2JaZ xlCZ2ViZ14ZUFp tXGE."),MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 				// The form closes only when the reply starts with the expected prefix; otherwise
@@ -237,11 +236,17 @@ namespace IxreLix
 					this.Close();
 
 			}
-			catch(WebException)
+			catch(Exception ex) when (ex is WebException || ex is IOException)
 			{				
+				(ex as WebException)?.Response?.Close();
 				MessageBox.Show(Strings.Get("TW Fea 14ZcF psGVoZaW toW 2 V eZhls XmddYmdgG W1h X h lc a1p sYRlrXmloa20 ZJhlcaG5l XRlyaG 4 ZaWVeWm xeGV 5mWm JlG W1h Xhlca1psYRlrX mloa20ZY mdsb V5aXSUZWmddGW1h Xmc Z XGViXG QZGz1oZyBtGWxeZ10bOBkZTWFaZ2RsGg.."),Strings.Get("Pmdt a2 JaZxl CZ2V iZ14Z UFptXGE."),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 				return;
 			}	
+			finally
+			{
+				// The dialog stays open after a failed send or another reply, ready to send again.
+				sendButton.Text = caption;
+			}
 		}
 
 		private void CloseButton_Click(object sender, System.EventArgs e)

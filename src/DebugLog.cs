@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace IxreLix
@@ -68,6 +69,8 @@ namespace IxreLix
 			return "<no DebugLog instance found in the current session>";
 		}
 
+		// Synchronized, so that two threads logging at once read and set the sequence in turn.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void Append(string text)
 		{
 			// Drops one oldest entry per append once past 10000, so the queue stays near 10001
@@ -93,12 +96,12 @@ namespace IxreLix
 
 		private string JoinRecent()
 		{
-			var array = new String[messages.Count];
-			messages.CopyTo(array, 0);
+			// One snapshot, so that messages logged meanwhile by another thread change no count.
+			var array = messages.ToArray();
 			// With 1200 messages this returns entries 700 to 1199; with fewer than 500 it returns
 			// all.
-			var tail = Math.Min(500, messages.Count);
-			return string.Join("\n", array, messages.Count - tail, tail);
+			var tail = Math.Min(500, array.Length);
+			return string.Join("\n", array, array.Length - tail, tail);
 		}
 	}
 }

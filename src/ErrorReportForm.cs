@@ -106,7 +106,8 @@ namespace IxreLix
                 {
                     txt = txt + e.Source + zzb7z.zz1af4zz("GVxabmx eXRlaZx lec V xea W1iaGcZIQ..") + e.GetType().Name + zzb7z.zz1af4zz("IjMZ") + e.Message + zzb7z.zz1af4zz("BgM.");
                     StackTrace trace = new StackTrace(e, true);
-                    List<StackFrame> frames = new List<StackFrame>(trace.GetFrames());
+                    // An exception that was never thrown has no frames, and GetFrames returns null.
+                    List<StackFrame> frames = new List<StackFrame>(trace.GetFrames() ?? new StackFrame[0]);
                     // The caller's frames follow each exception's own frames. The FrameCount check
                     // keeps the list from being given no frames.
                     if (parentStack.FrameCount > 0)
@@ -157,6 +158,7 @@ namespace IxreLix
             // post fails.
             if (disableCheckBox.Checked)
                 IsDisabled = true;
+            string caption = sendButton.Text;
             sendButton.Text = zzb7z.zz1af4zz("TF5nXWJnYCcnJw..");
             // The request below blocks the UI thread, so the new button text is painted now.
             sendButton.Refresh();
@@ -178,25 +180,27 @@ namespace IxreLix
                 req.Timeout = 18000;
                 req.ContentType = zzb7z.zz1af4zz("Wm lpZWJ cWm1 i aGco cSZ wc HA mX2hrZiZua2VeZ1xoXV5d");
                 req.ContentLength = buffer.Length;
-                Stream stream = req.GetRequestStream();
-                stream.Write(buffer, 0, buffer.Length);
-                stream.Close();
-                HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                // The streams, the response and the reader are closed also when the connection fails.
+                using (Stream stream = req.GetRequestStream())
+                    stream.Write(buffer, 0, buffer.Length);
+                string Response;
                 Encoding enc = Encoding.GetEncoding(1252);
-                StreamReader loResponseStream = new StreamReader(resp.GetResponseStream(), enc);
-                string Response = loResponseStream.ReadToEnd();
-                resp.Close();
-                loResponseStream.Close();
+                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+                using (StreamReader loResponseStream = new StreamReader(resp.GetResponseStream(), enc))
+                    Response = loResponseStream.ReadToEnd();
                 MessageBox.Show(Response, zzb7z.zz1af4zz("Pmdt a2JaZxl CZ2ViZ14 ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 // The dialog closes only when the reply starts with a known prefix. Otherwise it
                 // stays open so the user can copy the report or try again.
                 if (Response.StartsWith(zzb7z.zz1af4zz("PGt abGEZa15paGttGWte XF5ib 15d")))
                     Close();
             }
-            catch (WebException)
+            catch (Exception ex) when (ex is WebException || ex is IOException)
             {
+                (ex as WebException)?.Response?.Close();
                 MessageBox.Show(zzb7z.zz1af4zz("TWFea1 4ZcFp sGVoZa Wto W2 VeZhl sXmd dYmdgGW1hXhlca1psYR lrX mlo a20ZJhlcaG5lXRlyaG4Z aWVeWmxe GV5 mWmJlGW1hXhlca1psYRlrXmloa20ZYmdsbV5aXS UZWmdd G W1hXmcZXGVi X GQZGz1 oZyBt GWxeZ10bOBkZTWFaZ2RsGg.."), zzb7z.zz1af4zz("Pmdta2JaZxl CZ2ViZ1 4ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+            // The dialog stays open after a failed send or another reply, ready to send again.
+            sendButton.Text = caption;
         }
         private void IgnoreButton_Click(object sender, EventArgs e)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using IxreLix.Host;
 using Xunit;
@@ -27,6 +28,24 @@ namespace IxreLix.Tests
             Assert.Contains("InvalidOperationException", report);
             Assert.Contains("the handler failed", report);
             Assert.Contains("] before the fault", report);
+        });
+
+        [Fact]
+        public void RecentLogIsReadWhileAnotherThreadLogs() => Ui.Run(() =>
+        {
+            var logging = true;
+            var writer = new Thread(() => { while (Volatile.Read(ref logging)) DebugLog.Log("from another thread"); });
+            writer.Start();
+            try
+            {
+                for (int i = 0; i < 2000; i++)
+                    DebugLog.GetRecent();
+            }
+            finally
+            {
+                Volatile.Write(ref logging, false);
+                writer.Join();
+            }
         });
 
         [Fact]
