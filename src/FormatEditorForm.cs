@@ -54,9 +54,11 @@ namespace IxreLix
 				if (formatTextBox.Text != "")
 				{
 					pendingErrors = errors;
-					// Errors are only queued here; the timer shows them later, and each new
-					// keystroke overwrites the queue, so only the latest errors appear.
-					errorTimer.Enabled = true;
+					// Errors are only queued here; the timer shows them after a pause in typing,
+					// and each new keystroke overwrites the queue and starts the pause again, so
+					// only the latest errors appear.
+					errorTimer.Stop();
+					errorTimer.Start();
 				}
 			}
 		}
@@ -199,7 +201,7 @@ namespace IxreLix
 	// 
 	// errorTimer
 	// 
-			this.errorTimer.Interval = 50;
+			this.errorTimer.Interval = 1000;
 			this.errorTimer.Tick += new System.EventHandler(this.errorTimer_Tick);
 	// 
 	// FormatEditorForm

@@ -148,9 +148,13 @@ namespace IxreLix {
 			UserSettings.SaveDefaultsIfNecessary(false, true);
 		}
 
+		// Whether the last OnSave found every value valid and saved them.
+		bool saved;
+
 		void OnSave(object sender, EventArgs ev) {
 			// The tables are checked in order, and the first failure ends the save before any
 			// setting is written.
+			saved = false;
 			var processTable = CheckColumnsTable(textBox2, 2, 0, tabPage3);
 			if (processTable == null)
 				return;
@@ -193,6 +197,7 @@ namespace IxreLix {
 			UserSettings.SetPerLocationScriptTypes(typesTable);
 
 			UserSettings.Save();
+			saved = true;
 		}
 
 		void OnCancel(object sender, EventArgs ev) {
@@ -201,7 +206,9 @@ namespace IxreLix {
 
 		void OnOK(object sender, EventArgs e) {
 			OnSave(sender, e);
-			Close();
+			// A refused value keeps the dialog open with the user's edits.
+			if (saved)
+				Close();
 		}
 
 		void OnFormClosed(object sender, FormClosedEventArgs e) {

@@ -63,6 +63,8 @@ internal class OptionsForm : Form {
     private CheckBox lastOptionCheckBox;
     private Button licenseButton;
     private Button okButton;
+    // Whether the last OnApplyClick found every value valid and saved them.
+    private bool applied;
     /// <summary>
     /// showCmd 4, used by every link handler, is SW_SHOWNOACTIVATE.
     /// </summary>
@@ -146,6 +148,7 @@ internal class OptionsForm : Form {
     private void OnApplyClick(object sender, EventArgs e) {
         // All three tables and the limit are checked before anything is written to Settings, so
         // the first failure leaves the stored settings unchanged.
+        applied = false;
         List<List<string>> twoColumnRows = ParseRows(twoColumnTextBox, 2, 0, twoColumnTabPage);
         if (twoColumnRows == null)
             return;
@@ -184,13 +187,16 @@ internal class OptionsForm : Form {
         Settings.SetAccessors(threeColumnRows);
         Settings.SetFormats(variableColumnRows);
         Settings.Save();
+        applied = true;
     }
     private void OnCancelClick(object sender, EventArgs e) {
         Close();
     }
     private void OnOkClick(object sender, EventArgs e) {
         OnApplyClick(sender, e);
-        Close();
+        // A refused value keeps the dialog open with the user's edits.
+        if (applied)
+            Close();
     }
     /// <summary>
     /// Cleared here so the next ShowOptions builds a new form instead of reusing a closed one.

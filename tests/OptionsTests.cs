@@ -122,7 +122,7 @@ namespace IxreLix.Tests
         });
 
         [Fact]
-        public void ApplyRefusesABadLimitOrRowOnItsTabAndSavesNothing() => Ui.Run(() =>
+        public void ApplyAndOkRefuseABadLimitOrRowOnItsTabAndSaveNothing() => Ui.Run(() =>
         {
             WithOptions(form =>
             {
@@ -152,6 +152,10 @@ namespace IxreLix.Tests
                 Assert.Equal(Licensing.Decode("TWFeGW ZacW Jmb mYZcGJ d bWEZZ15eXWwZ bWgZW 14ZWhlnbmZbXmsn"), errors[0]);
                 Assert.Equal(Licensing.Decode("TWFeGWZa cWJ mbm YZcGJd b WEZZ1 5eXWwZ bW gZW14ZWm0 ZZV5abG0ZMSc."), errors[1]);
                 Assert.Equal(5, errors.Distinct().Count());
+                Field<TextBox>(form, "limitTextBox").Text = "wide";
+                Ui.Answering(Field<Button>(form, "okButton").PerformClick);
+                Assert.True(form.Visible);
+                Assert.Equal("wide", Field<TextBox>(form, "limitTextBox").Text);
                 Ui.Answering(Settings.Load);
                 Assert.Equal(33, Settings.MaxWidth);
                 Assert.Equal(new[] { "this->|self." }, Rows(Settings.Substitutions));
