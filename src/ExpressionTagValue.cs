@@ -6,7 +6,7 @@ namespace IxreLix
 {
     class ExpressionTagValue
     {
-	private static Regex EXPR_TRIM_REGEX = new Regex("^\\s*(.*)\\s*$");
+	private static Regex EXPR_TRIM_REGEX = new Regex("^\\s*(.*?)\\s*$");
 	public string expr;
 	public DateTime time;
 	public HashSet<int> tabIndexes;
@@ -17,7 +17,7 @@ namespace IxreLix
 	public string baseValue = "";
 	public string type = "";
     	public ExpressionTagValue(string expression) {
-	    // Leading whitespace is stripped; a null expression throws ArgumentNullException.
+	    // Leading and trailing whitespace is stripped; a null expression throws ArgumentNullException.
 	    Match m = EXPR_TRIM_REGEX.Match(expression);
 	    if (m.Success) {
 		expr = m.Groups[1].Value;

@@ -184,6 +184,7 @@ namespace IxreLix
 			{
 				Logger.DbgPrint($"> {this.knownFilePath}: file was closed, cleaning up!");
 				IxreLixPackage.Instance.UnRegisterInlineWatcher(this.knownFilePath);
+				this.buffer.Changed -= this.DidChange;
 
 				Logger.DbgPrint($"< {this.knownFilePath}: file was closed, cleanup done");
 			}
@@ -910,9 +911,9 @@ namespace IxreLix
 							if (this._watchState.debugExpressionContext.ParseText(valueExpression, enum_PARSEFLAGS.PARSE_EXPRESSION, 10U, out parentExpression, out error, out errorPosition) == 0)
 							{
 								IDebugProperty2 parentProperty = null;
-								// uint.MaxValue is passed as the timeout for this parent
-								// evaluation.
-								if (parentExpression.EvaluateSync(Rule.EvalFlags, uint.MaxValue, null, out parentProperty) == 0)
+								// The parent evaluation waits 500 ms, as every other one does, so a
+								// stalled parent cannot freeze the editor.
+								if (parentExpression.EvaluateSync(Rule.EvalFlags, 500U, null, out parentProperty) == 0)
 								{
 									var info = new DEBUG_PROPERTY_INFO[1];
 									if (parentProperty.GetPropertyInfo(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE | enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE,

@@ -166,6 +166,7 @@ namespace IxreLix
 			{
 				DebugLog.Log(String.Format(EncodedStrings.Decode("WG1ecW1PYl5wWDx la GxeXRlfaG sZdCl2Jycn"), this.FileName));
 				IxreLixPackage.Instance.UnForceExpressionHandler(this.FileName);
+				this.TextBuffer.Changed -= CodeChanged;
 				DebugLog.Log(String.Format(EncodedStrings.Decode("WG1ecW1PYl5 w WDxlaGxeXRlf aGs Zd C l 2GV9iZ2JsYV5dJw.."), this.FileName));
 			}
 			catch (Exception x)
@@ -826,9 +827,9 @@ namespace IxreLix
 							if (CurrentLocalIdentifierState.Context.ParseText(objectEvalStr, enum_PARSEFLAGS.PARSE_EXPRESSION, 10, out exprObject, out err, out errIndex) == VSConstants.S_OK)
 							{
 								IDebugProperty2 objDebugProp = null;
-								// This wait uses the maximum timeout, while EvaluateExpression
-								// waits only 500 ms.
-								if (exprObject.EvaluateSync(ObjectEvaluator.EvalFlags, uint.MaxValue, null, out objDebugProp) == VSConstants.S_OK)
+								// Waits 500 ms, as EvaluateExpression does, so a stalled object
+								// cannot freeze the editor.
+								if (exprObject.EvaluateSync(ObjectEvaluator.EvalFlags, 500, null, out objDebugProp) == VSConstants.S_OK)
 								{
 									DEBUG_PROPERTY_INFO[] objDebugPropInfoString = new DEBUG_PROPERTY_INFO[1];
 									if (objDebugProp.GetPropertyInfo(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE |

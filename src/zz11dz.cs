@@ -177,7 +177,7 @@ namespace IxreLix
                 // assignments on every update.
                 if (isStale != this.isStale)
                 {
-                    Contents.Background = isStale ? zz9bz.zza4z : zz9bz.zza6z;
+                    Contents.Background = (isStale ? zz9bz.zza4z : zz9bz.zza6z).Clone();
                     Contents.Foreground = isStale ? zz9bz.zza3z : zz9bz.zz9fz;
                     this.isStale = isStale;
                 }

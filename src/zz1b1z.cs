@@ -200,6 +200,7 @@ namespace IxreLix
             {
                 zzebz.zzefz(String.Format(zzd5z.zz1af4zz("WG1ec W 1PYl5wWDxlaGxeXRlfaG s Z dCl2Jycn"), fileName));
                 IxreLixPackage.zz7ez.zz86z(fileName);
+                this.buffer.Changed -= this.OnBufferChanged;
                 zzebz.zzefz(String.Format(zzd5z.zz1af4zz("W G1ecW1PYl5wWDxlaG xeXRlfaGsZdCl2GV 9 iZ2JsYV5dJw.."), fileName));
             }
             catch (Exception ex)
@@ -1006,9 +1007,9 @@ namespace IxreLix
                                 if (computeState.context.ParseText(core_identifier, enum_PARSEFLAGS.PARSE_EXPRESSION, 10, out expression, out error, out errorCode) == 0)
                                 {
                                     IDebugProperty2 debugProperty = null;
-                                    // Unlike the 500 ms used in ProcessExpression, this evaluation
-                                    // passes uint.MaxValue as its timeout.
-                                    if (expression.EvaluateSync(zz1f0z.zz1fdz, uint.MaxValue, null, out debugProperty) == 0)
+                                    // The same 500 ms as in ProcessExpression, so a stalled object
+                                    // cannot freeze the editor.
+                                    if (expression.EvaluateSync(zz1f0z.zz1fdz, 500, null, out debugProperty) == 0)
                                     {
                                         DEBUG_PROPERTY_INFO[] info = new DEBUG_PROPERTY_INFO[1];
                                         if (debugProperty.GetPropertyInfo(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE | enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE, 10, 250, null, 0u, info) == 0 &&
