@@ -13,11 +13,11 @@ namespace IxreLix
     /// </summary>
     class FormatEvaluator
     {
-        static Regex placeholderPattern = new Regex(@"@(\w|,|\.)*@");
-        static Regex identifierPattern = new Regex(@"(sizeof|new|this|nullptr|null|true|false|TRUE|FALSE|NULL)|\b([a-z_|A-Z]\w*)\b", RegexOptions.IgnoreCase);
-        static Regex hexSuffixPattern = new Regex(@"\s*,\s*s\s*\d*", RegexOptions.IgnoreCase);
-        static Regex precisionSuffixPattern = new Regex(@"\s*,\s*sq\s*\d*", RegexOptions.IgnoreCase);
-        static Regex truncateSuffixPattern = new Regex(@"\s*,\s*sb\s*\d*", RegexOptions.IgnoreCase);
+        static Regex placeholderPattern = new Regex(@"@((?:\w|,|\.)*)@");
+        static Regex identifierPattern = new Regex(@"\b(sizeof|new|this|nullptr|null|true|false|TRUE|FALSE|NULL)\b|\b([a-z_|A-Z]\w*)\b", RegexOptions.IgnoreCase);
+        static Regex hexSuffixPattern = new Regex(@"\s*,\s*s\s*(\d+)", RegexOptions.IgnoreCase);
+        static Regex precisionSuffixPattern = new Regex(@"\s*,\s*sq\s*(\d+)", RegexOptions.IgnoreCase);
+        static Regex truncateSuffixPattern = new Regex(@"\s*,\s*sb\s*(\d+)", RegexOptions.IgnoreCase);
         static Regex defaultValuePattern = new Regex(@"(.*)[,0-9 \t]sq?""([^""]*)""", RegexOptions.IgnoreCase);
         static Regex scopePattern = new Regex(@"([a-z_][a-z0-9_]*)::", RegexOptions.IgnoreCase);
         static Regex pointerPattern = new Regex(@"([*&](?![*&]))");
@@ -68,7 +68,9 @@ namespace IxreLix
         string Evaluate(Microsoft.VisualStudio.Debugger.Interop.IDebugExpressionContext2 expressionContext, string expression)
         {
             string result;
-            if (cache.TryGetValue(expression, out result)) return result;
+            // The cache is keyed by the placeholder's text as written, suffixes included.
+            string key = expression;
+            if (cache.TryGetValue(key, out result)) return result;
 
             result = "#NV";
             expression = expression.Trim();
@@ -111,7 +113,7 @@ namespace IxreLix
             // "count" on object "v" becomes "v.count". "this" becomes "&(v)." instead.
             string evalString = identifierPattern.Replace(expression, delegate (Match m)
             {
-                string n = m.Groups[1].Value;
+                string n = m.Value;
                 if (n == @"this") hasThis = true;
                 return n == @"this" ? @$"&({currentObject})." :
                     n == @"sizeof" ? @"sizeof" :
@@ -155,7 +157,7 @@ namespace IxreLix
             // left as "#NV".
             if (defaultValue != null && result != @"#NV") if (result == @"0x0" || result == @"0") result = result == @"0" ? nullValue : defaultValue;
 
-            if (!cache.ContainsKey(expression)) cache.Add(expression, result);
+            if (!cache.ContainsKey(key)) cache.Add(key, result);
             return result;
         }
     }

@@ -80,7 +80,9 @@ namespace IxreLix
 		private string EvaluateExpression(Microsoft.VisualStudio.Debugger.Interop.IDebugExpressionContext2 expressionContext, string expression)
 		{
 			string value;
-			if (!valueCache.TryGetValue(expression, out value))
+			// The cache is keyed by the placeholder's text as written, suffixes included.
+			string cacheKey = expression;
+			if (!valueCache.TryGetValue(cacheKey, out value))
 			{
 				// The default doubles as a marker. The true/false mapping below is skipped when
 				// evaluation did not replace it.
@@ -168,10 +170,10 @@ namespace IxreLix
 					if (value == zzb1z.zz1af4zz("Kg..") || value == zzb1z.zz1af4zz("KQ.."))
 						value = value == zzb1z.zz1af4zz("KQ..") ? falseValue : trueValue;
 
-				// The key is the rewritten expression and may differ from the lookup key, so this
-				// check keeps Add from throwing on a duplicate.
-				if (!valueCache.ContainsKey(expression))
-					valueCache.Add(expression, value);
+				// The key is the one looked up above; the check keeps Add from throwing on a
+				// duplicate.
+				if (!valueCache.ContainsKey(cacheKey))
+					valueCache.Add(cacheKey, value);
 			}
 
 			return value;

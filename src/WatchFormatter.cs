@@ -14,15 +14,15 @@ namespace IxreLix
 	class WatchFormatter
 	{
 		/// <summary>
-		/// Group 1 is the text before the first comma, and at least one character must follow the
-		/// comma: "{a,b,c}" gives "a".
+		/// Group 1 is the expression with its spec after the first comma, and at least one
+		/// character must follow the comma: "{a,b,c}" gives "a,b,c".
 		/// </summary>
-		private static Regex placeholderRegex = new Regex(@"\{(.+?),.+?\}");
+		private static Regex placeholderRegex = new Regex(@"\{(.+?,.+?)\}");
 		/// <summary>
 		/// A word counts as an identifier only when followed by "-&gt;", ".", a bracket, "&gt;", a
 		/// parenthesis, whitespace or the end of the string.
 		/// </summary>
-		private static Regex identifierRegex = new Regex(@"(\w\w+|\w)(?=(\-\>\w|\.\w|[\[\]\>\(\)]|($|\s)))", RegexOptions.IgnoreCase);
+		private static Regex identifierRegex = new Regex(@"\b([a-z_]\w*)(?=(\-\>\w|\.\w|[\[\]\>\(\)]|($|\s)))", RegexOptions.IgnoreCase);
 		/// <summary>
 		/// Matches exactly two trailing digits: "x,02" gives 2 decimal places.
 		/// </summary>
@@ -41,7 +41,7 @@ namespace IxreLix
 		private static Regex substitutionRegex = new Regex(@"<\s*(\S+)\s*,((?:.(?!\>\<))+.)(?=\s*,)(?<!\<)\s*,((?:.(?!\>\<))+.)(?<!\>)\s*?>");
 		private Dictionary<string, string> valueCache = new Dictionary<string, string>();
 		static Regex stripRegex = new Regex(@"[\s\&\*\,\(\)]*");
-		static Regex whitespaceRegex = new Regex(@"[^\S ]*");
+		static Regex whitespaceRegex = new Regex(@"[^\S ]+");
 
 		public WatchFormatter()
 		{
@@ -83,8 +83,8 @@ namespace IxreLix
 					value = value.Replace("‮", "vWd.").Replace("‬", "vWe.");
 
 					// Escaping makes characters such as "." or "[" match literally. The pattern
-					// replaces every placeholder for this expression, whatever its spec.
-					Regex replacer = new Regex(@"\{" + Regex.Escape(expression) + ",.+?\\}");
+					// replaces every placeholder for this expression and spec.
+					Regex replacer = new Regex(@"\{" + Regex.Escape(expression) + "\\}");
 					// "$" is doubled because Regex.Replace reads "$" in the replacement as a group
 					// reference.
 					text = replacer.Replace(text, value.Replace("$", "$$"));
@@ -98,8 +98,10 @@ namespace IxreLix
 		private string EvaluateArgument(IDebugExpressionContext2 expressionContext, string expression)
 		{
 			string value;
+			// The cache is keyed by the placeholder's text as written, spec included.
+			string cacheKey = expression;
 
-			if (!valueCache.TryGetValue(expression, out value))
+			if (!valueCache.TryGetValue(cacheKey, out value))
 			{
 				bool hasThis = false;
 				// This default is kept whenever evaluation fails, and it is excluded from
@@ -196,13 +198,13 @@ namespace IxreLix
 					InlineWatch.RULE_TYPE ruleType = InlineWatch.RULE_TYPE.RuleNotFound;
 
 					// Rules are skipped when the expression uses "this", so ruleType stays
-					// RuleNotFound and the value stays at the default.
+					// RuleNotFound and the debugger's own value is taken.
 					if (!hasThis)
 						ruleType = InlineWatch.ApplyRule(fullExpression, properties[0].bstrType, "", expressionContext, ref value, false, ref actualTypeValue);
 
 					if (ruleType == InlineWatch.RULE_TYPE.BlankRuleFound)
 						value = "";
-					else if (ruleType == InlineWatch.RULE_TYPE.Found)
+					else if (ruleType == InlineWatch.RULE_TYPE.RuleNotFound)
 					{
 						// Order matters here: accessor first, then number formatting, then hex. A
 						// precision of 0 skips hex.
@@ -226,10 +228,9 @@ namespace IxreLix
 					if (value == "́" || value == "ͼ")
 						value = value == "ͼ" ? substituteWithNotFoundValue : substituteWithEmptyStringValue;
 
-				// Add throws on a duplicate key, and the key here is the stripped expression
-				// rather than the argument looked up above.
-				if (!valueCache.ContainsKey(expression))
-					valueCache.Add(expression, value);
+				// Add throws on a duplicate key; the key is the argument looked up above.
+				if (!valueCache.ContainsKey(cacheKey))
+					valueCache.Add(cacheKey, value);
 			}
 
 			return value;

@@ -78,7 +78,9 @@ namespace IxreLix
         private string EvaluateExpression(IDebugExpressionContext2 expressionContext, string expression)
         {
             string text;
-            if (!valueCache.TryGetValue(expression, out text)) {
+            // The cache is keyed by the placeholder's text as written, suffixes included.
+            string cacheKey = expression;
+            if (!valueCache.TryGetValue(cacheKey, out text)) {
                 // This fallback is returned when evaluation fails. The ternary step tests for it
                 // and skips it.
                 text = zzb7z.zz1af4zz("ODg4");
@@ -193,8 +195,8 @@ namespace IxreLix
                 }
 
                 // The ContainsKey check stops Add from throwing on a duplicate key.
-                if (!valueCache.ContainsKey(expression))
-                    valueCache.Add(expression, text);
+                if (!valueCache.ContainsKey(cacheKey))
+                    valueCache.Add(cacheKey, text);
             }
             return text;
         }
