@@ -55,19 +55,19 @@ namespace IxreLix
 		public static bool CheckDisabled ()
 		{
 			if (Disabled)
-				MessageBox.Show (zzb1z.zz1af4zz("Pmdta2J aZxl CZ2ViZ14 Z UFp tXGEZ YVpsGWxuX19ea15dGV o ZX 1ptWm UZXGtabGEnGRlSaG4gZWU ZZ 15 eXRl t aBlr X mxtWmttGU9ibG 5a ZRlMbW5dYmgZW15fa G te GXJobh lcWmcZbmx eG T5nbW ti WmcZQmdlYmdeGVBabVxhGVpgWmJnJw.."), zzb1z.zz1af4zz("S1 5 sbVpr bRlrXmpuYmteXQ.."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show (Licensing.Decode("Pmdta2J aZxl CZ2ViZ14 Z UFp tXGEZ YVpsGWxuX19ea15dGV o ZX 1ptWm UZXGtabGEnGRlSaG4gZWU ZZ 15 eXRl t aBlr X mxtWmttGU9ibG 5a ZRlMbW5dYmgZW15fa G te GXJobh lcWmcZbmx eG T5nbW ti WmcZQmdlYmdeGVBabVxhGVpgWmJnJw.."), Licensing.Decode("S1 5 sbVpr bRlrXmpuYmteXQ.."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
 			return Disabled;
 		}
 		public static void ReportFatal (Exception e)
 		{
-			zzc7z.zzccz (zzb1z.zz1af4zz("TGFocDxr WmxhPWJaZWhgWD 9abVplISI."));
+			zzc7z.zzccz (Licensing.Decode("TGFocDxr WmxhPWJaZWhgWD 9abVplISI."));
 			Report (e, true);
 		}
 
 		public static void ReportNonFatal (Exception e)
 		{
-			zzc7z.zzccz (zzb1z.zz1af4zz("T GFocD xrWmxhP WJaZ Whg WEd oZ z9abVplISI."));
+			zzc7z.zzccz (Licensing.Decode("T GFocD xrWmxhP WJaZ Whg WEd oZ z9abVplISI."));
 			Report (e, false);
 		}
 
@@ -102,7 +102,7 @@ namespace IxreLix
 			if (isFatal) {
 				form.disableCheckBox.Checked = true;
 				form.disableCheckBox.Enabled = false;
-				form.disableCheckBox.Text = zzb1z.zz1af4zz("Pmdta2JaZxlC Z 2ViZ14ZU Fpt XGEZ cG JlZR lnaHAZW14 ZX WJsWl t lXl 0ZX 2hrGW 1hYm w ZbF 5sbGJoZxkhW 1 5cWm5 sX h lt YV4ZXGta bGEZcFpsGVoZX1ptWmUZaGdeIg..");
+				form.disableCheckBox.Text = Licensing.Decode("Pmdta2JaZxlC Z 2ViZ14ZU Fpt XGEZ cG JlZR lnaHAZW14 ZX WJsWl t lXl 0ZX 2hrGW 1hYm w ZbF 5sbGJoZxkhW 1 5cWm5 sX h lt YV4ZXGta bGEZcFpsGVoZX1ptWmUZaGdeIg..");
 			}
 
 			zz1a5z.zz1baz (form);
@@ -119,7 +119,7 @@ namespace IxreLix
 			var detailText = "";
 			for (; e != null && exCount < 10; exCount++) {
 				try {
-					detailText += e.Source + zzb1z.zz1af4zz("GVxabmx eXRlaZ xlecVxeaW1iaG cZIQ..") + e.GetType ().Name + zzb1z.zz1af4zz("IjMZ") + e.Message + zzb1z.zz1af4zz("BgM.");
+					detailText += e.Source + Licensing.Decode("GVxabmx eXRlaZ xlecVxeaW1iaG cZIQ..") + e.GetType ().Name + Licensing.Decode("IjMZ") + e.Message + Licensing.Decode("BgM.");
 
 					// A fresh trace with file info is built from the exception, because
 					// e.StackTrace is only a string and has no file or line data.
@@ -142,9 +142,9 @@ namespace IxreLix
 							for (int i = 0; i < prms.Length; i++) {
 								var prm = prms [i];
 
-								paramStr += prm.ParameterType.Name + zzb1z.zz1af4zz("GQ..") + prm.Name;
+								paramStr += prm.ParameterType.Name + Licensing.Decode("GQ..") + prm.Name;
 								if (i < prms.Length - 1)
-									paramStr += zzb1z.zz1af4zz("JRk.");
+									paramStr += Licensing.Decode("JRk.");
 							}
 
 							var fileStr = "";
@@ -152,26 +152,26 @@ namespace IxreLix
 							// line part is then left out, and the IL offset alone locates the
 							// frame.
 							if (frame.GetFileName () != null) {
-								fileStr = frame.GetFileName () + zzb1z.zz1af4zz("IQ..") + frame.GetFileLineNumber () + zzb1z.zz1af4zz("IjMZ");
+								fileStr = frame.GetFileName () + Licensing.Decode("IQ..") + frame.GetFileLineNumber () + Licensing.Decode("IjMZ");
 							}
 
-							detailText += zzb1z.zz1af4zz("GRkZGQ..") + fileStr + method.DeclaringType.FullName + zzb1z.zz1af4zz("MzM.") + method.Name + zzb1z.zz1af4zz("IQ..") + paramStr + zzb1z.zz1af4zz("IhkkGSlx") + frame.GetILOffset ().ToString (zzb1z.zz1af4zz("cQ..")) + zzb1z.zz1af4zz("BgM.");
+							detailText += Licensing.Decode("GRkZGQ..") + fileStr + method.DeclaringType.FullName + Licensing.Decode("MzM.") + method.Name + Licensing.Decode("IQ..") + paramStr + Licensing.Decode("IhkkGSlx") + frame.GetILOffset ().ToString (Licensing.Decode("cQ..")) + Licensing.Decode("BgM.");
 						} catch (Exception frameEx) {
-							detailText += zzb1z.zz1af4zz("GRkZGSFMXlxoZ11aa3IZX nFcXmltYmh n GSFiZ2de ayIzGQ..") + frameEx.GetType ().Name + zzb1z.zz1af4zz("Mxk.") + frameEx.Message + zzb1z.zz1af4zz("IgYD");
+							detailText += Licensing.Decode("GRkZGSFMXlxoZ11aa3IZX nFcXmltYmh n GSFiZ2de ayIzGQ..") + frameEx.GetType ().Name + Licensing.Decode("Mxk.") + frameEx.Message + Licensing.Decode("IgYD");
 						}
 					}
 
-					detailText += zzb1z.zz1af4zz("BgM.");
+					detailText += Licensing.Decode("BgM.");
 
 					e = e.InnerException;
 				} catch (Exception exEx) {
-					detailText += zzb1z.zz1af4zz("I Ux eXGh nXVpr ch l ecVxeaW1 iaGcZIWhubV5rIjMZ") + exEx.GetType ().Name + zzb1z.zz1af4zz("Mxk.") + exEx.Message + zzb1z.zz1af4zz("IgYD");
+					detailText += Licensing.Decode("I Ux eXGh nXVpr ch l ecVxeaW1 iaGcZIWhubV5rIjMZ") + exEx.GetType ().Name + Licensing.Decode("Mxk.") + exEx.Message + Licensing.Decode("IgYD");
 				}
 			}
 
-			detailText += zzb1z.zz1af4zz("BgM6W2hubRk, Z21rYlpnGUJnZWJnXhl QWm1 cYTMGAw..") + zz0z.zzbz ();
+			detailText += Licensing.Decode("BgM6W2hubRk, Z21rYlpnGUJnZWJnXhl QWm1 cYTMGAw..") + VersionInfo.GetVersion ();
 
-			detailText += zzb1z.zz1af4zz("BgNL XlxeZ 2 0Z XV 5 bb mA ZZWhgGV5nbWtiXmwzBgM.") + zzc7z.zzcez ();
+			detailText += Licensing.Decode("BgNL XlxeZ 2 0Z XV 5 bb mA ZZWhgGV5nbWtiXmwzBgM.") + zzc7z.zzcez ();
 
 			crashTextBox.Text = detailText;
 		}
@@ -185,30 +185,30 @@ namespace IxreLix
 			// The request below runs on the UI thread and blocks it. Refresh paints the new
 			// caption now; otherwise it would not show until the send ended.
 			var caption = sendButton.Text;
-			sendButton.Text = zzb1z.zz1af4zz("TF5nX WJn YCc nJw..");
+			sendButton.Text = Licensing.Decode("TF5nX WJn YCc nJw..");
 			sendButton.Refresh ();
 
 			try {
 				// Empty fields get a fixed placeholder, so the server always receives three
 				// non-empty fields.
-				var userEmail = emailTextBox.Text == "" ? zzb1z.zz1af4zz("IWdo Z14i") : emailTextBox.Text;
-				var userMsg = commentTextBox.Text == "" ? zzb1z.zz1af4zz("IW d oZ14i") : commentTextBox.Text;
+				var userEmail = emailTextBox.Text == "" ? Licensing.Decode("IWdo Z14i") : emailTextBox.Text;
+				var userMsg = commentTextBox.Text == "" ? Licensing.Decode("IW d oZ14i") : commentTextBox.Text;
 
-				String post = zzb1z.zz1af4zz("XW5m aTY.") + HttpUtility.UrlEncode (crashTextBox.Text);
-				post += zzb1z.zz1af4zz("H1 5 mWm JlNg..") + HttpUtility.UrlEncode (userEmail);
-				post += zzb1z.zz1af4zz("H1xoZmZ eZ21sNg..") + HttpUtility.UrlEncode (userMsg);
+				String post = Licensing.Decode("XW5m aTY.") + HttpUtility.UrlEncode (crashTextBox.Text);
+				post += Licensing.Decode("H1 5 mWm JlNg..") + HttpUtility.UrlEncode (userEmail);
+				post += Licensing.Decode("H1xoZmZ eZ21sNg..") + HttpUtility.UrlEncode (userMsg);
 
 				// UrlEncode output is plain ASCII, and the keys are literals. Code page 1252
 				// therefore yields one byte per character here.
 				var encoding = Encoding.GetEncoding (1252);
 
 				var bytes = encoding.GetBytes (post);
-				var request = (HttpWebRequest)WebRequest.Create (zzb1z.zz1af4zz("YW1taTMo KF5 nbWti WmcnXGhm KFxgYiZb YmcoXGtabGEnaXI."));
-				request.Method = zzb1z.zz1af4zz("SUhMTQ..");
+				var request = (HttpWebRequest)WebRequest.Create (Licensing.Decode("YW1taTMo KF5 nbWti WmcnXGhm KFxgYiZb YmcoXGtabGEnaXI."));
+				request.Method = Licensing.Decode("SUhMTQ..");
 				// 18000 ms = 18 s. The UI stays frozen for at most this long per request and
 				// response call.
 				request.Timeout = 18000;
-				request.ContentType = zzb1z.zz1af4zz("Wml pZWJcWm1iaGc ocS ZwcHA mX2hrZi Zua2VeZ1xoXV5d");
+				request.ContentType = Licensing.Decode("Wml pZWJcWm1iaGc ocS ZwcHA mX2hrZi Zua2VeZ1xoXV5d");
 				// Must match the byte count, not the character count, and must be set before
 				// GetRequestStream.
 				request.ContentLength = bytes.LongLength;
@@ -223,15 +223,15 @@ namespace IxreLix
 				using (var reader = new StreamReader (webResponse.GetResponseStream (), encoding2))
 					txt = reader.ReadToEnd ();
 
-				MessageBox.Show (txt, zzb1z.zz1af4zz("P mdta2JaZxlCZ2ViZ14ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show (txt, Licensing.Decode("P mdta2JaZxlCZ2ViZ14ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
 				// Only a reply starting with this prefix closes the dialog. Any other reply is
 				// shown, and the dialog stays open so the user can retry or copy.
-				if (txt.StartsWith (zzb1z.zz1af4zz("PGtabGE Za15p aGttGWte X F5ib15d")))
+				if (txt.StartsWith (Licensing.Decode("PGtabGE Za15p aGttGWte X F5ib15d")))
 					Close ();
 			} catch (Exception ex) when (ex is WebException || ex is IOException) {
 				(ex as WebException)?.Response?.Close ();
-				MessageBox.Show (zzb1z.zz1af4zz("TWFea1 4 ZcFpsGVoZaWto W2VeZhl sX md dYmdgGW1 hXh lca1psYRlrX mlo a 20ZJhlcaG5lX Rl yaG 4ZaW VeWmxe GV5mWmJ lGW1hXhlc a1psYRlr Xmloa20Z YmdsbV5aXSUZWmd dGW1hXmcZXG V iXGQZ Gz1 oZyBtGWxeZ10bOBkZTWFaZ2RsGg.."), zzb1z.zz1af4zz("Pmdt a2 JaZxlCZ2ViZ14ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show (Licensing.Decode("TWFea1 4 ZcFpsGVoZaWto W2VeZhl sX md dYmdgGW1 hXh lca1psYRlrX mlo a 20ZJhlcaG5lX Rl yaG 4ZaW VeWmxe GV5mWmJ lGW1hXhlc a1psYRlr Xmloa20Z YmdsbV5aXSUZWmd dGW1hXmcZXG V iXGQZ Gz1 oZyBtGWxeZ10bOBkZTWFaZ2RsGg.."), Licensing.Decode("Pmdt a2 JaZxlCZ2ViZ14ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 			// The dialog stays open after a failed send or another reply, ready to send again.
 			sendButton.Text = caption;
@@ -250,7 +250,7 @@ namespace IxreLix
 			// The address is added only when something other than whitespace was typed, and it is
 			// added trimmed.
 			if (emailTextBox.Text.Trim () != "")
-				txt = txt + zzb1z.zz1af4zz("Bg M ,ZlpiZTMZ") + emailTextBox.Text.Trim ();
+				txt = txt + Licensing.Decode("Bg M ,ZlpiZTMZ") + emailTextBox.Text.Trim ();
 			Clipboard.SetText (txt);
 		}
 
@@ -259,10 +259,10 @@ namespace IxreLix
 			var lnk = (LinkLabel)sender;
 			// The link text itself becomes the mail address. The rest of the URL is a fixed
 			// literal.
-			var url = zzb1z.zz1af4zz("Zlp i ZW1oMw..") + lnk.Text + zzb1z.zz1af4zz("OGxuW 2N eXG02 Pm dta2JaZx4 r KUJn ZWJnXh4rKVB abVxh Hi spXGtab GEfW2hdcjZBYi UeKV0eKVoeKV0eKV o,Z21r YlpnH ispQmdl YmdeHispUF ptXGEeKyl hWmwe K yljbmxt H ispXGtabG FeXTMe K V0eK VoeKV0eKVo 2N j Y e KylJZV5abF 4 eKylpW mxtXh4rKW1hX h4 rK Vxr WmxhHis pX W5maR4rKWFea14lH il dHilaG RkZG XBibWEeKy laZ3IeKyl maGteHis pYmdfaGtmWm 1iaGceKyltYVptHispZmJgYW0eKylhXmVpJx4rKTY2Nh4pXR4pWg..");
+			var url = Licensing.Decode("Zlp i ZW1oMw..") + lnk.Text + Licensing.Decode("OGxuW 2N eXG02 Pm dta2JaZx4 r KUJn ZWJnXh4rKVB abVxh Hi spXGtab GEfW2hdcjZBYi UeKV0eKVoeKV0eKV o,Z21r YlpnH ispQmdl YmdeHispUF ptXGEeKyl hWmwe K yljbmxt H ispXGtabG FeXTMe K V0eK VoeKV0eKVo 2N j Y e KylJZV5abF 4 eKylpW mxtXh4rKW1hX h4 rK Vxr WmxhHis pX W5maR4rKWFea14lH il dHilaG RkZG XBibWEeKy laZ3IeKyl maGteHis pYmdfaGtmWm 1iaGceKyltYVptHispZmJgYW0eKylhXmVpJx4rKTY2Nh4pXR4pWg..");
 			// No CharSet is given in the import, so strings are marshalled as ANSI. Characters
 			// outside the system code page do not survive.
-			ShellExecuteA (IntPtr.Zero, zzb1z.zz1af4zz("aGleZw.."), url, "", "", 4);
+			ShellExecuteA (IntPtr.Zero, Licensing.Decode("aGleZw.."), url, "", "", 4);
 		}
 
 		private void CrashForm_Load (object sender, EventArgs e)
@@ -315,40 +315,40 @@ namespace IxreLix
 			explanationLabel.BackColor = System.Drawing.Color.Transparent;
 			explanationLabel.Location = new System.Drawing.Point (98, 38);
 			explanationLabel.MinimumSize = new System.Drawing.Size (450, 0);
-			explanationLabel.Name = zzb1z.zz1af4zz("XnFpZVp nWm1iaGc.");
+			explanationLabel.Name = Licensing.Decode("XnFpZVp nWm1iaGc.");
 			explanationLabel.Size = new System.Drawing.Size (464, 18);
 			explanationLabel.TabIndex = 3;
-			explanationLabel.Text = zzb1z.zz1af4zz("P mdta2JaZxlCZ2V iZ14ZUFptXGEZYVpsGVxrWmxhX l0n GR khPWhnIG 0ZcGh ra 3I ZJhlPYmxuWmUZTG1uXWJoG WJ sGW xtYmVlGUhEJyI.");
+			explanationLabel.Text = Licensing.Decode("P mdta2JaZxlCZ2V iZ14ZUFptXGEZYVpsGVxrWmxhX l0n GR khPWhnIG 0ZcGh ra 3I ZJhlPYmxuWmUZTG1uXWJoG WJ sGW xtYmVlGUhEJyI.");
 
 			detailLabel1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right));
 			detailLabel1.AutoSize = true;
 			detailLabel1.BackColor = System.Drawing.Color.Transparent;
 			detailLabel1.Location = new System.Drawing.Point (98, 60);
-			detailLabel1.Name = zzb1z.zz1af4zz("aWV eWm x ePmZaYmUq");
+			detailLabel1.Name = Licensing.Decode("aWV eWm x ePmZaYmUq");
 			detailLabel1.Size = new System.Drawing.Size (462, 13);
 			detailLabel1.TabIndex = 4;
-			detailLabel1.Text = zzb1z.zz1af4zz("O15laHAZYmwZWhlca1p sYRldbmZpGW x haHBiZ2AZ cGFea1 4Zb WF eGVxr W mxhGWFaa WleZ15 dJxkZQl8ZcmhuGV x o bmVdG WxeZ10Z Ym 0Zb WgZbmwZW3IZXGViXGRiZ2A.");
+			detailLabel1.Text = Licensing.Decode("O15laHAZYmwZWhlca1p sYRldbmZpGW x haHBiZ2AZ cGFea1 4Zb WF eGVxr W mxhGWFaa WleZ15 dJxkZQl8ZcmhuGV x o bmVdG WxeZ10Z Ym 0Zb WgZbmwZW3IZXGViXGRiZ2A.");
 
 			emailLink.AutoSize = true;
 			emailLink.BackColor = System.Drawing.Color.Transparent;
 			emailLink.LinkColor = System.Drawing.Color.DodgerBlue;
 			emailLink.Location = new System.Drawing.Point (198, 86);
 			emailLink.Margin = new System.Windows.Forms.Padding (3, 0, 0, 0);
-			emailLink.Name = zzb1z.zz1af4zz("XmZ aYmVFYmdk");
+			emailLink.Name = Licensing.Decode("XmZ aYmVFYmdk");
 			emailLink.Size = new System.Drawing.Size (99, 13);
 			emailLink.TabIndex = 7;
 			emailLink.TabStop = true;
-			emailLink.Text = zzb1z.zz1af4zz("XGt a b GE5X m dta2JaZydcaGY.");
+			emailLink.Text = Licensing.Decode("XGt a b GE5X m dta2JaZydcaGY.");
 			emailLink.LinkClicked += new LinkLabelLinkClickedEventHandler (emailLink_LinkClicked);
 
 			detailLabel2.AutoSize = true;
 			detailLabel2.BackColor = System.Drawing.Color.Transparent;
 			detailLabel2.Location = new System.Drawing.Point (98, 86);
 			detailLabel2.Margin = new System.Windows.Forms.Padding (0);
-			detailLabel2.Name = zzb1z.zz1af4zz("aWVeWmxe PmZaYmUr");
+			detailLabel2.Name = Licensing.Decode("aWVeWmxe PmZaYmUr");
 			detailLabel2.Size = new System.Drawing.Size (103, 13);
 			detailLabel2.TabIndex = 6;
-			detailLabel2.Text = zzb1z.zz1af4zz("c mh uGVxobmVdGV5mWmJlG WJ tGW1oMw..");
+			detailLabel2.Text = Licensing.Decode("c mh uGVxobmVdGV5mWmJlG WJ tGW1oMw..");
 
 			crashTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
 			crashTextBox.BackColor = System.Drawing.SystemColors.Window;
@@ -356,7 +356,7 @@ namespace IxreLix
 			crashTextBox.HideSelection = false;
 			crashTextBox.Location = new System.Drawing.Point (101, 109);
 			crashTextBox.Multiline = true;
-			crashTextBox.Name = zzb1z.zz1af4zz("XGtabGE9 bmZp");
+			crashTextBox.Name = Licensing.Decode("XGtabGE9 bmZp");
 			crashTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Both;
 			crashTextBox.Size = new System.Drawing.Size (462, 115);
 			crashTextBox.TabIndex = 9;
@@ -367,71 +367,71 @@ namespace IxreLix
 			copyButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
 			copyButton.AutoSize = true;
 			copyButton.Location = new System.Drawing.Point (98, 395);
-			copyButton.Name = zzb1z.zz1af4zz("XGhpcjtubW1oZw..");
+			copyButton.Name = Licensing.Decode("XGhpcjtubW1oZw..");
 			copyButton.Size = new System.Drawing.Size (159, 23);
 			copyButton.TabIndex = 15;
-			copyButton.Text = zzb1z.zz1af4zz("Hzxoa XIZXGtabGEZXW5ma RltaBlc ZWJ pW2haa10.");
+			copyButton.Text = Licensing.Decode("Hzxoa XIZXGtabGEZXW5ma RltaBlc ZWJ pW2haa10.");
 			copyButton.UseVisualStyleBackColor = true;
 			copyButton.Click += new EventHandler (copyButton_Click);
 
 			sendButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			sendButton.Font = new System.Drawing.Font (zzb1z.zz1af4zz("RmJca 2hsa F9tGUxa Z2wZ TF5rYl8."), 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			sendButton.Font = new System.Drawing.Font (Licensing.Decode("RmJca 2hsa F9tGUxa Z2wZ TF5rYl8."), 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			sendButton.Location = new System.Drawing.Point (485, 395);
-			sendButton.Name = zzb1z.zz1af4zz("bF 5nXTpnXTxlaGxeO 25tbWhn");
+			sendButton.Name = Licensing.Decode("bF 5nXTpnXTxlaGxeO 25tbWhn");
 			sendButton.Size = new System.Drawing.Size (79, 23);
 			// Lowest tab index, so Send takes the initial focus and Enter activates it.
 			sendButton.TabIndex = 0;
-			sendButton.Text = zzb1z.zz1af4zz("TF5nXQ..");
+			sendButton.Text = Licensing.Decode("TF5nXQ..");
 			sendButton.UseVisualStyleBackColor = true;
 			sendButton.Click += new EventHandler (sendButton_Click);
 
 			headingLabel.AutoSize = true;
 			headingLabel.BackColor = System.Drawing.Color.Transparent;
-			headingLabel.Font = new System.Drawing.Font (zzb1z.zz1af4zz("Rm Jc a2h saF 9t G UxaZ2wZTF5rYl8."), 10.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			headingLabel.Font = new System.Drawing.Font (Licensing.Decode("Rm Jc a2h saF 9t G UxaZ2wZTF5rYl8."), 10.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			headingLabel.Location = new System.Drawing.Point (117, 15);
-			headingLabel.Name = zzb1z.zz1af4zz("YV5a XW JnYA..");
+			headingLabel.Name = Licensing.Decode("YV5a XW JnYA..");
 			headingLabel.Size = new System.Drawing.Size (58, 17);
 			headingLabel.TabIndex = 2;
-			headingLabel.Text = zzb1z.zz1af4zz("SGEZR2ga");
+			headingLabel.Text = Licensing.Decode("SGEZR2ga");
 
 			disableCheckBox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
 			disableCheckBox.AutoSize = true;
 			disableCheckBox.BackColor = System.Drawing.Color.Transparent;
 			disableCheckBox.Location = new System.Drawing.Point (100, 367);
-			disableCheckBox.Name = zzb1z.zz1af4zz("XmZ ea2 BeZ 1xy T G1 oaTxhXlxkO2hx");
+			disableCheckBox.Name = Licensing.Decode("XmZ ea2 BeZ 1xy T G1 oaTxhXlxkO2hx");
 			disableCheckBox.Size = new System.Drawing.Size (449, 17);
 			disableCheckBox.TabIndex = 14;
-			disableCheckBox.Text = zzb1z.zz1af4zz("PWJs Wltl Xhk,Z21 rYlpnGUJn ZWJnXh lQWm1c Y RlfaGsZbWFibBlsXmxsYmhnGSF cY V5cZBltYWJ sGWJfGXJo biB r XhlgXm1tYmd gG WteaV5abV5dGVxrWmxhXmwi");
+			disableCheckBox.Text = Licensing.Decode("PWJs Wltl Xhk,Z21 rYlpnGUJn ZWJnXh lQWm1c Y RlfaGsZbWFibBlsXmxsYmhnGSF cY V5cZBltYWJ sGWJfGXJo biB r XhlgXm1tYmd gG WteaV5abV5dGVxrWmxhXmwi");
 			disableCheckBox.UseVisualStyleBackColor = false;
 
 			closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			closeButton.Location = new System.Drawing.Point (387, 395);
-			closeButton.Name = zzb1z.zz1af4zz("X G VobF5 QYm1haG5tTF5nXWJnYA..");
+			closeButton.Name = Licensing.Decode("X G VobF5 QYm1haG5tTF5nXWJnYA..");
 			closeButton.Size = new System.Drawing.Size (89, 23);
 			closeButton.TabIndex = 16;
-			closeButton.Text = zzb1z.zz1af4zz("PWhn IG 0ZbF5nXQ..");
+			closeButton.Text = Licensing.Decode("PWhn IG 0ZbF5nXQ..");
 			closeButton.UseVisualStyleBackColor = true;
 			closeButton.Click += new EventHandler (closeButton_Click);
 
 			label1.AutoSize = true;
 			label1.BackColor = System.Drawing.Color.Transparent;
 			label1.Location = new System.Drawing.Point (98, 73);
-			label1.Name = zzb1z.zz1af4zz("ZVpbXmUq");
+			label1.Name = Licensing.Decode("ZVpbXmUq");
 			label1.Size = new System.Drawing.Size (455, 13);
 			label1.TabIndex = 5;
-			label1.Text = zzb1z.zz1af4zz("G0xe Z10bGX BeIF 0ZW14ZZ m5cY Rl oW 2Vi YF5dG h kZQl8Z b F5nXWJnYBlt YV4ZX Gtab GEZa15paGttG V1o XmxnIG0Zc G hr Z CUZc F4gXR lbXhlvXmtyGWBrWm1eX25lGWJf");
+			label1.Text = Licensing.Decode("G0xe Z10bGX BeIF 0ZW14ZZ m5cY Rl oW 2Vi YF5dG h kZQl8Z b F5nXWJnYBlt YV4ZX Gtab GEZa15paGttG V1o XmxnIG0Zc G hr Z CUZc F4gXR lbXhlvXmtyGWBrWm1eX25lGWJf");
 
 			label2.AutoSize = true;
 			label2.BackColor = System.Drawing.Color.Transparent;
 			label2.Location = new System.Drawing.Point (294, 86);
-			label2.Name = zzb1z.zz1af4zz("ZVpbXmUr");
+			label2.Name = Licensing.Decode("ZVpbXmUr");
 			label2.Size = new System.Drawing.Size (46, 13);
 			label2.TabIndex = 8;
-			label2.Text = zzb1z.zz1af4zz("TWFa Z2RsGg..");
+			label2.Text = Licensing.Decode("TWFa Z2RsGg..");
 
 			emailTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
 			emailTextBox.Location = new System.Drawing.Point (391, 335);
-			emailTextBox.Name = zzb1z.zz1af4zz("XmZa YmVNX nFtO2hx");
+			emailTextBox.Name = Licensing.Decode("XmZa YmVNX nFtO2hx");
 			emailTextBox.Size = new System.Drawing.Size (172, 20);
 			emailTextBox.TabIndex = 13;
 
@@ -439,15 +439,15 @@ namespace IxreLix
 			emailLabel.AutoSize = true;
 			emailLabel.BackColor = System.Drawing.Color.Transparent;
 			emailLabel.Location = new System.Drawing.Point (98, 338);
-			emailLabel.Name = zzb1z.zz1af4zz("ZVpbXmUs");
+			emailLabel.Name = Licensing.Decode("ZVpbXmUs");
 			emailLabel.Size = new System.Drawing.Size (289, 13);
 			emailLabel.TabIndex = 12;
-			emailLabel.Text = zzb1z.zz1af4zz("U mhua xle Z lpiZRkhaGltY mhnWmUiGWx o GXBeGVxaZxltXmVlGXJobhliXx lwXhlfYnEZbWF e GWlraFtlXmYz");
+			emailLabel.Text = Licensing.Decode("U mhua xle Z lpiZRkhaGltY mhnWmUiGWx o GXBeGVxaZxltXmVlGXJobhliXx lwXhlfYnEZbWF e GWlraFtlXmYz");
 
 			commentTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
 			commentTextBox.Location = new System.Drawing.Point (101, 256);
 			commentTextBox.Multiline = true;
-			commentTextBox.Name = zzb1z.zz1af4zz("XG h mZl5nbWxNXn FtO2hx");
+			commentTextBox.Name = Licensing.Decode("XG h mZl5nbWxNXn FtO2hx");
 			commentTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
 			commentTextBox.Size = new System.Drawing.Size (462, 63);
 			commentTextBox.TabIndex = 11;
@@ -456,23 +456,23 @@ namespace IxreLix
 			commentLabel.AutoSize = true;
 			commentLabel.BackColor = System.Drawing.Color.Transparent;
 			commentLabel.Location = new System.Drawing.Point (98, 240);
-			commentLabel.Name = zzb1z.zz1af4zz("ZVpbXmUt");
+			commentLabel.Name = Licensing.Decode("ZVpbXmUt");
 			commentLabel.Size = new System.Drawing.Size (468, 13);
 			commentLabel.TabIndex = 10;
-			commentLabel.Text = zzb1z.zz1af4zz("SW VeWmxeGW1 eZWUZbmwZc GFa bRly aG4Z cF5rX hldaGJ nYBlabRltYV4ZbWJmXhloXxltYV4Z XGtabGElGV pnXRlaZ3JtYWJ nYBleZW xeGW1hW m 0ZbF5eZmwZa15lXm9aZ20z");
+			commentLabel.Text = Licensing.Decode("SW VeWmxeGW1 eZWUZbmwZc GFa bRly aG4Z cF5rX hldaGJ nYBlabRltYV4ZbWJmXhloXxltYV4Z XGtabGElGV pnXRlaZ3JtYWJ nYBleZW xeGW1hW m 0ZbF5eZmwZa15lXm9aZ20z");
 
 			pictureBox1.BackColor = System.Drawing.Color.Transparent;
-			pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject (zzb1z.zz1af4zz("aWJc bW5rXjtoc SonQm ZaYF4."))));
+			pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject (Licensing.Decode("aWJc bW5rXjtoc SonQm ZaYF4."))));
 			pictureBox1.Location = new System.Drawing.Point (16, 17);
-			pictureBox1.Name = zzb1z.zz1af4zz("a W J c bW5r XjtocSo.");
+			pictureBox1.Name = Licensing.Decode("a W J c bW5r XjtocSo.");
 			pictureBox1.Size = new System.Drawing.Size (63, 50);
 			pictureBox1.TabIndex = 17;
 			pictureBox1.TabStop = false;
 
 			pictureBox2.BackColor = System.Drawing.Color.Transparent;
-			pictureBox2.Image = ((System.Drawing.Image)(resources.GetObject (zzb1z.zz1af4zz("aWJcbW5rXjtocS snQmZaYF4."))));
+			pictureBox2.Image = ((System.Drawing.Image)(resources.GetObject (Licensing.Decode("aWJcbW5rXjtocS snQmZaYF4."))));
 			pictureBox2.Location = new System.Drawing.Point (100, 13);
-			pictureBox2.Name = zzb1z.zz1af4zz("aWJcbW5rXjtocSs.");
+			pictureBox2.Name = Licensing.Decode("aWJcbW5rXjtocSs.");
 			pictureBox2.Size = new System.Drawing.Size (20, 22);
 			pictureBox2.TabIndex = 18;
 			pictureBox2.TabStop = false;
@@ -501,17 +501,17 @@ namespace IxreLix
 			this.Controls.Add (detailLabel1);
 			this.Controls.Add (explanationLabel);
 			this.Controls.Add (headingLabel);
-			this.Icon = ((System.Drawing.Icon)(resources.GetObject (zzb1z.zz1af4zz("HW1h YmwnQl xoZw.."))));
+			this.Icon = ((System.Drawing.Icon)(resources.GetObject (Licensing.Decode("HW1h YmwnQl xoZw.."))));
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			// Smaller than the designed 579×432 client size. The anchored text box shrinks, while
 			// the bottom-anchored controls keep their place against the bottom edge.
 			this.MinimumSize = new System.Drawing.Size (492, 368);
-			this.Name = zzb1z.zz1af4zz("PGtabGE9Y lpl aGA.");
+			this.Name = Licensing.Decode("PGtabGE9Y lpl aGA.");
 			this.ShowInTaskbar = false;
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			this.Text = zzb1z.zz1af4zz("Pmd ta2JaZxlCZ 2V iZ 14ZU Fp t X GEZYVp sGVxrWmxhXl0.");
+			this.Text = Licensing.Decode("Pmd ta2JaZxlCZ 2V iZ 14ZU Fp t X GEZYVp sGVxrWmxhXl0.");
 			this.Load += new EventHandler (CrashForm_Load);
 			this.Paint += new System.Windows.Forms.PaintEventHandler (CrashForm_Paint);
 			((System.ComponentModel.ISupportInitialize)(pictureBox1)).EndInit ();

@@ -50,7 +50,7 @@ namespace IxreLix
         public static bool QueryCrashedAlready()
 		{
 			if(IsInFatalState)
-				MessageBox.Show(Strings.Get("Pm dta 2Ja Z xlCZ2V iZ14ZUFp tXGEZYVps GW x uX19ea15 dG Vo ZX1ptWmUZXGtabGEnGRlS aG4gZWU ZZ15 eXR ltaBlrX mxtWmttGU9ibG5aZRlMbW5dYmgZ W1 5faGt eGXJobhl cWmcZbmxeGT5 nbWtiWmcZQmdlYmdeGVBabVxhGVpgWmJnJw.."),Strings.Get("S1 5sbVpr bRl rXmpuYmteXQ.."),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
+				MessageBox.Show(Licensing.Decode("Pm dta 2Ja Z xlCZ2V iZ14ZUFp tXGEZYVps GW x uX19ea15 dG Vo ZX1ptWmUZXGtabGEnGRlS aG4gZWU ZZ15 eXR ltaBlrX mxtWmttGU9ibG5aZRlMbW5dYmgZ W1 5faGt eGXJobhl cWmcZbmxeGT5 nbWtiWmcZQmdlYmdeGVBabVxhGVpgWmJnJw.."),Licensing.Decode("S1 5sbVpr bRl rXmpuYmteXQ.."),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 			
 			return IsInFatalState;
 		}
@@ -63,7 +63,7 @@ namespace IxreLix
 		/// </summary>
 		public static void HandleFatalException(Exception e)
 		{
-			DebugLog.Write(Strings.Get("T GFocDxrWmxhPWJa ZWhgWD9a bVplISI."));
+			DebugLog.Write(Licensing.Decode("T GFocDxrWmxhPWJa ZWhgWD9a bVplISI."));
 			HandleException(e, true);
 		}
 
@@ -73,7 +73,7 @@ namespace IxreLix
 		/// </summary>
 		public static void HandleNonFatalException(Exception e)
 		{
-			DebugLog.Write(Strings.Get("T GF ocDxrWmxhPWJ aZWhgW E doZz9abVplISI."));
+			DebugLog.Write(Licensing.Decode("T GF ocDxrWmxhPWJ aZWhgW E doZz9abVplISI."));
 			HandleException(e, false);
 		}
 
@@ -107,7 +107,7 @@ namespace IxreLix
 				// keeps the fatal state.
 				crashForm.preventFurtherCrashesCheckBox.Checked = true;
 				crashForm.preventFurtherCrashesCheckBox.Enabled = false;
-				crashForm.preventFurtherCrashesCheckBox.Text = Strings.Get("Pmdta2 J aZ xlCZ2V i Z14ZUFptX GEZcGJ lZRl naHAZW14 ZXWJ sWltlXl0 ZX2hrGW1hYm wZ bF5 sbGJoZxkhW 15cWm 5sXh lt YV4 ZXGtabGEZcFpsGVoZX1ptWmUZaGdeIg..");
+				crashForm.preventFurtherCrashesCheckBox.Text = Licensing.Decode("Pmdta2 J aZ xlCZ2V i Z14ZUFptX GEZcGJ lZRl naHAZW14 ZXWJ sWltlXl0 ZX2hrGW1hYm wZ bF5 sbGJoZxkhW 15cWm 5sXh lt YV4 ZXGtabGEZcFpsGVoZX1ptWmUZaGdeIg..");
 			}
 
 			FormUtils.ShowForm(crashForm);
@@ -127,7 +127,7 @@ namespace IxreLix
 			{
 				try
 				{	
-					internalErrors = internalErrors + e.Source + Strings.Get("GVx abmxeX Rla ZxlecVxeaW1iaG cZIQ..") + e.GetType().Name + Strings.Get("IjMZ") + e.Message + Strings.Get("BgM.");
+					internalErrors = internalErrors + e.Source + Licensing.Decode("GVx abmxeX Rla ZxlecVxeaW1iaG cZIQ..") + e.GetType().Name + Licensing.Decode("IjMZ") + e.Message + Licensing.Decode("BgM.");
 					
 					StackTrace currentStackTrace = new StackTrace(e, true); //Get the stack trace from where the exception was CREATED
 
@@ -152,38 +152,38 @@ namespace IxreLix
 							for(int jtr=0;jtr<parameters.Length;jtr++)
 							{
 								ParameterInfo param = parameters[jtr];
-								methodParameters = methodParameters + param.ParameterType.Name + Strings.Get("GQ..") + param.Name;
-								if(jtr<(parameters.Length-1)) methodParameters += Strings.Get("JRk.");
+								methodParameters = methodParameters + param.ParameterType.Name + Licensing.Decode("GQ..") + param.Name;
+								if(jtr<(parameters.Length-1)) methodParameters += Licensing.Decode("JRk.");
 							}
 
 							string fileName = "";
 							// File and line come only from frames that have debug symbols; other
 							// frames show just the type, method, parameters and IL offset.
 							if(frame.GetFileName()!=null)
-								fileName = frame.GetFileName() + Strings.Get("IQ..") + frame.GetFileLineNumber() + Strings.Get("IjMZ");
+								fileName = frame.GetFileName() + Licensing.Decode("IQ..") + frame.GetFileLineNumber() + Licensing.Decode("IjMZ");
 
-							internalErrors = internalErrors + Strings.Get("GRkZ GQ..") + fileName + method.DeclaringType.FullName + Strings.Get("MzM.") + method.Name + Strings.Get("IQ..") + methodParameters + Strings.Get("I h kkGSlx") + frame.GetILOffset().ToString(Strings.Get("cQ..")) + Strings.Get("BgM."); 
+							internalErrors = internalErrors + Licensing.Decode("GRkZ GQ..") + fileName + method.DeclaringType.FullName + Licensing.Decode("MzM.") + method.Name + Licensing.Decode("IQ..") + methodParameters + Licensing.Decode("I h kkGSlx") + frame.GetILOffset().ToString(Licensing.Decode("cQ..")) + Licensing.Decode("BgM."); 
 						}
 						catch(Exception ex)
 						{
-							internalErrors = internalErrors + Strings.Get("GRk ZGSF MXlxoZ11aa3IZXnFcXmltYmh n GSFi Z2deayIzGQ..") + ex.GetType().Name + Strings.Get("M xk.") + ex.Message + Strings.Get("IgYD");
+							internalErrors = internalErrors + Licensing.Decode("GRk ZGSF MXlxoZ11aa3IZXnFcXmltYmh n GSFi Z2deayIzGQ..") + ex.GetType().Name + Licensing.Decode("M xk.") + ex.Message + Licensing.Decode("IgYD");
 						}
 					}
 
-					internalErrors += Strings.Get("BgM.");
+					internalErrors += Licensing.Decode("BgM.");
 
 					e = e.InnerException; //Get next error in chain
 				}
 				catch(Exception ex)
 				{
-					internalErrors = internalErrors + Strings.Get("IU xeXGhnXVprchlecVxeaW 1 iaGcZI Whub V5rIjMZ") + ex.GetType().Name + Strings.Get("Mxk.") + ex.Message + Strings.Get("IgYD");
+					internalErrors = internalErrors + Licensing.Decode("IU xeXGhnXVprchlecVxeaW 1 iaGcZI Whub V5rIjMZ") + ex.GetType().Name + Licensing.Decode("Mxk.") + ex.Message + Licensing.Decode("IgYD");
 				}
 				iter++;
 			}
 
-            internalErrors += Strings.Get("BgM6W2hub Rk,Z21rYlpnGUJnZW JnXhlQWm1cYTMGAw..") + ProductInfo.GetVersionDescription();
+            internalErrors += Licensing.Decode("BgM6W2hub Rk,Z21rYlpnGUJnZW JnXhlQWm1cYTMGAw..") + ProductInfo.GetVersionDescription();
 
-            internalErrors += Strings.Get("BgNLXlxeZ20Z XV5bbmAZZW hgGV5nbWtiXmwzBgM.") + DebugLog.GetRecentLog();
+            internalErrors += Licensing.Decode("BgNLXlxeZ20Z XV5bbmAZZW hgGV5nbWtiXmwzBgM.") + DebugLog.GetRecentLog();
 
             crashDetailsTextBox.Text = internalErrors;
 		}
@@ -196,27 +196,27 @@ namespace IxreLix
 				IsInFatalState = true; //Prevent any of the windows later crashing for the remainder of this instance.
 
 			string caption = sendButton.Text;
-			sendButton.Text = Strings.Get("TF5nXW J nYCcnJw..");
+			sendButton.Text = Licensing.Decode("TF5nXW J nYCcnJw..");
 			sendButton.Refresh();			
 			try
 			{
-				string nameString = (contactTextBox.Text=="")?Strings.Get("IWdoZ14i"):contactTextBox.Text;
+				string nameString = (contactTextBox.Text=="")?Licensing.Decode("IWdoZ14i"):contactTextBox.Text;
 				// emailString holds the comments text; an empty field is replaced by a fixed
 				// placeholder, as is an empty contact field.
-				string emailString = (commentsTextBox.Text=="")?Strings.Get("IWdoZ 14i"):commentsTextBox.Text;
+				string emailString = (commentsTextBox.Text=="")?Licensing.Decode("IWdoZ 14i"):commentsTextBox.Text;
 
-				string emailBuffer = Strings.Get("XW5m aTY.") + HttpUtility.UrlEncode(crashDetailsTextBox.Text);
-				emailBuffer = emailBuffer + Strings.Get("H 15mWmJlNg..") + HttpUtility.UrlEncode(nameString);
-				emailBuffer = emailBuffer + Strings.Get("H1xo ZmZe Z2 1sNg..") + HttpUtility.UrlEncode(emailString);
+				string emailBuffer = Licensing.Decode("XW5m aTY.") + HttpUtility.UrlEncode(crashDetailsTextBox.Text);
+				emailBuffer = emailBuffer + Licensing.Decode("H 15mWmJlNg..") + HttpUtility.UrlEncode(nameString);
+				emailBuffer = emailBuffer + Licensing.Decode("H1xo ZmZe Z2 1sNg..") + HttpUtility.UrlEncode(emailString);
 				// UrlEncode output is plain ASCII, so the code page 1252 byte count equals the
 				// character count, and ContentLength must be set before GetRequestStream.
 				byte[] sendBufferPtr = Encoding.GetEncoding(1252).GetBytes(emailBuffer);
 					
-				HttpWebRequest request = (HttpWebRequest) WebRequest.Create(Strings.Get("YW 1taTMoK F 5 nbWtiWmcnX GhmK FxgYiZb Y mcoXGtabGEnaXI."));
-				request.Method = Strings.Get("SUh M TQ..");
+				HttpWebRequest request = (HttpWebRequest) WebRequest.Create(Licensing.Decode("YW 1taTMoK F 5 nbWtiWmcnX GhmK FxgYiZb Y mcoXGtabGEnaXI."));
+				request.Method = Licensing.Decode("SUh M TQ..");
 				// The timeout is in milliseconds: 18000 ms is 18 seconds.
 				request.Timeout = 18000;	
-				request.ContentType = Strings.Get("W mlp Z WJcWm1iaGcocSZw cHA mX2hrZiZu a2VeZ1xoXV5d");
+				request.ContentType = Licensing.Decode("W mlp Z WJcWm1iaGcocSZw cHA mX2hrZiZu a2VeZ1xoXV5d");
 				request.ContentLength = sendBufferPtr.Length;
 			
 				// The stream, the response and the reader are closed also when the connection drops.
@@ -229,17 +229,17 @@ namespace IxreLix
 				using(StreamReader responseReader = new StreamReader(response.GetResponseStream(), encode ))
 					responseString = responseReader.ReadToEnd();
 
-				MessageBox.Show(responseString,Strings.Get("Pmdta2JaZ xlCZ2ViZ14ZUFp tXGE."),MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
+				MessageBox.Show(responseString,Licensing.Decode("Pmdta2JaZ xlCZ2ViZ14ZUFp tXGE."),MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 				// The form closes only when the reply starts with the expected prefix; otherwise
 				// it stays open so the user can retry or copy the report.
-				if(responseString.StartsWith(Strings.Get("PGta bGEZa15paGttGWteXF 5 ib15d")))
+				if(responseString.StartsWith(Licensing.Decode("PGta bGEZa15paGttGWteXF 5 ib15d")))
 					this.Close();
 
 			}
 			catch(Exception ex) when (ex is WebException || ex is IOException)
 			{				
 				(ex as WebException)?.Response?.Close();
-				MessageBox.Show(Strings.Get("TW Fea 14ZcF psGVoZaW toW 2 V eZhls XmddYmdgG W1h X h lc a1p sYRlrXmloa20 ZJhlcaG5l XRlyaG 4 ZaWVeWm xeGV 5mWm JlG W1h Xhlca1psYRlrX mloa20ZY mdsb V5aXSUZWmddGW1h Xmc Z XGViXG QZGz1oZyBtGWxeZ10bOBkZTWFaZ2RsGg.."),Strings.Get("Pmdt a2 JaZxl CZ2V iZ14Z UFptXGE."),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
+				MessageBox.Show(Licensing.Decode("TW Fea 14ZcF psGVoZaW toW 2 V eZhls XmddYmdgG W1h X h lc a1p sYRlrXmloa20 ZJhlcaG5l XRlyaG 4 ZaWVeWm xeGV 5mWm JlG W1h Xhlca1psYRlrX mloa20ZY mdsb V5aXSUZWmddGW1h Xmc Z XGViXG QZGz1oZyBtGWxeZ10bOBkZTWFaZ2RsGg.."),Licensing.Decode("Pmdt a2 JaZxl CZ2V iZ14Z UFptXGE."),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 				return;
 			}	
 			finally
@@ -264,7 +264,7 @@ namespace IxreLix
 			// Only the trimmed contact field is appended to the copied text, and only when it
 			// isn't blank.
 			if(contactTextBox.Text.Trim()!="")
-				annotationString = annotationString + Strings.Get("Bg M,ZlpiZTMZ") + contactTextBox.Text.Trim();	//Append the info on the bottom of the comments           
+				annotationString = annotationString + Licensing.Decode("Bg M,ZlpiZTMZ") + contactTextBox.Text.Trim();	//Append the info on the bottom of the comments           
 				
 			Clipboard.SetText(annotationString);
 		}
@@ -273,11 +273,11 @@ namespace IxreLix
 		{
 			LinkLabel jumpLabel = (LinkLabel)sender;
 
-			string url = Strings.Get("ZlpiZW 1oMw..") + jumpLabel.Text + Strings.Get("OGxuW2NeXG02P mdta2Ja Zx4r KUJ n ZWJnXh4 rK VBabVxhHisp XGta bGEfW2hdcjZB YiUeKV0e KVoeKV 0eKVo,Z2 1r YlpnHi spQmdlYmdeH ispU F ptXGEeKylh WmweKylj bmxtHispXGtab GFeXTMeKV0eKVoeKV0 eKVo2 N jYeKylJZV5ab F4eKylpWmx tXh4rK W1hX h4r KVx rWmxh HispXW5maR4rKWFea14lHildHilaGRkZ GXBibWEeKylaZ3IeK ylmaGteHispYmdfa Gtm Wm1i aGceKylt Y VptHispZmJgYW0eKylhXmVpJx4rKTY2Nh4pXR4pWg..");
+			string url = Licensing.Decode("ZlpiZW 1oMw..") + jumpLabel.Text + Licensing.Decode("OGxuW2NeXG02P mdta2Ja Zx4r KUJ n ZWJnXh4 rK VBabVxhHisp XGta bGEfW2hdcjZB YiUeKV0e KVoeKV 0eKVo,Z2 1r YlpnHi spQmdlYmdeH ispU F ptXGEeKylh WmweKylj bmxtHispXGtab GFeXTMeKV0eKVoeKV0 eKVo2 N jYeKylJZV5ab F4eKylpWmx tXh4rK W1hX h4r KVx rWmxh HispXW5maR4rKWFea14lHildHilaGRkZ GXBibWEeKylaZ3IeK ylmaGteHispYmdfa Gtm Wm1i aGceKylt Y VptHispZmJgYW0eKylhXmVpJx4rKTY2Nh4pXR4pWg..");
 
 			// A showCmd of 4 is SW_SHOWNOACTIVATE, which opens the mail handler without taking
 			// focus from this dialog.
-			ShellExecuteA(System.IntPtr.Zero, Strings.Get("aGl eZw.."), url, "", "", 4);
+			ShellExecuteA(System.IntPtr.Zero, Licensing.Decode("aGl eZw.."), url, "", "", 4);
 		}
 
 		private void CrashReportingForm_Load(object sender, System.EventArgs e)
@@ -339,10 +339,10 @@ namespace IxreLix
 			this.explanationLabel.BackColor = System.Drawing.Color.Transparent;
 			this.explanationLabel.Location = new System.Drawing.Point(98, 38);
 			this.explanationLabel.MinimumSize = new System.Drawing.Size(450, 0);
-			this.explanationLabel.Name = Strings.Get("XnF pZ V pnWm1iaGc.");
+			this.explanationLabel.Name = Licensing.Decode("XnF pZ V pnWm1iaGc.");
 			this.explanationLabel.Size = new System.Drawing.Size(464, 18);
 			this.explanationLabel.TabIndex = 3;
-			this.explanationLabel.Text = Strings.Get("Pmdt a 2 JaZxlC Z2 ViZ14ZUFp t XGEZYVpsGV xrWmxhXl0 nGRkhP WhnIG0ZcGhra3 IZJ h lP YmxuWmUZTG1u X WJoGWJsGWxtYmVlGUhEJyI.");
+			this.explanationLabel.Text = Licensing.Decode("Pmdt a 2 JaZxlC Z2 ViZ14ZUFp t XGEZYVpsGV xrWmxhXl0 nGRkhP WhnIG0ZcGhra3 IZJ h lP YmxuWmUZTG1u X WJoGWJsGWxtYmVlGUhEJyI.");
 			// 
 			// detailsLabel1
 			// 
@@ -351,10 +351,10 @@ namespace IxreLix
 			this.detailsLabel1.AutoSize = true;
 			this.detailsLabel1.BackColor = System.Drawing.Color.Transparent;
 			this.detailsLabel1.Location = new System.Drawing.Point(98, 60);
-			this.detailsLabel1.Name = Strings.Get("aWV eWmxePmZaYmUq");
+			this.detailsLabel1.Name = Licensing.Decode("aWV eWmxePmZaYmUq");
 			this.detailsLabel1.Size = new System.Drawing.Size(462, 13);
 			this.detailsLabel1.TabIndex = 4;
-			this.detailsLabel1.Text = Strings.Get("O15l a HA ZY m wZW hlca1psYRldbmZpGW xhaHBiZ2AZcGFea14ZbWFeGV xrWmxh GWFa aWle Z15dJx kZQl8Z c mhuGVxobmVdGW x e Z 10ZYm0ZbW gZbmwZW3IZXGViXGRiZ2A.");
+			this.detailsLabel1.Text = Licensing.Decode("O15l a HA ZY m wZW hlca1psYRldbmZpGW xhaHBiZ2AZcGFea14ZbWFeGV xrWmxh GWFa aWle Z15dJx kZQl8Z c mhuGVxobmVdGW x e Z 10ZYm0ZbW gZbmwZW3IZXGViXGRiZ2A.");
 			// 
 			// emailLink
 			// 
@@ -363,11 +363,11 @@ namespace IxreLix
 			this.emailLink.LinkColor = System.Drawing.Color.DodgerBlue;
 			this.emailLink.Location = new System.Drawing.Point(198, 86);
 			this.emailLink.Margin = new System.Windows.Forms.Padding(3, 0, 0, 0);
-			this.emailLink.Name = Strings.Get("XmZaYmVFYmdk");
+			this.emailLink.Name = Licensing.Decode("XmZaYmVFYmdk");
 			this.emailLink.Size = new System.Drawing.Size(99, 13);
 			this.emailLink.TabIndex = 7;
 			this.emailLink.TabStop = true;
-			this.emailLink.Text = Strings.Get("XGtabGE5Xmdta2JaZy dcaGY.");
+			this.emailLink.Text = Licensing.Decode("XGtabGE5Xmdta2JaZy dcaGY.");
 			this.emailLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.EmailLink_LinkClicked);
 			// 
 			// detailsLabel2
@@ -376,10 +376,10 @@ namespace IxreLix
 			this.detailsLabel2.BackColor = System.Drawing.Color.Transparent;
 			this.detailsLabel2.Location = new System.Drawing.Point(98, 86);
 			this.detailsLabel2.Margin = new System.Windows.Forms.Padding(0);
-			this.detailsLabel2.Name = Strings.Get("a WVe WmxePmZaYmUr");
+			this.detailsLabel2.Name = Licensing.Decode("a WVe WmxePmZaYmUr");
 			this.detailsLabel2.Size = new System.Drawing.Size(103, 13);
 			this.detailsLabel2.TabIndex = 6;
-			this.detailsLabel2.Text = Strings.Get("c mhuG VxobmVdG V5 m W m Jl GWJtGW1oMw..");
+			this.detailsLabel2.Text = Licensing.Decode("c mhuG VxobmVdG V5 m W m Jl GWJtGW1oMw..");
 			// 
 			// crashDetailsTextBox
 			// 
@@ -390,7 +390,7 @@ namespace IxreLix
 			this.crashDetailsTextBox.HideSelection = false;
 			this.crashDetailsTextBox.Location = new System.Drawing.Point(101, 109);
 			this.crashDetailsTextBox.Multiline = true;
-			this.crashDetailsTextBox.Name = Strings.Get("XG tabGE9bmZp");
+			this.crashDetailsTextBox.Name = Licensing.Decode("XG tabGE9bmZp");
 			this.crashDetailsTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Both;
 			this.crashDetailsTextBox.Size = new System.Drawing.Size(462, 115);
 			this.crashDetailsTextBox.TabIndex = 9;
@@ -401,22 +401,22 @@ namespace IxreLix
 			this.copyButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
 			this.copyButton.AutoSize = true;
 			this.copyButton.Location = new System.Drawing.Point(98, 395);
-			this.copyButton.Name = Strings.Get("XGhpcjtubW 1oZw..");
+			this.copyButton.Name = Licensing.Decode("XGhpcjtubW 1oZw..");
 			this.copyButton.Size = new System.Drawing.Size(159, 23);
 			this.copyButton.TabIndex = 15;
-			this.copyButton.Text = Strings.Get("H zxoaXIZX GtabG EZXW 5maRltaBlcZWJp W2haa10.");
+			this.copyButton.Text = Licensing.Decode("H zxoaXIZX GtabG EZXW 5maRltaBlcZWJp W2haa10.");
 			this.copyButton.UseVisualStyleBackColor = true;
 			this.copyButton.Click += new EventHandler(this.CopyButton_Click);
 			// 
 			// sendButton
 			// 
 			this.sendButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.sendButton.Font = new System.Drawing.Font(Strings.Get("RmJc a2hsaF9tGUxaZ2wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.sendButton.Font = new System.Drawing.Font(Licensing.Decode("RmJc a2hsaF9tGUxaZ2wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.sendButton.Location = new System.Drawing.Point(485, 395);
-			this.sendButton.Name = Strings.Get("bF5nX TpnXTxlaGx eO25tbWhn");
+			this.sendButton.Name = Licensing.Decode("bF5nX TpnXTxlaGx eO25tbWhn");
 			this.sendButton.Size = new System.Drawing.Size(79, 23);
 			this.sendButton.TabIndex = 0;
-			this.sendButton.Text = Strings.Get("TF5nXQ..");
+			this.sendButton.Text = Licensing.Decode("TF5nXQ..");
 			this.sendButton.UseVisualStyleBackColor = true;
 			this.sendButton.Click += new EventHandler(this.SendButton_Click);
 			// 
@@ -424,12 +424,12 @@ namespace IxreLix
 			// 
 			this.headingLabel.AutoSize = true;
 			this.headingLabel.BackColor = System.Drawing.Color.Transparent;
-			this.headingLabel.Font = new System.Drawing.Font(Strings.Get("Rm J c a2hsaF9 tGUxaZ2wZTF5rYl8."), 10F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.headingLabel.Font = new System.Drawing.Font(Licensing.Decode("Rm J c a2hsaF9 tGUxaZ2wZTF5rYl8."), 10F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.headingLabel.Location = new System.Drawing.Point(117, 15);
-			this.headingLabel.Name = Strings.Get("YV5aXWJ nYA..");
+			this.headingLabel.Name = Licensing.Decode("YV5aXWJ nYA..");
 			this.headingLabel.Size = new System.Drawing.Size(58, 17);
 			this.headingLabel.TabIndex = 2;
-			this.headingLabel.Text = Strings.Get("SGEZ R2ga");
+			this.headingLabel.Text = Licensing.Decode("SGEZ R2ga");
 			// 
 			// preventFurtherCrashesCheckBox
 			// 
@@ -437,20 +437,20 @@ namespace IxreLix
 			this.preventFurtherCrashesCheckBox.AutoSize = true;
 			this.preventFurtherCrashesCheckBox.BackColor = System.Drawing.Color.Transparent;
 			this.preventFurtherCrashesCheckBox.Location = new System.Drawing.Point(100, 367);
-			this.preventFurtherCrashesCheckBox.Name = Strings.Get("XmZea2BeZ1xy T G1o aTxhXlxkO2hx");
+			this.preventFurtherCrashesCheckBox.Name = Licensing.Decode("XmZea2BeZ1xy T G1o aTxhXlxkO2hx");
 			this.preventFurtherCrashesCheckBox.Size = new System.Drawing.Size(449, 17);
 			this.preventFurtherCrashesCheckBox.TabIndex = 14;
-			this.preventFurtherCrashesCheckBox.Text = Strings.Get("P WJs Wltl Xhk ,Z21rYl pnGUJn ZWJ nX hlQW m1 cYRl fa GsZbWFi bBls Xm xs Ym hnGS FcYV5c ZBltY WJsGWJfG X JobiBrXhl gXm1t YmdgGWteaV5abV5dGVxrWmxhXmwi");
+			this.preventFurtherCrashesCheckBox.Text = Licensing.Decode("P WJs Wltl Xhk ,Z21rYl pnGUJn ZWJ nX hlQW m1 cYRl fa GsZbWFi bBls Xm xs Ym hnGS FcYV5c ZBltY WJsGWJfG X JobiBrXhl gXm1t YmdgGWteaV5abV5dGVxrWmxhXmwi");
 			this.preventFurtherCrashesCheckBox.UseVisualStyleBackColor = false;
 			// 
 			// closeButton
 			// 
 			this.closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.closeButton.Location = new System.Drawing.Point(387, 395);
-			this.closeButton.Name = Strings.Get("XG Vo bF 5QYm1 ha G5tT F5nXWJnYA..");
+			this.closeButton.Name = Licensing.Decode("XG Vo bF 5QYm1 ha G5tT F5nXWJnYA..");
 			this.closeButton.Size = new System.Drawing.Size(89, 23);
 			this.closeButton.TabIndex = 16;
-			this.closeButton.Text = Strings.Get("PWhnIG0Zb F5n XQ..");
+			this.closeButton.Text = Licensing.Decode("PWhnIG0Zb F5n XQ..");
 			this.closeButton.UseVisualStyleBackColor = true;
 			this.closeButton.Click += new EventHandler(this.CloseButton_Click);
 			// 
@@ -459,27 +459,27 @@ namespace IxreLix
 			this.detailsLabel3.AutoSize = true;
 			this.detailsLabel3.BackColor = System.Drawing.Color.Transparent;
 			this.detailsLabel3.Location = new System.Drawing.Point(98, 73);
-			this.detailsLabel3.Name = Strings.Get("ZVpb XmUq");
+			this.detailsLabel3.Name = Licensing.Decode("ZVpb XmUq");
 			this.detailsLabel3.Size = new System.Drawing.Size(455, 13);
 			this.detailsLabel3.TabIndex = 5;
-			this.detailsLabel3.Text = Strings.Get("G0xeZ10bGXBe IF0ZW14 ZZm 5cY RloW 2V i YF5dGh kZQl 8ZbF 5 nX WJ nYBltYV4ZXGt a bGEZa 15pa Gtt GV1 oXm xnIG0ZcGhr ZCUZcF4g XRlbXhlvXmtyGWBrWm1eX25lGWJf");
+			this.detailsLabel3.Text = Licensing.Decode("G0xeZ10bGXBe IF0ZW14 ZZm 5cY RloW 2V i YF5dGh kZQl 8ZbF 5 nX WJ nYBltYV4ZXGt a bGEZa 15pa Gtt GV1 oXm xnIG0ZcGhr ZCUZcF4g XRlbXhlvXmtyGWBrWm1eX25lGWJf");
 			// 
 			// thanksLabel
 			// 
 			this.thanksLabel.AutoSize = true;
 			this.thanksLabel.BackColor = System.Drawing.Color.Transparent;
 			this.thanksLabel.Location = new System.Drawing.Point(294, 86);
-			this.thanksLabel.Name = Strings.Get("ZV pbXmUr");
+			this.thanksLabel.Name = Licensing.Decode("ZV pbXmUr");
 			this.thanksLabel.Size = new System.Drawing.Size(46, 13);
 			this.thanksLabel.TabIndex = 8;
-			this.thanksLabel.Text = Strings.Get("TW FaZ2RsGg..");
+			this.thanksLabel.Text = Licensing.Decode("TW FaZ2RsGg..");
 			// 
 			// contactTextBox
 			// 
 			this.contactTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
 			this.contactTextBox.Location = new System.Drawing.Point(391, 335);
-			this.contactTextBox.Name = Strings.Get("XmZaYmVNXnFtO 2hx");
+			this.contactTextBox.Name = Licensing.Decode("XmZaYmVNXnFtO 2hx");
 			this.contactTextBox.Size = new System.Drawing.Size(172, 20);
 			this.contactTextBox.TabIndex = 13;
 			// 
@@ -489,10 +489,10 @@ namespace IxreLix
 			this.contactLabel.AutoSize = true;
 			this.contactLabel.BackColor = System.Drawing.Color.Transparent;
 			this.contactLabel.Location = new System.Drawing.Point(98, 338);
-			this.contactLabel.Name = Strings.Get("ZVpbXmUs");
+			this.contactLabel.Name = Licensing.Decode("ZVpbXmUs");
 			this.contactLabel.Size = new System.Drawing.Size(289, 13);
 			this.contactLabel.TabIndex = 12;
-			this.contactLabel.Text = Strings.Get("Um huaxleZ lp i ZRkhaGltYmhnWmUiGWxoGXBeGVxaZxltXmVlGXJobhli Xx lwX hlfY n EZbW FeGWlraFtlXmYz");
+			this.contactLabel.Text = Licensing.Decode("Um huaxleZ lp i ZRkhaGltYmhnWmUiGWxoGXBeGVxaZxltXmVlGXJobhli Xx lwX hlfY n EZbW FeGWlraFtlXmYz");
 			// 
 			// commentsTextBox
 			// 
@@ -500,7 +500,7 @@ namespace IxreLix
             | System.Windows.Forms.AnchorStyles.Right)));
 			this.commentsTextBox.Location = new System.Drawing.Point(101, 256);
 			this.commentsTextBox.Multiline = true;
-			this.commentsTextBox.Name = Strings.Get("X Gh mZl 5nbWxNXnFtO2hx");
+			this.commentsTextBox.Name = Licensing.Decode("X Gh mZl 5nbWxNXnFtO2hx");
 			this.commentsTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
 			this.commentsTextBox.Size = new System.Drawing.Size(462, 63);
 			this.commentsTextBox.TabIndex = 11;
@@ -511,17 +511,17 @@ namespace IxreLix
 			this.commentsLabel.AutoSize = true;
 			this.commentsLabel.BackColor = System.Drawing.Color.Transparent;
 			this.commentsLabel.Location = new System.Drawing.Point(98, 240);
-			this.commentsLabel.Name = Strings.Get("Z VpbXmUt");
+			this.commentsLabel.Name = Licensing.Decode("Z VpbXmUt");
 			this.commentsLabel.Size = new System.Drawing.Size(468, 13);
 			this.commentsLabel.TabIndex = 10;
-			this.commentsLabel.Text = Strings.Get("SWV eWmxeG W1eZWUZbmwZcGFabR lyaG 4Z cF 5rXhldaGJnYBlabRltYV4Zb WJ m XhloXxltYV4ZXGt abG El GVpnX Rl a Z3JtYW J nY BleZWx e GW 1hWm0ZbF5eZmwZa15lXm9aZ20z");
+			this.commentsLabel.Text = Licensing.Decode("SWV eWmxeG W1eZWUZbmwZcGFabR lyaG 4Z cF 5rXhldaGJnYBlabRltYV4Zb WJ m XhloXxltYV4ZXGt abG El GVpnX Rl a Z3JtYW J nY BleZWx e GW 1hWm0ZbF5eZmwZa15lXm9aZ20z");
 			// 
 			// iconPictureBox
 			// 
 			this.iconPictureBox.BackColor = System.Drawing.Color.Transparent;
-			this.iconPictureBox.Image = ((System.Drawing.Image)(resources.GetObject(Strings.Get("aWJcbW5rXjtocSonQ mZaYF4."))));
+			this.iconPictureBox.Image = ((System.Drawing.Image)(resources.GetObject(Licensing.Decode("aWJcbW5rXjtocSonQ mZaYF4."))));
 			this.iconPictureBox.Location = new System.Drawing.Point(16, 17);
-			this.iconPictureBox.Name = Strings.Get("aW J cbW5rXjtocSo.");
+			this.iconPictureBox.Name = Licensing.Decode("aW J cbW5rXjtocSo.");
 			this.iconPictureBox.Size = new System.Drawing.Size(63, 50);
 			this.iconPictureBox.TabIndex = 17;
 			this.iconPictureBox.TabStop = false;
@@ -529,9 +529,9 @@ namespace IxreLix
 			// headingPictureBox
 			// 
 			this.headingPictureBox.BackColor = System.Drawing.Color.Transparent;
-			this.headingPictureBox.Image = ((System.Drawing.Image)(resources.GetObject(Strings.Get("aW J cbW5rXjtocSsnQmZaYF4."))));
+			this.headingPictureBox.Image = ((System.Drawing.Image)(resources.GetObject(Licensing.Decode("aW J cbW5rXjtocSsnQmZaYF4."))));
 			this.headingPictureBox.Location = new System.Drawing.Point(100, 13);
-			this.headingPictureBox.Name = Strings.Get("aWJ cbW 5r XjtocSs.");
+			this.headingPictureBox.Name = Licensing.Decode("aWJ cbW 5r XjtocSs.");
 			this.headingPictureBox.Size = new System.Drawing.Size(20, 22);
 			this.headingPictureBox.TabIndex = 18;
 			this.headingPictureBox.TabStop = false;
@@ -560,15 +560,15 @@ namespace IxreLix
 			this.Controls.Add(this.detailsLabel1);
 			this.Controls.Add(this.explanationLabel);
 			this.Controls.Add(this.headingLabel);
-			this.Icon = ((System.Drawing.Icon)(resources.GetObject(Strings.Get("HW1hYm wnQlxo Zw.."))));
+			this.Icon = ((System.Drawing.Icon)(resources.GetObject(Licensing.Decode("HW1hYm wnQlxo Zw.."))));
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.MinimumSize = new System.Drawing.Size(492, 368);
-			this.Name = Strings.Get("PGtabGE9Y lp laGA.");
+			this.Name = Licensing.Decode("PGtabGE9Y lp laGA.");
 			this.ShowInTaskbar = false;
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			this.Text = Strings.Get("Pmdta2 JaZx lCZ2Vi Z14 ZUFpt XGEZYVpsGVxrWmxhXl0.");
+			this.Text = Licensing.Decode("Pmdta2 JaZx lCZ2Vi Z14 ZUFpt XGEZYVpsGVxrWmxhXl0.");
 			this.Load += new EventHandler(this.CrashReportingForm_Load);
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.CrashReportingForm_Paint);
 			((System.ComponentModel.ISupportInitialize)(this.iconPictureBox)).EndInit();

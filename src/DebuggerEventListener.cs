@@ -14,17 +14,17 @@ namespace IxreLix
     partial class DebuggerEventListener : IDebugEventCallback2
     {
         static readonly Guid breakEventGuid =
-            new Guid(zzcfz.zz1af4zz("dFxeL18yK 10sJi 0r Kys mLVs q XiYxL C ldJixeXF9fKiorW18rK3Y."));
+            new Guid(Licensing.Decode("dFxeL18yK 10sJi 0r Kys mLVs q XiYxL C ldJixeXF9fKiorW18rK3Y."));
         static readonly Guid resetEventGuid =
-            new Guid(zzcfz.zz1af4zz("dF 8 qM jJ bK1wr J jExX14mLVwuXSZaKV9dJlpaKS0vWyldXCldXHY."));
+            new Guid(Licensing.Decode("dF 8 qM jJ bK1wr J jExX14mLVwuXSZaKV9dJlpaKS0vWyldXCldXHY."));
         static readonly Guid runEventGuid =
-            new Guid(zzcfz.zz1af4zz("dC syXitdLVopJi4pLF4mL V4qMCYy Kl5aJl5 aKSsqL j ApWjEuMHY."));
+            new Guid(Licensing.Decode("dC syXitdLVopJi4pLF4mL V4qMCYy Kl5aJl5 aKSsqL j ApWjEuMHY."));
         static readonly Guid runEventGuid2 =
-            new Guid(zzcfz.zz1af4zz("dF4qLT BeMl 4sJi8tL SkmLSk w LCZaMF swJlovLi4yK 1wwKi1bLnY."));
+            new Guid(Licensing.Decode("dF4qLT BeMl 4sJi8tL SkmLSk w LCZaMF swJlovLi4yK 1wwKi1bLnY."));
         static readonly Guid keepThreadEventGuid =
-            new Guid(zzcfz.zz1af4zz("dCsvKi5d MltcJ ioy L TEmLV 0rK i Y xKl5eJjBaMi8s XyspXF8uMnY."));
+            new Guid(Licensing.Decode("dCsvKi5d MltcJ ioy L TEmLV 0rK i Y xKl5eJjBaMi8s XyspXF8uMnY."));
         static readonly Guid localsFilterGuid =
-            new Guid(zzcfz.zz1af4zz("WyspK V8 w Ky4 mXjArLi YtXC4 sJl ssL1omKl5cKzBaXl8qK15f"));
+            new Guid(Licensing.Decode("WyspK V8 w Ky4 mXjArLi YtXC4 sJl ssL1omKl5cKzBaXl8qK15f"));
 
         IxreLixPackage owner;
         System.Windows.Forms.Timer refreshTimer;
@@ -59,13 +59,13 @@ namespace IxreLix
             try
             {
                 fontsAndColorsItems = (EnvDTE.FontsAndColorsItems)(
-                    dte.get_Properties(zzcfz.zz1af4zz("P2hnbWw6Z108aGVoa2w."), zzcfz.zz1af4zz("TV5xbT5dYm1oaw..")).Item(
-                        zzcfz.zz1af4zz("P2hnbWw6Z108aGVoa2wCbV5mbA..")).Object);
+                    dte.get_Properties(Licensing.Decode("P2hnbWw6Z108aGVoa2w."), Licensing.Decode("TV5xbT5dYm1oaw..")).Item(
+                        Licensing.Decode("P2hnbWw6Z108aGVoa2wCbV5mbA..")).Object);
 
                 // The background comes back as a packed 0x00BBGGRR value, so red is the low byte
                 // and blue the third byte.
                 lSDKElementTypeTextBackground = fontsAndColorsItems.Item(
-                    zzcfz.zz1af4zz("S WVaYmcZTV5xbQ..")).Background;
+                    Licensing.Decode("S WVaYmcZTV5xbQ..")).Background;
 
                 // For example 0x001E1E1E unpacks to R=30, G=30, B=30, which is dark; 0x00FFFFFF
                 // gives 255 for each and is light.
@@ -81,7 +81,7 @@ namespace IxreLix
             catch (Exception ex)
             {
                 DebugLog.Log(string.Format(
-                    zzcfz.zz1af4zz("P1 pi ZV 5dGW 1oGWBe bRl tYV4ZX l1ibWhr GVtaX GR ga 2 huZ10zGXQpdg.."),
+                    Licensing.Decode("P1 pi ZV 5dGW 1oGWBe bRl tYV4ZX l1ibWhr GVtaX GR ga 2 huZ10zGXQpdg.."),
                     ex.ToString()));
 
                 // Any failure reading the setting falls back to the light theme rather than
@@ -141,12 +141,12 @@ namespace IxreLix
         /// depth counts as a different function.
         /// </summary>
         string MakeFunctionID(string pathname, string functionName, int stackDepth)
-        { return pathname.ToLower() + zzcfz.zz1af4zz("Mw..") + functionName + zzcfz.zz1af4zz("Mw..") + stackDepth; }
+        { return pathname.ToLower() + Licensing.Decode("Mw..") + functionName + Licensing.Decode("Mw..") + stackDepth; }
 
 
         public int Event(IDebugEngine2 pEngine, IDebugProcess2 pProcess, IDebugProgram2 pProgram, IDebugThread2 pThread, IDebugEvent2 pEvent, ref System.Guid riidEvent, uint dwAttrib)
         {
-            DebugLog.Log(string.Format(zzcfz.zz1af4zz("Pm dta2JaZ0JnZWJnXlBab VxhSVpcZFpgX i c,b 15nbSEiGV9o axl0KXYn"), riidEvent));
+            DebugLog.Log(string.Format(Licensing.Decode("Pm dta2JaZ0JnZWJnXlBab VxhSVpcZFpgX i c,b 15nbSEiGV9o axl0KXYn"), riidEvent));
 
             // The active thread is forgotten whenever an event comes from another thread, except
             // for the event type that must keep it, so later refreshes never use a stale thread.
@@ -180,7 +180,7 @@ namespace IxreLix
                         Stopwatch swRefresh = Stopwatch.StartNew();
                         int ret = UpdateTaggers(activeThread);
                         DebugLog.Log(string.Format(
-                            zzcfz.zz1af4zz("SGc 9Xlt uYGBeaz5v Xmd t ISI Z b WhoZBl0KXZmbCc."),
+                            Licensing.Decode("SGc 9Xlt uYGBeaz5v Xmd t ISI Z b WhoZBl0KXZmbCc."),
                             swRefresh.ElapsedMilliseconds));
 
                         // On this path the result of UpdateTaggers is returned to the debugger in
@@ -192,7 +192,7 @@ namespace IxreLix
             catch (Exception ex)
             {
                 DebugLog.Log(string.Format(
-                    zzcfz.zz1af4zz("Pmdta2 JaZ0Jn ZWJnX lBabVxh SV p cZFpgXi c , b15nbSE i G V9oaxl 0KXYZXGtabGFeXSc."),
+                    Licensing.Decode("Pmdta2 JaZ0Jn ZWJnX lBabVxh SV p cZFpgXi c , b15nbSE i G V9oaxl 0KXYZXGtabGFeXSc."),
                     riidEvent));
 
                 ErrorReportForm.ReportError(ex);
@@ -200,7 +200,7 @@ namespace IxreLix
             finally
             {
                 DebugLog.Log(string.Format(
-                    zzcfz.zz1af4zz("Pmdta 2JaZ0JnZ WJnXlBa bVx hSVp cZF pgXic ,b15nbSEiGV9oaxl 0KXY ZX2JnYmxhXl0n"),
+                    Licensing.Decode("Pmdta 2JaZ0JnZ WJnXlBa bVx hSVp cZF pgXic ,b15nbSEiGV9oaxl 0KXY ZX2JnYmxhXl0n"),
                     riidEvent));
             }
 
@@ -280,7 +280,7 @@ namespace IxreLix
 
             if (dbg.CurrentStackFrame == null)
             {
-                DebugLog.Log(zzcfz.zz1af4zz("XV5bbmBgX mtM XmtvYlxeQmdtXm t nWmUZY VpsG Wd oGTxua2teZ21MbVpcZD9rWmZeJw.."));
+                DebugLog.Log(Licensing.Decode("XV5bbmBgX mtM XmtvYlxeQmdtXm t nWmUZY VpsG Wd oGTxua2teZ21MbVpcZD9rWmZeJw.."));
                 return 0;
             }
 
@@ -290,7 +290,7 @@ namespace IxreLix
             IDebugExpressionContext2 expressionContext = null;
             if (currentStackFrame.GetExpressionContext(out expressionContext) != VSConstants.S_OK)
             {
-                DebugLog.Log(zzcfz.zz1af4zz("P1piZV5dG W1oGWBebRlecWl rXmxs Ymhn GVx oZ21ecW0n"));
+                DebugLog.Log(Licensing.Decode("P1piZV5dG W1oGWBebRlecWl rXmxs Ymhn GVx oZ21ecW0n"));
                 return 0;
             }
 
@@ -299,7 +299,7 @@ namespace IxreLix
 
             if (currentStackFrame.GetCodeContext(out codeContext) != VSConstants.S_OK)
             {
-                DebugLog.Log(zzcfz.zz1af4zz("R2gZXGhdXhlcaGdt X nF tJw.."));
+                DebugLog.Log(Licensing.Decode("R2gZXGhdXhlcaGdt X nF tJw.."));
                 return 0;
             }
 
@@ -307,7 +307,7 @@ namespace IxreLix
             CONTEXT_INFO[] contextInfo = new CONTEXT_INFO[1];
             if (codeContext.GetInfo(enum_CONTEXT_INFO_FIELDS.CIF_FUNCTION, contextInfo) != VSConstants.S_OK)
             {
-                DebugLog.Log(zzcfz.zz1af4zz("R2gZXGhnb V5xbRliZ1 9oJw.."));
+                DebugLog.Log(Licensing.Decode("R2gZXGhnb V5xbRliZ1 9oJw.."));
                 return 0;
             }
 
@@ -322,18 +322,18 @@ namespace IxreLix
             // is updated, and the remembered file and function are cleared.
             if (codeContext.GetDocumentContext(out documentContext) != VSConstants.S_OK
                 || documentContext == null)
-                DebugLog.Log(zzcfz.zz1af4zz("R2g ZX W hcbmZeZ20Z XGhnbV5xbSc."));
+                DebugLog.Log(Licensing.Decode("R2g ZX W hcbmZeZ20Z XGhnbV5xbSc."));
             else
             {
                 if (documentContext.GetStatementRange(des, dee) != VSConstants.S_OK)
                 {
-                    DebugLog.Log(zzcfz.zz1af4zz("R2gZbG1 abV5mXmdtGWtaZ2Be Jw.."));
+                    DebugLog.Log(Licensing.Decode("R2gZbG1 abV5mXmdtGWtaZ2Be Jw.."));
                     return 0;
                 }
 
                 if (documentContext.GetName(enum_GETNAME_TYPE.GN_FILENAME, out caretFileName) != VSConstants.S_OK)
                 {
-                    DebugLog.Log(zzcfz.zz1af4zz("R2gZbGhua1 xeGWla bWFnWmZeJw.."));
+                    DebugLog.Log(Licensing.Decode("R2gZbGhua1 xeGWla bWFnWmZeJw.."));
                     return 0;
                 }
             }
@@ -383,14 +383,14 @@ namespace IxreLix
             if (result != (Int32)VSConstants.S_OK)
             {
                 DebugLog.Log(string.Format(
-                    zzcfz.zz1af4zz("P 1piZV5dGW1oGWB ebRl CPm duZj 1e W25gSW toaV5 r bXJ C Z19o KzMZKXF0KTNRdic."),
+                    Licensing.Decode("P 1piZV5dGW1oGWB ebRl CPm duZj 1e W25gSW toaV5 r bXJ C Z19o KzMZKXF0KTNRdic."),
                     result));
                 return new LocalVariable[0];
             }
 
             if (propertyInfoEnum.GetCount(out propCount) != (Int32)VSConstants.S_OK)
             {
-                DebugLog.Log(zzcfz.zz1af4zz("P1piZV5 dGW1 oGW BebR lCPmduZj1eW2 5gSWtoaV5rbX JCZ19oKx k8aG5nbSc."));
+                DebugLog.Log(Licensing.Decode("P1piZV5 dGW1 oGW BebR lCPmduZj1eW2 5gSWtoaV5rbX JCZ19oKx k8aG5nbSc."));
                 return new LocalVariable[0];
             }
 
@@ -398,7 +398,7 @@ namespace IxreLix
 
             if (propertyInfoEnum.Next(propCount, propInfo, out actualPropCount) != (Int32)VSConstants.S_OK)
             {
-                DebugLog.Log(zzcfz.zz1af4zz("P 1piZV5dG W1oGW JtXmtabV4ZQ j5nbmY9XltuY El raGlea2 1yQmdfaCsn"));
+                DebugLog.Log(Licensing.Decode("P 1piZV5dG W1oGW JtXmtabV4ZQ j5nbmY9XltuY El raGlea2 1yQmdfaCsn"));
                 return new LocalVariable[0];
             }
 
@@ -413,7 +413,7 @@ namespace IxreLix
                 ret[ii] = new LocalVariable();
                 ret[ii].Expression = di.bstrName;
                 // A null type is treated as not matching the suffix.
-                ret[ii].Modified = di.bstrType != null && di.bstrType.EndsWith(zzcfz.zz1af4zz("Vg.."));
+                ret[ii].Modified = di.bstrType != null && di.bstrType.EndsWith(Licensing.Decode("Vg.."));
             }
 
             return ret;

@@ -46,17 +46,17 @@ namespace IxreLix
         public static bool CheckDisabled()
         {
             if (IsDisabled)
-               MessageBox.Show(zzb7z.zz1af4zz("Pmdta2Ja ZxlC Z2ViZ14ZUFp t XGEZYVp sGWxuX19ea15 dG VoZ X 1 ptWmUZXGt a b GEnGRlSa G4gZ WUZZ15eXRl taBlr XmxtWmttGU9ib G 5aZRl MbW 5dYmg ZW15faGteGXJobhlcWm cZbmxeGT5 nbWt iWmcZQmdlYmdeGVBabVxhGVpgWmJnJw.."), zzb7z.zz1af4zz("S 15 sb Vpr bRlrXmpuYmteXQ.."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+               MessageBox.Show(Licensing.Decode("Pmdta2Ja ZxlC Z2ViZ14ZUFp t XGEZYVp sGWxuX19ea15 dG VoZ X 1 ptWmUZXGt a b GEnGRlSa G4gZ WUZZ15eXRl taBlr XmxtWmttGU9ib G 5aZRl MbW 5dYmg ZW15faGteGXJobhlcWm cZbmxeGT5 nbWt iWmcZQmdlYmdeGVBabVxhGVpgWmJnJw.."), Licensing.Decode("S 15 sb Vpr bRlrXmpuYmteXQ.."), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return IsDisabled;
         }
         public static void ReportFatalError(Exception e)
         {
-            DebugLog.Log(zzb7z.zz1af4zz("TGF ocDxr WmxhPWJa ZW hgWD9ab VplISI."));
+            DebugLog.Log(Licensing.Decode("TGF ocDxr WmxhPWJa ZW hgWD9ab VplISI."));
             Report(e, true);
         }
         public static void ReportError(Exception e)
         {
-            DebugLog.Log(zzb7z.zz1af4zz("TGFo cDxr Wmx hPWJa ZWhgW EdoZz9abVpl ISI."));
+            DebugLog.Log(Licensing.Decode("TGFo cDxr Wmx hPWJa ZWhgW EdoZz9abVpl ISI."));
             Report(e, false);
         }
         /// <summary>
@@ -88,7 +88,7 @@ namespace IxreLix
             {
                 form.disableCheckBox.Checked = true;
                 form.disableCheckBox.Enabled = false;
-                form.disableCheckBox.Text = zzb7z.zz1af4zz("P mdta2JaZxlC Z2Vi Z14 Z UFptXGEZcGJlZR lnaHAZW14 ZXWJ sWlt lXl0Z X2 hrGW1hYmw Z bF5 sbG JoZx khW 15cWm5s X hltYV4ZXGtabGEZcFpsGVoZX1ptWmUZaGdeIg..");
+                form.disableCheckBox.Text = Licensing.Decode("P mdta2JaZxlC Z2Vi Z14 Z UFptXGEZcGJlZR lnaHAZW14 ZXWJ sWlt lXl0Z X2 hrGW1hYmw Z bF5 sbG JoZx khW 15cWm5s X hltYV4ZXGtabGEZcFpsGVoZX1ptWmUZaGdeIg..");
             }
             Utils.ShowDialog(form);
         }
@@ -104,7 +104,7 @@ namespace IxreLix
             {
                 try
                 {
-                    txt = txt + e.Source + zzb7z.zz1af4zz("GVxabmx eXRlaZx lec V xea W1iaGcZIQ..") + e.GetType().Name + zzb7z.zz1af4zz("IjMZ") + e.Message + zzb7z.zz1af4zz("BgM.");
+                    txt = txt + e.Source + Licensing.Decode("GVxabmx eXRlaZx lec V xea W1iaGcZIQ..") + e.GetType().Name + Licensing.Decode("IjMZ") + e.Message + Licensing.Decode("BgM.");
                     StackTrace trace = new StackTrace(e, true);
                     // An exception that was never thrown has no frames, and GetFrames returns null.
                     List<StackFrame> frames = new List<StackFrame>(trace.GetFrames() ?? new StackFrame[0]);
@@ -124,32 +124,32 @@ namespace IxreLix
                             for (int i = 0; i < parameters.Length; i++)
                             {
                                 ParameterInfo param = parameters[i];
-                                paramList = paramList + param.ParameterType.Name + zzb7z.zz1af4zz("GQ..") + param.Name;
+                                paramList = paramList + param.ParameterType.Name + Licensing.Decode("GQ..") + param.Name;
                                 if (i < (parameters.Length - 1))
-                                    paramList = paramList + zzb7z.zz1af4zz("JRk.");
+                                    paramList = paramList + Licensing.Decode("JRk.");
                             }
                             string location = "";
                             // File and line are only known when debug symbols were loaded, so
                             // otherwise the location is left empty.
                             if (frame.GetFileName() != null)
-                                location = frame.GetFileName() + zzb7z.zz1af4zz("I Q..") + frame.GetFileLineNumber() + zzb7z.zz1af4zz("IjMZ");
-                            txt = txt + zzb7z.zz1af4zz("GRk ZGQ..") + location + method.DeclaringType.FullName + zzb7z.zz1af4zz("MzM.") + method.Name + zzb7z.zz1af4zz("IQ..") + paramList + zzb7z.zz1af4zz("Ihk kGSlx") + frame.GetILOffset().ToString(zzb7z.zz1af4zz("cQ..")) + zzb7z.zz1af4zz("BgM.");
+                                location = frame.GetFileName() + Licensing.Decode("I Q..") + frame.GetFileLineNumber() + Licensing.Decode("IjMZ");
+                            txt = txt + Licensing.Decode("GRk ZGQ..") + location + method.DeclaringType.FullName + Licensing.Decode("MzM.") + method.Name + Licensing.Decode("IQ..") + paramList + Licensing.Decode("Ihk kGSlx") + frame.GetILOffset().ToString(Licensing.Decode("cQ..")) + Licensing.Decode("BgM.");
                         }
                         catch (Exception ex)
                         {
-                            txt = txt + zzb7z.zz1af4zz("GRkZGSFMXl xo Z11aa3IZXnF cXmltYmhnGSFiZ2 deayIzGQ..") + ex.GetType().Name + zzb7z.zz1af4zz("Mxk.") + ex.Message + zzb7z.zz1af4zz("IgYD");
+                            txt = txt + Licensing.Decode("GRkZGSFMXl xo Z11aa3IZXnF cXmltYmhnGSFiZ2 deayIzGQ..") + ex.GetType().Name + Licensing.Decode("Mxk.") + ex.Message + Licensing.Decode("IgYD");
                         }
                     }
-                    txt += zzb7z.zz1af4zz("BgM.");
+                    txt += Licensing.Decode("BgM.");
                     e = e.InnerException;
                 }
                 catch (Exception ex)
                 {
-                    txt = txt + zzb7z.zz1af4zz("IUx eXGhnXVpr ch le c Vxe aW1 iaG cZIWhubV5rIjMZ") + ex.GetType().Name + zzb7z.zz1af4zz("Mxk.") + ex.Message + zzb7z.zz1af4zz("IgYD");
+                    txt = txt + Licensing.Decode("IUx eXGhnXVpr ch le c Vxe aW1 iaG cZIWhubV5rIjMZ") + ex.GetType().Name + Licensing.Decode("Mxk.") + ex.Message + Licensing.Decode("IgYD");
                 }
             }
-            txt = txt + zzb7z.zz1af4zz("Bg M6W2h ubRk,Z 21rYlpn GUJn ZWJnXhl QWm1cYTMGAw..") + zz0z.zzbz();
-            txt = txt + zzb7z.zz1af4zz("BgNL Xlx eZ20ZXV5bbmAZZWhgGV5nbWti Xm wzBgM.") + DebugLog.GetRecent();
+            txt = txt + Licensing.Decode("Bg M6W2h ubRk,Z 21rYlpn GUJn ZWJnXhl QWm1cYTMGAw..") + VersionInfo.GetVersion();
+            txt = txt + Licensing.Decode("BgNL Xlx eZ20ZXV5bbmAZZWhgGV5nbWti Xm wzBgM.") + DebugLog.GetRecent();
             reportTextBox.Text = txt;
         }
         private void SendButton_Click(object sender, EventArgs ev)
@@ -159,26 +159,26 @@ namespace IxreLix
             if (disableCheckBox.Checked)
                 IsDisabled = true;
             string caption = sendButton.Text;
-            sendButton.Text = zzb7z.zz1af4zz("TF5nXWJnYCcnJw..");
+            sendButton.Text = Licensing.Decode("TF5nXWJnYCcnJw..");
             // The request below blocks the UI thread, so the new button text is painted now.
             sendButton.Refresh();
             try
             {
                 // An empty field is replaced by a fixed placeholder rather than sent blank.
-                string name = contactTextBox.Text == "" ? zzb7z.zz1af4zz("IWdoZ14i") : contactTextBox.Text;
-                string email = descriptionTextBox.Text == "" ? zzb7z.zz1af4zz("IWdoZ 14i") : descriptionTextBox.Text;
-                string reportstring = zzb7z.zz1af4zz("XW5maTY.") + HttpUtility.UrlEncode(reportTextBox.Text);
-                reportstring = reportstring + zzb7z.zz1af4zz("H15 mWmJlNg..") + HttpUtility.UrlEncode(name);
-                reportstring = reportstring + zzb7z.zz1af4zz("H1xo Z mZe Z21sNg..") + HttpUtility.UrlEncode(email);
+                string name = contactTextBox.Text == "" ? Licensing.Decode("IWdoZ14i") : contactTextBox.Text;
+                string email = descriptionTextBox.Text == "" ? Licensing.Decode("IWdoZ 14i") : descriptionTextBox.Text;
+                string reportstring = Licensing.Decode("XW5maTY.") + HttpUtility.UrlEncode(reportTextBox.Text);
+                reportstring = reportstring + Licensing.Decode("H15 mWmJlNg..") + HttpUtility.UrlEncode(name);
+                reportstring = reportstring + Licensing.Decode("H1xo Z mZe Z21sNg..") + HttpUtility.UrlEncode(email);
                 // ContentLength must be this encoded byte count, not the string length. The
                 // URL-encoded body is plain ASCII, so code page 1252 keeps one byte per character.
                 byte[] buffer = Encoding.GetEncoding(1252).GetBytes(reportstring);
                 // IXRELIX_REPORT_URL, when set, points the report at another server (README).
-                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Environment.GetEnvironmentVariable("IXRELIX_REPORT_URL") ?? zzb7z.zz1af4zz("YW1taTMoKF5nbWt iWmcnXGhmKF xg YiZbYmco XGt abG EnaX I."));
-                req.Method = zzb7z.zz1af4zz("SUhMTQ..");
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(Environment.GetEnvironmentVariable("IXRELIX_REPORT_URL") ?? Licensing.Decode("YW1taTMoKF5nbWt iWmcnXGhmKF xg YiZbYmco XGt abG EnaX I."));
+                req.Method = Licensing.Decode("SUhMTQ..");
                 // 18000 ms, so 18 seconds.
                 req.Timeout = 18000;
-                req.ContentType = zzb7z.zz1af4zz("Wm lpZWJ cWm1 i aGco cSZ wc HA mX2hrZiZua2VeZ1xoXV5d");
+                req.ContentType = Licensing.Decode("Wm lpZWJ cWm1 i aGco cSZ wc HA mX2hrZiZua2VeZ1xoXV5d");
                 req.ContentLength = buffer.Length;
                 // The streams, the response and the reader are closed also when the connection fails.
                 using (Stream stream = req.GetRequestStream())
@@ -188,16 +188,16 @@ namespace IxreLix
                 using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                 using (StreamReader loResponseStream = new StreamReader(resp.GetResponseStream(), enc))
                     Response = loResponseStream.ReadToEnd();
-                MessageBox.Show(Response, zzb7z.zz1af4zz("Pmdt a2JaZxl CZ2ViZ14 ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(Response, Licensing.Decode("Pmdt a2JaZxl CZ2ViZ14 ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 // The dialog closes only when the reply starts with a known prefix. Otherwise it
                 // stays open so the user can copy the report or try again.
-                if (Response.StartsWith(zzb7z.zz1af4zz("PGt abGEZa15paGttGWte XF5ib 15d")))
+                if (Response.StartsWith(Licensing.Decode("PGt abGEZa15paGttGWte XF5ib 15d")))
                     Close();
             }
             catch (Exception ex) when (ex is WebException || ex is IOException)
             {
                 (ex as WebException)?.Response?.Close();
-                MessageBox.Show(zzb7z.zz1af4zz("TWFea1 4ZcFp sGVoZa Wto W2 VeZhl sXmd dYmdgGW1hXhlca1psYR lrX mlo a20ZJhlcaG5lXRlyaG4Z aWVeWmxe GV5 mWmJlGW1hXhlca1psYRlrXmloa20ZYmdsbV5aXS UZWmdd G W1hXmcZXGVi X GQZGz1 oZyBt GWxeZ10bOBkZTWFaZ2RsGg.."), zzb7z.zz1af4zz("Pmdta2JaZxl CZ2ViZ1 4ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(Licensing.Decode("TWFea1 4ZcFp sGVoZa Wto W2 VeZhl sXmd dYmdgGW1hXhlca1psYR lrX mlo a20ZJhlcaG5lXRlyaG4Z aWVeWmxe GV5 mWmJlGW1hXhlca1psYRlrXmloa20ZYmdsbV5aXS UZWmdd G W1hXmcZXGVi X GQZGz1 oZyBt GWxeZ10bOBkZTWFaZ2RsGg.."), Licensing.Decode("Pmdta2JaZxl CZ2ViZ1 4ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             // The dialog stays open after a failed send or another reply, ready to send again.
             sendButton.Text = caption;
@@ -214,16 +214,16 @@ namespace IxreLix
             // The contact text is appended only when it is not blank after trimming. The
             // description box is not included in the copy.
             if (contactTextBox.Text.Trim() != "")
-                 s = s + zzb7z.zz1af4zz("BgM,Zlpi ZTMZ") + contactTextBox.Text.Trim();
+                 s = s + Licensing.Decode("BgM,Zlpi ZTMZ") + contactTextBox.Text.Trim();
             Clipboard.SetText(s);
         }
         private void MoreInfoLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             LinkLabel link = (LinkLabel)sender;
             // The clicked label's current text is wrapped between a fixed prefix and suffix.
-            string webLink = zzb7z.zz1af4zz("ZlpiZW1oMw..") + link.Text + zzb7z.zz1af4zz("O GxuW2NeXG02 Pmdta2JaZx4rKUJn ZWJ nXh4rKVBabVxhH i sp X G tabGEfW2hd cjZB Yi UeKV0eKVoeKV0eKVo, Z 21rYlpnHispQmdlYmdeHispUFptXGEeKy lhWmweKyljbmxtHis pX GtabGFeXTMeKV0e KVo eKV 0eKVo2NjY eKylJZ V5abF 4eKylpWmxtX h4rK W1hXh4r KVxrWm xh H i spXW5m aR4rKW Fea14lHildHi laGRkZGXBibWEeKylaZ 3IeKylmaGteHispYmdfaGt mWm1iaGc eKy ltYVpt HispZmJgYW0eKylhXmVpJx4rKTY2Nh4pXR4pWg..");
+            string webLink = Licensing.Decode("ZlpiZW1oMw..") + link.Text + Licensing.Decode("O GxuW2NeXG02 Pmdta2JaZx4rKUJn ZWJ nXh4rKVBabVxhH i sp X G tabGEfW2hd cjZB Yi UeKV0eKVoeKV0eKVo, Z 21rYlpnHispQmdlYmdeHispUFptXGEeKy lhWmweKyljbmxtHis pX GtabGFeXTMeKV0e KVo eKV 0eKVo2NjY eKylJZ V5abF 4eKylpWmxtX h4rK W1hXh4r KVxrWm xh H i spXW5m aR4rKW Fea14lHildHi laGRkZGXBibWEeKylaZ 3IeKylmaGteHispYmdfaGt mWm1iaGc eKy ltYVpt HispZmJgYW0eKylhXmVpJx4rKTY2Nh4pXR4pWg..");
             // Show command 4 opens the window without activating it.
-            ShellExecuteA(IntPtr.Zero, zzb7z.zz1af4zz("a Gle Zw.."), webLink, "", "", 4);
+            ShellExecuteA(IntPtr.Zero, Licensing.Decode("a Gle Zw.."), webLink, "", "", 4);
         }
         private void Form_Load(object sender, EventArgs e)
         {

@@ -47,10 +47,10 @@ namespace IxreLix
 
         private last scanClassification(string classification)
         {
-            if(classification == Evaluator.decode("Yl1eZ21i X2Jeaw..")) return last.identifier;
-            if(classification == Evaluator.decode("Z25mW15r")) return last.number;
-            if(classification == Evaluator.decode("aGle a1 p taGs.")) return last.op;
-            if(classification == Evaluator.decode("a W5nXG1uWm1iaGc.")) return last.op;
+            if(classification == Licensing.Decode("Yl1eZ21i X2Jeaw..")) return last.identifier;
+            if(classification == Licensing.Decode("Z25mW15r")) return last.number;
+            if(classification == Licensing.Decode("aGle a1 p taGs.")) return last.op;
+            if(classification == Licensing.Decode("a W5nXG1uWm1iaGc.")) return last.op;
 
             return last.unknown;
         }
@@ -93,18 +93,18 @@ namespace IxreLix
         {
             // When all of at least three entries are counted and the second-to-last is one of the
             // two separators, the separator and the name after it are dropped.
-            if(token == Evaluator.decode("IQ..") && line_count >= 3 && line.Count == line_count &&
-               (line[line_count - 2] == Evaluator.decode("Jw..") || line[line_count - 2] == Evaluator.decode("Jjc.")))
+            if(token == Licensing.Decode("IQ..") && line_count >= 3 && line.Count == line_count &&
+               (line[line_count - 2] == Licensing.Decode("Jw..") || line[line_count - 2] == Licensing.Decode("Jjc.")))
             {
                 line_count -= 2;
                 language = 0;
             }
-            else if(token.StartsWith(Evaluator.decode("IQ..")) && token != Evaluator.decode("I SI.") && line_count == 1)
+            else if(token.StartsWith(Licensing.Decode("IQ..")) && token != Licensing.Decode("I SI.") && line_count == 1)
             {
                 line_count = 0;
                 language = 0;
             }
-            else if(line_count == 2 && line[1] == Evaluator.decode("ISI."))
+            else if(line_count == 2 && line[1] == Licensing.Decode("ISI."))
             {
                 line_count = 0;
                 language = 0;
@@ -135,8 +135,8 @@ namespace IxreLix
             // At the start of a chain, a token ending in a separator followed by an identifier
             // returns nothing. That identifier is then not processed as a chain start.
             if(line_count == 0 && st == state.identifier)
-            if(token.EndsWith(Evaluator.decode("Jw..")) || token.EndsWith(Evaluator.decode("Jjc.")))
-            if(nextClassification == Evaluator.decode("Yl 1 eZ21iX2Jeaw.."))
+            if(token.EndsWith(Licensing.Decode("Jw..")) || token.EndsWith(Licensing.Decode("Jjc.")))
+            if(nextClassification == Licensing.Decode("Yl 1 eZ21iX2Jeaw.."))
             {
                 backtrack = 0;
                 overhang = 0;
@@ -180,31 +180,31 @@ namespace IxreLix
 
                 case state.op:
                     {
-                        if(t == last.op && token == Evaluator.decode("Jg.."))
+                        if(t == last.op && token == Licensing.Decode("Jg.."))
                         {
                             append_line(token);
                             st = state.greater;
                         }
-                        else if(t == last.op && token == Evaluator.decode("Mw.."))
+                        else if(t == last.op && token == Licensing.Decode("Mw.."))
                         {
                             append_line(token);
                             st = state.colon;
                         }
-                        else if(t == last.op && (token == Evaluator.decode("Jjc.") || token == Evaluator.decode("MzM.") || token == Evaluator.decode("Jw..")))
+                        else if(t == last.op && (token == Licensing.Decode("Jjc.") || token == Licensing.Decode("MzM.") || token == Licensing.Decode("Jw..")))
                         {
                             append_line(token);
                             st = state.identifier;
                         }
-                        else if(t == last.op && token.StartsWith(Evaluator.decode("ISI.")))
+                        else if(t == last.op && token.StartsWith(Licensing.Decode("ISI.")))
                         {
                             // Only the prefix is appended. count_line turns the rest of the
                             // token's length into the overhang.
-                            append_line(Evaluator.decode("ISI."));
+                            append_line(Licensing.Decode("ISI."));
                             count_line(token);
 
                             st = state.anything;
                         }
-                        else if(t == last.op && token == Evaluator.decode("VA.."))
+                        else if(t == last.op && token == Licensing.Decode("VA.."))
                         {
                             append_line(token);
                             st = state.close_bracket;
@@ -215,7 +215,7 @@ namespace IxreLix
 
                 case state.greater:
                     {
-                        if(t == last.op && token == Evaluator.decode("Nw.."))
+                        if(t == last.op && token == Licensing.Decode("Nw.."))
                         {
                             append_line(token);
                             st = state.identifier;
@@ -226,9 +226,9 @@ namespace IxreLix
 
                 case state.colon:
                     {
-                        if(t == last.op && token == Evaluator.decode("M w.."))
+                        if(t == last.op && token == Licensing.Decode("M w.."))
                         {
-                            append_line(Evaluator.decode("Mw.."));
+                            append_line(Licensing.Decode("Mw.."));
                             st = state.identifier;
                         }
                     }
@@ -245,19 +245,19 @@ namespace IxreLix
                             append_line(token);
                             once = true;
                         }
-                        else if(t == last.op && token.StartsWith(Evaluator.decode("V g..")))
+                        else if(t == last.op && token.StartsWith(Licensing.Decode("V g..")))
                         {
-                            append_line(Evaluator.decode("Vg.."));
+                            append_line(Licensing.Decode("Vg.."));
                             count_line(token);
 
-                            if(token == Evaluator.decode("Vic."))
+                            if(token == Licensing.Decode("Vic."))
                             {
-                                append_line(Evaluator.decode("Jw.."));
+                                append_line(Licensing.Decode("Jw.."));
                                 st = state.identifier;
                             }
-                            else if(token == Evaluator.decode("ViY3"))
+                            else if(token == Licensing.Decode("ViY3"))
                             {
-                                append_line(Evaluator.decode("Jjc."));
+                                append_line(Licensing.Decode("Jjc."));
                                 st = state.identifier;
                             }
                             else
@@ -278,10 +278,10 @@ namespace IxreLix
 
         private static bool isClose(string token)
         {
-            return token == Evaluator.decode("JA..") || token == Evaluator.decode("Jg..") || token == Evaluator.decode("Iw..") ||
-                   token == Evaluator.decode("K A..") || token == Evaluator.decode("Hg..") || token == Evaluator.decode("JCQ.") ||
-                   token == Evaluator.decode("JiY.") || token == Evaluator.decode("IyM.") || token == Evaluator.decode("J w..") ||
-                   token == Evaluator.decode("Jjc.");
+            return token == Licensing.Decode("JA..") || token == Licensing.Decode("Jg..") || token == Licensing.Decode("Iw..") ||
+                   token == Licensing.Decode("K A..") || token == Licensing.Decode("Hg..") || token == Licensing.Decode("JCQ.") ||
+                   token == Licensing.Decode("JiY.") || token == Licensing.Decode("IyM.") || token == Licensing.Decode("J w..") ||
+                   token == Licensing.Decode("Jjc.");
         }
     };
 }

@@ -40,10 +40,10 @@ namespace IxreLix
 
         private TokenKind Classify(string classification)
         {
-            if (classification == zzcfz.zz1af4zz("Yl1eZ2 1 i X2Jeaw..")) return TokenKind.identifier;
-            if (classification == zzcfz.zz1af4zz("Z 25mW15r")) return TokenKind.number;
-            if (classification == zzcfz.zz1af4zz("a Gle a1ptaGs.")) return TokenKind.op;
-            if (classification == zzcfz.zz1af4zz("aW5nX G1uWm1i aGc.")) return TokenKind.op;
+            if (classification == Licensing.Decode("Yl1eZ2 1 i X2Jeaw..")) return TokenKind.identifier;
+            if (classification == Licensing.Decode("Z 25mW15r")) return TokenKind.number;
+            if (classification == Licensing.Decode("a Gle a1ptaGs.")) return TokenKind.op;
+            if (classification == Licensing.Decode("aW5nX G1uWm1i aGc.")) return TokenKind.op;
             return TokenKind.unknown;
         }
 
@@ -78,17 +78,17 @@ namespace IxreLix
         {
             // Each branch drops the end of an expression that would not be a usable whole,
             // depending on the closing token and on what sits second from the committed end.
-            if (token == zzcfz.zz1af4zz("IQ..") && committedCount >= 3 && tokens.Count == committedCount && (tokens[committedCount - 2] == zzcfz.zz1af4zz("Jw..") || tokens[committedCount - 2] == zzcfz.zz1af4zz("Jjc.")))
+            if (token == Licensing.Decode("IQ..") && committedCount >= 3 && tokens.Count == committedCount && (tokens[committedCount - 2] == Licensing.Decode("Jw..") || tokens[committedCount - 2] == Licensing.Decode("Jjc.")))
             {
                 committedCount -= 2;
                 committedOverhang = 0;
             }
-            else if (token.StartsWith(zzcfz.zz1af4zz("I Q..")) && token != zzcfz.zz1af4zz("I SI.") && committedCount == 1)
+            else if (token.StartsWith(Licensing.Decode("I Q..")) && token != Licensing.Decode("I SI.") && committedCount == 1)
             {
                 committedCount = 0;
                 committedOverhang = 0;
             }
-            else if (committedCount == 2 && tokens[1] == zzcfz.zz1af4zz("ISI."))
+            else if (committedCount == 2 && tokens[1] == Licensing.Decode("ISI."))
             {
                 committedCount = 0;
                 committedOverhang = 0;
@@ -119,7 +119,7 @@ namespace IxreLix
             // When nothing is committed yet and the token ends in a joining operator followed by
             // an identifier, an empty result is returned without a state change, so the expression
             // can start at the next identifier.
-            if (committedCount == 0 && state == State.identifier) if (token.EndsWith(zzcfz.zz1af4zz("Jw..")) || token.EndsWith(zzcfz.zz1af4zz("Jjc."))) if (nextClassification == zzcfz.zz1af4zz("Yl1eZ2 1i X2J eaw..")) { backtrack = 0; overhang = 0; return ""; }
+            if (committedCount == 0 && state == State.identifier) if (token.EndsWith(Licensing.Decode("Jw..")) || token.EndsWith(Licensing.Decode("Jjc."))) if (nextClassification == Licensing.Decode("Yl1eZ2 1i X2J eaw..")) { backtrack = 0; overhang = 0; return ""; }
             return Feed(nextToken, nextClassification, out backtrack, out overhang);
         }
 
@@ -148,24 +148,24 @@ namespace IxreLix
                     break;
 
                 case State.op:
-                    if (kind == TokenKind.op && token == zzcfz.zz1af4zz("Jg..")) { Push(token); state = State.greater; }
-                    else if (kind == TokenKind.op && token == zzcfz.zz1af4zz("Mw..")) { Push(token); state = State.colon; }
+                    if (kind == TokenKind.op && token == Licensing.Decode("Jg..")) { Push(token); state = State.greater; }
+                    else if (kind == TokenKind.op && token == Licensing.Decode("Mw..")) { Push(token); state = State.colon; }
                     else
                     {
-                        if (kind == TokenKind.op) if (token == zzcfz.zz1af4zz("Jjc.") || token == zzcfz.zz1af4zz("MzM.") || token == zzcfz.zz1af4zz("Jw..")) { Push(token); state = State.identifier; break; }
+                        if (kind == TokenKind.op) if (token == Licensing.Decode("Jjc.") || token == Licensing.Decode("MzM.") || token == Licensing.Decode("Jw..")) { Push(token); state = State.identifier; break; }
                         // Only the fixed prefix is pushed while the raw token is committed, so the
                         // unused tail becomes the overhang.
-                        if (kind == TokenKind.op && token.StartsWith(zzcfz.zz1af4zz("ISI."))) { Push(zzcfz.zz1af4zz("I SI.")); Commit(token); state = State.anything; }
-                        else if (kind == TokenKind.op && token == zzcfz.zz1af4zz("VA..")) { Push(token); state = State.close_bracket; }
+                        if (kind == TokenKind.op && token.StartsWith(Licensing.Decode("ISI."))) { Push(Licensing.Decode("I SI.")); Commit(token); state = State.anything; }
+                        else if (kind == TokenKind.op && token == Licensing.Decode("VA..")) { Push(token); state = State.close_bracket; }
                     }
                     break;
 
                 case State.greater:
-                    if (kind == TokenKind.op && token == zzcfz.zz1af4zz("N w..")) { Push(token); state = State.identifier; }
+                    if (kind == TokenKind.op && token == Licensing.Decode("N w..")) { Push(token); state = State.identifier; }
                     break;
 
                 case State.colon:
-                    if (kind == TokenKind.op && token == zzcfz.zz1af4zz("Mw..")) { Push(zzcfz.zz1af4zz("Mw..")); state = State.identifier; }
+                    if (kind == TokenKind.op && token == Licensing.Decode("Mw..")) { Push(Licensing.Decode("Mw..")); state = State.identifier; }
                     break;
 
                 case State.close_bracket:
@@ -188,14 +188,14 @@ namespace IxreLix
                             }
                             else
                             {
-                                if (kind == TokenKind.op && token.StartsWith(zzcfz.zz1af4zz("Vg..")))
+                                if (kind == TokenKind.op && token.StartsWith(Licensing.Decode("Vg..")))
                                 {
                                     // A closing token that also holds a joining operator is split:
                                     // the closing part is committed and the operator is pushed,
                                     // leaving the expression open for the next identifier.
-                                    Push(zzcfz.zz1af4zz("Vg..")); Commit(token);
-                                    if (token == zzcfz.zz1af4zz("Vic.")) { Push(zzcfz.zz1af4zz("Jw..")); state = State.identifier; }
-                                    else if (token == zzcfz.zz1af4zz("ViY3")) { Push(zzcfz.zz1af4zz("J jc.")); state = State.identifier; }
+                                    Push(Licensing.Decode("Vg..")); Commit(token);
+                                    if (token == Licensing.Decode("Vic.")) { Push(Licensing.Decode("Jw..")); state = State.identifier; }
+                                    else if (token == Licensing.Decode("ViY3")) { Push(Licensing.Decode("J jc.")); state = State.identifier; }
                                     else state = State.op;
                                 }
                             }
@@ -213,16 +213,16 @@ namespace IxreLix
         private static bool IsIndexToken(string token)
         {
             return (
-                token == zzcfz.zz1af4zz("JA..") ||
-                token == zzcfz.zz1af4zz("J g..") ||
-                token == zzcfz.zz1af4zz("Iw..") ||
-                token == zzcfz.zz1af4zz("KA..") ||
-                token == zzcfz.zz1af4zz("Hg..") ||
-                token == zzcfz.zz1af4zz("JCQ.") ||
-                token == zzcfz.zz1af4zz("JiY.") ||
-                token == zzcfz.zz1af4zz("IyM.") ||
-                token == zzcfz.zz1af4zz("Jw..") ||
-                token == zzcfz.zz1af4zz("Jjc."));
+                token == Licensing.Decode("JA..") ||
+                token == Licensing.Decode("J g..") ||
+                token == Licensing.Decode("Iw..") ||
+                token == Licensing.Decode("KA..") ||
+                token == Licensing.Decode("Hg..") ||
+                token == Licensing.Decode("JCQ.") ||
+                token == Licensing.Decode("JiY.") ||
+                token == Licensing.Decode("IyM.") ||
+                token == Licensing.Decode("Jw..") ||
+                token == Licensing.Decode("Jjc."));
         }
     }
 }

@@ -77,8 +77,8 @@ namespace IxreLix
             }
             else
             {
-                label2.Text = Evaluator.decode("IU5nZGdocGci");
-                label1.Text = Evaluator.decode("IU5nZGdocGci");
+                label2.Text = Licensing.Decode("IU5nZGdocGci");
+                label1.Text = Licensing.Decode("IU5nZGdocGci");
 
 
                 if(textBox1.Text != "")
@@ -101,7 +101,7 @@ namespace IxreLix
             this.timer1.Enabled = false;
 
             if (clipboard != "")
-                MessageBox.Show(clipboard, Evaluator.decode("Pmdta2JaZxlCZ2ViZ14Z UFp tXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(clipboard, Licensing.Decode("Pmdta2JaZxlCZ2ViZ14Z UFp tXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         private void Form1_Paint(object sender, PaintEventArgs e)
@@ -136,24 +136,24 @@ namespace IxreLix
             this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.label1.AutoSize = true;
             this.label1.BackColor = System.Drawing.Color.Transparent;
-            this.label1.Font = new System.Drawing.Font(Evaluator.decode("Rm Jc a2h saF9tGUxaZ 2 wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label1.Font = new System.Drawing.Font(Licensing.Decode("Rm Jc a2h saF9tGUxaZ 2 wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.label1.Location = new System.Drawing.Point(173, 385);
-            this.label1.Name = Evaluator.decode("bF5rYlpl RVpbXmU.");
+            this.label1.Name = Licensing.Decode("bF5rYlpl RVpbXmU.");
             this.label1.Size = new System.Drawing.Size(68, 13);
             this.label1.TabIndex = 24;
-            this.label1.Text = Evaluator.decode("I U5 n ZG docGci");
+            this.label1.Text = Licensing.Decode("I U5 n ZG docGci");
             this.label1.UseMnemonic = false;
             // 
             // label2
             // 
             this.label2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.label2.BackColor = System.Drawing.Color.Transparent;
-            this.label2.Font = new System.Drawing.Font(Evaluator.decode("RmJca2hsa F9tGUxaZ2wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label2.Font = new System.Drawing.Font(Licensing.Decode("RmJca2hsa F9tGUxaZ2wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.label2.Location = new System.Drawing.Point(173, 368);
-            this.label2.Name = Evaluator.decode("ZWJcXmds Xkd aZl 5FWlteZQ..");
+            this.label2.Name = Licensing.Decode("ZWJcXmds Xkd aZl 5FWlteZQ..");
             this.label2.Size = new System.Drawing.Size(300, 17);
             this.label2.TabIndex = 23;
-            this.label2.Text = Evaluator.decode("IU 5 nZGd ocGci");
+            this.label2.Text = Licensing.Decode("IU 5 nZGd ocGci");
             this.label2.UseMnemonic = false;
             // 
             // button1
@@ -161,10 +161,10 @@ namespace IxreLix
             this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.button1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.button1.Location = new System.Drawing.Point(481, 375);
-            this.button1.Name = Evaluator.decode("XGV obF47b m1 taGc.");
+            this.button1.Name = Licensing.Decode("XGV obF47b m1 taGc.");
             this.button1.Size = new System.Drawing.Size(75, 23);
             this.button1.TabIndex = 22;
-            this.button1.Text = Evaluator.decode("PGVobF4.");
+            this.button1.Text = Licensing.Decode("PGVobF4.");
             this.button1.UseVisualStyleBackColor = true;
             // 
             // label3
@@ -173,10 +173,10 @@ namespace IxreLix
             this.label3.AutoSize = true;
             this.label3.BackColor = System.Drawing.Color.Transparent;
             this.label3.Location = new System.Drawing.Point(91, 385);
-            this.label3.Name = Evaluator.decode("ZVpbXmUt");
+            this.label3.Name = Licensing.Decode("ZVpbXmUt");
             this.label3.Size = new System.Drawing.Size(74, 13);
             this.label3.TabIndex = 21;
-            this.label3.Text = Evaluator.decode("TF5rYlplGW duZlteazM.");
+            this.label3.Text = Licensing.Decode("TF5rYlplGW duZlteazM.");
             // 
             // label4
             // 
@@ -184,10 +184,10 @@ namespace IxreLix
             this.label4.AutoSize = true;
             this.label4.BackColor = System.Drawing.Color.Transparent;
             this.label4.Location = new System.Drawing.Point(91, 368);
-            this.label4.Name = Evaluator.decode("ZVpbXmUs");
+            this.label4.Name = Licensing.Decode("ZVpbXmUs");
             this.label4.Size = new System.Drawing.Size(76, 13);
             this.label4.TabIndex = 20;
-            this.label4.Text = Evaluator.decode("RWJcXm dsXhl nWmZeMw..");
+            this.label4.Text = Licensing.Decode("RWJcXm dsXhl nWmZeMw..");
             // 
             // textBox1
             // 
@@ -196,7 +196,7 @@ namespace IxreLix
             | System.Windows.Forms.AnchorStyles.Right)));
             this.textBox1.Location = new System.Drawing.Point(94, 31);
             this.textBox1.Multiline = true;
-            this.textBox1.Name = Evaluator.decode("Z WJc Xm dsXk1ecW 07aHE.");
+            this.textBox1.Name = Licensing.Decode("Z WJc Xm dsXk1ecW 07aHE.");
             this.textBox1.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.textBox1.Size = new System.Drawing.Size(462, 328);
             this.textBox1.TabIndex = 19;
@@ -208,16 +208,16 @@ namespace IxreLix
             this.label5.AutoSize = true;
             this.label5.BackColor = System.Drawing.Color.Transparent;
             this.label5.Location = new System.Drawing.Point(91, 12);
-            this.label5.Name = Evaluator.decode("ZVpbXmUq");
+            this.label5.Name = Licensing.Decode("ZVpbXmUq");
             this.label5.Size = new System.Drawing.Size(174, 13);
             this.label5.TabIndex = 18;
-            this.label5.Text = Evaluator.decode("SWVeWmxeGWlabG1eGXJob msZZWJ cXm dsXhl kXn IZYV5rXjM.");
+            this.label5.Text = Licensing.Decode("SWVeWmxeGWlabG1eGXJob msZZWJ cXm dsXhl kXn IZYV5rXjM.");
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject(Evaluator.decode("aW JcbW5r X jt o cSon QmZaYF4."))));
+            this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject(Licensing.Decode("aW JcbW5r X jt o cSon QmZaYF4."))));
             this.pictureBox1.Location = new System.Drawing.Point(14, 12);
-            this.pictureBox1.Name = Evaluator.decode("aWJcbW5rXjtocSo.");
+            this.pictureBox1.Name = Licensing.Decode("aWJcbW5rXjtocSo.");
             this.pictureBox1.Size = new System.Drawing.Size(48, 48);
             this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
             this.pictureBox1.TabIndex = 17;
@@ -241,8 +241,8 @@ namespace IxreLix
             this.Controls.Add(this.textBox1);
             this.Controls.Add(this.label5);
             this.Controls.Add(this.pictureBox1);
-            this.Name = Evaluator.decode("RWJcXmd sXj9oa2Y.");
-            this.Text = Evaluator.decode("RWJ cXmds X j9oa2Y.");
+            this.Name = Licensing.Decode("RWJcXmd sXj9oa2Y.");
+            this.Text = Licensing.Decode("RWJ cXmds X j9oa2Y.");
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.Form1_Paint);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.ResumeLayout(false);

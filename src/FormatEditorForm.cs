@@ -48,8 +48,8 @@ namespace IxreLix
 			}
 			else
 			{
-				summaryValueLabel.Text = zzb1z.zz1af4zz("IU 5nZ GdocGci");
-				breadcrumbValueLabel.Text = zzb1z.zz1af4zz("IU5nZGd ocGci");
+				summaryValueLabel.Text = Licensing.Decode("IU 5nZ GdocGci");
+				breadcrumbValueLabel.Text = Licensing.Decode("IU5nZGd ocGci");
 				// Empty text resets the preview labels but queues no error.
 				if (formatTextBox.Text != "")
 				{
@@ -72,7 +72,7 @@ namespace IxreLix
 			pendingErrors = "";
 			errorTimer.Enabled = false;
 			if (toShow != "")
-				MessageBox.Show(toShow, zzb1z.zz1af4zz("Pmdta2J aZxlC Z2ViZ1 4ZUF ptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show(toShow, Licensing.Decode("Pmdta2J aZxlC Z2ViZ1 4ZUF ptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 		}
 
 		private void FormatEditorForm_Paint(object sender, PaintEventArgs e)
@@ -112,24 +112,24 @@ namespace IxreLix
 			this.breadcrumbValueLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
 			this.breadcrumbValueLabel.AutoSize = true;
 			this.breadcrumbValueLabel.BackColor = System.Drawing.Color.Transparent;
-			this.breadcrumbValueLabel.Font = new System.Drawing.Font(zzb1z.zz1af4zz("R mJca2hsaF9t GUxaZ2 wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.breadcrumbValueLabel.Font = new System.Drawing.Font(Licensing.Decode("R mJca2hsaF9t GUxaZ2 wZTF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.breadcrumbValueLabel.Location = new System.Drawing.Point(173, 385);
-			this.breadcrumbValueLabel.Name = zzb1z.zz1af4zz("bF5rYl plRV pbXmU.");
+			this.breadcrumbValueLabel.Name = Licensing.Decode("bF5rYl plRV pbXmU.");
 			this.breadcrumbValueLabel.Size = new System.Drawing.Size(68, 13);
 			this.breadcrumbValueLabel.TabIndex = 24;
-			this.breadcrumbValueLabel.Text = zzb1z.zz1af4zz("IU5nZ Gd ocGci");
+			this.breadcrumbValueLabel.Text = Licensing.Decode("IU5nZ Gd ocGci");
 			this.breadcrumbValueLabel.UseMnemonic = false;
 	// 
 	// summaryValueLabel
 	// 
 			this.summaryValueLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
 			this.summaryValueLabel.BackColor = System.Drawing.Color.Transparent;
-			this.summaryValueLabel.Font = new System.Drawing.Font(zzb1z.zz1af4zz("RmJca 2hsaF9tGU xaZ2w Z TF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.summaryValueLabel.Font = new System.Drawing.Font(Licensing.Decode("RmJca 2hsaF9tGU xaZ2w Z TF5rYl8."), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.summaryValueLabel.Location = new System.Drawing.Point(173, 368);
-			this.summaryValueLabel.Name = zzb1z.zz1af4zz("ZWJcXmdsXkdaZ l5FWlteZQ..");
+			this.summaryValueLabel.Name = Licensing.Decode("ZWJcXmdsXkdaZ l5FWlteZQ..");
 			this.summaryValueLabel.Size = new System.Drawing.Size(300, 17);
 			this.summaryValueLabel.TabIndex = 23;
-			this.summaryValueLabel.Text = zzb1z.zz1af4zz("IU5nZGdocGci");
+			this.summaryValueLabel.Text = Licensing.Decode("IU5nZGdocGci");
 			this.summaryValueLabel.UseMnemonic = false;
 	// 
 	// closeButton
@@ -137,10 +137,10 @@ namespace IxreLix
 			this.closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.closeButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.closeButton.Location = new System.Drawing.Point(481, 375);
-			this.closeButton.Name = zzb1z.zz1af4zz("XG Vo bF47bm1taGc.");
+			this.closeButton.Name = Licensing.Decode("XG Vo bF47bm1taGc.");
 			this.closeButton.Size = new System.Drawing.Size(75, 23);
 			this.closeButton.TabIndex = 22;
-			this.closeButton.Text = zzb1z.zz1af4zz("PGVo bF4.");
+			this.closeButton.Text = Licensing.Decode("PGVo bF4.");
 			this.closeButton.UseVisualStyleBackColor = true;
 	// 
 	// breadcrumbCaptionLabel
@@ -149,10 +149,10 @@ namespace IxreLix
 			this.breadcrumbCaptionLabel.AutoSize = true;
 			this.breadcrumbCaptionLabel.BackColor = System.Drawing.Color.Transparent;
 			this.breadcrumbCaptionLabel.Location = new System.Drawing.Point(91, 385);
-			this.breadcrumbCaptionLabel.Name = zzb1z.zz1af4zz("ZVpbXmUt");
+			this.breadcrumbCaptionLabel.Name = Licensing.Decode("ZVpbXmUt");
 			this.breadcrumbCaptionLabel.Size = new System.Drawing.Size(74, 13);
 			this.breadcrumbCaptionLabel.TabIndex = 21;
-			this.breadcrumbCaptionLabel.Text = zzb1z.zz1af4zz("TF5rYlp lGWduZ l teazM.");
+			this.breadcrumbCaptionLabel.Text = Licensing.Decode("TF5rYlp lGWduZ l teazM.");
 	// 
 	// summaryCaptionLabel
 	// 
@@ -160,10 +160,10 @@ namespace IxreLix
 			this.summaryCaptionLabel.AutoSize = true;
 			this.summaryCaptionLabel.BackColor = System.Drawing.Color.Transparent;
 			this.summaryCaptionLabel.Location = new System.Drawing.Point(91, 368);
-			this.summaryCaptionLabel.Name = zzb1z.zz1af4zz("Z Vpb XmUs");
+			this.summaryCaptionLabel.Name = Licensing.Decode("Z Vpb XmUs");
 			this.summaryCaptionLabel.Size = new System.Drawing.Size(76, 13);
 			this.summaryCaptionLabel.TabIndex = 20;
-			this.summaryCaptionLabel.Text = zzb1z.zz1af4zz("RWJcXmdsX hl nWmZeMw..");
+			this.summaryCaptionLabel.Text = Licensing.Decode("RWJcXmdsX hl nWmZeMw..");
 	// 
 	// formatTextBox
 	// 
@@ -172,7 +172,7 @@ namespace IxreLix
             | System.Windows.Forms.AnchorStyles.Right)));
 			this.formatTextBox.Location = new System.Drawing.Point(94, 31);
 			this.formatTextBox.Multiline = true;
-			this.formatTextBox.Name = zzb1z.zz1af4zz("Z WJcXmdsXk1 ecW07aHE.");
+			this.formatTextBox.Name = Licensing.Decode("Z WJcXmdsXk1 ecW07aHE.");
 			this.formatTextBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
 			this.formatTextBox.Size = new System.Drawing.Size(462, 328);
 			this.formatTextBox.TabIndex = 19;
@@ -184,16 +184,16 @@ namespace IxreLix
 			this.promptLabel.AutoSize = true;
 			this.promptLabel.BackColor = System.Drawing.Color.Transparent;
 			this.promptLabel.Location = new System.Drawing.Point(91, 12);
-			this.promptLabel.Name = zzb1z.zz1af4zz("ZVpbXmUq");
+			this.promptLabel.Name = Licensing.Decode("ZVpbXmUq");
 			this.promptLabel.Size = new System.Drawing.Size(174, 13);
 			this.promptLabel.TabIndex = 18;
-			this.promptLabel.Text = zzb1z.zz1af4zz("SWVe WmxeGWlabG1e GX Jo bmsZ ZWJ cX mdsXhlkXnIZYV5rXjM.");
+			this.promptLabel.Text = Licensing.Decode("SWVe WmxeGWlabG1e GX Jo bmsZ ZWJ cX mdsXhlkXnIZYV5rXjM.");
 	// 
 	// iconPictureBox
 	// 
-			this.iconPictureBox.Image = ((System.Drawing.Image)(resources.GetObject(zzb1z.zz1af4zz("aWJcbW5rXjtocSonQ mZaYF4."))));
+			this.iconPictureBox.Image = ((System.Drawing.Image)(resources.GetObject(Licensing.Decode("aWJcbW5rXjtocSonQ mZaYF4."))));
 			this.iconPictureBox.Location = new System.Drawing.Point(14, 12);
-			this.iconPictureBox.Name = zzb1z.zz1af4zz("aW JcbW5rXjtocSo.");
+			this.iconPictureBox.Name = Licensing.Decode("aW JcbW5rXjtocSo.");
 			this.iconPictureBox.Size = new System.Drawing.Size(48, 48);
 			this.iconPictureBox.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 			this.iconPictureBox.TabIndex = 17;
@@ -217,8 +217,8 @@ namespace IxreLix
 			this.Controls.Add(this.formatTextBox);
 			this.Controls.Add(this.promptLabel);
 			this.Controls.Add(this.iconPictureBox);
-			this.Name = zzb1z.zz1af4zz("RWJcXmdsXj9o a2Y.");
-			this.Text = zzb1z.zz1af4zz("RWJcXmds Xj9o a2Y.");
+			this.Name = Licensing.Decode("RWJcXmdsXj9o a2Y.");
+			this.Text = Licensing.Decode("RWJcXmds Xj9o a2Y.");
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.FormatEditorForm_Paint);
 			((System.ComponentModel.ISupportInitialize)(this.iconPictureBox)).EndInit();
 			this.ResumeLayout(false);

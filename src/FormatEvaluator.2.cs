@@ -11,14 +11,14 @@ namespace IxreLix
     /// </summary>
     class FormatEvaluator
     {
-        private static Regex placeholderRegex = new Regex(zzcfz.zz1af4zz("I Tg1GlVVIlV0IVRXdHZW JCIhO DUaVVUiVXY."));
-        private static Regex accessorRegex = new Regex(zzcfz.zz1af4zz("ITg1 GiV 1 VSd1Jjd1M zN 1G yJVWy F UWi ZzWF ZUWi ZzKSYy WFYjIlVbITgaMzMi"), RegexOptions.IgnoreCase);
-        private static Regex formatSuffixRegex = new Regex(zzcfz.zz1af4zz("JVVsI1UnIVQpJjJW JCJfHQ.."), RegexOptions.IgnoreCase);
-        private static Regex minSuffixRegex = new Regex(zzcfz.zz1af4zz("JVVsIyFUKSYyViQi cR0."), RegexOptions.IgnoreCase);
-        private static Regex lengthSuffixRegex = new Regex(zzcfz.zz1af4zz("JVVsIyFUK SY yViQiHQ.."), RegexOptions.IgnoreCase);
-        private static Regex boolFormatRegex = new Regex(zzcfz.zz1af4zz("V1VsIyF UVzhWJDg iV WwjVThVbCMbIVRXG1YjOCIbVWwjM1V sIxshVFcbVi M4 IhtVbCMd"));
-        private static Regex stripRegex = new Regex(zzcfz.zz1af4zz("Vyl x VC kmMlom X1lWdD EldlVsJA.."));
-        private static Regex cleanupRegex = new Regex(zzcfz.zz1af4zz("VV s p cSE 4M yl 0LXZZOCIkI V RaJl8pJjJWJCI."));
+        private static Regex placeholderRegex = new Regex(Licensing.Decode("I Tg1GlVVIlV0IVRXdHZW JCIhO DUaVVUiVXY."));
+        private static Regex accessorRegex = new Regex(Licensing.Decode("ITg1 GiV 1 VSd1Jjd1M zN 1G yJVWy F UWi ZzWF ZUWi ZzKSYy WFYjIlVbITgaMzMi"), RegexOptions.IgnoreCase);
+        private static Regex formatSuffixRegex = new Regex(Licensing.Decode("JVVsI1UnIVQpJjJW JCJfHQ.."), RegexOptions.IgnoreCase);
+        private static Regex minSuffixRegex = new Regex(Licensing.Decode("JVVsIyFUKSYyViQi cR0."), RegexOptions.IgnoreCase);
+        private static Regex lengthSuffixRegex = new Regex(Licensing.Decode("JVVsIyFUK SY yViQiHQ.."), RegexOptions.IgnoreCase);
+        private static Regex boolFormatRegex = new Regex(Licensing.Decode("V1VsIyF UVzhWJDg iV WwjVThVbCMbIVRXG1YjOCIbVWwjM1V sIxshVFcbVi M4 IhtVbCMd"));
+        private static Regex stripRegex = new Regex(Licensing.Decode("Vyl x VC kmMlom X1lWdD EldlVsJA.."));
+        private static Regex cleanupRegex = new Regex(Licensing.Decode("VV s p cSE 4M yl 0LXZZOCIkI V RaJl8pJjJWJCI."));
         private string currentFormat;
         private string currentObject;
         /// <summary>
@@ -33,7 +33,7 @@ namespace IxreLix
             currentFormat = format;
             // A marker sequence is turned into a control character before parsing, and line 356
             // turns it back at the end.
-            string str = currentFormat.Replace(zzcfz.zz1af4zz("VWc."), zzcfz.zz1af4zz("Aw.."));
+            string str = currentFormat.Replace(Licensing.Decode("VWc."), Licensing.Decode("Aw.."));
             string previous;
             // Repeats until a pass changes nothing, so placeholders that appear inside inserted
             // values get filled in too. A value that keeps producing new placeholders would keep
@@ -46,18 +46,18 @@ namespace IxreLix
                     string valueString = EvaluateExpression(expressionContext, expression);
                     valueString = stripRegex.Replace(valueString, "");
                     if (!minSuffixRegex.Match(expression).Success)
-                        valueString = cleanupRegex.Replace(valueString, zzcfz.zz1af4zz("K XEdKg.."));
-                    if (valueString.Length >= 2 && valueString.StartsWith(zzcfz.zz1af4zz("G w..")) && valueString.EndsWith(zzcfz.zz1af4zz("Gw..")))
-                        valueString = valueString.Substring(1, valueString.Length - 2).Replace(zzcfz.zz1af4zz("VRs."), zzcfz.zz1af4zz("Gw..")).Replace(zzcfz.zz1af4zz("VVU."), zzcfz.zz1af4zz("V Q.."));
-                    valueString = valueString.Replace(zzcfz.zz1af4zz("dA.."), zzcfz.zz1af4zz("VXQ.")).Replace(zzcfz.zz1af4zz("dg.."), zzcfz.zz1af4zz("VXY."));
-                    Regex regex = new Regex(zzcfz.zz1af4zz("IT g1GlVVIlV0") + Regex.Escape(expression) + zzcfz.zz1af4zz("IT g1GlVVIlV2"));
+                        valueString = cleanupRegex.Replace(valueString, Licensing.Decode("K XEdKg.."));
+                    if (valueString.Length >= 2 && valueString.StartsWith(Licensing.Decode("G w..")) && valueString.EndsWith(Licensing.Decode("Gw..")))
+                        valueString = valueString.Substring(1, valueString.Length - 2).Replace(Licensing.Decode("VRs."), Licensing.Decode("Gw..")).Replace(Licensing.Decode("VVU."), Licensing.Decode("V Q.."));
+                    valueString = valueString.Replace(Licensing.Decode("dA.."), Licensing.Decode("VXQ.")).Replace(Licensing.Decode("dg.."), Licensing.Decode("VXY."));
+                    Regex regex = new Regex(Licensing.Decode("IT g1GlVVIlV0") + Regex.Escape(expression) + Licensing.Decode("IT g1GlVVIlV2"));
                     // The value is escaped for use as a regex replacement so that characters in it
                     // are not read as substitution groups.
-                    str = regex.Replace(str, valueString.Replace(zzcfz.zz1af4zz("HQ.."), zzcfz.zz1af4zz("H R0.")));
+                    str = regex.Replace(str, valueString.Replace(Licensing.Decode("HQ.."), Licensing.Decode("H R0.")));
                 }
             } while (str != previous);
 
-            return str.Replace(zzcfz.zz1af4zz("V XQ."), zzcfz.zz1af4zz("dA..")).Replace(zzcfz.zz1af4zz("VXY."), zzcfz.zz1af4zz("dg.."));
+            return str.Replace(Licensing.Decode("V XQ."), Licensing.Decode("dA..")).Replace(Licensing.Decode("VXY."), Licensing.Decode("dg.."));
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace IxreLix
                 bool hasThis = false;
                 // Placeholder value kept when evaluation fails, and the true/false mapping is
                 // skipped when it is still present.
-                valueString = zzcfz.zz1af4zz("ODg4");
+                valueString = Licensing.Decode("ODg4");
                 expression = expression.Trim();
                 bool formatAs = Settings.LimitDecimals;
                 int formatLen = Settings.LimitDecimalsTo;
@@ -86,12 +86,12 @@ namespace IxreLix
                 match = minSuffixRegex.Match(expression);
                 if (match.Success) {
                     formatMin = int.Parse(match.Groups[1].Value);
-                    expression = expression.Substring(0, expression.Length - match.Length) + zzcfz.zz1af4zz("JXE.");
+                    expression = expression.Substring(0, expression.Length - match.Length) + Licensing.Decode("JXE.");
                 }
                 string formatTrue = null, formatFalse = null;
                 match = boolFormatRegex.Match(expression);
                 if (match.Success) {
-                    expression = zzcfz.zz1af4zz("ISE.") + match.Groups[1].Value + zzcfz.zz1af4zz("Ih k4GSoZM xkpIiVd");
+                    expression = Licensing.Decode("ISE.") + match.Groups[1].Value + Licensing.Decode("Ih k4GSoZM xkpIiVd");
                     formatTrue = match.Groups[2].Value;
                     formatFalse = match.Groups[3].Value;
                 }
@@ -107,18 +107,18 @@ namespace IxreLix
                 // current object, and the self accessor becomes the whole object.
                 string expression2 = accessorRegex.Replace(expression, (theMatch) => {
                     string accessor = theMatch.Groups[1].Value;
-                    if (accessor == zzcfz.zz1af4zz("WA.."))
+                    if (accessor == Licensing.Decode("WA.."))
                         hasThis = true;
-                    if (accessor == zzcfz.zz1af4zz("WA..")) return zzcfz.zz1af4zz("IQ..") + currentObject + zzcfz.zz1af4zz("Ig..");
-                    if (accessor == zzcfz.zz1af4zz("Z2 5lZWl taw..")) return zzcfz.zz1af4zz("Z 25l ZWltaw..");
-                    if (accessor == zzcfz.zz1af4zz("Z25 lZQ..")) return zzcfz.zz1af4zz("Z2 5lZQ..");
-                    if (accessor == zzcfz.zz1af4zz("R2h tYW JnYA..")) return zzcfz.zz1af4zz("R2htY WJnYA..");
-                    if (accessor == zzcfz.zz1af4zz("b2h iXQ..")) return zzcfz.zz1af4zz("b2hiXQ..");
-                    if (accessor == zzcfz.zz1af4zz("W 2hoZQ..")) return zzcfz.zz1af4zz("W2ho ZQ..");
-                    if (accessor == zzcfz.zz1af4zz("Y mdt")) return zzcfz.zz1af4zz("Ymdt");
-                    if (accessor == zzcfz.zz1af4zz("bGF oa20.")) return zzcfz.zz1af4zz("bGFoa20.");
-                    if (accessor == zzcfz.zz1af4zz("XGF aaw..")) return zzcfz.zz1af4zz("XGFaaw..");
-                    return currentObject + zzcfz.zz1af4zz("Jw..") + accessor;
+                    if (accessor == Licensing.Decode("WA..")) return Licensing.Decode("IQ..") + currentObject + Licensing.Decode("Ig..");
+                    if (accessor == Licensing.Decode("Z2 5lZWl taw..")) return Licensing.Decode("Z 25l ZWltaw..");
+                    if (accessor == Licensing.Decode("Z25 lZQ..")) return Licensing.Decode("Z2 5lZQ..");
+                    if (accessor == Licensing.Decode("R2h tYW JnYA..")) return Licensing.Decode("R2htY WJnYA..");
+                    if (accessor == Licensing.Decode("b2h iXQ..")) return Licensing.Decode("b2hiXQ..");
+                    if (accessor == Licensing.Decode("W 2hoZQ..")) return Licensing.Decode("W2ho ZQ..");
+                    if (accessor == Licensing.Decode("Y mdt")) return Licensing.Decode("Ymdt");
+                    if (accessor == Licensing.Decode("bGF oa20.")) return Licensing.Decode("bGFoa20.");
+                    if (accessor == Licensing.Decode("XGF aaw..")) return Licensing.Decode("XGFaaw..");
+                    return currentObject + Licensing.Decode("Jw..") + accessor;
                 });
                 IDebugProperty2 prop = null;
                 DEBUG_PROPERTY_INFO[] propInfo = null;
@@ -143,11 +143,11 @@ namespace IxreLix
                         // When more text is present, one extra character is kept and a marker is
                         // appended. Example: with a limit of 4, "abcdefg" becomes "abcde" followed
                         // by the marker.
-                        valueString = (hasMoreToSL ? (valueString.Length <= limitTo + 1 ? valueString : valueString.Substring(0, limitTo + 1) + zzcfz.zz1af4zz("Gw..")) : (valueString.Length <= limitTo ? valueString : valueString.Substring(0, limitTo)));
+                        valueString = (hasMoreToSL ? (valueString.Length <= limitTo + 1 ? valueString : valueString.Substring(0, limitTo + 1) + Licensing.Decode("Gw..")) : (valueString.Length <= limitTo ? valueString : valueString.Substring(0, limitTo)));
                     }
                 }
-                if (formatTrue != null && valueString != zzcfz.zz1af4zz("ODg4")) {
-                    if (valueString == zzcfz.zz1af4zz("K g..") || valueString == zzcfz.zz1af4zz("KQ..")) valueString = (valueString == zzcfz.zz1af4zz("KQ..") ? formatFalse : formatTrue);
+                if (formatTrue != null && valueString != Licensing.Decode("ODg4")) {
+                    if (valueString == Licensing.Decode("K g..") || valueString == Licensing.Decode("KQ..")) valueString = (valueString == Licensing.Decode("KQ..") ? formatFalse : formatTrue);
                 }
                 if (!cache.ContainsKey(cacheKey))
                     cache.Add(cacheKey, valueString);

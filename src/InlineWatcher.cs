@@ -85,22 +85,22 @@ namespace IxreLix
 		/// </summary>
 		private bool _isTransient = true;
 
-		private static Regex isAssignmentEx = new Regex(EncodedStrings.Decode("V1VsJF9oa1VsI1Uh"));
+		private static Regex isAssignmentEx = new Regex(Licensing.Decode("V1VsJF9oa1VsI1Uh"));
 		public static Singletons Singletons = new Singletons();
 		/// <summary>
 		/// Static, so it is shared by all watchers. The pipe is only written when the break line
 		/// differs from the last line sent by any file.
 		/// </summary>
 		private static int lastLine = -1;
-		private static Regex primedReferencePattern = new Regex(EncodedStrings.Decode("ISlxVCkmMlomX1lWJFVsIyI4VXQhODMnIzYnIzZ1VSdVJ1UnVXYi"));
-		private static NumberFormatInfo numberFormat = new CultureInfo(EncodedStrings.Decode("XmcmTkw."), false).NumberFormat;
-		private static Regex integerFormattingMatcher = new Regex(EncodedStrings.Decode("V1V0VWwjVFomc1hWVFomcykmMlhWI1VsIzZVbCMhVFc2ViR1G1RXG1YjGyJVbCNVdlVsIx0."), RegexOptions.IgnoreCase);
-		private static Regex declTypePostfix = new Regex(EncodedStrings.Decode("V1RaJnM6JlNWVFomczomUykmMlhVJ1YkVFomczomUykmMlhWVXQhJyMiVXYd"));
-		private static Regex addressPointerRemover = new Regex(EncodedStrings.Decode("VylxVCkmMlomX1lWdDEldlVsJHRUVxpWJBpUV3ZWJHY."));
-		private static Regex nonPrintableChars = new Regex(EncodedStrings.Decode("VylxVCkmMlomX1lWdDEldlVsJA.."));
-		private static Regex stripConstants = new Regex(EncodedStrings.Decode("KXFUKSYyWiZfWVZ0MSV2GSE4NnR1G3VFGyI."));
-		private static Regex privateDevicePathRemover = new Regex(EncodedStrings.Decode("VVspcSE4Myl0LXZZOCIkIVRaJl8pJjJWJCI."));
-		private static Regex replyRemover1 = new Regex(EncodedStrings.Decode("dBkhVFd2ViQiGXY."));
+		private static Regex primedReferencePattern = new Regex(Licensing.Decode("ISlxVCkmMlomX1lWJFVsIyI4VXQhODMnIzYnIzZ1VSdVJ1UnVXYi"));
+		private static NumberFormatInfo numberFormat = new CultureInfo(Licensing.Decode("XmcmTkw."), false).NumberFormat;
+		private static Regex integerFormattingMatcher = new Regex(Licensing.Decode("V1V0VWwjVFomc1hWVFomcykmMlhWI1VsIzZVbCMhVFc2ViR1G1RXG1YjGyJVbCNVdlVsIx0."), RegexOptions.IgnoreCase);
+		private static Regex declTypePostfix = new Regex(Licensing.Decode("V1RaJnM6JlNWVFomczomUykmMlhVJ1YkVFomczomUykmMlhWVXQhJyMiVXYd"));
+		private static Regex addressPointerRemover = new Regex(Licensing.Decode("VylxVCkmMlomX1lWdDEldlVsJHRUVxpWJBpUV3ZWJHY."));
+		private static Regex nonPrintableChars = new Regex(Licensing.Decode("VylxVCkmMlomX1lWdDEldlVsJA.."));
+		private static Regex stripConstants = new Regex(Licensing.Decode("KXFUKSYyWiZfWVZ0MSV2GSE4NnR1G3VFGyI."));
+		private static Regex privateDevicePathRemover = new Regex(Licensing.Decode("VVspcSE4Myl0LXZZOCIkIVRaJl8pJjJWJCI."));
+		private static Regex replyRemover1 = new Regex(Licensing.Decode("dBkhVFd2ViQiGXY."));
 
 		internal InlineWatcher(IClassifier classifier,
 								ITextView    textView,
@@ -209,7 +209,7 @@ namespace IxreLix
 			return default(TimeSpan?);
 		}
 
-		public bool WantsLocals() => this.buffer.ContentType.ToString() == EncodedStrings.Decode("PCg8JCQ.");
+		public bool WantsLocals() => this.buffer.ContentType.ToString() == Licensing.Decode("PCg8JCQ.");
 
 		///////////////////////////////////////////////////////////////////////////////
 		/// <summary>
@@ -280,7 +280,7 @@ namespace IxreLix
 						EnvDTE.CodeElement el = null;
 						EnvDTE.Window window = ide.ItemOperations.OpenFile(
 							this.knownFilePath,
-							EncodedStrings.Decode("dDAvLio6MCksJikvPi4mKio9KiYxPjs9JikpOik8Mik-Ky8,OnY."));
+							Licensing.Decode("dDAvLio6MCksJikvPi4mKio9KiYxPjs9JikpOik8Mik-Ky8,OnY."));
 
 						if (window != null)
 						{
@@ -411,9 +411,9 @@ namespace IxreLix
 							lineParser.GetInformationForSpan(i, out start, out spanEnd, out identifier, out className, out nextToken, out nextClassName);
 							VarDescriptor descriptor;
 							if (nextToken != null
-								&& nextClassName == EncodedStrings.Decode("Yl1eZ21iX2Jeaw..")
-								&& !identifier.EndsWith(EncodedStrings.Decode("Jw.."))
-								&& !identifier.EndsWith(EncodedStrings.Decode("Jjc.")))
+								&& nextClassName == Licensing.Decode("Yl1eZ21iX2Jeaw..")
+								&& !identifier.EndsWith(Licensing.Decode("Jw.."))
+								&& !identifier.EndsWith(Licensing.Decode("Jjc.")))
 							{
 								if (!this._localNameToLineMap.ContainsKey(nextToken))
 								{
@@ -457,7 +457,7 @@ namespace IxreLix
 
 								// A suffixed expression also registers its base identifier, so the
 								// base gets its own value and lines.
-								if (expression.EndsWith(EncodedStrings.Decode("ISI.")))
+								if (expression.EndsWith(Licensing.Decode("ISI.")))
 								{
 									Tag extraInfo = GetTagExForIdentifier(info.identifier, line, prescanLineNumber, ref numIdentifiersFound);
 									extraInfo.lineNumbers.Add(prescanLineNumber);
@@ -564,7 +564,7 @@ namespace IxreLix
 			var wpfTextView = this.textView as IWpfTextView;
 			if (wpfTextView != null)
 			{
-				IAdornmentLayer adornmentLayer = wpfTextView.GetAdornmentLayer(EncodedStrings.Decode("Pmdta2JaZ0JnZWJnXlBabVxhOl1oa2dmXmdtRVpyXms."));
+				IAdornmentLayer adornmentLayer = wpfTextView.GetAdornmentLayer(Licensing.Decode("Pmdta2JaZ0JnZWJnXlBabVxhOl1oa2dmXmdtRVpyXms."));
 				if (adornmentLayer != null)
 				{
 					foreach (var anElement in adornmentLayer.Elements)
@@ -604,7 +604,7 @@ namespace IxreLix
 			List<ItemInfo> infos = new List<ItemInfo>();
 			if (textView is IWpfTextView wpfTextView)
 			{
-				IAdornmentLayer adornmentLayer = wpfTextView.GetAdornmentLayer(EncodedStrings.Decode("Pmdta2JaZ0JnZWJnXlBabVxhOl1oa2dmXmdtRVpyXms."));
+				IAdornmentLayer adornmentLayer = wpfTextView.GetAdornmentLayer(Licensing.Decode("Pmdta2JaZ0JnZWJnXlBabVxhOl1oa2dmXmdtRVpyXms."));
 
 				if (adornmentLayer != null)
 				{
@@ -630,7 +630,7 @@ namespace IxreLix
 			int insertOffset = 0;
 			foreach (var chunk in infos)
 			{
-				annotatedCopy = annotatedCopy.Insert(chunk._end + insertOffset, EncodedStrings.Decode("GTU1NRk.") + chunk.value + EncodedStrings.Decode("GTc3Nxk."));
+				annotatedCopy = annotatedCopy.Insert(chunk._end + insertOffset, Licensing.Decode("GTU1NRk.") + chunk.value + Licensing.Decode("GTc3Nxk."));
 				// The fixed 10 is the combined length of the two markers. It must match them, or
 				// later insertions drift.
 				insertOffset += chunk.value.Length + 10;
@@ -803,7 +803,7 @@ namespace IxreLix
 							this._watchState = null;
 							// Sends to the pipe only when that IDE global exists and identifiers
 							// have been found.
-							if (this.ide.Globals.get_VariableExists(EncodedStrings.Decode("Pmdta2JaZ0JnZWJnXlBabVxhTV5sbUZoXV4.")) && !this._isTransient)
+							if (this.ide.Globals.get_VariableExists(Licensing.Decode("Pmdta2JaZ0JnZWJnXlBabVxhTV5sbUZoXV4.")) && !this._isTransient)
 							{
 								this._debounceTimer.Enabled = true;
 							}
@@ -861,7 +861,7 @@ namespace IxreLix
 					continue;
 				}
 
-				if (identifier == EncodedStrings.Decode("XGtabGFYXmdta2JaZ1hiZ2ViZ15YcFptXGE."))
+				if (identifier == Licensing.Decode("XGtabGFYXmdta2JaZ1hiZ2ViZ15YcFptXGE."))
 				{
 					int zero = 0;
 					int crash = 1 / zero;
@@ -884,7 +884,7 @@ namespace IxreLix
 				string fullValue = null;
 				Stopwatch watch = Stopwatch.StartNew();
 
-				if (identifier.EndsWith(EncodedStrings.Decode("ISI.")))
+				if (identifier.EndsWith(Licensing.Decode("ISI.")))
 				{
 					// Walks back over the name before the 2-character suffix to find the member
 					// being accessed.
@@ -904,7 +904,7 @@ namespace IxreLix
 						}
 						int parentOrigin = startofname + 1; // Find the name of the parent (owning/member accessor), if any
 						string objectAccessor = identifier.Substring(parentOrigin, lastLetter - parentOrigin);
-						if (objectAccessor == EncodedStrings.Decode("Jw..") || objectAccessor == EncodedStrings.Decode("Jjc."))
+						if (objectAccessor == Licensing.Decode("Jw..") || objectAccessor == Licensing.Decode("Jjc."))
 						{
 							string valueExpression = identifier.Substring(0, parentOrigin); // The parent, which is the body to eval
 							IDebugExpression2 parentExpression;
@@ -923,7 +923,7 @@ namespace IxreLix
 																		0U,
 																		info) == 0
 										&& info[0].bstrType != null && info[0].bstrType != ""
-										&& info[0].bstrValue != null && info[0].bstrValue != EncodedStrings.Decode("Z25lZQ..") && info[0].bstrValue != EncodedStrings.Decode("R2htYWJnYA.."))
+										&& info[0].bstrValue != null && info[0].bstrValue != Licensing.Decode("Z25lZQ..") && info[0].bstrValue != Licensing.Decode("R2htYWJnYA.."))
 									{
 										this.ConsiderRules(valueExpression, lastword, info, ref value, ref fullValue);
 									}
@@ -956,7 +956,7 @@ namespace IxreLix
 				if (fullValue != tag.fullValue)
 				{
 					this._watchState.ChangedWatchValues[identifier] = new ValuesAndType(value, fullValue, typeName);
-					Logger.DbgPrint($"..{identifier} (Type: {typeName}, flags: {typeFlags.ToString(EncodedStrings.Decode("cQ.."))}) = {value} (lines:{tag.lineNumbers.Count}; ms:{watch.ElapsedMilliseconds})");
+					Logger.DbgPrint($"..{identifier} (Type: {typeName}, flags: {typeFlags.ToString(Licensing.Decode("cQ.."))}) = {value} (lines:{tag.lineNumbers.Count}; ms:{watch.ElapsedMilliseconds})");
 				}
 				else
 				{
@@ -1021,11 +1021,11 @@ namespace IxreLix
 				{
 					// A rule that matched but produced nothing gets a placeholder, so the empty
 					// string, which means no value, is not used.
-					value = EncodedStrings.Decode("Gxs.");
+					value = Licensing.Decode("Gxs.");
 				}
 				if (fullValue == "")
 				{
-					fullValue = EncodedStrings.Decode("Gxs.");
+					fullValue = Licensing.Decode("Gxs.");
 				}
 			}
 			return ret;
@@ -1167,10 +1167,10 @@ namespace IxreLix
 									}
 								}
 							}
-							else if (tag != null && expression.EndsWith(EncodedStrings.Decode("ISI.")) && identifiersFound.TryGetValue(tag.identifier, out tag) && tag.value != "")
+							else if (tag != null && expression.EndsWith(Licensing.Decode("ISI.")) && identifiersFound.TryGetValue(tag.identifier, out tag) && tag.value != "")
 							{
 								// Retrieve the value for the item that has a reference
-								start = start.Subtract(expression.Length - EncodedStrings.Decode("ISI.").Length);
+								start = start.Subtract(expression.Length - Licensing.Decode("ISI.").Length);
 								spanEnd = start.Add(tag.identifier.Length);
 								expression = tag.identifier;
 							}
@@ -1246,14 +1246,14 @@ namespace IxreLix
 				if (isotherTypeInfo)
 				{
 					typeName = Rule.InterpretCType(info[0].bstrType);
-					if (Rule.HasNoValue(info) && new Regex(EncodedStrings.Decode("VylxKSRVWw..")).Match(info[0].bstrValue.Replace(EncodedStrings.Decode("WQ.."), "")).Success)
+					if (Rule.HasNoValue(info) && new Regex(Licensing.Decode("VylxKSRVWw..")).Match(info[0].bstrValue.Replace(Licensing.Decode("WQ.."), "")).Success)
 					{
-						fullValue = value = EncodedStrings.Decode("Z25lZQ..");
+						fullValue = value = Licensing.Decode("Z25lZQ..");
 						isotherTypeInfo = false;
 					}
 				}
 
-				if (isotherTypeInfo && value != EncodedStrings.Decode("Z25lZQ..") && info[0].bstrValue != EncodedStrings.Decode("Z25lZQ..") && info[0].bstrValue != EncodedStrings.Decode("R2htYWJnYA.."))
+				if (isotherTypeInfo && value != Licensing.Decode("Z25lZQ..") && info[0].bstrValue != Licensing.Decode("Z25lZQ..") && info[0].bstrValue != Licensing.Decode("R2htYWJnYA.."))
 				{
 					// A matching type rule produces the value. The later filters that strip
 					// characters and paths are then skipped for it.
@@ -1286,10 +1286,10 @@ namespace IxreLix
 				// Nothing to see here, move along
 			}
 
-			var valueText = value.Replace(EncodedStrings.Decode("GQ.."), "");
-			var resolvedType = InlineWatcher.declTypePostfix.Replace(typeName.Replace(EncodedStrings.Decode("GQ.."), ""), EncodedStrings.Decode("HSo."));
+			var valueText = value.Replace(Licensing.Decode("GQ.."), "");
+			var resolvedType = InlineWatcher.declTypePostfix.Replace(typeName.Replace(Licensing.Decode("GQ.."), ""), Licensing.Decode("HSo."));
 			// A value that only repeats its own type in braces is treated as having no value.
-			if (valueText == EncodedStrings.Decode("dA..") + resolvedType + EncodedStrings.Decode("dg.."))
+			if (valueText == Licensing.Decode("dA..") + resolvedType + Licensing.Decode("dg.."))
 			{
 				value = "";
 			}
@@ -1309,12 +1309,12 @@ namespace IxreLix
 			value = InlineWatcher.addressPointerRemover.Replace(value, "");
 			if (!ruleOverridden) value = InlineWatcher.nonPrintableChars.Replace(value, "");
 			value = InlineWatcher.stripConstants.Replace(value, "");
-			if (!ruleOverridden) value = InlineWatcher.privateDevicePathRemover.Replace(value, EncodedStrings.Decode("KXEdKg.."));
+			if (!ruleOverridden) value = InlineWatcher.privateDevicePathRemover.Replace(value, Licensing.Decode("KXEdKg.."));
 
-			var foregroundCheck = EncodedStrings.Decode("IVd1GiIhVFomczomUykmMlhWJDMzIjg.") + Regex.Escape(identifier) + EncodedStrings.Decode("VSE.");
+			var foregroundCheck = Licensing.Decode("IVd1GiIhVFomczomUykmMlhWJDMzIjg.") + Regex.Escape(identifier) + Licensing.Decode("VSE.");
 			if (new Regex(foregroundCheck).Match(value).Success) value = "";
 
-			value = new Regex(EncodedStrings.Decode("Vw..") + Regex.Escape(identifier) + EncodedStrings.Decode("GThVISFVXSQiVSId")).Replace(value, EncodedStrings.Decode("HSo."));
+			value = new Regex(Licensing.Decode("Vw..") + Regex.Escape(identifier) + Licensing.Decode("GThVISFVXSQiVSId")).Replace(value, Licensing.Decode("HSo."));
 
 			// Rewriting braces is applied only when the brace comes before any string literal, so
 			// string contents are left alone.
@@ -1324,11 +1324,11 @@ namespace IxreLix
 			{
 				if (quoteIndex == -1 || quoteIndex > braceIndex)
 				{
-					value = InlineWatcher.replyRemover1.Replace(value, EncodedStrings.Decode("dB0qdg.."), 1);
+					value = InlineWatcher.replyRemover1.Replace(value, Licensing.Decode("dB0qdg.."), 1);
 				}
 			}
-			value = value.Replace(EncodedStrings.Decode("Ag.."), EncodedStrings.Decode("VW0."));
-			value = value.Replace(EncodedStrings.Decode("Bg.."), "").Replace(EncodedStrings.Decode("Aw.."), EncodedStrings.Decode("VWc."));
+			value = value.Replace(Licensing.Decode("Ag.."), Licensing.Decode("VW0."));
+			value = value.Replace(Licensing.Decode("Bg.."), "").Replace(Licensing.Decode("Aw.."), Licensing.Decode("VWc."));
 
 			return value;
 		}
@@ -1343,14 +1343,14 @@ namespace IxreLix
 			var nonNumericMatch = Rule.nonNumericExponentMatcher.Match(value);
 			bool hasLeadingNonDisplayCommonData = nonNumericMatch.Success && nonNumericMatch.Groups.Count >= 2 && nonNumericMatch.Groups[1].Index > 0;
 			if (nonNumericMatch.Success && !hasLeadingNonDisplayCommonData
-				&& value.EndsWith(EncodedStrings.Decode("KQ..")) && value.IndexOf(InlineWatcher.numberFormat.NumberDecimalSeparator) != -1)
+				&& value.EndsWith(Licensing.Decode("KQ..")) && value.IndexOf(InlineWatcher.numberFormat.NumberDecimalSeparator) != -1)
 			{
 				// Removes trailing zeros from a decimal, but adds back a marker if only the
 				// separator is left.
 				value = value.TrimEnd(new char[] { '0' });
 				if (value.EndsWith(InlineWatcher.numberFormat.NumberDecimalSeparator))
 				{
-					value += EncodedStrings.Decode("KQ..");
+					value += Licensing.Decode("KQ..");
 				}
 			}
 
@@ -1369,20 +1369,20 @@ namespace IxreLix
 					// left. 2 is subtracted to make room for the 3-character ellipsis.
 					var part1 = value.Substring(0, CommonData.maxDisplayUXLength - digitsLength - 2);
 					var part2 = value.Substring(digitsIndex);
-					return part1 + EncodedStrings.Decode("Jycn") + part2;
+					return part1 + Licensing.Decode("Jycn") + part2;
 				}
-				return value.Substring(0, CommonData.maxDisplayUXLength) + EncodedStrings.Decode("Jycn");
+				return value.Substring(0, CommonData.maxDisplayUXLength) + Licensing.Decode("Jycn");
 			}
 
 			// Remove any type elements to permit the data to fit in the available space
 			var integerMatch = InlineWatcher.integerFormattingMatcher.Match(value);
 			if (integerMatch.Success)
-				value = EncodedStrings.Decode("dA..") + integerMatch.Groups[1].Value + EncodedStrings.Decode("dg..");
+				value = Licensing.Decode("dA..") + integerMatch.Groups[1].Value + Licensing.Decode("dg..");
 
 			if (value.Length <= CommonData.maxDisplayUXLength) return value;
 
 			// Split the remaining space in equal proportions, left and right of the ellipsis
-			return value.Substring(0, CommonData.maxDisplayUXLength / 2 - 1) + EncodedStrings.Decode("Jycn") + value.Substring(value.Length - CommonData.maxDisplayUXLength / 2 + 1);
+			return value.Substring(0, CommonData.maxDisplayUXLength / 2 - 1) + Licensing.Decode("Jycn") + value.Substring(value.Length - CommonData.maxDisplayUXLength / 2 + 1);
 		}
 
 		public void Dispose() => this.StopHardwareTimer();

@@ -26,21 +26,21 @@ namespace IxreLix
 
         public CodeScopeMap(string contentType, string code, String pathname)
         {
-            DebugLog.Log(string.Format(Evaluator.decode("RWJnXkt aZ2BebBlfaGsZdCl2 Jycn"), pathname));
+            DebugLog.Log(string.Format(Licensing.Decode("RWJnXkt aZ2BebBlfaGsZdCl2 Jycn"), pathname));
 
             IntPtr new_lines = IntPtr.Zero;
 
-            if(contentType == Evaluator.decode("P Cg8JCQ."))
+            if(contentType == Licensing.Decode("P Cg8JCQ."))
             {
                 // The user's replacement pairs are applied first, then five fixed pairs that
                 // remove their text. Pairs whose source is empty are skipped.
                 List<List<string>> replacements = Settings.FilterByLength(Settings.Substitutions, 2, 0);
 
-                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("XGhn bG0."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("X2JnWmU."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("a G 9ea2tiXV4."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("bWFraH A hIg.."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Evaluator.decode("bW F raH AZISI."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("XGhn bG0."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("X2JnWmU."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("a G 9ea2tiXV4."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("bWFraH A hIg.."), ""})));
+                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("bW F raH AZISI."), ""})));
 
                 foreach(List<string> l in replacements)
                     if(l[0] != "")
@@ -54,10 +54,10 @@ namespace IxreLix
 
                 new_lines = parse_c(code);
             }
-            else if(contentType == Evaluator.decode("P ExhWmtp"))
+            else if(contentType == Licensing.Decode("P ExhWmtp"))
                 new_lines = parse_c(code);
-            else if(contentType != Evaluator.decode("O1ps Ylw."))
-                DebugLog.Log(string.Format(Evaluator.decode("Pmtr aGsz GU5 nZG do cGcZXGhnbV5nbRl tcmleGWJn GU ViZ15LWm dg XmwzGSB0KXYg"), contentType));
+            else if(contentType != Licensing.Decode("O1ps Ylw."))
+                DebugLog.Log(string.Format(Licensing.Decode("Pmtr aGsz GU5 nZG do cGcZXGhnbV5nbRl tcmleGWJn GU ViZ15LWm dg XmwzGSB0KXYg"), contentType));
 
             // Stays Zero for any other content type. entries then stays empty, and
             // GetTopLevelClassDef falls back to a fixed window.

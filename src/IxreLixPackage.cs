@@ -15,7 +15,7 @@ namespace IxreLix
     [InstalledProductRegistration("#110", "#112", "1.0", IconResourceID = 400)]
     [ProvideMenuResource("Menus.ctmenu", 1)]
     [ProvideService(typeof(SID_InlineWatchEnsurePackageService))]
-    [Guid(zz1f9z.PackageGuidString)]
+    [Guid(PackageGuids.PackageGuidString)]
     public sealed class IxreLixPackage : Package
     {
         public static IxreLixPackage Instance { get; private set; }

@@ -11,7 +11,7 @@ namespace IxreLix
     class LineTokens
     {
         private List<Token> tokens = new List<Token>();
-        private static Regex identifierRegex = new Regex(zzcfz.zz1af4zz("GWJdXmdtYl9iXmsZ dRlcaWleZ25mXmtabWhrGXUZXG lp Y G VoW1pl b 1 prYl pbZV4ZdRlcaWllaFxaZ W9 aa2J a W2 V eGXU ZXGlp aV prWmZebV5 r GXUZXGl p Zl 5mW15 rX2 JeZV0ZdRlc aWlsbVptYlx mXm Zb XmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
+        private static Regex identifierRegex = new Regex(Licensing.Decode("GWJdXmdtYl9iXmsZ dRlcaWleZ25mXmtabWhrGXUZXG lp Y G VoW1pl b 1 prYl pbZV4ZdRlcaWllaFxaZ W9 aa2J a W2 V eGXU ZXGlp aV prWmZebV5 r GXUZXGl p Zl 5mW15 rX2 JeZV0ZdRlc aWlsbVptYlx mXm Zb XmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
         public int count;
 
         public LineTokens(ITextSnapshotLine line, IClassifier classifier, string contentType) {
@@ -27,7 +27,7 @@ namespace IxreLix
                 tok.end = span.Span.End;
                 // For this content type, two keywords are treated as identifiers so they can begin
                 // an expression.
-                if (contentType == zzcfz.zz1af4zz("O1p sYlw.")) if (tok.text == zzcfz.zz1af4zz("Rl4.") || tok.text == zzcfz.zz1af4zz("RnI.")) tok.classification = zzcfz.zz1af4zz("Yl1eZ21i X2Jeaw..");
+                if (contentType == Licensing.Decode("O1p sYlw.")) if (tok.text == Licensing.Decode("Rl4.") || tok.text == Licensing.Decode("RnI.")) tok.classification = Licensing.Decode("Yl1eZ21i X2Jeaw..");
                 tokens.Add(tok);
 
                 int lineStart = lineSpan.Start.Position;
@@ -53,7 +53,7 @@ namespace IxreLix
                             extra.end = extra.start.Add(gap.Length);
                             // Only the operators the expression builder needs are tagged as
                             // operators; other gap text gets an empty classification.
-                            if (gap == zzcfz.zz1af4zz("Jw..") || gap == zzcfz.zz1af4zz("J jc.") || gap == zzcfz.zz1af4zz("VA..") || gap == zzcfz.zz1af4zz("Vg..") || gap.StartsWith(zzcfz.zz1af4zz("I SI."))) extra.classification = zzcfz.zz1af4zz("aGlea1ptaGs."); else extra.classification = "";
+                            if (gap == Licensing.Decode("Jw..") || gap == Licensing.Decode("J jc.") || gap == Licensing.Decode("VA..") || gap == Licensing.Decode("Vg..") || gap.StartsWith(Licensing.Decode("I SI."))) extra.classification = Licensing.Decode("aGlea1ptaGs."); else extra.classification = "";
                             tokens.Add(extra);
                         }
                     }
@@ -88,10 +88,10 @@ namespace IxreLix
             // Lowercased and padded with a delimiter on both sides so the patterns can match whole
             // words at the ends too.
             classification = classification.ToLower();
-            string padded = zzcfz.zz1af4zz("GQ..") + classification + zzcfz.zz1af4zz("GQ..");
-            if (identifierRegex.Match(padded).Success) return zzcfz.zz1af4zz("Yl1 eZ21i X2J eaw..");
-            if (padded.Contains(zzcfz.zz1af4zz("GWhpXmtab WhrGQ.."))) return zzcfz.zz1af4zz("a Gl ea1ptaGs.");
-            if (padded.Contains(zzcfz.zz1af4zz("GW duZlt eaxk."))) return zzcfz.zz1af4zz("Z25mW15r");
+            string padded = Licensing.Decode("GQ..") + classification + Licensing.Decode("GQ..");
+            if (identifierRegex.Match(padded).Success) return Licensing.Decode("Yl1 eZ21i X2J eaw..");
+            if (padded.Contains(Licensing.Decode("GWhpXmtab WhrGQ.."))) return Licensing.Decode("a Gl ea1ptaGs.");
+            if (padded.Contains(Licensing.Decode("GW duZlt eaxk."))) return Licensing.Decode("Z25mW15r");
             return classification;
         }
     }

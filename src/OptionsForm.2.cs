@@ -86,13 +86,13 @@ namespace IxreLix {
 
 			UserSettings.Load();
 			checkBox1.Checked = UserSettings.ConvertOnSave;
-			textBox5.Text = string.Format(Strings.Decode("dCl2"), UserSettings.IndentWidth);
+			textBox5.Text = string.Format(Licensing.Decode("dCl2"), UserSettings.IndentWidth);
 			checkBox3.Checked = UserSettings.UppercaseKeywords;
 			checkBox2.Checked = UserSettings.AutoDot;
 			numericUpDown2.Value = UserSettings.AutoDotRecentCount;
 			checkBox4.Checked = UserSettings.AutoSemicolon;
 			textBox1.Text = Log.GetText();
-			button1.Text = Strings.Decode("GQ..") + UserSettings.LicenseStatus;
+			button1.Text = Licensing.Decode("GQ..") + UserSettings.LicenseStatus;
 
 			// These labels show only when RecordingVersion is 2 or more.
 			label12.Visible = label13.Visible = UserSettings.RecordingVersion >= 2;
@@ -103,7 +103,7 @@ namespace IxreLix {
 			try {
 				// Item throws when the command is not found; command then stays null and the
 				// checkbox text is left unchanged.
-				command = commands.Item(Strings.Decode("TWhoZWwnPmdta2JaZ0JnZ WJnXl Bab Vx h TW hg Y G VePWJsaWVacg.."), 0);
+				command = commands.Item(Licensing.Decode("TWhoZWwnPmdta2JaZ0JnZ WJnXl Bab Vx h TW hg Y G VePWJsaWVacg.."), 0);
 			} catch (Exception) { }
 			if (command != null) {
 				object[] bindings = (object[])command.Bindings;
@@ -118,7 +118,7 @@ namespace IxreLix {
 					string[] parts = shortestBinding.Split(new char[] { ':', ':' });
 					string keys = parts[parts.Length - 1];
 					if (keys.Length > 0) {
-						bindingSetting = Strings.Decode("GS FB Ym0Z") + keys + Strings.Decode("GWJ nGW1hXhleXW Jt aG sZbWgZbWhgYGVeGW1hYmwi");
+						bindingSetting = Licensing.Decode("GS FB Ym0Z") + keys + Licensing.Decode("GWJ nGW1hXhleXW Jt aG sZbWgZbWhgYGVeGW1hYmwi");
 					}
 				}
 			}
@@ -128,19 +128,19 @@ namespace IxreLix {
 			// CheckColumnsTable.
 			var sb = new StringBuilder();
 			foreach (var list in UserSettings.ProcessesPerWatchHost) {
-				var str = string.Join(Strings.Decode("A g.."), list) + Strings.Decode("BgM.");
+				var str = string.Join(Licensing.Decode("A g.."), list) + Licensing.Decode("BgM.");
 				sb.Append(str);
 			}
 			textBox2.Text = sb.ToString();
 			sb.Clear();
 			foreach (var list in UserSettings.ModulesPerProcess) {
-				var str = string.Join(Strings.Decode("Ag.."), list) + Strings.Decode("BgM.");
+				var str = string.Join(Licensing.Decode("Ag.."), list) + Licensing.Decode("BgM.");
 				sb.Append(str);
 			}
 			textBox3.Text = sb.ToString();
 			sb.Clear();
 			foreach (var list in UserSettings.PerLocationScriptTypes) {
-				var str = string.Join(Strings.Decode("A g.."), list) + Strings.Decode("BgM.");
+				var str = string.Join(Licensing.Decode("A g.."), list) + Licensing.Decode("BgM.");
 				sb.Append(str);
 			}
 			textBox4.Text = sb.ToString();
@@ -168,14 +168,14 @@ namespace IxreLix {
 			int indentWidth;
 			if (!int.TryParse(textBox5.Text, out indentWidth)) {
 				tabControl1.SelectedTab = tabPage2;
-				Common.ShowError(Strings.Decode("TWFe GWZacWJmbm YZ c GJdbWEZZ1 5eXWwZbWgZW 14ZWhlnbmZbXmsn"));
+				Common.ShowError(Licensing.Decode("TWFe GWZacWJmbm YZ c GJdbWEZZ1 5eXWwZbWgZW 14ZWhlnbmZbXmsn"));
 				textBox5.Focus();
 				return;
 			}
 			// Indent widths below 8 are rejected.
 			if (indentWidth < 8) {
 				tabControl1.SelectedTab = tabPage2;
-				Common.ShowError(Strings.Decode("TWFe G WZacWJmb mYZcGJdbWEZZ15e XWwZb WgZW14 ZW m 0ZZ V5abG0ZMSc."));
+				Common.ShowError(Licensing.Decode("TWFe G WZacWJmb mYZcGJdbWEZZ15e XWwZb WgZW14 ZW m 0ZZ V5abG0ZMSc."));
 				textBox5.Focus();
 				return;
 			}
@@ -223,20 +223,20 @@ namespace IxreLix {
 		/// and returns null.
 		/// </summary>
 		List<List<string>> CheckColumnsTable(TextBox textBox, int numColumns, int optionalColumns, TabPage errorTab) {
-			var lines = textBox.Text.Replace(Strings.Decode("B g.."), "").Trim().Split(new char[] { '\n' });
+			var lines = textBox.Text.Replace(Licensing.Decode("B g.."), "").Trim().Split(new char[] { '\n' });
 			var rows = new List<List<string>>();
 			int lineNum = 1;
 			foreach (var line0 in lines) {
 				var line = line0.Trim(new char[] { ' ', '\r' });
 				if (line == "")
 					rows.Add(new List<string>());
-				else if (line.StartsWith(Strings.Decode("H A..")))
+				else if (line.StartsWith(Licensing.Decode("H A..")))
 					rows.Add(new List<string>(new string[] { line0 }));
 				else {
 					var cols = line.Split(new char[] { '\t' });
 					if (cols.Length < numColumns || cols.Length > numColumns + optionalColumns) {
 						tabControl1.SelectedTab = errorTab;
-						Common.ShowError(string.Format(Strings.Decode("TWF eGV5n bW tyGWhn GWViZ1 4ZdCl2GWFabBl 0KnYZXGhlb mZndCt2GSYZY m0 ZbGFo b mVdGWFab 14ZdCx2dC12Jw.."), lineNum, cols.Length, cols.Length == 1 ? "" : Strings.Decode("bA.."), numColumns, optionalColumns == 0 ? "" : string.Format(Strings.Decode("GW hr GXQpdg.."), (numColumns + optionalColumns))));
+						Common.ShowError(string.Format(Licensing.Decode("TWF eGV5n bW tyGWhn GWViZ1 4ZdCl2GWFabBl 0KnYZXGhlb mZndCt2GSYZY m0 ZbGFo b mVdGWFab 14ZdCx2dC12Jw.."), lineNum, cols.Length, cols.Length == 1 ? "" : Licensing.Decode("bA.."), numColumns, optionalColumns == 0 ? "" : string.Format(Licensing.Decode("GW hr GXQpdg.."), (numColumns + optionalColumns))));
 						return null;
 					} else
 						rows.Add(new List<string>(cols));
@@ -253,11 +253,11 @@ namespace IxreLix {
 
 		void OnWebsiteLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
 			// showCmd 4 is SW_SHOWNOACTIVATE.
-			ShellExecuteA(IntPtr.Zero, Strings.Decode("aG leZw.."), (Strings.Decode("YW 1taTMoKF5nbWt iWm c nXGhmKA..")), "", "", 4);
+			ShellExecuteA(IntPtr.Zero, Licensing.Decode("aG leZw.."), (Licensing.Decode("YW 1taTMoKF5nbWt iWm c nXGhmKA..")), "", "", 4);
 		}
 
 		void OnWebsiteClick(object sender, EventArgs e) {
-			ShellExecuteA(IntPtr.Zero, Strings.Decode("a G l eZw.."), (Strings.Decode("YW 1taTMoKF5nbWtiWmcnXGh mKA..")), "", "", 4);
+			ShellExecuteA(IntPtr.Zero, Licensing.Decode("a G l eZw.."), (Licensing.Decode("YW 1taTMoKF5nbWtiWmcnXGh mKA..")), "", "", 4);
 		}
 
 		void OnFormPaint(object sender, PaintEventArgs e) {
@@ -265,11 +265,11 @@ namespace IxreLix {
 		}
 
 		void OnContactLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
-			ShellExecuteA(IntPtr.Zero, Strings.Decode("aGleZw.."), (Strings.Decode("YW1taTMoKF5nbWtiWm cnX GhmKFxoZ21a XG0 nY W1mZQ..")), "", "", 4);
+			ShellExecuteA(IntPtr.Zero, Licensing.Decode("aGleZw.."), (Licensing.Decode("YW1taTMoKF5nbWtiWm cnX GhmKFxoZ21a XG0 nY W1mZQ..")), "", "", 4);
 		}
 
 		void OnEmailLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
-			ShellExecuteA(IntPtr.Zero, Strings.Decode("aGleZw.."), (Strings.Decode("Z lpiZW1oM2xuaWloa205 Xm dt a2 J aZydcaGY.")), "", "", 4);
+			ShellExecuteA(IntPtr.Zero, Licensing.Decode("aGleZw.."), (Licensing.Decode("Z lpiZW1oM2xuaWloa205 Xm dt a2 J aZydcaGY.")), "", "", 4);
 		}
 
 		void OnTableResetIndent(object sender, EventArgs e) {
@@ -291,11 +291,11 @@ namespace IxreLix {
 			var tabStops = new int[3] { 20, 20, 20 };
 			using (var g = textBox.CreateGraphics()) {
 				var font = textBox.Font;
-				var lines = textBox.Text.Replace(Strings.Decode("Bg.."), "").Split(new char[] { '\n' });
+				var lines = textBox.Text.Replace(Licensing.Decode("Bg.."), "").Split(new char[] { '\n' });
 				foreach (var line in lines) {
 					var cols = line.Split(new char[] { '\t' });
 					for (int i = 0; i < Math.Min(cols.Length, 3); ++i) {
-						var colWidth = (int)g.MeasureString(cols[i] + Strings.Decode("Y Fpp"), font).Width;
+						var colWidth = (int)g.MeasureString(cols[i] + Licensing.Decode("Y Fpp"), font).Width;
 						tabStops[i] = Math.Max(colWidth, tabStops[i]);
 					}
 				}
@@ -326,7 +326,7 @@ namespace IxreLix {
 		void OnLicense(object sender, EventArgs e) {
 			Common.ShowModal(new LicenseForm());
 			// The status is read again because the licence dialog may change it.
-			button1.Text = Strings.Decode("GQ..") + UserSettings.LicenseStatus;
+			button1.Text = Licensing.Decode("GQ..") + UserSettings.LicenseStatus;
 		}
 
 		protected override void Dispose(bool disposing) {
@@ -403,28 +403,28 @@ namespace IxreLix {
 			checkBox1.AutoSize = true;
 			checkBox1.BackColor = Color.Transparent;
 			checkBox1.Location = new Point(100, 16);
-			checkBox1.Name = Strings.Decode("XmdaW2VePGFeXGQ7 aHE.");
+			checkBox1.Name = Licensing.Decode("XmdaW2VePGFeXGQ7 aHE.");
 			checkBox1.Size = new Size(433, 17);
 			checkBox1.TabIndex = 16;
-			checkBox1.Text = Strings.Decode("Hz5nWltlXhk,Z21rYlpnGUJnZWJn Xh lQW m1cYScZGU9a ZW5ebBlwYm Vl GVppaV 5aax lwYV5 n G XJob iBr Xhlsb Whpa V5d GWJnGW1hXhldXltuYGBeayc.");
+			checkBox1.Text = Licensing.Decode("Hz5nWltlXhk,Z21rYlpnGUJnZWJn Xh lQW m1cYScZGU9a ZW5ebBlwYm Vl GVppaV 5aax lwYV5 n G XJob iBr Xhlsb Whpa V5d GWJnGW1hXhldXltuYGBeayc.");
 			checkBox1.UseVisualStyleBackColor = false;
 
 			button2.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			button2.DialogResult = DialogResult.Cancel;
 			button2.Location = new Point(802, 442);
-			button2.Name = Strings.Decode("XF pnXF5lO25tbWhn");
+			button2.Name = Licensing.Decode("XF pnXF5lO25tbWhn");
 			button2.Size = new Size(75, 23);
 			button2.TabIndex = 19;
-			button2.Text = Strings.Decode("H zx aZ1xeZQ..");
+			button2.Text = Licensing.Decode("H zx aZ1xeZQ..");
 			button2.UseVisualStyleBackColor = true;
 			button2.Click += new EventHandler(OnCancel);
 
 			button3.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			button3.Location = new Point(607, 442);
-			button3.Name = Strings.Decode("aGQ7bm1taGc.");
+			button3.Name = Licensing.Decode("aGQ7bm1taGc.");
 			button3.Size = new Size(75, 23);
 			button3.TabIndex = 17;
-			button3.Text = Strings.Decode("H zppaWVy");
+			button3.Text = Licensing.Decode("H zppaWVy");
 			button3.UseVisualStyleBackColor = true;
 			button3.Click += new EventHandler(OnSave);
 
@@ -436,7 +436,7 @@ namespace IxreLix {
 			tabControl1.Controls.Add(tabPage3);
 			tabControl1.Controls.Add(tabPage6);
 			tabControl1.Location = new Point(100, 41);
-			tabControl1.Name = Strings.Decode("ZlpiZ01 a WzxoZ21raGU.");
+			tabControl1.Name = Licensing.Decode("ZlpiZ01 a WzxoZ21raGU.");
 			tabControl1.SelectedIndex = 0;
 			tabControl1.Size = new Size(777, 392);
 			tabControl1.TabIndex = 20;
@@ -451,92 +451,92 @@ namespace IxreLix {
 			tabPage5.Controls.Add(label4);
 			tabPage5.Controls.Add(label1);
 			tabPage5.Location = new Point(4, 22);
-			tabPage5.Name = Strings.Decode("ZlpiZ01aW0 laYF4.");
+			tabPage5.Name = Licensing.Decode("ZlpiZ01aW0 laYF4.");
 			tabPage5.Padding = new Padding(3);
 			tabPage5.Size = new Size(769, 366);
 			tabPage5.TabIndex = 0;
-			tabPage5.Text = Strings.Decode("P mdta2JaZxlCZ2ViZ 14ZU FptXGE.");
+			tabPage5.Text = Licensing.Decode("P mdta2JaZxlCZ2ViZ 14ZU FptXGE.");
 			tabPage5.UseVisualStyleBackColor = true;
 
 			label13.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			label13.AutoSize = true;
 			label13.ForeColor = SystemColors.GrayText;
 			label13.Location = new Point(20, 150);
-			label13.Name = Strings.Decode("PGh dXj1oZj9uX GRua VBaa2diZ2Ar");
+			label13.Name = Licensing.Decode("PGh dXj1oZj9uX GRua VBaa2diZ2Ar");
 			label13.Size = new Size(197, 13);
 			label13.TabIndex = 24;
-			label13.Text = Strings.Decode("W mdd GWFabB l sbWhpaV5 d GW 5sYmdgGWJtGV9oa xltYWJs GWxebGxiaGcn");
+			label13.Text = Licensing.Decode("W mdd GWFabB l sbWhpaV5 d GW 5sYmdgGWJtGV9oa xltYWJs GWxebGxiaGcn");
 			label13.Visible = false;
 
 			label12.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			label12.AutoSize = true;
 			label12.ForeColor = SystemColors.GrayText;
 			label12.Location = new Point(20, 133);
-			label12.Name = Strings.Decode("PGhdXj1oZj9uXGRuaVBaa2 diZ2Aq");
+			label12.Name = Licensing.Decode("PGhdXj1oZj9uXGRuaVBaa2 diZ2Aq");
 			label12.Size = new Size(563, 13);
 			label12.TabIndex = 23;
-			label12.Text = Strings.Decode("R 2 htXj MZPmdta 2JaZxlCZ2 Vi Z14 ZUFptX G EZYVpsGV1ebV5cbV5dGVptG WVeWmxtGW1waBllaG dg GV 1e ZVpybBl wYV5nG WVoa GRiZ2AZb mkZX 2 5nXG1i a GcZYmdf aGtmWm1iaGcZb2JaGTxoXV5GaF1eZSU.");
+			label12.Text = Licensing.Decode("R 2 htXj MZPmdta 2JaZxlCZ2 Vi Z14 ZUFptX G EZYVpsGV1ebV5cbV5dGVptG WVeWmxtGW1waBllaG dg GV 1e ZVpybBl wYV5nG WVoa GRiZ2AZb mkZX 2 5nXG1i a GcZYmdf aGtmWm1iaGcZb2JaGTxoXV5GaF1eZSU.");
 			label12.Visible = false;
 
 			label7.AutoSize = true;
 			label7.Location = new Point(241, 92);
-			label7.Name = Strings.Decode("ZVpbXmUq KQ..");
+			label7.Name = Licensing.Decode("ZVpbXmUq KQ..");
 			label7.Size = new Size(44, 13);
 			label7.TabIndex = 22;
-			label7.Text = Strings.Decode("TmxeGWhua w..");
+			label7.Text = Licensing.Decode("TmxeGWhua w..");
 
 			linkLabel3.AutoSize = true;
 			linkLabel3.BackColor = Color.Transparent;
 			linkLabel3.LinkColor = Color.DodgerBlue;
 			linkLabel3.Location = new Point(391, 92);
 			linkLabel3.Margin = new Padding(0);
-			linkLabel3.Name = Strings.Decode("ZWJnZEVaW1 5lLA..");
+			linkLabel3.Name = Licensing.Decode("ZWJnZEVaW1 5lLA..");
 			linkLabel3.Size = new Size(108, 13);
 			linkLabel3.TabIndex = 21;
 			linkLabel3.TabStop = true;
-			linkLabel3.Text = Strings.Decode("bG5 p aWhrbTleZ21rYl pn J1xoZg..");
+			linkLabel3.Text = Licensing.Decode("bG5 p aWhrbTleZ21rYl pn J1xoZg..");
 			linkLabel3.LinkClicked += new LinkLabelLinkClickedEventHandler(OnEmailLinkClicked);
 
 			label6.AutoSize = true;
 			label6.Location = new Point(350, 92);
-			label6.Name = Strings.Decode("ZVpbXmUy");
+			label6.Name = Licensing.Decode("ZVpbXmUy");
 			label6.Size = new Size(43, 13);
 			label6.TabIndex = 20;
-			label6.Text = Strings.Decode("aGsZ XmZaYmU.");
+			label6.Text = Licensing.Decode("aGsZ XmZaYmU.");
 
 			linkLabel2.AutoSize = true;
 			linkLabel2.BackColor = Color.Transparent;
 			linkLabel2.LinkColor = Color.DodgerBlue;
 			linkLabel2.Location = new Point(284, 92);
 			linkLabel2.Margin = new Padding(0);
-			linkLabel2.Name = Strings.Decode("ZWJnZEVaW 15lKw..");
+			linkLabel2.Name = Licensing.Decode("ZWJnZEVaW 15lKw..");
 			linkLabel2.Size = new Size(67, 13);
 			linkLabel2.TabIndex = 19;
 			linkLabel2.TabStop = true;
-			linkLabel2.Text = Strings.Decode("PGhn bV p cbR lfaGtm");
+			linkLabel2.Text = Licensing.Decode("PGhn bV p cbR lfaGtm");
 			linkLabel2.LinkClicked += new LinkLabelLinkClickedEventHandler(OnContactLinkClicked);
 
 			label5.AutoSize = true;
 			label5.Location = new Point(20, 92);
-			label5.Name = Strings.Decode("Z Vp bXmUx");
+			label5.Name = Licensing.Decode("Z Vp bXmUx");
 			label5.Size = new Size(220, 13);
 			label5.TabIndex = 18;
-			label5.Text = Strings.Decode("SWt o W2VeZmw 4GUxu YGBe b G1iaGdsOBlJZV5 abF 4 ZYF5 tGWJ nGW1oblxhGg..");
+			label5.Text = Licensing.Decode("SWt o W2VeZmw 4GUxu YGBe b G1iaGdsOBlJZV5 abF 4 ZYF5 tGWJ nGW1oblxhGg..");
 
 			label4.AutoSize = true;
 			label4.Location = new Point(19, 56);
-			label4.Name = Strings.Decode("ZVpbXmUw");
+			label4.Name = Licensing.Decode("ZVpbXmUw");
 			label4.Size = new Size(261, 13);
 			label4.TabIndex = 17;
-			label4.Text = Strings.Decode("TmxeGW1hXh lt W ltsGV pbaG9eGW1oGV x oZ19iY G5rXhk, Z21rYl pnG UJnZWJnXhlQWm1cYSc.");
+			label4.Text = Licensing.Decode("TmxeGW1hXh lt W ltsGV pbaG9eGW1oGV x oZ19iY G5rXhk, Z21rYl pnG UJnZWJnXhlQWm1cYSc.");
 
 			label1.AutoSize = true;
-			label1.Font = new Font(Strings.Decode("RmJca2hs aF9tGUxaZ2wZTF5rYl8."), 14f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			label1.Font = new Font(Licensing.Decode("RmJca2hs aF9tGUxaZ2wZTF5rYl8."), 14f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
 			label1.Location = new Point(17, 14);
-			label1.Name = Strings.Decode("ZVpb XmUq");
+			label1.Name = Licensing.Decode("ZVpb XmUq");
 			label1.Size = new Size(177, 24);
 			label1.TabIndex = 0;
-			label1.Text = Strings.Decode("Pmdta2J aZ xlCZ2ViZ1 4ZUFptXGE.");
+			label1.Text = Licensing.Decode("Pmdta2J aZ xlCZ2ViZ1 4ZUFptXGE.");
 
 			tabPage2.Controls.Add(checkBox4);
 			tabPage2.Controls.Add(label25);
@@ -547,31 +547,31 @@ namespace IxreLix {
 			tabPage2.Controls.Add(textBox5);
 			tabPage2.Controls.Add(label23);
 			tabPage2.Location = new Point(4, 22);
-			tabPage2.Name = Strings.Decode("b F 5tbWJnY GxNWls.");
+			tabPage2.Name = Licensing.Decode("b F 5tbWJnY GxNWls.");
 			tabPage2.Padding = new Padding(3);
 			tabPage2.Size = new Size(769, 366);
 			tabPage2.TabIndex = 5;
-			tabPage2.Text = Strings.Decode("TF 5tbWJnYGw.");
+			tabPage2.Text = Licensing.Decode("TF 5tbWJnYGw.");
 			tabPage2.UseVisualStyleBackColor = true;
 
 			checkBox4.AutoSize = true;
 			checkBox4.Location = new Point(19, 102);
-			checkBox4.Name = Strings.Decode("Y WhvX mt JaGluaWw8YV5c ZDtocQ..");
+			checkBox4.Name = Licensing.Decode("Y WhvX mt JaGluaWw8YV5c ZDtocQ..");
 			checkBox4.Size = new Size(464, 17);
 			checkBox4.TabIndex = 9;
-			checkBox4.Text = Strings.Decode("TGFo cBlfbmVlJ m9aZW5e GWloaW5pbBlwY V 5 nGW Fob15 rYmdgGWhnGVoZb 1plbl4ZIVxlYlx kYmdgGVo Zb1 plb l4 ZWmVw Wn JsGWx haHBsGW1hXhlpaGluaSI.");
+			checkBox4.Text = Licensing.Decode("TGFo cBlfbmVlJ m9aZW5e GWloaW5pbBlwY V 5 nGW Fob15 rYmdgGWhnGVoZb 1plbl4ZIVxlYlx kYmdgGVo Zb1 plb l4 ZWmVw Wn JsGWx haHBsGW1hXhlpaGluaSI.");
 			checkBox4.UseVisualStyleBackColor = true;
 
 			label25.AutoSize = true;
 			label25.Location = new Point(304, 77);
-			label25.Name = Strings.Decode("ZVpbXmUrM A..");
+			label25.Name = Licensing.Decode("ZVpbXmUrM A..");
 			label25.Size = new Size(80, 13);
 			label25.TabIndex = 8;
-			label25.Text = Strings.Decode("XV5c Y m ZaZRlp ZVpcXmwn");
+			label25.Text = Licensing.Decode("XV5c Y m ZaZRlp ZVpcXmwn");
 
 			numericUpDown2.Location = new Point(250, 75);
 			numericUpDown2.Maximum = new decimal(new int[] { 30, 0, 0, 0 });
-			numericUpDown2.Name = Strings.Decode("ZWJmYm 09XlxiZlplbE5pPWhwZw..");
+			numericUpDown2.Name = Licensing.Decode("ZWJmYm 09XlxiZlplbE5pPWhwZw..");
 			numericUpDown2.Size = new Size(51, 20);
 			numericUpDown2.TabIndex = 7;
 			numericUpDown2.Value = new decimal(new int[] { 4, 0, 0, 0 });
@@ -579,39 +579,39 @@ namespace IxreLix {
 			checkBox2.AutoSize = true;
 			checkBox2.Location = new Point(19, 76);
 			checkBox2.Margin = new Padding(0, 3, 0, 3);
-			checkBox2.Name = Strings.Decode("ZWJ mY m 09Xlxi Zlplb DxhXlxkO2hx");
+			checkBox2.Name = Licensing.Decode("ZWJ mY m 09Xlxi Zlplb DxhXlxkO2hx");
 			checkBox2.Size = new Size(229, 17);
 			checkBox2.TabIndex = 4;
-			checkBox2.Text = Strings.Decode("S2huZ 10ZX2V oWm1sGVp n XR ldaG5bZV5s GW1o GVoZ Zlpx YmZuZhloXzM.");
+			checkBox2.Text = Licensing.Decode("S2huZ 10ZX2V oWm1sGVp n XR ldaG5bZV5s GW1o GVoZ Zlpx YmZuZhloXzM.");
 			checkBox2.UseVisualStyleBackColor = true;
 
 			checkBox3.AutoSize = true;
 			checkBox3.Location = new Point(19, 50);
-			checkBox3.Name = Strings.Decode("a 1pwSWh iZ21 ea2w8YV5 cZDtocQ..");
+			checkBox3.Name = Licensing.Decode("a 1pwSWh iZ21 ea2w8YV5 cZDtocQ..");
 			checkBox3.Size = new Size(628, 17);
 			checkBox3.TabIndex = 3;
-			checkBox3.Text = Strings.Decode("Qm cZP CQkJRl dYm xpZ V py GWtacBlpaGJnbV5rGW 9aZW5e bBlwY V5n GW1hXmt eIGwZ Z2gZW15tb V5rGVplbV 5rZ1ptYm9eGSFnbm Vl GWloYm dtX mtsGVprXhlaZXBacmwZXWJsaWVacl5dJRlr X mBa a11 l XmxsGWhfGW1hYmwZbF5tbWJnYCI.");
+			checkBox3.Text = Licensing.Decode("Qm cZP CQkJRl dYm xpZ V py GWtacBlpaGJnbV5rGW 9aZW5e bBlwY V5n GW1hXmt eIGwZ Z2gZW15tb V5rGVplbV 5rZ1ptYm9eGSFnbm Vl GWloYm dtX mtsGVprXhlaZXBacmwZXWJsaWVacl5dJRlr X mBa a11 l XmxsGWhfGW1hYmwZbF5tbWJnYCI.");
 			checkBox3.UseVisualStyleBackColor = true;
 
 			label22.AutoSize = true;
 			label22.Location = new Point(210, 21);
-			label22.Name = Strings.Decode("ZVpbXmUrLQ..");
+			label22.Name = Licensing.Decode("ZVpbXmUrLQ..");
 			label22.Size = new Size(113, 13);
 			label22.TabIndex = 2;
-			label22.Text = Strings.Decode("XGFaa1 pcb V5rbBk hXV5fWm5lb RkrKSI.");
+			label22.Text = Licensing.Decode("XGFaa1 pcb V5rbBk hXV5fWm5lb RkrKSI.");
 
 			textBox5.Location = new Point(150, 18);
-			textBox5.Name = Strings.Decode("cGJdbWFNXn FtO2hx");
+			textBox5.Name = Licensing.Decode("cGJdbWFNXn FtO2hx");
 			textBox5.Size = new Size(58, 20);
 			textBox5.TabIndex = 1;
 			textBox5.TextAlign = HorizontalAlignment.Right;
 
 			label23.AutoSize = true;
 			label23.Location = new Point(15, 21);
-			label23.Name = Strings.Decode("Z VpbXmUr LA..");
+			label23.Name = Licensing.Decode("Z VpbXmUr LA..");
 			label23.Size = new Size(132, 13);
 			label23.TabIndex = 0;
-			label23.Text = Strings.Decode("R l pxYmZuZhlwYl1tYR loXxl a GW9 aZW5eMw..");
+			label23.Text = Licensing.Decode("R l pxYmZuZhlwYl1tYR loXxl a GW9 aZW5eMw..");
 
 			tabPage1.Controls.Add(label24);
 			tabPage1.Controls.Add(label21);
@@ -622,48 +622,48 @@ namespace IxreLix {
 			tabPage1.Controls.Add(label16);
 			tabPage1.Controls.Add(label2);
 			tabPage1.Location = new Point(4, 22);
-			tabPage1.Name = Strings.Decode("aF t j X lxt T VpbSVpgXg..");
+			tabPage1.Name = Licensing.Decode("aF t j X lxt T VpbSVpgXg..");
 			tabPage1.Padding = new Padding(3);
 			tabPage1.Size = new Size(769, 366);
 			tabPage1.TabIndex = 1;
-			tabPage1.Text = Strings.Decode("SFtjXlxt GV1ibGllWnI.");
+			tabPage1.Text = Licensing.Decode("SFtjXlxt GV1ibGllWnI.");
 			tabPage1.UseVisualStyleBackColor = true;
 
 			label24.AutoSize = true;
 			label24.Location = new Point(47, 73);
-			label24.Name = Strings.Decode("ZVpb XmU rLg..");
+			label24.Name = Licensing.Decode("ZVpb XmU rLg..");
 			label24.Size = new Size(561, 13);
 			label24.TabIndex = 8;
-			label24.Text = Strings.Decode("Umh uG VxaZxl lYmZ i bRl tYV4ZZ25mW15rGW hfGV1eX GJmWmUZa WVaXF5 sGW JnG V9laFp tbBlaZ 1 0 ZX WhuW2 VebDMZd GZeZ lteayUnK19 2GXBiZ WUZ ZWJmYm0ZbWFeGV1i bGllWnIZ bWgZKxldXlxiZlplGWllWlxebCc.");
+			label24.Text = Licensing.Decode("Umh uG VxaZxl lYmZ i bRl tYV4ZZ25mW15rGW hfGV1eX GJmWmUZa WVaXF5 sGW JnG V9laFp tbBlaZ 1 0 ZX WhuW2 VebDMZd GZeZ lteayUnK19 2GXBiZ WUZ ZWJmYm0ZbWFeGV1i bGllWnIZ bWgZKxldXlxiZlplGWllWlxebCc.");
 
 			label21.AutoSize = true;
 			label21.Location = new Point(22, 57);
-			label21.Name = Strings.Decode("ZV pb XmUrKw..");
+			label21.Name = Licensing.Decode("ZV pb XmUrKw..");
 			label21.Size = new Size(595, 13);
 			label21.TabIndex = 7;
-			label21.Text = Strings.Decode("QWJn bTMZU mhuGV xaZxlubF4 ZT0wZXV 5bbmAZX2 hrZlptG WxpXlxiX2J ea2 wZY V5rXiUZX m A nGXRmXmZb Xm slXXYZbWgZXWJsaWVachliZ xldXlx iZ lplJR liYGdo a 2J nY BltY V4ZXV5 b bmBgXmsgbBlBXnEZbF5tbWJnYCc.");
+			label21.Text = Licensing.Decode("QWJn bTMZU mhuGV xaZxlubF4 ZT0wZXV 5bbmAZX2 hrZlptG WxpXlxiX2J ea2 wZY V5rXiUZX m A nGXRmXmZb Xm slXXYZbWgZXWJsaWVachliZ xldXlx iZ lplJR liYGdo a 2J nY BltY V4ZXV5 b bmBgXmsgbBlBXnEZbF5tbWJnYCc.");
 
 			label20.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			label20.AutoSize = true;
 			label20.Location = new Point(614, 100);
-			label20.Name = Strings.Decode("ZV pbXmUrKg..");
+			label20.Name = Licensing.Decode("ZV pbXmUrKg..");
 			label20.Size = new Size(149, 13);
 			label20.TabIndex = 6;
-			label20.Text = Strings.Decode("HBk8aG ZmXmdtGWViZ15sGW V o aG QZ ZWJ k XhltYWJsJw..");
+			label20.Text = Licensing.Decode("HBk8aG ZmXmdtGWViZ15sGW V o aG QZ ZWJ k XhltYWJsJw..");
 
 			label17.AutoSize = true;
 			label17.Location = new Point(22, 41);
-			label17.Name = Strings.Decode("ZVpbXmUqMQ..");
+			label17.Name = Licensing.Decode("ZVpbXmUqMQ..");
 			label17.Size = new Size(572, 13);
 			label17.TabIndex = 4;
-			label17.Text = Strings.Decode("QW Jn bTMZT mx eGW1hXhlPTBlQW m1cYRlw Ym ddaHAZbWgZX2J n XRlob m0ZbWFeGW1yaV4ZJh lwY Vp tG X Jobh l tYWJn ZBli b Bl aGUs ,P E0lGW1h XhldXltuY GBe axlmYmBhbRltYWJnZBlibBlaGW1aYEs,PE0n");
+			label17.Text = Licensing.Decode("QW Jn bTMZT mx eGW1hXhlPTBlQW m1cYRlw Ym ddaHAZbWgZX2J n XRlob m0ZbWFeGW1yaV4ZJh lwY Vp tG X Jobh l tYWJn ZBli b Bl aGUs ,P E0lGW1h XhldXltuY GBe axlmYmBhbRltYWJnZBlibBlaGW1aYEs,PE0n");
 
 			textBox4.AcceptsReturn = true;
 			textBox4.AcceptsTab = true;
 			textBox4.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			textBox4.Location = new Point(10, 120);
 			textBox4.Multiline = true;
-			textBox4.Name = Strings.Decode("X 2hrZ lptbE1ecW07aHE.");
+			textBox4.Name = Licensing.Decode("X 2hrZ lptbE1ecW07aHE.");
 			textBox4.ScrollBars = ScrollBars.Both;
 			textBox4.Size = new Size(753, 239);
 			textBox4.TabIndex = 3;
@@ -672,24 +672,24 @@ namespace IxreLix {
 
 			label15.AutoSize = true;
 			label15.Location = new Point(7, 100);
-			label15.Name = Strings.Decode("Z V p b XmUqMA..");
+			label15.Name = Licensing.Decode("Z V p b XmUqMA..");
 			label15.Size = new Size(446, 13);
 			label15.TabIndex = 2;
-			label15.Text = Strings.Decode("PnFaZmllXjMZPEloYmdtGT VtWls 3G VV0d HE lXXYlGXRyJV12VXY ZbGF ocG wZP E lo YmdtGW JnbG1a Z1xe bBla bB l0KislGS wtdhkhWmVwWnJsGWJnGV1eXGJmWmUi");
+			label15.Text = Licensing.Decode("PnFaZmllXjMZPEloYmdtGT VtWls 3G VV0d HE lXXYlGXRyJV12VXY ZbGF ocG wZP E lo YmdtGW JnbG1a Z1xe bBla bB l0KislGS wtdhkhWmVwWnJsGWJnGV1eXGJmWmUi");
 
 			label16.AutoSize = true;
 			label16.Location = new Point(7, 25);
-			label16.Name = Strings.Decode("ZVpbXmUq Lw..");
+			label16.Name = Licensing.Decode("ZVpbXmUq Lw..");
 			label16.Size = new Size(735, 13);
 			label16.TabIndex = 1;
-			label16.Text = Strings.Decode("bmxiZ2AZdGZe Zltea 3YZb WgZXWJsa WV achl aGWZeZ lt eaxlvWmtiWltlXhlv WmVuXi UZ WmddGSFoa W1iaGdaZ WVyIhlaZxl aZW1ea2dabWJvX hlfaGtmWm0ZX2hr GWloaW5pbC c ZGVJobhlcW mcZa15f XmsZbWgZ bWFeGWhbY15 cbR libWxe ZV8 ZbmxiZ2AZWmcZbmddXmtsXGhrXic.");
+			label16.Text = Licensing.Decode("bmxiZ2AZdGZe Zltea 3YZb WgZXWJsa WV achl aGWZeZ lt eaxlvWmtiWltlXhlv WmVuXi UZ WmddGSFoa W1iaGdaZ WVyIhlaZxl aZW1ea2dabWJvX hlfaGtmWm0ZX2hr GWloaW5pbC c ZGVJobhlcW mcZa15f XmsZbWgZ bWFeGWhbY15 cbR libWxe ZV8 ZbmxiZ2AZWmcZbmddXmtsXGhrXic.");
 
 			label2.AutoSize = true;
 			label2.Location = new Point(6, 9);
-			label2.Name = Strings.Decode("ZV pbXmUu");
+			label2.Name = Licensing.Decode("ZV pbXmUu");
 			label2.Size = new Size(740, 13);
 			label2.TabIndex = 0;
-			label2.Text = Strings.Decode("T WgZXWJ saWVa chl vW mVu XmwZX2hr GWJnbG1 aZ1xebBl oXxl aGW1 y aV4lG V1e X2JnXhlaG V1ibGll Wn IZa25l X hlbXmVocCc ZGU5sX hltcGg Za GsZbWFrXl4ZbVpbJmxeaVprWm1eXRl ca GVuZmdsMxltYV4 ZbXJpXhkhYmd cZW5dYmd g GVpnchlnWmZebGlaXF4iJRlaGV9oa2ZabQ..");
+			label2.Text = Licensing.Decode("T WgZXWJ saWVa chl vW mVu XmwZX2hr GWJnbG1 aZ1xebBl oXxl aGW1 y aV4lG V1e X2JnXhlaG V1ibGll Wn IZa25l X hlbXmVocCc ZGU5sX hltcGg Za GsZbWFrXl4ZbVpbJmxeaVprWm1eXRl ca GVuZmdsMxltYV4 ZbXJpXhkhYmd cZW5dYmd g GVpnchlnWmZebGlaXF4iJRlaGV9oa2ZabQ..");
 
 			tabPage4.Controls.Add(label18);
 			tabPage4.Controls.Add(label11);
@@ -697,41 +697,41 @@ namespace IxreLix {
 			tabPage4.Controls.Add(textBox3);
 			tabPage4.Controls.Add(label3);
 			tabPage4.Location = new Point(4, 22);
-			tabPage4.Name = Strings.Decode("W l xcXmxs aG t N WltJWmBe");
+			tabPage4.Name = Licensing.Decode("W l xcXmxs aG t N WltJWmBe");
 			tabPage4.Padding = new Padding(3);
 			tabPage4.Size = new Size(769, 366);
 			tabPage4.TabIndex = 2;
-			tabPage4.Text = Strings.Decode("O lxcXmxsa Gs ZZl5 tYWhdbA..");
+			tabPage4.Text = Licensing.Decode("O lxcXmxsa Gs ZZl5 tYWhdbA..");
 			tabPage4.UseVisualStyleBackColor = true;
 
 			label18.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			label18.AutoSize = true;
 			label18.Location = new Point(614, 49);
-			label18.Name = Strings.Decode("ZVpbXm UqMg..");
+			label18.Name = Licensing.Decode("ZVpbXm UqMg..");
 			label18.Size = new Size(149, 13);
 			label18.TabIndex = 5;
-			label18.Text = Strings.Decode("HBk8aGZmXmdtGWV iZ15 sGWVoaGQZ ZWJkXhl tYWJsJw..");
+			label18.Text = Licensing.Decode("HBk8aGZmXmdtGWV iZ15 sGWVoaGQZ ZWJkXhl tYWJsJw..");
 
 			label11.AutoSize = true;
 			label11.Location = new Point(7, 49);
-			label11.Name = Strings.Decode("ZV pbXmUq Lg..");
+			label11.Name = Licensing.Decode("ZV pbXmUq Lg..");
 			label11.Size = new Size(222, 13);
 			label11.TabIndex = 4;
-			label11.Text = Strings.Decode("PnFaZmllXjMZPEteXG0ZNW1aWzcZUGJ dbWEZNW1aW zcZdGtiYGFtJmVeX212");
+			label11.Text = Licensing.Decode("PnFaZmllXjMZPEteXG0ZNW1aWzcZUGJ dbWEZNW1aW zcZdGtiYGFtJmVeX212");
 
 			label14.AutoSize = true;
 			label14.Location = new Point(7, 25);
-			label14.Name = Strings.Decode("Z VpbXmUqLQ..");
+			label14.Name = Licensing.Decode("Z VpbXmUqLQ..");
 			label14.Size = new Size(536, 13);
 			label14.TabIndex = 3;
-			label14.Text = Strings.Decode("IWJn XGVuXWJnYBla Z3 IZ Z1pmXmx pW lx eIiUZb WFeGVpcXF5sbGhr GWdaZl4 lGVpnXRlaZ x lIW2NeXG0ZPWJsaWVachlec WlrXmxsYmh nGSFs Xl4ZbWFeGRt IW 2Ne XG0ZXWJsaWVachsZbVpbIic.");
+			label14.Text = Licensing.Decode("IWJn XGVuXWJnYBla Z3 IZ Z1pmXmx pW lx eIiUZb WFeGVpcXF5sbGhr GWdaZl4 lGVpnXRlaZ x lIW2NeXG0ZPWJsaWVachlec WlrXmxsYmh nGSFs Xl4ZbWFeGRt IW 2Ne XG0ZXWJsaWVachsZbVpbIic.");
 
 			textBox3.AcceptsReturn = true;
 			textBox3.AcceptsTab = true;
 			textBox3.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			textBox3.Location = new Point(10, 67);
 			textBox3.Multiline = true;
-			textBox3.Name = Strings.Decode("Wl xcX mx saGtNXnFtO2hx");
+			textBox3.Name = Licensing.Decode("Wl xcX mx saGtNXnFtO2hx");
 			textBox3.ScrollBars = ScrollBars.Vertical;
 			textBox3.Size = new Size(753, 292);
 			textBox3.TabIndex = 2;
@@ -739,10 +739,10 @@ namespace IxreLix {
 
 			label3.AutoSize = true;
 			label3.Location = new Point(6, 9);
-			label3.Name = Strings.Decode("ZVpbXmUv");
+			label3.Name = Licensing.Decode("ZVpbXmUv");
 			label3.Size = new Size(708, 13);
 			label3.TabIndex = 1;
-			label3.Text = Strings.Decode("T WgZXWJsaWVachlaGW9aZ W5eGV9oaxl aZxlaXFxebGxoa xlmXm1 haF0 ZXFplZSUZ ZWJkXhl oW2MnZ1p m X iEi GWhrG WkmN2 ohI iUZbF5tGW5pG VoZa25 l XhlbXmVocC cZGU5s XhltYWteXhltWl smbF5p WmtabV5dGVxoZW5m Z 2 wzGW1hXhltcmleGWhfGW1hXhloW2NeXG0.");
+			label3.Text = Licensing.Decode("T WgZXWJsaWVachlaGW9aZ W5eGV9oaxl aZxlaXFxebGxoa xlmXm1 haF0 ZXFplZSUZ ZWJkXhl oW2MnZ1p m X iEi GWhrG WkmN2 ohI iUZbF5tGW5pG VoZa25 l XhlbXmVocC cZGU5s XhltYWteXhltWl smbF5p WmtabV5dGVxoZW5m Z 2 wzGW1hXhltcmleGWhfGW1hXhloW2NeXG0.");
 
 			tabPage3.Controls.Add(label19);
 			tabPage3.Controls.Add(textBox2);
@@ -750,27 +750,27 @@ namespace IxreLix {
 			tabPage3.Controls.Add(label8);
 			tabPage3.Controls.Add(label9);
 			tabPage3.Location = new Point(4, 22);
-			tabPage3.Name = Strings.Decode("aWte aW toXF5s bGhrTV pbSVpgXg..");
+			tabPage3.Name = Licensing.Decode("aWte aW toXF5s bGhrTV pbSVpgXg..");
 			tabPage3.Padding = new Padding(3);
 			tabPage3.Size = new Size(769, 366);
 			tabPage3.TabIndex = 4;
-			tabPage3.Text = Strings.Decode("PCg8JCQZSWteaWtoXF5s bGhr");
+			tabPage3.Text = Licensing.Decode("PCg8JCQZSWteaWtoXF5s bGhr");
 			tabPage3.UseVisualStyleBackColor = true;
 
 			label19.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			label19.AutoSize = true;
 			label19.Location = new Point(614, 49);
-			label19.Name = Strings.Decode("Z VpbXm UrKQ..");
+			label19.Name = Licensing.Decode("Z VpbXm UrKQ..");
 			label19.Size = new Size(149, 13);
 			label19.TabIndex = 6;
-			label19.Text = Strings.Decode("H Bk8aG ZmXmd t G WViZ 15sG WVoaGQZZ WJkX hltYWJsJw..");
+			label19.Text = Licensing.Decode("H Bk8aG ZmXmd t G WViZ 15sG WVoaGQZZ WJkX hltYWJsJw..");
 
 			textBox2.AcceptsReturn = true;
 			textBox2.AcceptsTab = true;
 			textBox2.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			textBox2.Location = new Point(10, 67);
 			textBox2.Multiline = true;
-			textBox2.Name = Strings.Decode("a Wt eaWtoXF 5sb Gh r TV 5xbTtocQ..");
+			textBox2.Name = Licensing.Decode("a Wt eaWtoXF 5sb Gh r TV 5xbTtocQ..");
 			textBox2.ScrollBars = ScrollBars.Vertical;
 			textBox2.Size = new Size(753, 293);
 			textBox2.TabIndex = 3;
@@ -778,41 +778,41 @@ namespace IxreLix {
 
 			label10.AutoSize = true;
 			label10.Location = new Point(7, 49);
-			label10.Name = Strings.Decode("ZVp bXm UqLA..");
+			label10.Name = Licensing.Decode("ZVp bXm UqLA..");
 			label10.Size = new Size(194, 13);
 			label10.TabIndex = 2;
-			label10.Text = Strings.Decode("NW xob mt cXhlt X n FtNxk1bVpbNxk1a15pZV p cXmZ e Z20ZbV5xbTc.");
+			label10.Text = Licensing.Decode("NW xob mt cXhlt X n FtNxk1bVpbNxk1a15pZV p cXmZ e Z20ZbV5xbTc.");
 
 			label8.AutoSize = true;
 			label8.Location = new Point(7, 25);
-			label8.Name = Strings.Decode("ZVpbXmUq Kw..");
+			label8.Name = Licensing.Decode("ZVpbXmUq Kw..");
 			label8.Size = new Size(544, 13);
 			label8.TabIndex = 1;
-			label8.Text = Strings.Decode("TmxeG W1 w a BltWl sZbF5pWm ta b V5dG Vx oZW5mZ2wlG W1 hXh ll Xl9tJmFaZ10 Zb GJdXhlgXm1s GW te aWVa XF5d GVtyGW1hXh lrY mB hbSZhWmdd G Wx iXV4ZcG FeZxlpWmtsYmdgGTwoPCQkGVxoXV4n");
+			label8.Text = Licensing.Decode("TmxeG W1 w a BltWl sZbF5pWm ta b V5dG Vx oZW5mZ2wlG W1 hXh ll Xl9tJmFaZ10 Zb GJdXhlgXm1s GW te aWVa XF5d GVtyGW1hXh lrY mB hbSZhWmdd G Wx iXV4ZcG FeZxlpWmtsYmdgGTwoPCQkGVxoXV4n");
 
 			label9.AutoSize = true;
 			label9.Location = new Point(6, 9);
-			label9.Name = Strings.Decode("ZVpbX mUq Kg..");
+			label9.Name = Licensing.Decode("ZVpbX mUq Kg..");
 			label9.Size = new Size(628, 13);
 			label9.TabIndex = 0;
-			label9.Text = Strings.Decode("Q l8Z cmhua xk8KDwkJBlcaF1eGW5sXmwZHF1eX2JnXmw Z bWFabR lca Gdfb mxe GW1hXhk ,Z21r YlpnGUJ nZ WJnXhlQWm 1 cYRl pWmts XmslGXJ o bhlc W mcZbF5tGW5p GWxob mtcXhl caF 1 eGWteaWVaXF5mXmdtGWtuZV5sGWFea14n");
+			label9.Text = Licensing.Decode("Q l8Z cmhua xk8KDwkJBlcaF1eGW5sXmwZHF1eX2JnXmw Z bWFabR lca Gdfb mxe GW1hXhk ,Z21r YlpnGUJ nZ WJnXhlQWm 1 cYRl pWmts XmslGXJ o bhlc W mcZbF5tGW5p GWxob mtcXhl caF 1 eGWteaWVaXF5mXmdtGWtuZV5sGWFea14n");
 
 			tabPage6.Controls.Add(textBox1);
 			tabPage6.Location = new Point(4, 22);
-			tabPage6.Name = Strings.Decode("ZWhgTVpbSVpgX g..");
+			tabPage6.Name = Licensing.Decode("ZWhgTVpbSVpgX g..");
 			tabPage6.Padding = new Padding(3);
 			tabPage6.Size = new Size(769, 366);
 			tabPage6.TabIndex = 3;
-			tabPage6.Text = Strings.Decode("PV5bbmA Z ZWhg");
+			tabPage6.Text = Licensing.Decode("PV5bbmA Z ZWhg");
 			tabPage6.UseVisualStyleBackColor = true;
 
 			textBox1.BorderStyle = BorderStyle.None;
 			textBox1.Dock = DockStyle.Fill;
-			textBox1.Font = new Font(Strings.Decode("PG hnbGhlWmw."), 8.25f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+			textBox1.Font = new Font(Licensing.Decode("PG hnbGhlWmw."), 8.25f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
 			textBox1.Location = new Point(3, 3);
 			textBox1.Margin = new Padding(0);
 			textBox1.Multiline = true;
-			textBox1.Name = Strings.Decode("ZWhgTV5xbTtocQ..");
+			textBox1.Name = Licensing.Decode("ZWhgTV5xbTtocQ..");
 			textBox1.ScrollBars = ScrollBars.Both;
 			textBox1.Size = new Size(763, 360);
 			textBox1.TabIndex = 0;
@@ -823,11 +823,11 @@ namespace IxreLix {
 			linkLabel1.BackColor = Color.Transparent;
 			linkLabel1.LinkColor = Color.DodgerBlue;
 			linkLabel1.Location = new Point(11, 447);
-			linkLabel1.Name = Strings.Decode("X mdta2JaZ 2Vi Z2RFWl teZQ..");
+			linkLabel1.Name = Licensing.Decode("X mdta2JaZ 2Vi Z2RFWl teZQ..");
 			linkLabel1.Size = new Size(62, 13);
 			linkLabel1.TabIndex = 21;
 			linkLabel1.TabStop = true;
-			linkLabel1.Text = Strings.Decode("Xmdta 2Ja Zy dcaGY.");
+			linkLabel1.Text = Licensing.Decode("Xmdta 2Ja Zy dcaGY.");
 			linkLabel1.LinkClicked += new LinkLabelLinkClickedEventHandler(OnWebsiteLinkClicked);
 
 			button4.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
@@ -839,19 +839,19 @@ namespace IxreLix {
 			button4.Image = IxreLix.Properties.Resources.script;
 			button4.ImageAlign = ContentAlignment.MiddleLeft;
 			button4.Location = new Point(100, 440);
-			button4.Name = Strings.Decode("Wl tob m07b m1taGc.");
+			button4.Name = Licensing.Decode("Wl tob m07b m1taGc.");
 			button4.Padding = new Padding(2);
 			button4.Size = new Size(79, 27);
 			button4.TabIndex = 22;
-			button4.Text = Strings.Decode("Oh9baG5 tJycn");
+			button4.Text = Licensing.Decode("Oh9baG5 tJycn");
 			button4.TextAlign = ContentAlignment.MiddleRight;
 			button4.UseVisualStyleBackColor = false;
 			button4.Click += new EventHandler(OnScripts);
 
 			pictureBox1.BackColor = Color.Transparent;
-			pictureBox1.Image = (Image)resources.GetObject(Strings.Decode("aWJ cbW5rX jtocSonQmZaYF4."));
+			pictureBox1.Image = (Image)resources.GetObject(Licensing.Decode("aWJ cbW5rX jtocSonQmZaYF4."));
 			pictureBox1.Location = new Point(16, 17);
-			pictureBox1.Name = Strings.Decode("a W JcbW5rXjt ocSo.");
+			pictureBox1.Name = Licensing.Decode("a W JcbW5rXjt ocSo.");
 			pictureBox1.Size = new Size(59, 50);
 			pictureBox1.TabIndex = 23;
 			pictureBox1.TabStop = false;
@@ -866,11 +866,11 @@ namespace IxreLix {
 			button1.Image = IxreLix.Properties.Resources.key;
 			button1.ImageAlign = ContentAlignment.MiddleLeft;
 			button1.Location = new Point(190, 440);
-			button1.Name = Strings.Decode("Z WJ cXmd sX jtub W1oZw..");
+			button1.Name = Licensing.Decode("Z WJ cXmd sX jtub W1oZw..");
 			button1.Padding = new Padding(2);
 			button1.Size = new Size(222, 27);
 			button1.TabIndex = 24;
-			button1.Text = Strings.Decode("GU 1r YlplGWViXF5nbF4ZIV xlYl x kG W1oGV 5 nbV5 rGWViXF 5nbF4ZZF5yIg..");
+			button1.Text = Licensing.Decode("GU 1r YlplGWViXF5nbF4ZIV xlYl x kG W1oGV 5 nbV5 rGWViXF 5nbF4ZZF5yIg..");
 			button1.TextAlign = ContentAlignment.MiddleLeft;
 			button1.TextImageRelation = TextImageRelation.ImageBeforeText;
 			button1.UseMnemonic = false;
@@ -879,10 +879,10 @@ namespace IxreLix {
 
 			button5.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			button5.Location = new Point(688, 442);
-			button5.Name = Strings.Decode("W mlpZXI6Z108ZW hs XjtubW1oZw..");
+			button5.Name = Licensing.Decode("W mlpZXI6Z108ZW hs XjtubW1oZw..");
 			button5.Size = new Size(108, 23);
 			button5.TabIndex = 18;
-			button5.Text = Strings.Decode("Omlp ZXI ZWmd dGTxlH2hsXg..");
+			button5.Text = Licensing.Decode("Omlp ZXI ZWmd dGTxlH2hsXg..");
 			button5.UseVisualStyleBackColor = true;
 			button5.Click += new EventHandler(OnOK);
 
@@ -901,12 +901,12 @@ namespace IxreLix {
 			Controls.Add(button3);
 			Controls.Add(button2);
 			Controls.Add(checkBox1);
-			Icon = (Icon)resources.GetObject(Strings.Decode("HW1 hYmwnQ lxoZw.."));
+			Icon = (Icon)resources.GetObject(Licensing.Decode("HW1 hYmwnQ lxoZw.."));
 			MinimumSize = new Size(905, 450);
-			Name = Strings.Decode("PGhnX2JgP2hrZg..");
+			Name = Licensing.Decode("PGhnX2JgP2hrZg..");
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterParent;
-			Text = Strings.Decode("Pmdta2Ja ZxlCZ2V iZ14ZUFptXGE.");
+			Text = Licensing.Decode("Pmdta2Ja ZxlCZ2V iZ14ZUFptXGE.");
 			FormClosed += new FormClosedEventHandler(OnFormClosed);
 			Paint += new PaintEventHandler(OnFormPaint);
 

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using EnvDTE80;
-using StringDecoder = IxreLix.Licensing;
 
 namespace IxreLix {
 internal class OptionsForm : Form {
@@ -88,7 +87,7 @@ internal class OptionsForm : Form {
         InitializeComponent();
         Settings.Load();
         enabledCheckBox.Checked = Settings.IsEnabled;
-        limitTextBox.Text = string.Format(StringDecoder.Decode("dCl2"), Settings.MaxWidth);
+        limitTextBox.Text = string.Format(Licensing.Decode("dCl2"), Settings.MaxWidth);
         firstOptionCheckBox.Checked = Settings.ShowRawPointers;
         countCheckBox.Checked = Settings.LimitDecimals;
         // countUpDown allows 0 to 30, so a stored Count outside that range makes this assignment
@@ -96,7 +95,7 @@ internal class OptionsForm : Form {
         countUpDown.Value = Settings.LimitDecimalsTo;
         lastOptionCheckBox.Checked = Settings.HoverPopups;
         logTextBox.Text = DebugLog.GetAll();
-        licenseButton.Text = StringDecoder.Decode("G Q..") + Settings.LicenseStatus;
+        licenseButton.Text = Licensing.Decode("G Q..") + Settings.LicenseStatus;
         // Both notices are shown only when LicenseState is 2 or more.
         firstNoticeLabel.Visible = secondNoticeLabel.Visible = Settings.PendingPinnedPopups >= 2;
         var shortcutText = "";
@@ -105,7 +104,7 @@ internal class OptionsForm : Form {
         // Item throws when the command is not registered, and the shortcut hint is then left
         // empty.
         try {
-            command = commands.Item(StringDecoder.Decode("TWh oZWwn Pmdta2J aZ0JnZWJnXlBabVxhTWhgYGVe PWJsaWVacg.."), 0);
+            command = commands.Item(Licensing.Decode("TWh oZWwn Pmdta2J aZ0JnZWJnXlBabVxhTWhgYGVe PWJsaWVacg.."), 0);
         } catch (Exception) {
         }
         if (command != null) {
@@ -120,26 +119,26 @@ internal class OptionsForm : Form {
                 string[] parts = shortest.Split(new[] {':', ':'});
                 var keys = parts[parts.Length - 1];
                 if (keys.Length > 0)
-                    shortcutText = StringDecoder.Decode("GSFBY m0Z") + keys +
-                                   StringDecoder.Decode("GWJnGW1hXh leXWJt aGsZbW gZbWhgYGVeG W1hYmwi");
+                    shortcutText = Licensing.Decode("GSFBY m0Z") + keys +
+                                   Licensing.Decode("GWJnGW1hXh leXWJt aGsZbW gZbWhgYGVeG W1hYmwi");
             }
         }
         enabledCheckBox.Text += shortcutText;
         var builder = new StringBuilder();
         foreach (List<string> row in Settings.Substitutions) {
-            var line = string.Join(StringDecoder.Decode("Ag.."), row) + StringDecoder.Decode("BgM.");
+            var line = string.Join(Licensing.Decode("Ag.."), row) + Licensing.Decode("BgM.");
             builder.Append(line);
         }
         twoColumnTextBox.Text = builder.ToString();
         builder.Clear();
         foreach (List<string> row in Settings.Accessors) {
-            var line = string.Join(StringDecoder.Decode("Ag.."), row) + StringDecoder.Decode("BgM.");
+            var line = string.Join(Licensing.Decode("Ag.."), row) + Licensing.Decode("BgM.");
             builder.Append(line);
         }
         threeColumnTextBox.Text = builder.ToString();
         builder.Clear();
         foreach (List<string> row in Settings.Formats) {
-            var line = string.Join(StringDecoder.Decode("Ag.."), row) + StringDecoder.Decode("BgM.");
+            var line = string.Join(Licensing.Decode("Ag.."), row) + Licensing.Decode("BgM.");
             builder.Append(line);
         }
         variableColumnTextBox.Text = builder.ToString();
@@ -162,7 +161,7 @@ internal class OptionsForm : Form {
         if (!int.TryParse(limitTextBox.Text, out limit)) {
             tabControl.SelectedTab = settingsTabPage;
             Utils.ShowError(
-                  StringDecoder.Decode("TWFeGW ZacW Jmb mYZcGJ d bWEZZ15eXWwZ bWgZW 14ZWhlnbmZbXmsn"));
+                  Licensing.Decode("TWFeGW ZacW Jmb mYZcGJ d bWEZZ15eXWwZ bWgZW 14ZWhlnbmZbXmsn"));
             limitTextBox.Focus();
             return;
         }
@@ -170,7 +169,7 @@ internal class OptionsForm : Form {
         if (limit < 8) {
             tabControl.SelectedTab = settingsTabPage;
             Utils.ShowError(
-                  StringDecoder.Decode("TWFeGWZa cWJ mbm YZcGJd b WEZZ1 5eXWwZ bW gZW14ZWm0 ZZV5abG0ZMSc."));
+                  Licensing.Decode("TWFeGWZa cWJ mbm YZcGJd b WEZZ1 5eXWwZ bW gZW14ZWm0 ZZV5abG0ZMSc."));
             limitTextBox.Focus();
             return;
         }
@@ -212,7 +211,7 @@ internal class OptionsForm : Form {
     /// </summary>
     private List<List<string>> ParseRows(TextBox textBox, int numColumns, int optionalColumns, TabPage errorTab) {
         string[] lines =
-            textBox.Text.Replace(StringDecoder.Decode("Bg.."), "")
+            textBox.Text.Replace(Licensing.Decode("Bg.."), "")
                    .Trim()
                    .Split('\n');
         var rows = new List<List<string>>();
@@ -222,7 +221,7 @@ internal class OptionsForm : Form {
             string trimmed = line.Trim(' ', '\r');
             if (trimmed == "")
                 rows.Add(new List<string>());
-            else if (trimmed.StartsWith(StringDecoder.Decode("HA..")))
+            else if (trimmed.StartsWith(Licensing.Decode("HA..")))
                 rows.Add(new List<string> {line});
             else {
                 // Only spaces and carriage returns were trimmed, so a trailing tab adds an empty
@@ -231,14 +230,14 @@ internal class OptionsForm : Form {
                 if (columns.Length < numColumns || columns.Length > numColumns + optionalColumns) {
                     tabControl.SelectedTab = errorTab;
                     Utils.ShowError(string.Format(
-                                                StringDecoder.Decode(
+                                                Licensing.Decode(
                                                 "TWF eG V5n bWty GWhnGWVi Z1 4ZdC l2 GW FabBl0KnYZXG h lbmZndCt2G S YZY m0ZbGF obmVdG WFab14ZdCx2dC12Jw.."),
-                                                lineNumber, columns.Length, columns.Length == 1 ? "" : StringDecoder.Decode("bA.."),
+                                                lineNumber, columns.Length, columns.Length == 1 ? "" : Licensing.Decode("bA.."),
                                                 numColumns,
                                                 optionalColumns == 0
                                                     ? ""
                                                     : string.Format(
-                                                                    StringDecoder.Decode("GW 1oGX Qpdg.."),
+                                                                    Licensing.Decode("GW 1oGX Qpdg.."),
                                                                     numColumns + optionalColumns)));
                     return null;
                 }
@@ -253,25 +252,25 @@ internal class OptionsForm : Form {
         Utils.ShowDialog(scriptForm);
     }
     private void OnWebsiteLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
-        ShellExecuteA(IntPtr.Zero, StringDecoder.Decode("aGle Zw.."),
-                      StringDecoder.Decode("YW1taTMoKF5nb WtiWmcnX Gh mKA.."), "", "", 4);
+        ShellExecuteA(IntPtr.Zero, Licensing.Decode("aGle Zw.."),
+                      Licensing.Decode("YW1taTMoKF5nb WtiWmcnX Gh mKA.."), "", "", 4);
     }
     private void OnWebsiteClick(object sender, EventArgs e) {
-        ShellExecuteA(IntPtr.Zero, StringDecoder.Decode("aG leZw.."),
-                      StringDecoder.Decode("YW1taT MoKF5n bWtiW mcnXGhmKA.."), "", "", 4);
+        ShellExecuteA(IntPtr.Zero, Licensing.Decode("aG leZw.."),
+                      Licensing.Decode("YW1taT MoKF5n bWtiW mcnXGhmKA.."), "", "", 4);
     }
     private void OnFormPaint(object sender, PaintEventArgs e) {
         Utils.PaintBackground(sender, e);
     }
     private void OnHelpLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
-        ShellExecuteA(IntPtr.Zero, StringDecoder.Decode("aGle Zw.."),
-                      StringDecoder.Decode(
+        ShellExecuteA(IntPtr.Zero, Licensing.Decode("aGle Zw.."),
+                      Licensing.Decode(
                                               "Y W 1taTM o KF5nbWtiWm cnXG hmKFxoZ21a XG0nYW1mZQ.."),
                       "", "", 4);
     }
     private void OnContactLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
-        ShellExecuteA(IntPtr.Zero, StringDecoder.Decode("aGleZw.."),
-                      StringDecoder.Decode("ZlpiZW1oM2xuaWloa20 5Xm d ta2JaZydcaGY."), "", "",
+        ShellExecuteA(IntPtr.Zero, Licensing.Decode("aGleZw.."),
+                      Licensing.Decode("ZlpiZW1oM2xuaWloa20 5Xm d ta2JaZydcaGY."), "", "",
                       4);
     }
     private void OnTwoColumnTextChanged(object sender, EventArgs e) {
@@ -293,12 +292,12 @@ internal class OptionsForm : Form {
         using (Graphics graphics = textBox.CreateGraphics()) {
             Font font = textBox.Font;
             string[] lines =
-                textBox.Text.Replace(StringDecoder.Decode("Bg.."), "")
+                textBox.Text.Replace(Licensing.Decode("Bg.."), "")
                        .Split('\n');
             foreach (string line in lines) {
                 string[] columns = line.Split('\t');
                 for (int column = 0; column < Math.Min(columns.Length, 3); column++) {
-                    var width = (int)graphics.MeasureString(columns[column] + StringDecoder.Decode("YFpp"), font).Width;
+                    var width = (int)graphics.MeasureString(columns[column] + Licensing.Decode("YFpp"), font).Width;
                     tabStops[column] = Math.Max(width, tabStops[column]);
                 }
             }
@@ -326,7 +325,7 @@ internal class OptionsForm : Form {
     private void OnLicenseClick(object sender, EventArgs e) {
         Utils.ShowDialog(new FormatEditorForm());
         // Refreshed because the licence dialog can change LicenseText.
-        licenseButton.Text = StringDecoder.Decode("GQ..") + Settings.LicenseStatus;
+        licenseButton.Text = Licensing.Decode("GQ..") + Settings.LicenseStatus;
     }
     protected override void Dispose(bool disposing) {
         if (disposing && components != null)
@@ -403,27 +402,27 @@ internal class OptionsForm : Form {
         enabledCheckBox.AutoSize = true;
         enabledCheckBox.BackColor = Color.Transparent;
         enabledCheckBox.Location = new Point(100, 16);
-        enabledCheckBox.Name = StringDecoder.Decode("XmdaW2VePGFeXGQ7a HE.");
+        enabledCheckBox.Name = Licensing.Decode("XmdaW2VePGFeXGQ7a HE.");
         enabledCheckBox.Size = new Size(433, 17);
         enabledCheckBox.TabIndex = 16;
-        enabledCheckBox.Text = StringDecoder.Decode(
+        enabledCheckBox.Text = Licensing.Decode(
                                             "H z5nWlt lXhk,Z2 1rYlp nGUJnZ WJnXhlQWm1 cYScZGU9aZW5ebBlwYmVlGVppaV5aaxlwYV5nGXJo biBrX hlsb WhpaV5dGWJnGW 1hXhldXltuYGBeayc.");
         enabledCheckBox.UseVisualStyleBackColor = false;
         cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
         cancelButton.DialogResult = DialogResult.Cancel;
         cancelButton.Location = new Point(802, 442);
-        cancelButton.Name = StringDecoder.Decode("XFp nXF 5lO25tbWhn");
+        cancelButton.Name = Licensing.Decode("XFp nXF 5lO25tbWhn");
         cancelButton.Size = new Size(75, 23);
         cancelButton.TabIndex = 19;
-        cancelButton.Text = StringDecoder.Decode("Hzx a Z1 xeZQ..");
+        cancelButton.Text = Licensing.Decode("Hzx a Z1 xeZQ..");
         cancelButton.UseVisualStyleBackColor = true;
         cancelButton.Click += OnCancelClick;
         applyButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
         applyButton.Location = new Point(607, 442);
-        applyButton.Name = StringDecoder.Decode("aGQ7bm1 t aGc.");
+        applyButton.Name = Licensing.Decode("aGQ7bm1 t aGc.");
         applyButton.Size = new Size(75, 23);
         applyButton.TabIndex = 17;
-        applyButton.Text = StringDecoder.Decode("HzppaWVy");
+        applyButton.Text = Licensing.Decode("HzppaWVy");
         applyButton.UseVisualStyleBackColor = true;
         applyButton.Click += OnApplyClick;
         tabControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -434,7 +433,7 @@ internal class OptionsForm : Form {
         tabControl.Controls.Add(twoColumnTabPage);
         tabControl.Controls.Add(logTabPage);
         tabControl.Location = new Point(100, 41);
-        tabControl.Name = StringDecoder.Decode("Zlpi Z01a Wz xoZ21raGU.");
+        tabControl.Name = Licensing.Decode("Zlpi Z01a Wz xoZ21raGU.");
         tabControl.SelectedIndex = 0;
         tabControl.Size = new Size(777, 392);
         tabControl.TabIndex = 20;
@@ -448,88 +447,88 @@ internal class OptionsForm : Form {
         generalTabPage.Controls.Add(descriptionLabel);
         generalTabPage.Controls.Add(titleLabel);
         generalTabPage.Location = new Point(4, 22);
-        generalTabPage.Name = StringDecoder.Decode("Z lpiZ 01a W0laYF4.");
+        generalTabPage.Name = Licensing.Decode("Z lpiZ 01a W0laYF4.");
         generalTabPage.Padding = new Padding(3);
         generalTabPage.Size = new Size(769, 366);
         generalTabPage.TabIndex = 0;
-        generalTabPage.Text = StringDecoder.Decode("Pm dta2 JaZ x lCZ2ViZ14ZUFptXGE.");
+        generalTabPage.Text = Licensing.Decode("Pm dta2 JaZ x lCZ2ViZ14ZUFptXGE.");
         generalTabPage.UseVisualStyleBackColor = true;
         secondNoticeLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
         secondNoticeLabel.AutoSize = true;
         secondNoticeLabel.ForeColor = SystemColors.GrayText;
         secondNoticeLabel.Location = new Point(20, 150);
-        secondNoticeLabel.Name = StringDecoder.Decode("PGhdXj1 oZj 9u XGRu aVBaa2diZ2Ar");
+        secondNoticeLabel.Name = Licensing.Decode("PGhdXj1 oZj 9u XGRu aVBaa2diZ2Ar");
         secondNoticeLabel.Size = new Size(197, 13);
         secondNoticeLabel.TabIndex = 24;
-        secondNoticeLabel.Text = StringDecoder.Decode(
+        secondNoticeLabel.Text = Licensing.Decode(
                                             "Wmdd GW F abBlsbWh paV 5dGW5sYmdgGWJ tG V9 oaxltYWJs GWxebGxiaGcn");
         secondNoticeLabel.Visible = false;
         firstNoticeLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
         firstNoticeLabel.AutoSize = true;
         firstNoticeLabel.ForeColor = SystemColors.GrayText;
         firstNoticeLabel.Location = new Point(20, 133);
-        firstNoticeLabel.Name = StringDecoder.Decode("PGhd Xj 1oZj9 uXGRua VBaa2diZ2Aq");
+        firstNoticeLabel.Name = Licensing.Decode("PGhd Xj 1oZj9 uXGRua VBaa2diZ2Aq");
         firstNoticeLabel.Size = new Size(563, 13);
         firstNoticeLabel.TabIndex = 23;
-        firstNoticeLabel.Text = StringDecoder.Decode(
+        firstNoticeLabel.Text = Licensing.Decode(
                                             "R2h tXjMZPmdta2JaZ x lCZ2ViZ14 ZUFptXGEZYVps GV 1ebV 5cbV5dG VptG WVe W mxtGW 1w aBl laG dgGV1eZVpyb BlwYV5 nGWVoaGRiZ2 AZ bm kZ X 25 nXG1ia GcZYmdfaGtmWm1iaGcZb2JaGTxoXV5GaF1eZSU.");
         firstNoticeLabel.Visible = false;
         linkSeparatorLabel.AutoSize = true;
         linkSeparatorLabel.Location = new Point(241, 92);
-        linkSeparatorLabel.Name = StringDecoder.Decode("ZVpb XmUqKQ..");
+        linkSeparatorLabel.Name = Licensing.Decode("ZVpb XmUqKQ..");
         linkSeparatorLabel.Size = new Size(44, 13);
         linkSeparatorLabel.TabIndex = 22;
-        linkSeparatorLabel.Text = StringDecoder.Decode("Tmx eG Whuaw..");
+        linkSeparatorLabel.Text = Licensing.Decode("Tmx eG Whuaw..");
         contactLinkLabel.AutoSize = true;
         contactLinkLabel.BackColor = Color.Transparent;
         contactLinkLabel.LinkColor = Color.DodgerBlue;
         contactLinkLabel.Location = new Point(391, 92);
         contactLinkLabel.Margin = new Padding(0);
-        contactLinkLabel.Name = StringDecoder.Decode("ZWJnZ EVaW15lLA..");
+        contactLinkLabel.Name = Licensing.Decode("ZWJnZ EVaW15lLA..");
         contactLinkLabel.Size = new Size(108, 13);
         contactLinkLabel.TabIndex = 21;
         contactLinkLabel.TabStop = true;
-        contactLinkLabel.Text = StringDecoder.Decode("b G5p aWhr b TleZ21rYlpnJ1xoZg..");
+        contactLinkLabel.Text = Licensing.Decode("b G5p aWhr b TleZ21rYlpnJ1xoZg..");
         contactLinkLabel.LinkClicked += OnContactLinkClicked;
         linkJoinLabel.AutoSize = true;
         linkJoinLabel.Location = new Point(350, 92);
-        linkJoinLabel.Name = StringDecoder.Decode("Z VpbXmUy");
+        linkJoinLabel.Name = Licensing.Decode("Z VpbXmUy");
         linkJoinLabel.Size = new Size(43, 13);
         linkJoinLabel.TabIndex = 20;
-        linkJoinLabel.Text = StringDecoder.Decode("a GsZXmZ aYmU.");
+        linkJoinLabel.Text = Licensing.Decode("a GsZXmZ aYmU.");
         helpLinkLabel.AutoSize = true;
         helpLinkLabel.BackColor = Color.Transparent;
         helpLinkLabel.LinkColor = Color.DodgerBlue;
         helpLinkLabel.Location = new Point(284, 92);
         helpLinkLabel.Margin = new Padding(0);
-        helpLinkLabel.Name = StringDecoder.Decode("ZW JnZEVaW15l Kw..");
+        helpLinkLabel.Name = Licensing.Decode("ZW JnZEVaW15l Kw..");
         helpLinkLabel.Size = new Size(67, 13);
         helpLinkLabel.TabIndex = 19;
         helpLinkLabel.TabStop = true;
-        helpLinkLabel.Text = StringDecoder.Decode("PGhnbVpcbRlfaGtm");
+        helpLinkLabel.Text = Licensing.Decode("PGhnbVpcbRlfaGtm");
         helpLinkLabel.LinkClicked += OnHelpLinkClicked;
         linkPrefixLabel.AutoSize = true;
         linkPrefixLabel.Location = new Point(20, 92);
-        linkPrefixLabel.Name = StringDecoder.Decode("ZVp bXmUx");
+        linkPrefixLabel.Name = Licensing.Decode("ZVp bXmUx");
         linkPrefixLabel.Size = new Size(220, 13);
         linkPrefixLabel.TabIndex = 18;
-        linkPrefixLabel.Text = StringDecoder.Decode(
+        linkPrefixLabel.Text = Licensing.Decode(
                                             "SW toW2VeZmw4 GUxuYGBebG1ia GdsOBlJZV5 abF 4ZYF5tGWJnGW1oblxhGg..");
         descriptionLabel.AutoSize = true;
         descriptionLabel.Location = new Point(19, 56);
-        descriptionLabel.Name = StringDecoder.Decode("Z VpbXmUw");
+        descriptionLabel.Name = Licensing.Decode("Z VpbXmUw");
         descriptionLabel.Size = new Size(261, 13);
         descriptionLabel.TabIndex = 17;
-        descriptionLabel.Text = StringDecoder.Decode(
+        descriptionLabel.Text = Licensing.Decode(
                                             "Tmxe GW1hX hltWltsGV pbaG9eGW1 oGVxo Z19 iYG5 rXhk,Z2 1rYlpnGUJnZWJn XhlQWm1cYSc.");
         titleLabel.AutoSize = true;
-        titleLabel.Font = new Font(StringDecoder.Decode("RmJca2hs aF9tGU xaZ 2w ZTF5rYl8."), 14F,
+        titleLabel.Font = new Font(Licensing.Decode("RmJca2hs aF9tGU xaZ 2w ZTF5rYl8."), 14F,
                              FontStyle.Regular, GraphicsUnit.Point, 0);
         titleLabel.Location = new Point(17, 14);
-        titleLabel.Name = StringDecoder.Decode("Z VpbXmUq");
+        titleLabel.Name = Licensing.Decode("Z VpbXmUq");
         titleLabel.Size = new Size(177, 24);
         titleLabel.TabIndex = 0;
-        titleLabel.Text = StringDecoder.Decode("P m dta2JaZxlCZ2ViZ14 Z UFptXGE.");
+        titleLabel.Text = Licensing.Decode("P m dta2JaZxlCZ2ViZ14 Z UFptXGE.");
         settingsTabPage.Controls.Add(lastOptionCheckBox);
         settingsTabPage.Controls.Add(countUnitsLabel);
         settingsTabPage.Controls.Add(countUpDown);
@@ -539,66 +538,66 @@ internal class OptionsForm : Form {
         settingsTabPage.Controls.Add(limitTextBox);
         settingsTabPage.Controls.Add(limitLabel);
         settingsTabPage.Location = new Point(4, 22);
-        settingsTabPage.Name = StringDecoder.Decode("bF 5tb W Jn YGxNWls.");
+        settingsTabPage.Name = Licensing.Decode("bF 5tb W Jn YGxNWls.");
         settingsTabPage.Padding = new Padding(3);
         settingsTabPage.Size = new Size(769, 366);
         settingsTabPage.TabIndex = 5;
-        settingsTabPage.Text = StringDecoder.Decode("TF5tb WJnYGw.");
+        settingsTabPage.Text = Licensing.Decode("TF5tb WJnYGw.");
         settingsTabPage.UseVisualStyleBackColor = true;
         lastOptionCheckBox.AutoSize = true;
         lastOptionCheckBox.Location = new Point(19, 102);
-        lastOptionCheckBox.Name = StringDecoder.Decode("YWhv XmtJaGlua Ww8YV5 cZD tocQ..");
+        lastOptionCheckBox.Name = Licensing.Decode("YWhv XmtJaGlua Ww8YV5 cZD tocQ..");
         lastOptionCheckBox.Size = new Size(464, 17);
         lastOptionCheckBox.TabIndex = 9;
-        lastOptionCheckBox.Text = StringDecoder.Decode(
+        lastOptionCheckBox.Text = Licensing.Decode(
                                             "TGFocB lfbmVlJm9aZW5eGWloaW5pbBlwYV5nG WFob15rYmdgGW hnGVo Zb1plb l4ZIVxlY lxkYmdgGVo Z b1plbl4Z Wm VwWnJ sGW xha HB sGW1hXhlpaGluaSI.");
         lastOptionCheckBox.UseVisualStyleBackColor = true;
         countUnitsLabel.AutoSize = true;
         countUnitsLabel.Location = new Point(304, 77);
-        countUnitsLabel.Name = StringDecoder.Decode("ZVpbXmUrMA..");
+        countUnitsLabel.Name = Licensing.Decode("ZVpbXmUrMA..");
         countUnitsLabel.Size = new Size(80, 13);
         countUnitsLabel.TabIndex = 8;
-        countUnitsLabel.Text = StringDecoder.Decode("X V5cYmZa ZRlpZ V pcXmwn");
+        countUnitsLabel.Text = Licensing.Decode("X V5cYmZa ZRlpZ V pcXmwn");
         countUpDown.Location = new Point(250, 75);
         countUpDown.Maximum = 30;
-        countUpDown.Name = StringDecoder.Decode("ZW JmYm09XlxiZlp l bE5pPWhwZw..");
+        countUpDown.Name = Licensing.Decode("ZW JmYm09XlxiZlp l bE5pPWhwZw..");
         countUpDown.Size = new Size(51, 20);
         countUpDown.TabIndex = 7;
         countUpDown.Value = 4;
         countCheckBox.AutoSize = true;
         countCheckBox.Location = new Point(19, 76);
         countCheckBox.Margin = new Padding(0, 3, 0, 3);
-        countCheckBox.Name = StringDecoder.Decode("Z WJmYm09XlxiZl plbDxhXl xkO2hx");
+        countCheckBox.Name = Licensing.Decode("Z WJmYm09XlxiZl plbDxhXl xkO2hx");
         countCheckBox.Size = new Size(229, 17);
         countCheckBox.TabIndex = 4;
-        countCheckBox.Text = StringDecoder.Decode(
+        countCheckBox.Text = Licensing.Decode(
                                             "S2hu Z10ZX 2VoWm1sGVpnXRlda G 5 bZV5sGW1oGVoZZl pxYmZ uZhloXzM.");
         countCheckBox.UseVisualStyleBackColor = true;
         firstOptionCheckBox.AutoSize = true;
         firstOptionCheckBox.Location = new Point(19, 50);
-        firstOptionCheckBox.Name = StringDecoder.Decode("a1p wSWhiZ21ea2w8Y V5cZDt ocQ..");
+        firstOptionCheckBox.Name = Licensing.Decode("a1p wSWhiZ21ea2w8Y V5cZDt ocQ..");
         firstOptionCheckBox.Size = new Size(628, 17);
         firstOptionCheckBox.TabIndex = 3;
-        firstOptionCheckBox.Text = StringDecoder.Decode(
+        firstOptionCheckBox.Text = Licensing.Decode(
                                             "Qm cZPC QkJR ldY mxpZ VpyGWtacBlpa GJnbV5r GW9aZW5ebBl wYV 5nGW1 hXmteIGwZZ2gZ W 15tbV 5rGVplbV5r Z1ptYm9e G SFn bmV lGWloYmdtXmts GVprXhlaZXBacm wZX WJsaWVacl5dJRlrXmB aa11 lXmxsGWhfGW1hYmwZbF5tbWJnYCI.");
         firstOptionCheckBox.UseVisualStyleBackColor = true;
         limitUnitsLabel.AutoSize = true;
         limitUnitsLabel.Location = new Point(210, 21);
-        limitUnitsLabel.Name = StringDecoder.Decode("ZVpbXm UrLQ..");
+        limitUnitsLabel.Name = Licensing.Decode("ZVpbXm UrLQ..");
         limitUnitsLabel.Size = new Size(113, 13);
         limitUnitsLabel.TabIndex = 2;
-        limitUnitsLabel.Text = StringDecoder.Decode("XGFaa1pc bV5rb BkhX V5fWm5lb RkrKSI.");
+        limitUnitsLabel.Text = Licensing.Decode("XGFaa1pc bV5rb BkhX V5fWm5lb RkrKSI.");
         limitTextBox.Location = new Point(150, 18);
-        limitTextBox.Name = StringDecoder.Decode("cGJdbWFNXnFtO2hx");
+        limitTextBox.Name = Licensing.Decode("cGJdbWFNXnFtO2hx");
         limitTextBox.Size = new Size(58, 20);
         limitTextBox.TabIndex = 1;
         limitTextBox.TextAlign = HorizontalAlignment.Right;
         limitLabel.AutoSize = true;
         limitLabel.Location = new Point(15, 21);
-        limitLabel.Name = StringDecoder.Decode("ZVpb XmUr LA..");
+        limitLabel.Name = Licensing.Decode("ZVpb XmUr LA..");
         limitLabel.Size = new Size(132, 13);
         limitLabel.TabIndex = 0;
-        limitLabel.Text = StringDecoder.Decode("Rlpx YmZ uZ hl wYl 1 tYRloXxla GW9aZW5eMw..");
+        limitLabel.Text = Licensing.Decode("Rlpx YmZ uZ hl wYl 1 tYRloXxla GW9aZW5eMw..");
         variableColumnTabPage.Controls.Add(variableColumnNoteLabel);
         variableColumnTabPage.Controls.Add(variableColumnExampleLabel);
         variableColumnTabPage.Controls.Add(variableColumnHintLabel);
@@ -608,47 +607,47 @@ internal class OptionsForm : Form {
         variableColumnTabPage.Controls.Add(variableColumnDescriptionLabel);
         variableColumnTabPage.Controls.Add(variableColumnIntroLabel);
         variableColumnTabPage.Location = new Point(4, 22);
-        variableColumnTabPage.Name = StringDecoder.Decode("aFtjXlxt TVp bSVp gXg..");
+        variableColumnTabPage.Name = Licensing.Decode("aFtjXlxt TVp bSVp gXg..");
         variableColumnTabPage.Padding = new Padding(3);
         variableColumnTabPage.Size = new Size(769, 366);
         variableColumnTabPage.TabIndex = 1;
-        variableColumnTabPage.Text = StringDecoder.Decode("SFtjXlxtGV1ibGllWnI.");
+        variableColumnTabPage.Text = Licensing.Decode("SFtjXlxtGV1ibGllWnI.");
         variableColumnTabPage.UseVisualStyleBackColor = true;
         variableColumnNoteLabel.AutoSize = true;
         variableColumnNoteLabel.Location = new Point(47, 73);
-        variableColumnNoteLabel.Name = StringDecoder.Decode("ZV pbXmUrLg..");
+        variableColumnNoteLabel.Name = Licensing.Decode("ZV pbXmUrLg..");
         variableColumnNoteLabel.Size = new Size(561, 13);
         variableColumnNoteLabel.TabIndex = 8;
-        variableColumnNoteLabel.Text = StringDecoder.Decode(
+        variableColumnNoteLabel.Text = Licensing.Decode(
                                             "UmhuGVxaZxll YmZibRltY V4ZZ25 mW1 5r G WhfG V1eXGJm WmUZaWVaXF5sGWJ nGV9 laFpt bBlaZ1 0ZXW huW2Ve bDM ZdGZeZ lteay UnK192GXBiZ WUZZWJmYm0Z bWF e GV1ib G llWnIZbWgZKxldXlxiZlplGWllWlxebCc.");
         variableColumnExampleLabel.AutoSize = true;
         variableColumnExampleLabel.Location = new Point(22, 57);
-        variableColumnExampleLabel.Name = StringDecoder.Decode("ZV p bXmUrKw..");
+        variableColumnExampleLabel.Name = Licensing.Decode("ZV p bXmUrKw..");
         variableColumnExampleLabel.Size = new Size(595, 13);
         variableColumnExampleLabel.TabIndex = 7;
-        variableColumnExampleLabel.Text = StringDecoder.Decode(
+        variableColumnExampleLabel.Text = Licensing.Decode(
                                             "QW JnbTMZUmhu GVxaZxl ubF4ZT0 wZ XV5 bbmAZ X 2hrZ l ptGWxpXlx iX2J ea2wZYV5rXiUZXmA nGXRmXm Z b X m slXXYZbWgZXW Js aW VachliZxldXlx i ZlplJ Rli YGdoa2JnYBltYV4ZXV5 bbmBgXmsgbBlBXnEZbF5tbWJnYCc.");
         variableColumnHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         variableColumnHintLabel.AutoSize = true;
         variableColumnHintLabel.Location = new Point(614, 100);
-        variableColumnHintLabel.Name = StringDecoder.Decode("ZVpbXmUrK g..");
+        variableColumnHintLabel.Name = Licensing.Decode("ZVpbXmUrK g..");
         variableColumnHintLabel.Size = new Size(149, 13);
         variableColumnHintLabel.TabIndex = 6;
-        variableColumnHintLabel.Text = StringDecoder.Decode(
+        variableColumnHintLabel.Text = Licensing.Decode(
                                             "H Bk8aGZ mX mdtGWViZ1 5 s GWVoaGQZZ WJkXh ltYWJsJw..");
         variableColumnDetailLabel.AutoSize = true;
         variableColumnDetailLabel.Location = new Point(22, 41);
-        variableColumnDetailLabel.Name = StringDecoder.Decode("ZV pb XmUqMQ..");
+        variableColumnDetailLabel.Name = Licensing.Decode("ZV pb XmUqMQ..");
         variableColumnDetailLabel.Size = new Size(572, 13);
         variableColumnDetailLabel.TabIndex = 4;
-        variableColumnDetailLabel.Text = StringDecoder.Decode(
+        variableColumnDetailLabel.Text = Licensing.Decode(
                                             "QWJnbT MZTmxeGW1hXhlPTBlQW m1 cYRlwYmdd aHAZbW gZX2J nXRlo bm0Z bWFeG W 1 yaV4ZJhlwYVptGXJo b hltYWJ nZBlib BlaG Us ,PE0lGW 1hXhldXltuYGB eaxlmYmBhbR ltYWJnZBlibBlaGW1aYEs,PE0n");
         variableColumnTextBox.AcceptsReturn = true;
         variableColumnTextBox.AcceptsTab = true;
         variableColumnTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         variableColumnTextBox.Location = new Point(10, 120);
         variableColumnTextBox.Multiline = true;
-        variableColumnTextBox.Name = StringDecoder.Decode("X2hrZ lptbE 1e cW07aHE.");
+        variableColumnTextBox.Name = Licensing.Decode("X2hrZ lptbE 1e cW07aHE.");
         variableColumnTextBox.ScrollBars = ScrollBars.Both;
         variableColumnTextBox.Size = new Size(753, 239);
         variableColumnTextBox.TabIndex = 3;
@@ -656,24 +655,24 @@ internal class OptionsForm : Form {
         variableColumnTextBox.TextChanged += OnVariableColumnTextChanged;
         variableColumnFormatLabel.AutoSize = true;
         variableColumnFormatLabel.Location = new Point(7, 100);
-        variableColumnFormatLabel.Name = StringDecoder.Decode("ZVpbXmUqMA..");
+        variableColumnFormatLabel.Name = Licensing.Decode("ZVpbXmUqMA..");
         variableColumnFormatLabel.Size = new Size(446, 13);
         variableColumnFormatLabel.TabIndex = 2;
-        variableColumnFormatLabel.Text = StringDecoder.Decode(
+        variableColumnFormatLabel.Text = Licensing.Decode(
                                             "Pn F aZmllX jM ZPEl o Ymd t GTVtW ls3GVV0 dHE lX XY lGXRyJV12 VXY ZbGFocGwZP EloYmdt GWJ nb G1 aZ1xebB labBl0Kisl GSwtdhkhWmVwWnJsGWJnGV1eXGJmWmUi");
         variableColumnDescriptionLabel.AutoSize = true;
         variableColumnDescriptionLabel.Location = new Point(7, 25);
-        variableColumnDescriptionLabel.Name = StringDecoder.Decode("Z Vp bXmUqLw..");
+        variableColumnDescriptionLabel.Name = Licensing.Decode("Z Vp bXmUqLw..");
         variableColumnDescriptionLabel.Size = new Size(735, 13);
         variableColumnDescriptionLabel.TabIndex = 1;
-        variableColumnDescriptionLabel.Text = StringDecoder.Decode(
+        variableColumnDescriptionLabel.Text = Licensing.Decode(
                                             "bmxiZ 2 AZdGZeZltea3Y ZbWgZXWJsaWVac hlaGWZeZ lteaxlvWm tiWltlXhlvWmV uXiUZWmd dGSFo aW 1ia GdaZWVyI hlaZxlaZ W1 ea2d abW JvXhlf aGtmWm0ZX2hr GWl oaW 5pbCcZGVJobhlcWmcZa15 fX msZbWgZbWF eGW hbY 15cbRl i bWxeZ V8ZbmxiZ2AZWmcZbmddXmtsXGhrXic.");
         variableColumnIntroLabel.AutoSize = true;
         variableColumnIntroLabel.Location = new Point(6, 9);
-        variableColumnIntroLabel.Name = StringDecoder.Decode("ZV pbXmUu");
+        variableColumnIntroLabel.Name = Licensing.Decode("ZV pbXmUu");
         variableColumnIntroLabel.Size = new Size(740, 13);
         variableColumnIntroLabel.TabIndex = 0;
-        variableColumnIntroLabel.Text = StringDecoder.Decode(
+        variableColumnIntroLabel.Text = Licensing.Decode(
                                             "TWgZXWJsaW VachlvWmVuX mwZX2 hrGWJn bG1aZ1x ebBloXxla GW1yaV4 lGV 1eX2JnXhla GV1 i bGllWn I Za25lXhl bXmVo cC cZG U5sXhltcGgZaGsZbWFr Xl4ZbVp b Jmxe aVprWm1 eX RlcaGVuZmd sMxl tYV4ZbX J pXhkh Ym dcZW5d YmdgGVp nchlnWmZebGlaXF4iJRlaGV9oa2ZabQ..");
         threeColumnTabPage.Controls.Add(threeColumnHintLabel);
         threeColumnTabPage.Controls.Add(threeColumnFormatLabel);
@@ -681,50 +680,50 @@ internal class OptionsForm : Form {
         threeColumnTabPage.Controls.Add(threeColumnTextBox);
         threeColumnTabPage.Controls.Add(threeColumnIntroLabel);
         threeColumnTabPage.Location = new Point(4, 22);
-        threeColumnTabPage.Name = StringDecoder.Decode("W lxcXmxsaGt NW ltJWmBe");
+        threeColumnTabPage.Name = Licensing.Decode("W lxcXmxsaGt NW ltJWmBe");
         threeColumnTabPage.Padding = new Padding(3);
         threeColumnTabPage.Size = new Size(769, 366);
         threeColumnTabPage.TabIndex = 2;
-        threeColumnTabPage.Text = StringDecoder.Decode("Ol xcXm xs a GsZZl5tYWhdbA..");
+        threeColumnTabPage.Text = Licensing.Decode("Ol xcXm xs a GsZZl5tYWhdbA..");
         threeColumnTabPage.UseVisualStyleBackColor = true;
         threeColumnHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         threeColumnHintLabel.AutoSize = true;
         threeColumnHintLabel.Location = new Point(614, 49);
-        threeColumnHintLabel.Name = StringDecoder.Decode("ZVpbXmUq Mg..");
+        threeColumnHintLabel.Name = Licensing.Decode("ZVpbXmUq Mg..");
         threeColumnHintLabel.Size = new Size(149, 13);
         threeColumnHintLabel.TabIndex = 5;
-        threeColumnHintLabel.Text = StringDecoder.Decode(
+        threeColumnHintLabel.Text = Licensing.Decode(
                                             "HB k8 aGZm X mdtGWViZ15 s GWVoaG QZZ WJkX hltYWJsJw..");
         threeColumnFormatLabel.AutoSize = true;
         threeColumnFormatLabel.Location = new Point(7, 49);
-        threeColumnFormatLabel.Name = StringDecoder.Decode("ZVpbX mUqLg..");
+        threeColumnFormatLabel.Name = Licensing.Decode("ZVpbX mUqLg..");
         threeColumnFormatLabel.Size = new Size(222, 13);
         threeColumnFormatLabel.TabIndex = 4;
-        threeColumnFormatLabel.Text = StringDecoder.Decode(
+        threeColumnFormatLabel.Text = Licensing.Decode(
                                             "PnFaZmllX jMZPEteXG0ZNW1aW zcZUGJd bWEZNW1aW zcZdGt i Y GFtJmVeX212");
         threeColumnDescriptionLabel.AutoSize = true;
         threeColumnDescriptionLabel.Location = new Point(7, 25);
-        threeColumnDescriptionLabel.Name = StringDecoder.Decode("Z Vpb XmUqLQ..");
+        threeColumnDescriptionLabel.Name = Licensing.Decode("Z Vpb XmUqLQ..");
         threeColumnDescriptionLabel.Size = new Size(536, 13);
         threeColumnDescriptionLabel.TabIndex = 3;
-        threeColumnDescriptionLabel.Text = StringDecoder.Decode(
+        threeColumnDescriptionLabel.Text = Licensing.Decode(
                                             "IWJn XGVu XWJnYBla Z 3IZZ1 pmXmxpWlxeIiUZ bWFeGVpcXF 5sbGhrGWdaZl4lGVpnXRlaZxlIW 2NeX G0 ZPWJs aWVa chl e c WlrXmxs YmhnGSFsX l 4ZbWFeGRtI W2N eXG0ZXWJsaWVachsZbVpbIic.");
         threeColumnTextBox.AcceptsReturn = true;
         threeColumnTextBox.AcceptsTab = true;
         threeColumnTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         threeColumnTextBox.Location = new Point(10, 67);
         threeColumnTextBox.Multiline = true;
-        threeColumnTextBox.Name = StringDecoder.Decode("Wl xcXm xsaG tN X nFtO2hx");
+        threeColumnTextBox.Name = Licensing.Decode("Wl xcXm xsaG tN X nFtO2hx");
         threeColumnTextBox.ScrollBars = ScrollBars.Vertical;
         threeColumnTextBox.Size = new Size(753, 292);
         threeColumnTextBox.TabIndex = 2;
         threeColumnTextBox.TextChanged += OnThreeColumnTextChanged;
         threeColumnIntroLabel.AutoSize = true;
         threeColumnIntroLabel.Location = new Point(6, 9);
-        threeColumnIntroLabel.Name = StringDecoder.Decode("ZVpbXmUv");
+        threeColumnIntroLabel.Name = Licensing.Decode("ZVpbXmUv");
         threeColumnIntroLabel.Size = new Size(708, 13);
         threeColumnIntroLabel.TabIndex = 1;
-        threeColumnIntroLabel.Text = StringDecoder.Decode(
+        threeColumnIntroLabel.Text = Licensing.Decode(
                                             "TWgZXWJsa W Vach laGW9aZW 5eGV9oaxlaZxlaXFxe bGxoaxlmXm1haF0ZXFp lZ SUZZW JkXhloW 2MnZ1pmXiEiGW hrGWkmN2o hIiUZbF 5t GW 5pGVoZa25lXhlbX mVocCcZGU5sX h ltYWteXhltWlsmbF5pWmta bV 5dG VxoZW5m Z2wzGW1hXhl tcmleGWhfGW1hXhloW2NeXG0.");
         twoColumnTabPage.Controls.Add(twoColumnHintLabel);
         twoColumnTabPage.Controls.Add(twoColumnTextBox);
@@ -732,67 +731,67 @@ internal class OptionsForm : Form {
         twoColumnTabPage.Controls.Add(twoColumnDescriptionLabel);
         twoColumnTabPage.Controls.Add(twoColumnIntroLabel);
         twoColumnTabPage.Location = new Point(4, 22);
-        twoColumnTabPage.Name = StringDecoder.Decode("aWteaWt oXF 5sbGhrT VpbSVpgXg..");
+        twoColumnTabPage.Name = Licensing.Decode("aWteaWt oXF 5sbGhrT VpbSVpgXg..");
         twoColumnTabPage.Padding = new Padding(3);
         twoColumnTabPage.Size = new Size(769, 366);
         twoColumnTabPage.TabIndex = 4;
-        twoColumnTabPage.Text = StringDecoder.Decode("PCg8 JCQZSW t ea Wto XF5sbGhr");
+        twoColumnTabPage.Text = Licensing.Decode("PCg8 JCQZSW t ea Wto XF5sbGhr");
         twoColumnTabPage.UseVisualStyleBackColor = true;
         twoColumnHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
         twoColumnHintLabel.AutoSize = true;
         twoColumnHintLabel.Location = new Point(614, 49);
-        twoColumnHintLabel.Name = StringDecoder.Decode("Z VpbXm UrKQ..");
+        twoColumnHintLabel.Name = Licensing.Decode("Z VpbXm UrKQ..");
         twoColumnHintLabel.Size = new Size(149, 13);
         twoColumnHintLabel.TabIndex = 6;
-        twoColumnHintLabel.Text = StringDecoder.Decode(
+        twoColumnHintLabel.Text = Licensing.Decode(
                                             "HBk8a GZmX mdt GWViZ 15sGWVoaGQZZW JkXhltYWJsJw..");
         twoColumnTextBox.AcceptsReturn = true;
         twoColumnTextBox.AcceptsTab = true;
         twoColumnTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         twoColumnTextBox.Location = new Point(10, 67);
         twoColumnTextBox.Multiline = true;
-        twoColumnTextBox.Name = StringDecoder.Decode("aWt eaWtoXF5sbGhrTV 5 xb TtocQ..");
+        twoColumnTextBox.Name = Licensing.Decode("aWt eaWtoXF5sbGhrTV 5 xb TtocQ..");
         twoColumnTextBox.ScrollBars = ScrollBars.Vertical;
         twoColumnTextBox.Size = new Size(753, 293);
         twoColumnTextBox.TabIndex = 3;
         twoColumnTextBox.TextChanged += OnTwoColumnTextChanged;
         twoColumnFormatLabel.AutoSize = true;
         twoColumnFormatLabel.Location = new Point(7, 49);
-        twoColumnFormatLabel.Name = StringDecoder.Decode("ZV pbX m UqLA..");
+        twoColumnFormatLabel.Name = Licensing.Decode("ZV pbX m UqLA..");
         twoColumnFormatLabel.Size = new Size(194, 13);
         twoColumnFormatLabel.TabIndex = 2;
-        twoColumnFormatLabel.Text = StringDecoder.Decode(
+        twoColumnFormatLabel.Text = Licensing.Decode(
                                             "NWxo bmtc XhltX nFt N x k1b V p bN xk1a15pZV pcXm ZeZ20ZbV5xbTc.");
         twoColumnDescriptionLabel.AutoSize = true;
         twoColumnDescriptionLabel.Location = new Point(7, 25);
-        twoColumnDescriptionLabel.Name = StringDecoder.Decode("ZV p bXmU qKw..");
+        twoColumnDescriptionLabel.Name = Licensing.Decode("ZV p bXmU qKw..");
         twoColumnDescriptionLabel.Size = new Size(544, 13);
         twoColumnDescriptionLabel.TabIndex = 1;
-        twoColumnDescriptionLabel.Text = StringDecoder.Decode(
+        twoColumnDescriptionLabel.Text = Licensing.Decode(
                                             "Tmxe GW 1waBlt W lsZbF5pWmtabV5dGV xoZW5mZ2w lGW1hXhllXl9tJ mFa Z10ZbGJd Xh lgXm 1s GWteaWVaXF5dGVtyGW1hX h lrYmBhbSZh Wm d dGWxiXV4ZcGFeZxlpWmtsYmdgGTwoPCQkGVxoXV4n");
         twoColumnIntroLabel.AutoSize = true;
         twoColumnIntroLabel.Location = new Point(6, 9);
-        twoColumnIntroLabel.Name = StringDecoder.Decode("ZVpbXmUqKg..");
+        twoColumnIntroLabel.Name = Licensing.Decode("ZVpbXmUqKg..");
         twoColumnIntroLabel.Size = new Size(628, 13);
         twoColumnIntroLabel.TabIndex = 0;
-        twoColumnIntroLabel.Text = StringDecoder.Decode(
+        twoColumnIntroLabel.Text = Licensing.Decode(
                                             "Ql8Zc mh ua xk 8KDwkJBlcaF 1eGW5sXm wZHF1eX2JnXm wZ b WFabRlc aG dfbmxe G W1h Xhk,Z2 1r YlpnG UJnZW JnXhlQ Wm1 cYRlpWmts XmslGXJob hl cWmcZbF 5 tGW5 pG W xobmtcX h lca F 1eGWteaWVaXF5mXmdtGWtuZV5sGWFea14n");
         logTabPage.Controls.Add(logTextBox);
         logTabPage.Location = new Point(4, 22);
-        logTabPage.Name = StringDecoder.Decode("ZWhgTVpbSVpgXg..");
+        logTabPage.Name = Licensing.Decode("ZWhgTVpbSVpgXg..");
         logTabPage.Padding = new Padding(3);
         logTabPage.Size = new Size(769, 366);
         logTabPage.TabIndex = 3;
-        logTabPage.Text = StringDecoder.Decode("PV5bbmAZZWhg");
+        logTabPage.Text = Licensing.Decode("PV5bbmAZZWhg");
         logTabPage.UseVisualStyleBackColor = true;
         logTextBox.BorderStyle = BorderStyle.None;
         logTextBox.Dock = DockStyle.Fill;
-        logTextBox.Font = new Font(StringDecoder.Decode("PGhnb GhlWmw."), 8.25F, FontStyle.Regular,
+        logTextBox.Font = new Font(Licensing.Decode("PGhnb GhlWmw."), 8.25F, FontStyle.Regular,
                               GraphicsUnit.Point, 0);
         logTextBox.Location = new Point(3, 3);
         logTextBox.Margin = new Padding(0);
         logTextBox.Multiline = true;
-        logTextBox.Name = StringDecoder.Decode("ZWhg TV5xbTtocQ..");
+        logTextBox.Name = Licensing.Decode("ZWhg TV5xbTtocQ..");
         logTextBox.ScrollBars = ScrollBars.Both;
         logTextBox.Size = new Size(763, 360);
         logTextBox.TabIndex = 0;
@@ -802,11 +801,11 @@ internal class OptionsForm : Form {
         websiteLinkLabel.BackColor = Color.Transparent;
         websiteLinkLabel.LinkColor = Color.DodgerBlue;
         websiteLinkLabel.Location = new Point(11, 447);
-        websiteLinkLabel.Name = StringDecoder.Decode("Xmdta2JaZ2 ViZ2RF W lteZQ..");
+        websiteLinkLabel.Name = Licensing.Decode("Xmdta2JaZ2 ViZ2RF W lteZQ..");
         websiteLinkLabel.Size = new Size(62, 13);
         websiteLinkLabel.TabIndex = 21;
         websiteLinkLabel.TabStop = true;
-        websiteLinkLabel.Text = StringDecoder.Decode("Xmd ta2JaZydcaGY.");
+        websiteLinkLabel.Text = Licensing.Decode("Xmd ta2JaZydcaGY.");
         websiteLinkLabel.LinkClicked += OnWebsiteLinkClicked;
         scriptButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
         scriptButton.AutoSize = true;
@@ -817,18 +816,18 @@ internal class OptionsForm : Form {
         scriptButton.Image = Properties.Resources.script;
         scriptButton.ImageAlign = ContentAlignment.MiddleLeft;
         scriptButton.Location = new Point(100, 440);
-        scriptButton.Name = StringDecoder.Decode("Wltobm07bm1taGc.");
+        scriptButton.Name = Licensing.Decode("Wltobm07bm1taGc.");
         scriptButton.Padding = new Padding(2);
         scriptButton.Size = new Size(79, 27);
         scriptButton.TabIndex = 22;
-        scriptButton.Text = StringDecoder.Decode("Oh9baG 5tJycn");
+        scriptButton.Text = Licensing.Decode("Oh9baG 5tJycn");
         scriptButton.TextAlign = ContentAlignment.MiddleRight;
         scriptButton.UseVisualStyleBackColor = false;
         scriptButton.Click += OnScriptClick;
         logoPictureBox.BackColor = Color.Transparent;
-        logoPictureBox.Image = ((Image)(resources.GetObject(StringDecoder.Decode("aWJ cbW5rXjtocSonQmZaYF4."))));
+        logoPictureBox.Image = ((Image)(resources.GetObject(Licensing.Decode("aWJ cbW5rXjtocSonQmZaYF4."))));
         logoPictureBox.Location = new Point(16, 17);
-        logoPictureBox.Name = StringDecoder.Decode("aWJcb W5rX jtocSo.");
+        logoPictureBox.Name = Licensing.Decode("aWJcb W5rX jtocSo.");
         logoPictureBox.Size = new Size(59, 50);
         logoPictureBox.TabIndex = 23;
         logoPictureBox.TabStop = false;
@@ -842,11 +841,11 @@ internal class OptionsForm : Form {
         licenseButton.Image = Properties.Resources.key;
         licenseButton.ImageAlign = ContentAlignment.MiddleLeft;
         licenseButton.Location = new Point(190, 440);
-        licenseButton.Name = StringDecoder.Decode("Z WJ cX mdsXjtub W1oZw..");
+        licenseButton.Name = Licensing.Decode("Z WJ cX mdsXjtub W1oZw..");
         licenseButton.Padding = new Padding(2);
         licenseButton.Size = new Size(222, 27);
         licenseButton.TabIndex = 24;
-        licenseButton.Text = StringDecoder.Decode(
+        licenseButton.Text = Licensing.Decode(
                                             "GU1 rYlplGWViXF5n bF4ZI Vx lYl xk GW1oGV5 nbV5rGWVi XF5nbF4ZZF5yIg..");
         licenseButton.TextAlign = ContentAlignment.MiddleLeft;
         licenseButton.TextImageRelation = TextImageRelation.ImageBeforeText;
@@ -855,10 +854,10 @@ internal class OptionsForm : Form {
         licenseButton.Click += OnLicenseClick;
         okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
         okButton.Location = new Point(688, 442);
-        okButton.Name = StringDecoder.Decode("W mlpZXI6Z 108 ZWhs XjtubW1oZw..");
+        okButton.Name = Licensing.Decode("W mlpZXI6Z 108 ZWhs XjtubW1oZw..");
         okButton.Size = new Size(108, 23);
         okButton.TabIndex = 18;
-        okButton.Text = StringDecoder.Decode("OmlpZXIZWmddGTxlH 2hsXg..");
+        okButton.Text = Licensing.Decode("OmlpZXIZWmddGTxlH 2hsXg..");
         okButton.UseVisualStyleBackColor = true;
         okButton.Click += OnOkClick;
         AcceptButton = applyButton;
@@ -877,12 +876,12 @@ internal class OptionsForm : Form {
         Controls.Add(cancelButton);
         Controls.Add(enabledCheckBox);
         Icon =
-            ((Icon)(resources.GetObject(StringDecoder.Decode("HW1hY mwnQlxo Zw.."))));
+            ((Icon)(resources.GetObject(Licensing.Decode("HW1hY mwnQlxo Zw.."))));
         MinimumSize = new Size(905, 450);
-        Name = StringDecoder.Decode("PGhn X 2JgP2 hrZg..");
+        Name = Licensing.Decode("PGhn X 2JgP2 hrZg..");
         ShowInTaskbar = false;
         StartPosition = FormStartPosition.CenterParent;
-        Text = StringDecoder.Decode("Pmdta 2JaZxlCZ2ViZ14ZU FptXGE.");
+        Text = Licensing.Decode("Pmdta 2JaZxlCZ2ViZ14ZU FptXGE.");
         FormClosed += OnFormClosed;
         Paint += OnFormPaint;
         tabControl.ResumeLayout(false);

@@ -25,7 +25,7 @@ namespace IxreLix
     /// </summary>
     class LineScanner
     {
-        private static Regex omit_regexp = new Regex(Evaluator.decode("GW JdXmdtYl 9i XmsZ dRlca Wl e Z25mXmtab WhrGX UZ XGlpYGV o W 1plb1prYlpbZV4ZdRl caWllaF xaZ W9a a 2Ja W2VeGXUZXGlpaVpr WmZebV 5rGX UZXG lpZ l5 mW15rX 2JeZV0Zd RlcaWlsbVptYlx mXmZbXmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
+        private static Regex omit_regexp = new Regex(Licensing.Decode("GW JdXmdtYl 9i XmsZ dRlca Wl e Z25mXmtab WhrGX UZ XGlpYGV o W 1plb1prYlpbZV4ZdRl caWllaF xaZ W9a a 2Ja W2VeGXUZXGlpaVpr WmZebV 5rGX UZXG lpZ l5 mW15rX 2JeZV0Zd RlcaWlsbVptYlx mXmZbXmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
 
         private List<Token> tokens = new List<Token>();
 
@@ -53,9 +53,9 @@ namespace IxreLix
 
                 // For this content type, two specific token texts get a fixed classification
                 // whatever the classifier reported.
-                if(contentType == Evaluator.decode("O 1psYlw."))
-                    if(t.token == Evaluator.decode("Rl4.") || t.token == Evaluator.decode("RnI."))
-                        t.classification = Evaluator.decode("Yl1eZ21iX 2Jeaw..");
+                if(contentType == Licensing.Decode("O 1psYlw."))
+                    if(t.token == Licensing.Decode("Rl4.") || t.token == Licensing.Decode("RnI."))
+                        t.classification = Licensing.Decode("Yl1eZ21iX 2Jeaw..");
 
                 tokens.Add(t);
 
@@ -96,8 +96,8 @@ namespace IxreLix
                             // Gap text of a few fixed spellings, or starting with the given
                             // prefix, gets the operator-style class; any other gap text gets an
                             // empty class.
-                            if(t1 == Evaluator.decode("Jw..") || t1 == Evaluator.decode("Jjc.") || t1 == Evaluator.decode("VA..") || t1 == Evaluator.decode("Vg..") || t1.StartsWith(Evaluator.decode("ISI.")))
-                                u.classification = Evaluator.decode("a Glea1p taGs.");
+                            if(t1 == Licensing.Decode("Jw..") || t1 == Licensing.Decode("Jjc.") || t1 == Licensing.Decode("VA..") || t1 == Licensing.Decode("Vg..") || t1.StartsWith(Licensing.Decode("ISI.")))
+                                u.classification = Licensing.Decode("a Glea1p taGs.");
                             else
                                 u.classification = "";
 
@@ -147,16 +147,16 @@ namespace IxreLix
         private string normalizeClassification(string classification)
         {
             classification = classification.ToLower();
-            string c = Evaluator.decode("GQ..") + classification + Evaluator.decode("GQ..");
+            string c = Licensing.Decode("GQ..") + classification + Licensing.Decode("GQ..");
 
             if(omit_regexp.Match(c).Success)
-                return Evaluator.decode("Yl1eZ21iX 2Je aw..");
+                return Licensing.Decode("Yl1eZ21iX 2Je aw..");
             
-            if(c.Contains(Evaluator.decode("GWhpXm tabWhrGQ..")))
-                return Evaluator.decode("a Glea1 ptaGs.");
+            if(c.Contains(Licensing.Decode("GWhpXm tabWhrGQ..")))
+                return Licensing.Decode("a Glea1 ptaGs.");
 
-            if(c.Contains(Evaluator.decode("G Wd uZ lteaxk.")))
-                return Evaluator.decode("Z2 5mW15r");
+            if(c.Contains(Licensing.Decode("G Wd uZ lteaxk.")))
+                return Licensing.Decode("Z2 5mW15r");
 
             return classification;
         }

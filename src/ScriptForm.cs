@@ -9,7 +9,7 @@ namespace IxreLix
     {
         public ScriptForm()
         {
-            Utils.LayOutMessage(this, "IxreLix", "IxreLix " + zz0z.zzbz(), "Close");
+            Utils.LayOutMessage(this, "IxreLix", "IxreLix " + VersionInfo.GetVersion(), "Close");
         }
     }
 }

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Windows.Forms;
-using WatchManager = IxreLix.IxreLixPackage;
 namespace IxreLix
 {
     class Settings
@@ -145,11 +144,11 @@ namespace IxreLix
             // state always follows the in-memory flags.
             if (IsEnabled && !IsExpired)
             {
-                WatchManager.Instance.Enable();
+                IxreLixPackage.Instance.Enable();
             }
             else
             {
-                WatchManager.Instance.Disable();
+                IxreLixPackage.Instance.Disable();
             }
         }
         /* Load loads the global settings from disk */
@@ -250,7 +249,7 @@ namespace IxreLix
                 // Only an expired trial forces the watches off here.
                 if (IsExpired)
                 {
-                    WatchManager.Instance.Disable();
+                    IxreLixPackage.Instance.Disable();
                 }
             }
         }
@@ -275,7 +274,7 @@ namespace IxreLix
         public static void SetSubstitutions(List<List<string>> newSubstitutions)
         {
             Substitutions = newSubstitutions;
-            WatchManager.Instance.Refresh();
+            IxreLixPackage.Instance.Refresh();
         }
 
         /* SetAccessors replaces the getter accessors with the given
@@ -284,7 +283,7 @@ namespace IxreLix
         {
             Accessors = newAccessors;
             RebuildAccessors();
-            WatchManager.Instance.Refresh();
+            IxreLixPackage.Instance.Refresh();
         }
         // GetAccessor gets the accessor expression for the given type and accessor name (or null)
         public static string GetAccessor(string type, string accessor)
@@ -330,7 +329,7 @@ namespace IxreLix
         {
             Formats = newFormats;
             RebuildFormats();
-            WatchManager.Instance.Refresh();
+            IxreLixPackage.Instance.Refresh();
         }
         // GetFormat returns the short or full format string for the given type name
         public static string GetFormat(string type, bool isFullValue)

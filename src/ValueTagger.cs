@@ -20,7 +20,6 @@ namespace IxreLix
 	using Microsoft.VisualStudio.Text.Tagging;
 
 	using Timer = System.Windows.Forms.Timer;
-	using EncodedStrings = Licensing;
 
 	/// <summary>
 	/// The tagger's only job is to return ValueTags for each identifier in the text
@@ -69,7 +68,7 @@ namespace IxreLix
 		private DateTime FunctionStartTime = DateTime.Now;
 		private bool CanMakeOneStepExecutionThisCallstack = true;
 
-		private static Regex localDeclarationRegex = new Regex(EncodedStrings.Decode("V1VsJF9oa1VsI1Uh"));
+		private static Regex localDeclarationRegex = new Regex(Licensing.Decode("V1VsJF9oa1VsI1Uh"));
 		public static EmptyComponent SharedState = new EmptyComponent();
 		/// <summary>
 		/// The provider tag of every value adornment: the Controller asks each line for the
@@ -80,15 +79,15 @@ namespace IxreLix
 		/// Static, so shared by every tagger.
 		/// </summary>
 		private static int LastLineSentToPipe = -1;
-		private static Regex sharpTextOutput = new Regex(EncodedStrings.Decode("ISlxV CkmM lomX 1lW JFVs IyI 4VX QhODM nIz YnIzZ1VSdVJ1UnVXYi"));
-		private static NumberFormatInfo usPrecisionSpec = new CultureInfo(EncodedStrings.Decode("XmcmTkw."), false).NumberFormat;
-		private static Regex hexValueMainlyForChar = new Regex(EncodedStrings.Decode("V1V0VWwjVFomc1hWVFomcykmMlhWI1V sIzZVbCM h V Fc2ViR1G 1RX G 1YjG yJVbCNVdlVsIx0."), RegexOptions.IgnoreCase);
-		private static Regex typeNameCleanup = new Regex(EncodedStrings.Decode("V1RaJnM6Jl N WVFomczomUykmM lhVJ1YkVFomc z om UykmMlhWV XQhJyMiVXYd"));
-		private static Regex addressWithSuffixRegex = new Regex(EncodedStrings.Decode("Vylx VCkmMlomX1lWdDEl dlVsJHRUVxpW JBpU V3ZWJHY."));
-		private static Regex addressRegex = new Regex(EncodedStrings.Decode("Vyl xVCkmM lomX1l Wd DEldlVsJA.."));
-		private static Regex trailingNoiseRegex = new Regex(EncodedStrings.Decode("KXFUKSYyW iZfWV Z0MSV 2GSE4NnR1G3VFGyI."));
-		private static Regex spacingRegex = new Regex(EncodedStrings.Decode("VV spcSE4 Myl0L XZZOC IkIVRaJl8pJjJWJCI."));
-		private static Regex openBraceRegex = new Regex(EncodedStrings.Decode("dBkhVFd2V iQi GXY."));
+		private static Regex sharpTextOutput = new Regex(Licensing.Decode("ISlxV CkmM lomX 1lW JFVs IyI 4VX QhODM nIz YnIzZ1VSdVJ1UnVXYi"));
+		private static NumberFormatInfo usPrecisionSpec = new CultureInfo(Licensing.Decode("XmcmTkw."), false).NumberFormat;
+		private static Regex hexValueMainlyForChar = new Regex(Licensing.Decode("V1V0VWwjVFomc1hWVFomcykmMlhWI1V sIzZVbCM h V Fc2ViR1G 1RX G 1YjG yJVbCNVdlVsIx0."), RegexOptions.IgnoreCase);
+		private static Regex typeNameCleanup = new Regex(Licensing.Decode("V1RaJnM6Jl N WVFomczomUykmM lhVJ1YkVFomc z om UykmMlhWV XQhJyMiVXYd"));
+		private static Regex addressWithSuffixRegex = new Regex(Licensing.Decode("Vylx VCkmMlomX1lWdDEl dlVsJHRUVxpW JBpU V3ZWJHY."));
+		private static Regex addressRegex = new Regex(Licensing.Decode("Vyl xVCkmM lomX1l Wd DEldlVsJA.."));
+		private static Regex trailingNoiseRegex = new Regex(Licensing.Decode("KXFUKSYyW iZfWV Z0MSV 2GSE4NnR1G3VFGyI."));
+		private static Regex spacingRegex = new Regex(Licensing.Decode("VV spcSE4 Myl0L XZZOC IkIVRaJl8pJjJWJCI."));
+		private static Regex openBraceRegex = new Regex(Licensing.Decode("dBkhVFd2V iQi GXY."));
 		#endregion
 
 		/// <summary>
@@ -110,7 +109,7 @@ namespace IxreLix
 
 			try
 			{
-				DebugLog.Log(EncodedStrings.Decode("PGhnbG1uXG1iZ2 AZT1p lbl5NWmBgXmsnJyc."));
+				DebugLog.Log(Licensing.Decode("PGhnbG1uXG1iZ2 AZT1p lbl5NWmBgXmsnJyc."));
 
 				// Intialize our CodeChanged and other events
 				this.TextBuffer.Changed += CodeChanged;
@@ -118,7 +117,7 @@ namespace IxreLix
 				ITextDocument doc = buffer.Properties.GetProperty(typeof(ITextDocument)) as ITextDocument;
 				this.FileName = doc.FilePath;
 
-				DebugLog.Log(String.Format(EncodedStrings.Decode("GRlfaGsZ dCl2Jycn"), this.FileName));
+				DebugLog.Log(String.Format(Licensing.Decode("GRlfaGsZ dCl2Jycn"), this.FileName));
 
 				this.Dte = IxreLixPackage.Instance.GetServiceObject(typeof(SDTE)) as DTE2;
 
@@ -134,7 +133,7 @@ namespace IxreLix
 				IxreLixPackage.Instance.ForceNewExpressionHandler(this.FileName, this);
 				IxreLixPackage.Instance.ConnectToPipe(100);
 
-				DebugLog.Log(EncodedStrings.Decode("T1p lbl5NWm BgXms ZX GhnbG1rbl xtYmhnGV1oZ14nJyc."));
+				DebugLog.Log(Licensing.Decode("T1p lbl5NWm BgXms ZX GhnbG1rbl xtYmhnGV1oZ14nJyc."));
 			}
 			catch (Exception x)
 			{
@@ -148,9 +147,9 @@ namespace IxreLix
 				return;
 			try
 			{
-				DebugLog.Log(String.Format(EncodedStrings.Decode("WFtuX19 ea1g8YVpn YF 5d GV 9oaxl0KXYnJyc."), this.FileName));
+				DebugLog.Log(String.Format(Licensing.Decode("WFtuX19 ea1g8YVpn YF 5d GV 9oaxl0KXYnJyc."), this.FileName));
 				this.EdittedSinceLastBreak = true;
-				DebugLog.Log(String.Format(EncodedStrings.Decode("WFtuX19ea1g8YVpnYF 5d GV9oax l0KXY ZX2JnYmxhXl0n"), this.FileName));
+				DebugLog.Log(String.Format(Licensing.Decode("WFtuX19ea1g8YVpnYF 5d GV9oax l0KXY ZX2JnYmxhXl0n"), this.FileName));
 			}
 			catch (Exception x)
 			{
@@ -164,10 +163,10 @@ namespace IxreLix
 				return;
 			try
 			{
-				DebugLog.Log(String.Format(EncodedStrings.Decode("WG1ecW1PYl5wWDx la GxeXRlfaG sZdCl2Jycn"), this.FileName));
+				DebugLog.Log(String.Format(Licensing.Decode("WG1ecW1PYl5wWDx la GxeXRlfaG sZdCl2Jycn"), this.FileName));
 				IxreLixPackage.Instance.UnForceExpressionHandler(this.FileName);
 				this.TextBuffer.Changed -= CodeChanged;
-				DebugLog.Log(String.Format(EncodedStrings.Decode("WG1ecW1PYl5 w WDxlaGxeXRlf aGs Zd C l 2GV9iZ2JsYV5dJw.."), this.FileName));
+				DebugLog.Log(String.Format(Licensing.Decode("WG1ecW1PYl5 w WDxlaGxeXRlf aGs Zd C l 2GV9iZ2JsYV5dJw.."), this.FileName));
 			}
 			catch (Exception x)
 			{
@@ -193,7 +192,7 @@ namespace IxreLix
 
 		public bool WantsLocals()
 		{
-			return this.TextBuffer.ContentType.ToString() == EncodedStrings.Decode("PCg8JCQ.");
+			return this.TextBuffer.ContentType.ToString() == Licensing.Decode("PCg8JCQ.");
 		}
 
 		#region IExpressionsHandler
@@ -205,7 +204,7 @@ namespace IxreLix
 
 			try
 			{
-				DebugLog.Log(String.Format(EncodedStrings.Decode("SGc, cWlrXmxs YmhnbD 1ia21 y Mxl0KX YzdC p2 M3QrdicnJw.."), this.FileName, statementLineNumber, statementColumn));
+				DebugLog.Log(String.Format(Licensing.Decode("SGc, cWlrXmxs YmhnbD 1ia21 y Mxl0KX YzdC p2 M3QrdicnJw.."), this.FileName, statementLineNumber, statementColumn));
 
 				// Start with a clean slate
 				StopRetryingExpressionEvaluations();
@@ -231,7 +230,7 @@ namespace IxreLix
 					&& this.MinLineToParse <= this.LastLineNumberEvaluated
 					&& this.LastLineNumberEvaluated <= this.MaxLineToParse)
 				{
-					DebugLog.Log(String.Format(EncodedStrings.Decode("TFxoaV4ZX2h r GXQpdhlrXmZaYmdsGW1hXh l sWmZeGV9oaxl l YmdeGXQ qdjMZdCt2GW 1oGXQsdg.."), this.FileName, this.LastLineNumberEvaluated, this.MinLineToParse, this.MaxLineToParse));
+					DebugLog.Log(String.Format(Licensing.Decode("TFxoaV4ZX2h r GXQpdhlrXmZaYmdsGW1hXh l sWmZeGV9oaxl l YmdeGXQ qdjMZdCt2GW 1oGXQsdg.."), this.FileName, this.LastLineNumberEvaluated, this.MinLineToParse, this.MaxLineToParse));
 				}
 				else
 				{
@@ -244,11 +243,11 @@ namespace IxreLix
 				// line window.
 				if (this.MinLineToParse == -1 && Settings.PendingPinnedPopups >= 2)
 				{
-					DebugLog.Log(String.Format(EncodedStrings.Decode("QmBnaG tiZ 2AZP GhdXj1 IRhl faGsZd Cl2GV1uXhltaBle cVxebGxi b14ZZVpgbCc."), this.FileName));
+					DebugLog.Log(String.Format(Licensing.Decode("QmBnaG tiZ 2AZP GhdXj1 IRhl faGsZd Cl2GV1uXhltaBle cVxebGxi b14ZZVpgbCc."), this.FileName));
 				}
 				else if (MinLineToParse == -1)
 				{
-					DebugLog.Log(String.Format(EncodedStrings.Decode("RWhoZ GJnYBluaRk 8aF1ePUh GGV 9 oaxl0 KXYnJyc."), this.FileName));
+					DebugLog.Log(String.Format(Licensing.Decode("RWhoZ GJnYBluaRk 8aF1ePUh GGV 9 oaxl0 KXYnJyc."), this.FileName));
 
 					#region Determine the bounds of the current function
 
@@ -257,7 +256,7 @@ namespace IxreLix
 					{
 						CodeElement element = null;
 
-						EnvDTE.Window window = this.Dte.ItemOperations.OpenFile(this.FileName, EncodedStrings.Decode("dDAvLio6MCk sJi kv P i4 mKio9KiYxPj s9JikpOik8M ik-Ky8,OnY."));
+						EnvDTE.Window window = this.Dte.ItemOperations.OpenFile(this.FileName, Licensing.Decode("dDAvLio6MCk sJi kv P i4 mKio9KiYxPj s9JikpOik8M ik-Ky8,OnY."));
 						if(window != null)
 						{
 							FileCodeModel codeModel = window.Document.ProjectItem.FileCodeModel;
@@ -285,24 +284,24 @@ namespace IxreLix
 						}
 						else
 						{
-							DebugLog.Log(String.Format(EncodedStrings.Decode("Qm1 eZkhpXmt a bW JoZ 2wnSGl eZz9iZV4ZX1pi ZW5r XhlfaGsZdCl2"), this.FileName));
+							DebugLog.Log(String.Format(Licensing.Decode("Qm1 eZkhpXmt a bW JoZ 2wnSGl eZz9iZV4ZX1pi ZW5r XhlfaGsZdCl2"), this.FileName));
 						}
 
 						if (element == null)
 						{
 							if (window != null)
-								DebugLog.Log(String.Format(EncodedStrings.Decode("PGhdXj1IRhlla Gh k bmkZ X1piZW5rXhlfaGsZdCl2"), this.FileName));
+								DebugLog.Log(String.Format(Licensing.Decode("PGhdXj1IRhlla Gh k bmkZ X1piZW5rXhlfaGsZdCl2"), this.FileName));
 						}
 						else if (element.Kind != vsCMElement.vsCMElementFunction)
 						{
-							DebugLog.Log(String.Format(EncodedStrings.Decode("PGhdXj1 IRhlmYmxmWm1cYR lfaG s Z dCl2Mxl0K n YZb WgZd Ct2GSFk YmddGXQsdiI."), this.FileName, element.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, element.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, element.Kind.ToString()));
+							DebugLog.Log(String.Format(Licensing.Decode("PGhdXj1 IRhlmYmxmWm1cYR lfaG s Z dCl2Mxl0K n YZb WgZd Ct2GSFk YmddGXQsdiI."), this.FileName, element.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, element.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, element.Kind.ToString()));
 						}
 						else
 						{
 							MinLineToParse = element.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1;
 							MaxLineToParse = element.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line;
 							MethodNameAtLastBreak = element.FullName;
-							DebugLog.Log(String.Format(EncodedStrings.Decode("PGhd Xj1I RhllaG h kbmk ZbG5c XF5sb Bl faG s Z dCl2 Mxl0 K nYZb WgZdCt2G SFkYmdd GXQsdjMZdC12NBl0LnYi"), this.FileName, MinLineToParse, MaxLineToParse, element.Kind.ToString(), element.Name, element.FullName));
+							DebugLog.Log(String.Format(Licensing.Decode("PGhd Xj1I RhllaG h kbmk ZbG5c XF5sb Bl faG s Z dCl2 Mxl0 K nYZb WgZdCt2G SFkYmdd GXQsdjMZdC12NBl0LnYi"), this.FileName, MinLineToParse, MaxLineToParse, element.Kind.ToString(), element.Name, element.FullName));
 
 							// Keeps the bound a valid line index in the current snapshot.
 							MaxLineToParse = Math.Min(MaxLineToParse, this.TextBuffer.CurrentSnapshot.LineCount - 1);
@@ -310,14 +309,14 @@ namespace IxreLix
 					}
 					catch (Exception ex)
 					{
-						DebugLog.Log(String.Format(EncodedStrings.Decode("P Gh dXj1IRhl laGhkbm kZXnFcX mltYmhnGV9oa xl0KX YzGXQqdg.."), this.FileName, ex.ToString()));
+						DebugLog.Log(String.Format(Licensing.Decode("P Gh dXj1IRhl laGhkbm kZXnFcX mltYmhnGV9oa xl0KX YzGXQqdg.."), this.FileName, ex.ToString()));
 					}
 					watch.Stop();
 
 					// Multiplying before dividing keeps sub-second precision. For example,
 					// 25,000,000 ticks at a frequency of 10,000,000 gives 2500 ms.
 					long timeMs = watch.ElapsedTicks * 1000 / Stopwatch.Frequency;
-					DebugLog.Log(String.Format(EncodedStrings.Decode("PGhdXj1IRh l la Ghkbm k ZX2hrGXQpd hltaG hk GXQqdmZsAw.."), FileName, timeMs));
+					DebugLog.Log(String.Format(Licensing.Decode("PGhdXj1IRh l la Ghkbm k ZX2hrGXQpd hltaG hk GXQqdmZsAw.."), FileName, timeMs));
 
 					// Moves the start time forward by the lookup time, so a slow code model lookup
 					// does not use up the 20-second window checked further down.
@@ -340,7 +339,7 @@ namespace IxreLix
 					MinLineToParse = range.Start - 1;
 					MaxLineToParse = (range.End == -1 ? snapshotLineCount : range.End) - 1;
 
-					DebugLog.Log(String.Format(EncodedStrings.Decode("SV prbF5rGV9oa xl0KXYZZWJ nXhl0KnYZbFpybDMZdCt2GW 1oGXQsdg.."), this.FileName, statementLineNumber, MinLineToParse, MaxLineToParse));
+					DebugLog.Log(String.Format(Licensing.Decode("SV prbF5rGV9oa xl0KXYZZWJ nXhl0KnYZbFpybDMZdCt2GW 1oGXQsdg.."), this.FileName, statementLineNumber, MinLineToParse, MaxLineToParse));
 				}
 
 				if (MinLineToParse == -1)
@@ -348,7 +347,7 @@ namespace IxreLix
 					MinLineToParse = Math.Max(0, LastLineNumberEvaluated - 40);
 					MaxLineToParse = Math.Min(LastLineNumberEvaluated + 40, this.TextBuffer.CurrentSnapshot.LineCount - 1);
 
-					DebugLog.Log(String.Format(EncodedStrings.Decode("P1plZVtaXGQZX2 hrG X Q p dhl lYmdeGXQq djMZdCt2GW1oGXQsdg.."), this.FileName, LastLineNumberEvaluated, MinLineToParse, MaxLineToParse));
+					DebugLog.Log(String.Format(Licensing.Decode("P1plZVtaXGQZX2 hrG X Q p dhl lYmdeGXQq djMZdCt2GW1oGXQsdg.."), this.FileName, LastLineNumberEvaluated, MinLineToParse, MaxLineToParse));
 				}
 
 				zz11dz.Instance.zz13bz(this.FileName, this.MethodNameAtLastBreak);
@@ -390,8 +389,8 @@ namespace IxreLix
 							scopeParser.GetTokenParseInfo(n, out start, out end, out tokenText, out fullClassifcationType, out modifier, out mappedClassification);
 
 							LocalVariable var;
-							if (modifier != null && mappedClassification == EncodedStrings.Decode("Yl 1e Z21iX2Jeaw..")
-								&& !tokenText.EndsWith(EncodedStrings.Decode("Jw..")) && !tokenText.EndsWith(EncodedStrings.Decode("Jjc.")))
+							if (modifier != null && mappedClassification == Licensing.Decode("Yl 1e Z21iX2Jeaw..")
+								&& !tokenText.EndsWith(Licensing.Decode("Jw..")) && !tokenText.EndsWith(Licensing.Decode("Jjc.")))
 							{
 								// The first line a name is seen in a declaration wins. A FirstLine
 								// of 0 is treated as unset.
@@ -422,21 +421,21 @@ namespace IxreLix
 								InlineWatchItem item = GetExpressionMark(expression, line, i, ref numIdentifiersFound);
 								item.SpanLineNumbers.Add(i);
 
-								DebugLog.Log(String.Format(EncodedStrings.Decode("P 2huZ10ZdCl2 GW hnG WViZ 14Z dCp2Aw.."), expression, i));
+								DebugLog.Log(String.Format(Licensing.Decode("P 2huZ10ZdCl2 GW hnG WViZ 14Z dCp2Aw.."), expression, i));
 
 								// A call also gets an entry for its main identifier
-								if (expression.EndsWith(EncodedStrings.Decode("ISI.")))
+								if (expression.EndsWith(Licensing.Decode("ISI.")))
 								{
 									InlineWatchItem secondTryItem = GetExpressionMark(item.MainIdentifier, line, i, ref numIdentifiersFound);
 									secondTryItem.SpanLineNumbers.Add(i);
 
-									DebugLog.Log(String.Format(EncodedStrings.Decode("P2huZ10ZdCl2 GSFbWmxeQl1 eZ21iX2Je ayIZaGcZZW Jn Xhl0KnYD"), item.MainIdentifier, i));
+									DebugLog.Log(String.Format(Licensing.Decode("P2huZ10ZdCl2 GSFbWmxeQl1 eZ21iX2Je ayIZaGcZZW Jn Xhl0KnYD"), item.MainIdentifier, i));
 								}
 							}
 						}
 					}
 
-					DebugLog.Log(String.Format(EncodedStrings.Decode("P2huZ10Zd Cl2GV 5xaWte bGxiaGchbCIZW15tc F5 e ZxllYmdeGX Qqdh laZ10Z ZWJnXhl0K3YD"), numIdentifiersFound, MinLineToParse, MaxLineToParse));
+					DebugLog.Log(String.Format(Licensing.Decode("P2huZ10Zd Cl2GV 5xaWte bGxiaGchbCIZW15tc F5 e ZxllYmdeGX Qqdh laZ10Z ZWJnXhl0K3YD"), numIdentifiersFound, MinLineToParse, MaxLineToParse));
 
 					// &= means that once this flag is false it stays false for the life of the
 					// tagger. It stays true only while no identifiers are found and the break is
@@ -470,7 +469,7 @@ namespace IxreLix
 
 				PerformExpressionEvaluations(expressionContext);
 
-				DebugLog.Log(EncodedStrings.Decode("SGc,c W l rXm xs YmhnbD1ia21yGV9iZ2 JsYV5dJw.."));
+				DebugLog.Log(Licensing.Decode("SGc,c W l rXm xs YmhnbD1ia21yGV9iZ2 JsYV5dJw.."));
 			}
 			catch (Exception x)
 			{
@@ -580,7 +579,7 @@ namespace IxreLix
 				// inserted ahead of the current one. The 10 must equal the combined length of the
 				// two strings wrapped around each value, or every later insertion lands at the
 				// wrong position.
-				text = text.Insert(entry.Position + offset, EncodedStrings.Decode("GT U1 NRk.") + entry.value + EncodedStrings.Decode("GTc3Nxk."));
+				text = text.Insert(entry.Position + offset, Licensing.Decode("GT U1 NRk.") + entry.value + Licensing.Decode("GTc3Nxk."));
 				offset += entry.value.Length + 10;
 			}
 
@@ -610,10 +609,10 @@ namespace IxreLix
 
 			try
 			{
-				DebugLog.Log(EncodedStrings.Decode("SGc,cWJ tO2teW mRGaF1eJycn"));
+				DebugLog.Log(Licensing.Decode("SGc,cWJ tO2teW mRGaF1eJycn"));
 				DoneWithExpressionEvaluations();
 				StartStaleTimer();
-				DebugLog.Log(EncodedStrings.Decode("SG c,c WJ tO2teWmRGaF1eG V9iZ2JsYV5dJw.."));
+				DebugLog.Log(Licensing.Decode("SG c,c WJ tO2teWmRGaF1eG V9iZ2JsYV5dJw.."));
 			}
 			catch (Exception x)
 			{
@@ -647,7 +646,7 @@ namespace IxreLix
 
 		private void StaleTimerTick(object sender, EventArgs e)
 		{
-			DebugLog.Log(EncodedStrings.Decode("T1plbl 5NWmBgXmsnW G1i Zl5r WE1iXGQ."));
+			DebugLog.Log(Licensing.Decode("T1plbl 5NWmBgXmsnW G1i Zl5r WE1iXGQ."));
 			// Forms timers repeat, so each tick stops its own timer before acting.
 			StopRetryingExpressionEvaluations();
 
@@ -684,7 +683,7 @@ namespace IxreLix
 		/// <param name="expressionContext"></param>
 		private void PerformExpressionEvaluations(IDebugExpressionContext2 expressionContext)
 		{
-			DebugLog.Log(EncodedStrings.Decode("TG 1aa21AXm1PWmVuXmxQa GtkXmsn"));
+			DebugLog.Log(Licensing.Decode("TG 1aa21AXm1PWmVuXmxQa GtkXmsn"));
 			CurrentLocalIdentifierState = new LocalIdentifierState(expressionContext);
 
 			// Input priority lets pending user input run between evaluation slices.
@@ -694,7 +693,7 @@ namespace IxreLix
 
 		private void DoneWithExpressionEvaluations()
 		{
-			DebugLog.Log(EncodedStrings.Decode("TG1 oaUBebU9aZ W5ebFBoa2R eayc."));
+			DebugLog.Log(Licensing.Decode("TG1 oaUBebU9aZ W5ebFBoa2R eayc."));
 			CurrentLocalIdentifierState = null;
 		}
 
@@ -710,20 +709,20 @@ namespace IxreLix
 			{
 				if (CurrentLocalIdentifierState != null)
 				{
-					DebugLog.Log(EncodedStrings.Decode("S Gd CXWVeGVxaZ W JnYBlAXm1P WmVuXmxQaGt kX m tFaGhpJw.."));
+					DebugLog.Log(Licensing.Decode("S Gd CXWVeGVxaZ W JnYBlAXm1P WmVuXmxQaGt kX m tFaGhpJw.."));
 					evaluateParseStatement();
 
 					// Keys are added only for WatchItems entries, so equal counts mean every item
 					// has been handled in this round.
 					if (CurrentLocalIdentifierState.EvaluatedKeys.Count == WatchItems.Count)
 					{
-						DebugLog.Log(EncodedStrings.Decode("SG dCX W VeGVxlXlprYmdg GXBo a2ReaxlsbVptXic."));
+						DebugLog.Log(Licensing.Decode("SG dCX W VeGVxlXlprYmdg GXBo a2ReaxlsbVptXic."));
 
 						CurrentLocalIdentifierState = null;
 
 						// A QA pipe write is scheduled only when that DTE global exists and the
 						// one-step flag is off.
-						if (Dte.Globals.get_VariableExists(EncodedStrings.Decode("Pmdta2J a Z0J nZWJnXl BabVxh TV5sbUZoXV4.")) && !this.CanMakeOneStepExecutionThisCallstack)
+						if (Dte.Globals.get_VariableExists(Licensing.Decode("Pmdta2J a Z0J nZWJnXl BabVxh TV5sbUZoXV4.")) && !this.CanMakeOneStepExecutionThisCallstack)
 							QAPipeTimer.Enabled = true;
 					}
 					else
@@ -772,7 +771,7 @@ namespace IxreLix
 					continue;
 
 				// Deliberately throws to exercise the error handling
-				if (expression == EncodedStrings.Decode("XG tabGFYXmdta 2J aZ1 hiZ 2ViZ15YcFptXGE."))
+				if (expression == Licensing.Decode("XG tabGFYXmdta 2J aZ1 hiZ 2ViZ15YcFptXGE."))
 				{
 					int foo = 0;
 					int bar = 1;
@@ -797,7 +796,7 @@ namespace IxreLix
 				var realSw = Stopwatch.StartNew();
 				string fullExpression = expression;
 
-				if (expression.EndsWith(EncodedStrings.Decode("ISI.")))
+				if (expression.EndsWith(Licensing.Decode("ISI.")))
 				{
 					// The expression ends with a two-character suffix, so Length - 3 is the last
 					// identifier character. For a length of 12 with the identifier at indexes 5 to
@@ -818,7 +817,7 @@ namespace IxreLix
 						int classStart = idStart + 1;
 						string classAssociative = expression.Substring(classStart, idEnd - classStart);
 
-						if (classAssociative == EncodedStrings.Decode("Jw..") || classAssociative == EncodedStrings.Decode("Jjc."))
+						if (classAssociative == Licensing.Decode("Jw..") || classAssociative == Licensing.Decode("Jjc."))
 						{
 							string objectEvalStr = expression.Substring(0, classStart);
 
@@ -837,8 +836,8 @@ namespace IxreLix
 										10, 250, null, 0, objDebugPropInfoString) == VSConstants.S_OK
 										&& objDebugPropInfoString[0].bstrType != null && objDebugPropInfoString[0].bstrType != ""
 										&& objDebugPropInfoString[0].bstrValue != null
-										&& objDebugPropInfoString[0].bstrValue != EncodedStrings.Decode("Z 25l ZQ..")
-										&& objDebugPropInfoString[0].bstrValue != EncodedStrings.Decode("R2h tYW JnYA.."))
+										&& objDebugPropInfoString[0].bstrValue != Licensing.Decode("Z 25l ZQ..")
+										&& objDebugPropInfoString[0].bstrValue != Licensing.Decode("R2h tYW JnYA.."))
 									{
 										ParseFromObject(objectEvalStr, guardedIdentifier, objDebugPropInfoString, ref value, ref fullValue);
 									}
@@ -860,7 +859,7 @@ namespace IxreLix
 					IDebugExpression2 debugExpression;
 					if (CurrentLocalIdentifierState.Context.ParseText(fullExpression, enum_PARSEFLAGS.PARSE_EXPRESSION, 10, out debugExpression, out err, out errIndex) != VSConstants.S_OK)
 					{
-						DebugLog.Log(String.Format(EncodedStrings.Decode("P1pi ZV5dGW1oGW laa2xe GV5xaWte bGxiaGcZdCl2Jw.."), fullExpression));
+						DebugLog.Log(String.Format(Licensing.Decode("P1pi ZV5dGW1oGW laa2xe GV5xaWte bGxiaGcZdCl2Jw.."), fullExpression));
 						continue;
 					}
 
@@ -877,11 +876,11 @@ namespace IxreLix
 						fullValue,
 						type);
 
-					DebugLog.Log(String.Format(EncodedStrings.Decode("R1 5w GW9aZW 5 eGV9oaxl 0KXYZ IXQqdiU Zd C t2Ij MZdC x2GWhnG XQ t dhl lYm debBkhdC52ZmwiJwM."), expression, type, typeFlags.ToString(EncodedStrings.Decode("cQ..")), value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
+					DebugLog.Log(String.Format(Licensing.Decode("R1 5w GW9aZW 5 eGV9oaxl 0KXYZ IXQqdiU Zd C t2Ij MZdC x2GWhnG XQ t dhl lYm debBkhdC52ZmwiJwM."), expression, type, typeFlags.ToString(Licensing.Decode("cQ..")), value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
 				}
 				else
 				{
-					DebugLog.Log(String.Format(EncodedStrings.Decode("TFpmXhl vW m VuX hlfaGsZdCl2Mxl0 KnYZa GcZdC t2GWViZ1 5 sGSF0LHZmbCInAw.."), expression, value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
+					DebugLog.Log(String.Format(Licensing.Decode("TFpmXhl vW m VuX hlfaGsZdCl2Mxl0 KnYZa GcZdC t2GWViZ1 5 sGSF0LHZmbCInAw.."), expression, value, item.SpanLineNumbers.Count, realSw.ElapsedMilliseconds));
 				}
 				#endregion
 			}
@@ -934,7 +933,7 @@ namespace IxreLix
 						int start = tagLineSnapshot.Start.Position;
 						int end = tagLineSnapshot.End.Position;
 						SnapshotSpan span = new SnapshotSpan(snapshot, start, end - start);
-						DebugLog.Log(String.Format(EncodedStrings.Decode("P 2JrYmd gGU1aYGw8Y VpnYF5dGV9oax llYm deGXQpdicD"), affectedTagLine));
+						DebugLog.Log(String.Format(Licensing.Decode("P 2JrYmd gGU1aYGw8Y VpnYF5dGV9oax llYm deGXQpdicD"), affectedTagLine));
 						h(this, new SnapshotSpanEventArgs(span));
 					}
 					CurrentLocalIdentifierState.TagDependencies.Clear();
@@ -952,9 +951,9 @@ namespace IxreLix
 				// An empty value marks an item as having no value elsewhere, so an empty result
 				// from a found rule is replaced with fixed text.
 				if (value == "")
-					value = EncodedStrings.Decode("Gxs.");
+					value = Licensing.Decode("Gxs.");
 				if (fullValue == "")
-					fullValue = EncodedStrings.Decode("Gxs.");
+					fullValue = Licensing.Decode("Gxs.");
 			}
 			return result;
 		}
@@ -967,7 +966,7 @@ namespace IxreLix
 
 			try
 			{
-				DebugLog.Log(EncodedStrings.Decode("S15 maG9eO mVlTVpgbCcnJw.."));
+				DebugLog.Log(Licensing.Decode("S15 maG9eO mVlTVpgbCcnJw.."));
 
 				DoneWithExpressionEvaluations();
 
@@ -994,7 +993,7 @@ namespace IxreLix
 
 				StopRetryingExpressionEvaluations();
 
-				DebugLog.Log(EncodedStrings.Decode("S 15maG9e OmVlTVpgb Bl fYm dibGFeXSc."));
+				DebugLog.Log(Licensing.Decode("S 15maG9e OmVlTVpgb Bl fYm dibGFeXSc."));
 			}
 			catch (Exception x)
 			{
@@ -1024,7 +1023,7 @@ namespace IxreLix
 			if(this.LastLineNumberEvaluated == -1 || this.MinLineToParse == -1 || ErrorReportForm.IsDisabled)
 				yield break;
 
-			DebugLog.Log(EncodedStrings.Decode("Q F5tTVpgbCcnJw.."));
+			DebugLog.Log(Licensing.Decode("Q F5tTVpgbCcnJw.."));
 
 			ExpressionParser parser = new ExpressionParser();
 			foreach(SnapshotSpan span in spans)
@@ -1034,7 +1033,7 @@ namespace IxreLix
 				ITextSnapshotLine parsedLine = span.Start.GetContainingLine();
 				int lineNumber = parsedLine.LineNumber;
 
-				DebugLog.Log(String.Format(EncodedStrings.Decode("Q F5t TVpgbCU ZZWJ nX hl 0KXYnAw.."), lineNumber));
+				DebugLog.Log(String.Format(Licensing.Decode("Q F5t TVpgbCU ZZWJ nX hl 0KXYnAw.."), lineNumber));
 
 				// Same exclusive upper bound as the parse loop in OnExpressionsDirty.
 				if (lineNumber < MinLineToParse || lineNumber >= MaxLineToParse)
@@ -1092,10 +1091,10 @@ namespace IxreLix
 									}
 								}
 							}
-							else if (item != null && expression.EndsWith(EncodedStrings.Decode("ISI.")) && this.WatchItems.TryGetValue(item.MainIdentifier, out item) && item.value != "")
+							else if (item != null && expression.EndsWith(Licensing.Decode("ISI.")) && this.WatchItems.TryGetValue(item.MainIdentifier, out item) && item.value != "")
 							{
 								// Show the value of the main identifier of the call instead
-								start = start.Subtract(expression.Length - EncodedStrings.Decode("ISI.").Length);
+								start = start.Subtract(expression.Length - Licensing.Decode("ISI.").Length);
 								end = start.Add(item.MainIdentifier.Length);
 
 								expression = item.MainIdentifier;
@@ -1130,7 +1129,7 @@ namespace IxreLix
 				}
 			}
 
-			DebugLog.Log(EncodedStrings.Decode("QF5tTVp gbB lfYm d ibGFeXSc."));
+			DebugLog.Log(Licensing.Decode("QF5tTVp gbB lfYm d ibGFeXSc."));
 		}
 
 		#endregion
@@ -1166,14 +1165,14 @@ namespace IxreLix
 				{
 					type = ObjectEvaluator.CleanTypeName(info[0].bstrType);
 					// A pointer whose value matches this pattern gets fixed text and is hidden.
-					if (ObjectEvaluator.IsPointer(info) && new Regex(EncodedStrings.Decode("Vyl xKSRV Ww..")).Match(info[0].bstrValue.Replace(EncodedStrings.Decode("WQ.."), "")).Success)
+					if (ObjectEvaluator.IsPointer(info) && new Regex(Licensing.Decode("Vyl xKSRV Ww..")).Match(info[0].bstrValue.Replace(Licensing.Decode("WQ.."), "")).Success)
 					{
-						fullValue = value = EncodedStrings.Decode("Z25lZQ..");
+						fullValue = value = Licensing.Decode("Z25lZQ..");
 						show = false;
 					}
 				}
 
-				if (show && value != EncodedStrings.Decode("Z25lZ Q..") && info[0].bstrValue != EncodedStrings.Decode("Z25lZQ..") && info[0].bstrValue != EncodedStrings.Decode("R2htYWJn YA.."))
+				if (show && value != Licensing.Decode("Z25lZ Q..") && info[0].bstrValue != Licensing.Decode("Z25lZQ..") && info[0].bstrValue != Licensing.Decode("R2htYWJn YA.."))
 					show = ParseFromObject(identifier, "", info, ref value, ref fullValue) == ObjectEvaluator.RuleResult.RuleNotFound;
 
 				show = show && info[0].bstrValue != null && info[0].bstrValue.Length > 0;
@@ -1200,10 +1199,10 @@ namespace IxreLix
 			{
 			}
 
-			string plainValue = value.Replace(EncodedStrings.Decode("G Q.."), "");
-			string plainType = typeNameCleanup.Replace(type.Replace(EncodedStrings.Decode("GQ.."), ""), EncodedStrings.Decode("H So."));
+			string plainValue = value.Replace(Licensing.Decode("G Q.."), "");
+			string plainType = typeNameCleanup.Replace(type.Replace(Licensing.Decode("GQ.."), ""), Licensing.Decode("H So."));
 			// A value that is just its own type name in the enclosing text is dropped.
-			if (plainValue == EncodedStrings.Decode("dA..") + plainType + EncodedStrings.Decode("dg.."))
+			if (plainValue == Licensing.Decode("dA..") + plainType + Licensing.Decode("dg.."))
 				value = "";
 
 			int lastDot = identifier.LastIndexOf('.');
@@ -1220,23 +1219,23 @@ namespace IxreLix
 			value = addressWithSuffixRegex.Replace(value, "");
 			value = addressRegex.Replace(value, "");
 			value = trailingNoiseRegex.Replace(value, "");
-			value = spacingRegex.Replace(value, EncodedStrings.Decode("K XE dKg.."));
+			value = spacingRegex.Replace(value, Licensing.Decode("K XE dKg.."));
 
-			string selfReference = EncodedStrings.Decode("IVd1G iIhVFomczomUykmMlhWJDM zIjg.") + Regex.Escape(identifier) + EncodedStrings.Decode("V SE.");
+			string selfReference = Licensing.Decode("IVd1G iIhVFomczomUykmMlhWJDM zIjg.") + Regex.Escape(identifier) + Licensing.Decode("V SE.");
 			if (new Regex(selfReference).Match(value).Success)
 				value = "";
 
-			value = new Regex(EncodedStrings.Decode("Vw..") + Regex.Escape(identifier) + EncodedStrings.Decode("GThVISFV XSQiVSId")).Replace(value, EncodedStrings.Decode("HSo."));
+			value = new Regex(Licensing.Decode("Vw..") + Regex.Escape(identifier) + Licensing.Decode("GThVISFV XSQiVSId")).Replace(value, Licensing.Decode("HSo."));
 
 			int quoteIndex = value.IndexOf('"');
 			int braceIndex = value.IndexOf('{');
 			// Only the first brace is rewritten, and only when it comes before any quote, so
 			// braces inside strings are left alone.
 			if (braceIndex >= 0 && (quoteIndex == -1 || quoteIndex > braceIndex))
-				value = openBraceRegex.Replace(value, EncodedStrings.Decode("dB0qd g.."), 1);
+				value = openBraceRegex.Replace(value, Licensing.Decode("dB0qd g.."), 1);
 
-			value = value.Replace(EncodedStrings.Decode("Ag.."), EncodedStrings.Decode("VW0."));
-			value = value.Replace(EncodedStrings.Decode("Bg.."), "").Replace(EncodedStrings.Decode("A w.."), EncodedStrings.Decode("VWc."));
+			value = value.Replace(Licensing.Decode("Ag.."), Licensing.Decode("VW0."));
+			value = value.Replace(Licensing.Decode("Bg.."), "").Replace(Licensing.Decode("A w.."), Licensing.Decode("VWc."));
 			return value;
 		}
 
@@ -1251,13 +1250,13 @@ namespace IxreLix
 			// true when group 1 starts after index 0.
 			bool isNotMultiDimensional = match.Success && match.Groups.Count >= 2 && match.Groups[1].Index > 0;
 
-			if (match.Success && !isNotMultiDimensional && value.EndsWith(EncodedStrings.Decode("KQ..")) && value.IndexOf(usPrecisionSpec.NumberDecimalSeparator) != -1)
+			if (match.Success && !isNotMultiDimensional && value.EndsWith(Licensing.Decode("KQ..")) && value.IndexOf(usPrecisionSpec.NumberDecimalSeparator) != -1)
 			{
 				// Trailing zeros are removed. If that leaves the separator last, text is appended
 				// back so the value does not end on a bare separator.
 				value = value.TrimEnd(new char[] { '0' });
 				if (value.EndsWith(usPrecisionSpec.NumberDecimalSeparator))
-					value = value + EncodedStrings.Decode("KQ..");
+					value = value + Licensing.Decode("KQ..");
 			}
 
 			#endregion
@@ -1277,21 +1276,21 @@ namespace IxreLix
 					// characters, and the marker goes between them.
 					string front = value.Substring(0, Settings.MaxWidth - cullLength - 2);
 					string tail = value.Substring(start);
-					return front + EncodedStrings.Decode("Jycn") + tail;
+					return front + Licensing.Decode("Jycn") + tail;
 				}
 
-				return value.Substring(0, Settings.MaxWidth) + EncodedStrings.Decode("Jycn");
+				return value.Substring(0, Settings.MaxWidth) + Licensing.Decode("Jycn");
 			}
 
 			var hex = hexValueMainlyForChar.Match(value);
 			if(hex.Success)
-				value = EncodedStrings.Decode("dA..") + hex.Groups[1].Value + EncodedStrings.Decode("dg..");
+				value = Licensing.Decode("dA..") + hex.Groups[1].Value + Licensing.Decode("dg..");
 
 			if(value.Length <= Settings.MaxWidth)
 				return value;
 
 			// Cut in the middle
-			return value.Substring(0, Settings.MaxWidth / 2 - 1) + EncodedStrings.Decode("Jycn") + value.Substring(value.Length - Settings.MaxWidth / 2 + 1);
+			return value.Substring(0, Settings.MaxWidth / 2 - 1) + Licensing.Decode("Jycn") + value.Substring(value.Length - Settings.MaxWidth / 2 + 1);
 
 			#endregion
 		}

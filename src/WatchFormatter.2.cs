@@ -24,7 +24,7 @@ namespace IxreLix
 		{
 			objectExpr = objectExpression;
 			formatText = format;
-			string result = formatText.Replace(zzb1z.zz1af4zz("VWc."), zzb1z.zz1af4zz("Aw.."));
+			string result = formatText.Replace(Licensing.Decode("VWc."), Licensing.Decode("Aw.."));
 
 			string oldResult;
 			// Passes repeat until one changes nothing, so placeholders that appear inside inserted
@@ -38,44 +38,44 @@ namespace IxreLix
 					string expr = m.Groups[1].Value;
 					string value = EvaluateExpression(expressionContext, expr);
 					value = removeRegex.Replace(value, "");
-					value = maskRegex.Replace(value, zzb1z.zz1af4zz("KXEd Kg.."));
+					value = maskRegex.Replace(value, Licensing.Decode("KXEd Kg.."));
 
 					// The length check stops a one-character value from counting as both the
 					// opening and the closing delimiter.
-					if (value.Length >= 2 && value.StartsWith(zzb1z.zz1af4zz("G w..")) && value.EndsWith(zzb1z.zz1af4zz("G w..")))
-						value = value.Substring(1, value.Length - 2).Replace(zzb1z.zz1af4zz("VRs."), zzb1z.zz1af4zz("Gw..")).Replace(zzb1z.zz1af4zz("V VU."), zzb1z.zz1af4zz("VQ.."));
+					if (value.Length >= 2 && value.StartsWith(Licensing.Decode("G w..")) && value.EndsWith(Licensing.Decode("G w..")))
+						value = value.Substring(1, value.Length - 2).Replace(Licensing.Decode("VRs."), Licensing.Decode("Gw..")).Replace(Licensing.Decode("V VU."), Licensing.Decode("VQ.."));
 
-					value = value.Replace(zzb1z.zz1af4zz("dA.."), zzb1z.zz1af4zz("VXQ.")).Replace(zzb1z.zz1af4zz("dg.."), zzb1z.zz1af4zz("V XY."));
+					value = value.Replace(Licensing.Decode("dA.."), Licensing.Decode("VXQ.")).Replace(Licensing.Decode("dg.."), Licensing.Decode("V XY."));
 
 					// The expression is escaped so its text matches literally, and every
 					// occurrence of the same placeholder is replaced at once.
-					Regex r = new Regex(zzb1z.zz1af4zz("ITg1GlV VIlV0") + Regex.Escape(expr) + zzb1z.zz1af4zz("ITg 1G lVVIlV2"));
+					Regex r = new Regex(Licensing.Decode("ITg1GlV VIlV0") + Regex.Escape(expr) + Licensing.Decode("ITg 1G lVVIlV2"));
 					// The value is adjusted before being used as a Regex replacement string, where
 					// some characters have special meaning.
-					result = r.Replace(result, value.Replace(zzb1z.zz1af4zz("HQ.."), zzb1z.zz1af4zz("H R0.")));
+					result = r.Replace(result, value.Replace(Licensing.Decode("HQ.."), Licensing.Decode("H R0.")));
 				}
 			} while (result != oldResult);
 
 			// These substitutions are applied once, after every pass has finished.
-			return result.Replace(zzb1z.zz1af4zz("V XQ."), zzb1z.zz1af4zz("dA..")).Replace(zzb1z.zz1af4zz("V XY."), zzb1z.zz1af4zz("dg.."));
+			return result.Replace(Licensing.Decode("V XQ."), Licensing.Decode("dA..")).Replace(Licensing.Decode("V XY."), Licensing.Decode("dg.."));
 		}
 
 		private static Regex placeholderRegex =
-			new Regex(zzb1z.zz1af4zz("I Tg 1GlVVIlV0IVRXdHZWJCIhODUaVVUiVXY."));
+			new Regex(Licensing.Decode("I Tg 1GlVVIlV0IVRXdHZWJCIhODUaVVUiVXY."));
 
 		private static Regex keywordRegex =
-			new Regex(zzb1z.zz1af4zz("I Tg1G i V1V Sd1Jjd1MzN1GyJV W yF U W iZzWFZ UWiZzKS YyW FYjIlVbITgaMzMi"), RegexOptions.IgnoreCase);
+			new Regex(Licensing.Decode("I Tg1G i V1V Sd1Jjd1MzN1GyJV W yF U W iZzWFZ UWiZzKS YyW FYjIlVbITgaMzMi"), RegexOptions.IgnoreCase);
 		private static Regex valueLimitRegex =
-			new Regex(zzb1z.zz1af4zz("JVVs I1 UnIVQpJjJW JCJfHQ.."), RegexOptions.IgnoreCase);
+			new Regex(Licensing.Decode("JVVs I1 UnIVQpJjJW JCJfHQ.."), RegexOptions.IgnoreCase);
 		private static Regex stringLimitRegex =
-			new Regex(zzb1z.zz1af4zz("JVVs I yFUKSY yViQiHQ.."), RegexOptions.IgnoreCase);
+			new Regex(Licensing.Decode("JVVs I yFUKSY yViQiHQ.."), RegexOptions.IgnoreCase);
 		private static Regex conditionalRegex =
-			new Regex(zzb1z.zz1af4zz("V1VsIyF UVz hWJD gi V W wjVTh V bCMbIVRXG1YjOCIbVWw jM1VsIxs hVFcbViM4IhtVbCMd"));
+			new Regex(Licensing.Decode("V1VsIyF UVz hWJD gi V W wjVTh V bCMbIVRXG1YjOCIbVWw jM1VsIxs hVFcbViM4IhtVbCMd"));
 		private static Regex removeRegex =
-			new Regex(zzb1z.zz1af4zz("Vyl xVCkmMlomX1lWdDEldlVsJA.."));
+			new Regex(Licensing.Decode("Vyl xVCkmMlomX1lWdDEldlVsJA.."));
 
 		private static Regex maskRegex =
-			new Regex(zzb1z.zz1af4zz("VV sp c SE4Myl0LXZZO C IkIVRaJl 8pJjJWJCI."));
+			new Regex(Licensing.Decode("VV sp c SE4Myl0LXZZO C IkIVRaJl 8pJjJWJCI."));
 
 		private string EvaluateExpression(Microsoft.VisualStudio.Debugger.Interop.IDebugExpressionContext2 expressionContext, string expression)
 		{
@@ -86,7 +86,7 @@ namespace IxreLix
 			{
 				// The default doubles as a marker. The true/false mapping below is skipped when
 				// evaluation did not replace it.
-				value = zzb1z.zz1af4zz("ODg4");
+				value = Licensing.Decode("ODg4");
 				expression = expression.Trim();
 
 				// check for format specifiers
@@ -107,7 +107,7 @@ namespace IxreLix
 				match = conditionalRegex.Match(expression);
 				if (match.Success)
 				{
-					expression = zzb1z.zz1af4zz("ISE.") + match.Groups[1].Value + zzb1z.zz1af4zz("Ihk4G SoZ M xkpIiVd");
+					expression = Licensing.Decode("ISE.") + match.Groups[1].Value + Licensing.Decode("Ihk4G SoZ M xkpIiVd");
 					trueValue = match.Groups[2].Value;
 					falseValue = match.Groups[3].Value;
 				}
@@ -128,19 +128,19 @@ namespace IxreLix
 				string fullExpression = keywordRegex.Replace(expression, delegate(Match mtch)
 				{
 					string name = mtch.Groups[1].Value;
-					if (name == zzb1z.zz1af4zz("WA.."))
+					if (name == Licensing.Decode("WA.."))
 						hasThis = true;
 					return
-						name == zzb1z.zz1af4zz("W A..") ? zzb1z.zz1af4zz("IQ..") + objectExpr + zzb1z.zz1af4zz("I g..") :
-						name == zzb1z.zz1af4zz("Z25lZWlt aw..") ? zzb1z.zz1af4zz("Z25l ZWltaw..") :
-						name == zzb1z.zz1af4zz("Z25l ZQ..") ? zzb1z.zz1af4zz("Z25lZQ..") :
-						name == zzb1z.zz1af4zz("R 2htYW J nYA..") ? zzb1z.zz1af4zz("R2ht YWJnYA..") :
-						name == zzb1z.zz1af4zz("b 2hiXQ..") ? zzb1z.zz1af4zz("b2hiXQ..") :
-						name == zzb1z.zz1af4zz("W2hoZQ..") ? zzb1z.zz1af4zz("W2hoZQ..") :
-						name == zzb1z.zz1af4zz("Y mdt") ? zzb1z.zz1af4zz("Ymdt") :
-						name == zzb1z.zz1af4zz("bGFoa 20.") ? zzb1z.zz1af4zz("bGFoa20.") :
-						name == zzb1z.zz1af4zz("X GFaaw..") ? zzb1z.zz1af4zz("XGFaaw..") :
-						objectExpr + zzb1z.zz1af4zz("Jw..") + name;
+						name == Licensing.Decode("W A..") ? Licensing.Decode("IQ..") + objectExpr + Licensing.Decode("I g..") :
+						name == Licensing.Decode("Z25lZWlt aw..") ? Licensing.Decode("Z25l ZWltaw..") :
+						name == Licensing.Decode("Z25l ZQ..") ? Licensing.Decode("Z25lZQ..") :
+						name == Licensing.Decode("R 2htYW J nYA..") ? Licensing.Decode("R2ht YWJnYA..") :
+						name == Licensing.Decode("b 2hiXQ..") ? Licensing.Decode("b2hiXQ..") :
+						name == Licensing.Decode("W2hoZQ..") ? Licensing.Decode("W2hoZQ..") :
+						name == Licensing.Decode("Y mdt") ? Licensing.Decode("Ymdt") :
+						name == Licensing.Decode("bGFoa 20.") ? Licensing.Decode("bGFoa20.") :
+						name == Licensing.Decode("X GFaaw..") ? Licensing.Decode("XGFaaw..") :
+						objectExpr + Licensing.Decode("Jw..") + name;
 				});
 
 				Microsoft.VisualStudio.Debugger.Interop.IDebugProperty2 property = null;
@@ -160,15 +160,15 @@ namespace IxreLix
 					// note: on non-strings, formatting is applied first, then strFormat
 					if (strFormat)
 						if (expandStrings)
-							value = value.Length <= strLimit + 1 ? value : value.Substring(0, strLimit + 1) + zzb1z.zz1af4zz("Gw..");
+							value = value.Length <= strLimit + 1 ? value : value.Substring(0, strLimit + 1) + Licensing.Decode("Gw..");
 						else
 							value = value.Length <= strLimit ? value : value.Substring(0, strLimit);
 				}
 
 				// handle boolean format, true / false
-				if (trueValue != null && value != zzb1z.zz1af4zz("ODg4"))
-					if (value == zzb1z.zz1af4zz("Kg..") || value == zzb1z.zz1af4zz("KQ.."))
-						value = value == zzb1z.zz1af4zz("KQ..") ? falseValue : trueValue;
+				if (trueValue != null && value != Licensing.Decode("ODg4"))
+					if (value == Licensing.Decode("Kg..") || value == Licensing.Decode("KQ.."))
+						value = value == Licensing.Decode("KQ..") ? falseValue : trueValue;
 
 				// The key is the one looked up above; the check keeps Add from throwing on a
 				// duplicate.

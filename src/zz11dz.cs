@@ -48,7 +48,7 @@ namespace IxreLix
                     Padding = new Thickness(5, 3, 5, 3),
                     Foreground = foreground,
                     Background = zz9bz.zza7z,
-                    FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PFplYlt r Yg..")),
+                    FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYlt r Yg..")),
                     FontSize = 14,
                     HorizontalAlignment = HorizontalAlignment.Stretch,
                 };
@@ -86,7 +86,7 @@ namespace IxreLix
                         Foreground = foreground,
                         Background = zz9bz.zza7z,
                         Padding = new Thickness(2, 0, 2, 0),
-                        FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PFplYltrYg..")),
+                        FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYltrYg..")),
                         FontSize = 14,
                     },
                     Background = zz9bz.zza7z,
@@ -101,11 +101,11 @@ namespace IxreLix
                 {
                     Content = new TextBlock
                     {
-                        Text = zzcfz.zz1af4zz("UQ.."),
+                        Text = Licensing.Decode("UQ.."),
                         Foreground = foreground,
                         Background = zz9bz.zza7z,
                         Padding = new Thickness(4, 0, 4, 0),
-                        FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PFplYlt rYg..")),
+                        FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYlt rYg..")),
                         FontWeight = FontWeights.Bold,
                         FontSize = 14,
                     },
@@ -124,7 +124,7 @@ namespace IxreLix
                     IsEnabled = true,
                     TextWrapping = TextWrapping.Wrap,
                     Padding = new Thickness(5, 3, 5, 3),
-                    FontFamily = new System.Windows.Media.FontFamily(zzcfz.zz1af4zz("PF p l Y ltrYg..")),
+                    FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PF p l Y ltrYg..")),
                     FontSize = 14,
                     Foreground = zz9bz.zz9fz,
                     Background = zz9bz.zza6z.Clone(),
@@ -159,10 +159,10 @@ namespace IxreLix
                 try
                 {
                     var toolBar = sender as ToolBar;
-                    var overflowGrip = toolBar.Template.FindName(zzcfz.zz1af4zz("SG 9ea19l aHBAa2Jd"), toolBar) as FrameworkElement;
+                    var overflowGrip = toolBar.Template.FindName(Licensing.Decode("SG 9ea19l aHBAa2Jd"), toolBar) as FrameworkElement;
                     if (overflowGrip != null) overflowGrip.Visibility = Visibility.Collapsed;
 
-                    var mainPanelBorder = toolBar.Template.FindName(zzcfz.zz1af4zz("RlpiZ0laZ15lO2hrXV5r"), toolBar) as FrameworkElement;
+                    var mainPanelBorder = toolBar.Template.FindName(Licensing.Decode("RlpiZ0laZ15lO2hrXV5r"), toolBar) as FrameworkElement;
                     if (mainPanelBorder != null) mainPanelBorder.Margin = new Thickness();
                 }
                 catch (Exception ex)
@@ -468,7 +468,7 @@ namespace IxreLix
                 ShowInTaskbar = false,
                 ShowActivated = false,
                 SizeToContent = SizeToContent.Height,
-                Owner = zz1ddz.zz1fcz(),
+                Owner = DisplayHelpers.PopupOwner(),
                 AllowsTransparency = true,
                 Background = new SolidColorBrush(Colors.Transparent),
             };
@@ -625,11 +625,11 @@ namespace IxreLix
                 string type = valueAndType.type;
                 // The type string is cleaned only to decide whether it is a pointer. The
                 // comparisons further down use the trimmed type, not cleanType.
-                var cleanType = type.Replace(zzcfz.zz1af4zz("GQ.."), "");
+                var cleanType = type.Replace(Licensing.Decode("GQ.."), "");
                 var internalValue = valueAndType.FullValue;
-                var probablyHasPointer = cleanType.EndsWith(zzcfz.zz1af4zz("Iw.."))
-                    && !cleanType.EndsWith(zzcfz.zz1af4zz("I yM."))
-                    && cleanType != zzcfz.zz1af4zz("XGFaayM.");
+                var probablyHasPointer = cleanType.EndsWith(Licensing.Decode("Iw.."))
+                    && !cleanType.EndsWith(Licensing.Decode("I yM."))
+                    && cleanType != Licensing.Decode("XGFaayM.");
 
                 var pointer = "";
                 if (probablyHasPointer)
@@ -646,12 +646,12 @@ namespace IxreLix
                         internalValue = internalValue.Substring(pointer.Length).Trim();
                     }
 
-                    if (valueAndType.value.StartsWith(zzcfz.zz1af4zz("dA..")) && valueAndType.value.EndsWith(zzcfz.zz1af4zz("dg..")))
+                    if (valueAndType.value.StartsWith(Licensing.Decode("dA..")) && valueAndType.value.EndsWith(Licensing.Decode("dg..")))
                         internalValue = internalValue.TrimStart('{', ' ').TrimEnd('}', ' ');
                 }
 
 
-                if (type == zzcfz.zz1af4zz("bGFoa20.") || type == zzcfz.zz1af4zz("bGFo a20Z Ymdt"))
+                if (type == Licensing.Decode("bGFoa20.") || type == Licensing.Decode("bGFo a20Z Ymdt"))
                 {
                     // convert hexadecimal to decimal format hexadecimal is in 
                     // form '0x0ab'
@@ -661,55 +661,55 @@ namespace IxreLix
                     // removed before parsing in base 16. Any other input is parsed as decimal. A
                     // value out of range throws OverflowException, which the FormatException
                     // handler does not catch.
-                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
-                        int16val = Convert.ToInt16(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    if (internalValue.StartsWith(Licensing.Decode("KXE.")))
+                        int16val = Convert.ToInt16(internalValue.Substring(2).Replace(Licensing.Decode("WQ.."), ""), 16);
                     else
                         int16val = short.Parse(internalValue);
 
                     value += string.Format(
-                        zzcfz.zz1af4zz("A wM9Xl xiZlplMwJ0 K TNddgN BXn EzAi l xdCkzcXYDSF xtWmUzAi l 0KnYD O2JnWmtyMwJ0K3Y."),
-                        int16val, Convert.ToString(int16val, 8), zz1ddz.zz1f1z(Convert.ToString(int16val, 2)));
+                        Licensing.Decode("A wM9Xl xiZlplMwJ0 K TNddgN BXn EzAi l xdCkzcXYDSF xtWmUzAi l 0KnYD O2JnWmtyMwJ0K3Y."),
+                        int16val, Convert.ToString(int16val, 8), DisplayHelpers.GroupBinaryDigits(Convert.ToString(int16val, 2)));
                 }
-                else if (type == zzcfz.zz1af4zz("Ymdt"))
+                else if (type == Licensing.Decode("Ymdt"))
                 {
                     // convert hexadecimal to decimal format hexadecimal is in 
                     // form '0x0ab'
                     int int32val;
 
-                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
-                        int32val = Convert.ToInt32(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    if (internalValue.StartsWith(Licensing.Decode("KXE.")))
+                        int32val = Convert.ToInt32(internalValue.Substring(2).Replace(Licensing.Decode("WQ.."), ""), 16);
                     else
                         int32val = int.Parse(internalValue);
 
                     value += string.Format(
-                        zzcfz.zz1af4zz("AwM9XlxiZlplMwJ0KTN d dgNB XnE zAilxdCkz cXYDSFxtWmUz Ail 0K nYDO2JnWmtyMwJ0K3Y."),
-                        int32val, Convert.ToString(int32val, 8), zz1ddz.zz1f1z(Convert.ToString(int32val, 2)));
+                        Licensing.Decode("AwM9XlxiZlplMwJ0KTN d dgNB XnE zAilxdCkz cXYDSFxtWmUz Ail 0K nYDO2JnWmtyMwJ0K3Y."),
+                        int32val, Convert.ToString(int32val, 8), DisplayHelpers.GroupBinaryDigits(Convert.ToString(int32val, 2)));
                 }
-                else if (type == zzcfz.zz1af4zz("ZWhn YA..") || type == zzcfz.zz1af4zz("ZWh nYBli Z20.") ||
-                         type == zzcfz.zz1af4zz("ZWhnYBllaGdg") || type == zzcfz.zz1af4zz("ZW hnY Bl laGdg GWJnbRk.") ||
-                         type == zzcfz.zz1af4zz("WFhiZ20vLQ.."))
+                else if (type == Licensing.Decode("ZWhn YA..") || type == Licensing.Decode("ZWh nYBli Z20.") ||
+                         type == Licensing.Decode("ZWhnYBllaGdg") || type == Licensing.Decode("ZW hnY Bl laGdg GWJnbRk.") ||
+                         type == Licensing.Decode("WFhiZ20vLQ.."))
                 {
                     // convert hexadecimal to decimal format hexadecimal is in 
                     // form '0x0ab'
                     long int64val;
 
-                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
-                        int64val = Convert.ToInt64(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    if (internalValue.StartsWith(Licensing.Decode("KXE.")))
+                        int64val = Convert.ToInt64(internalValue.Substring(2).Replace(Licensing.Decode("WQ.."), ""), 16);
                     else
                         int64val = long.Parse(internalValue);
 
                     value += string.Format(
-                        zzcfz.zz1af4zz("Aw M9XlxiZlplMwJ0KTNdd gN BXnEzAilxdCkzc X YDSFx t WmUz A il 0KnYDO2JnWmtyMwJ0K3Y."),
-                        int64val, Convert.ToString(int64val, 8), zz1ddz.zz1f1z(Convert.ToString(int64val, 2)));
+                        Licensing.Decode("Aw M9XlxiZlplMwJ0KTNdd gN BXnEzAilxdCkzc X YDSFx t WmUz A il 0KnYDO2JnWmtyMwJ0K3Y."),
+                        int64val, Convert.ToString(int64val, 8), DisplayHelpers.GroupBinaryDigits(Convert.ToString(int64val, 2)));
                 }
-                else if (type == zzcfz.zz1af4zz("bmdsY mBnXl0Z b GFoa20.") || type == zzcfz.zz1af4zz("bmds YmBnXl0ZbGFoa20ZYmdt"))
+                else if (type == Licensing.Decode("bmdsY mBnXl0Z b GFoa20.") || type == Licensing.Decode("bmds YmBnXl0ZbGFoa20ZYmdt"))
                 {
                     // convert hexadecimal to decimal format hexadecimal is in 
                     // form '0x0ab'
                     ushort int16val;
 
-                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
-                        int16val = Convert.ToUInt16(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    if (internalValue.StartsWith(Licensing.Decode("KXE.")))
+                        int16val = Convert.ToUInt16(internalValue.Substring(2).Replace(Licensing.Decode("WQ.."), ""), 16);
                     else
                         int16val = ushort.Parse(internalValue);
 
@@ -718,39 +718,39 @@ namespace IxreLix
                     // stays the same, so the octal and binary output is unchanged. For example,
                     // ushort 65535 becomes short -1, which gives binary 1111111111111111.
                     value += string.Format(
-                        zzcfz.zz1af4zz("AwM9X lxiZ lpl MwJ0KT NddgNBXnE zA ilx dCkzcX YDS FxtWmUzAi l0 KnYDO2JnWmtyMwJ0K3Y."),
-                        int16val, Convert.ToString((short)int16val, 8), zz1ddz.zz1f1z(Convert.ToString((short)int16val, 2)));
+                        Licensing.Decode("AwM9X lxiZ lpl MwJ0KT NddgNBXnE zA ilx dCkzcX YDS FxtWmUzAi l0 KnYDO2JnWmtyMwJ0K3Y."),
+                        int16val, Convert.ToString((short)int16val, 8), DisplayHelpers.GroupBinaryDigits(Convert.ToString((short)int16val, 2)));
                 }
-                else if (type == zzcfz.zz1af4zz("bmdsYmBnXl0Z Ymdt"))
+                else if (type == Licensing.Decode("bmdsYmBnXl0Z Ymdt"))
                 {
                     // convert hexadecimal to decimal format hexadecimal is in 
                     // form '0x0ab'
                     uint int32val;
 
-                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
-                        int32val = Convert.ToUInt32(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    if (internalValue.StartsWith(Licensing.Decode("KXE.")))
+                        int32val = Convert.ToUInt32(internalValue.Substring(2).Replace(Licensing.Decode("WQ.."), ""), 16);
                     else
                         int32val = uint.Parse(internalValue);
 
                     value += string.Format(
-                        zzcfz.zz1af4zz("AwM9XlxiZlplMwJ0KTNddgN B X nEz Ai lxd Ck zcXYDSF xtW mUzAil0Kn YDO2JnWmtyMwJ0K3Y."),
-                        int32val, Convert.ToString((int)int32val, 8), zz1ddz.zz1f1z(Convert.ToString((int)int32val, 2)));
+                        Licensing.Decode("AwM9XlxiZlplMwJ0KTNddgN B X nEz Ai lxd Ck zcXYDSF xtW mUzAil0Kn YDO2JnWmtyMwJ0K3Y."),
+                        int32val, Convert.ToString((int)int32val, 8), DisplayHelpers.GroupBinaryDigits(Convert.ToString((int)int32val, 2)));
                 }
-                else if (type == zzcfz.zz1af4zz("bmds Ym B nXl0ZZW hnYA..") || type == zzcfz.zz1af4zz("bm dsYmBnXl 0Z ZWh nY BliZ20.") ||
-                         type == zzcfz.zz1af4zz("b m dsYmBnXl0ZW FhiZ20vLQ.."))
+                else if (type == Licensing.Decode("bmds Ym B nXl0ZZW hnYA..") || type == Licensing.Decode("bm dsYmBnXl 0Z ZWh nY BliZ20.") ||
+                         type == Licensing.Decode("b m dsYmBnXl0ZW FhiZ20vLQ.."))
                 {
                     // convert hexadecimal to decimal format hexadecimal is in 
                     // form '0x0ab'
                     ulong int64val;
 
-                    if (internalValue.StartsWith(zzcfz.zz1af4zz("KXE.")))
-                        int64val = Convert.ToUInt64(internalValue.Substring(2).Replace(zzcfz.zz1af4zz("WQ.."), ""), 16);
+                    if (internalValue.StartsWith(Licensing.Decode("KXE.")))
+                        int64val = Convert.ToUInt64(internalValue.Substring(2).Replace(Licensing.Decode("WQ.."), ""), 16);
                     else
                         int64val = ulong.Parse(internalValue);
 
                     value += string.Format(
-                        zzcfz.zz1af4zz("AwM9XlxiZlplMwJ0 KTNddgN BXnEzA ilx dCkzcXYDSFxtWmU z Ail0KnYDO2JnWmtyMwJ0K3Y."),
-                        int64val, Convert.ToString((long)int64val, 8), zz1ddz.zz1f1z(Convert.ToString((long)int64val, 2)));
+                        Licensing.Decode("AwM9XlxiZlplMwJ0 KTNddgN BXnEzA ilx dCkzcXYDSFxtWmU z Ail0KnYDO2JnWmtyMwJ0K3Y."),
+                        int64val, Convert.ToString((long)int64val, 8), DisplayHelpers.GroupBinaryDigits(Convert.ToString((long)int64val, 2)));
                 }
             }
             catch (FormatException)	//catch if failed to convert
@@ -821,8 +821,8 @@ namespace IxreLix
 
                         // 1. close if mouse is 50 pixels away from popup
                         // 2. and more than 25 pixels away from the originating bubble
-                        if (zz1ddz.zz1fez(popupRect, new Point(mouseLocation.X, mouseLocation.Y)) > 50 &&
-                            zz1ddz.zz1fez(currentBubbleRect, new Point(mouseLocation.X, mouseLocation.Y)) > 25)
+                        if (DisplayHelpers.DistanceOutside(popupRect, new Point(mouseLocation.X, mouseLocation.Y)) > 50 &&
+                            DisplayHelpers.DistanceOutside(currentBubbleRect, new Point(mouseLocation.X, mouseLocation.Y)) > 25)
                             this.ClosePopup(popup);
                     }
                 }
@@ -951,7 +951,7 @@ namespace IxreLix
             if (string.IsNullOrEmpty(scopeName))
                 pinScope = "";
             else
-                pinScope = System.IO.Path.GetFileName(sourcePathname) + zzcfz.zz1af4zz("KA..") + scopeName;
+                pinScope = System.IO.Path.GetFileName(sourcePathname) + Licensing.Decode("KA..") + scopeName;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace IxreLix
 		}
 
 		static Regex exprRegex =
-			new Regex(zzb1z.zz1af4zz("I SckOCJ VWw.."));
+			new Regex(Licensing.Decode("I SckOCJ VWw.."));
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ namespace IxreLix
             else
                 MainIdentifier = "";
         }
-        static Regex leadingNumberRegex = new Regex(zzb7z.zz1af4zz("ISckOCJ VWw.."));
+        static Regex leadingNumberRegex = new Regex(Licensing.Decode("ISckOCJ VWw.."));
 
         public string value = "";
         public string FullValue = "";

@@ -54,31 +54,31 @@ namespace IxreLix
         private bool keepRetrying = true;                    // True while no expressions have been found and we're still retrying
 
         private static Regex lineFlagRegex =
-            new Regex(zzd5z.zz1af4zz("V1V sJF9o a1VsI1Uh"));
+            new Regex(Licensing.Decode("V1V sJF9o a1VsI1Uh"));
         public static zz1edz zz1bcz = new zz1edz();
         private static int lastSentLine = -1;               // The line whose tagged code was last written to the QA pipe
         private static Regex stringValueRegex =
-            new Regex(zzd5z.zz1af4zz("ISlxVCk mMlo mX1lWJF VsIyI4VXQhODMnIzYnIz Z1 VSdVJ1UnVXYi"));
+            new Regex(Licensing.Decode("ISlxVCk mMlo mX1lWJF VsIyI4VXQhODMnIzYnIz Z1 VSdVJ1UnVXYi"));
         /// <summary>
         /// Passing false for useUserOverride keeps user settings from changing the decimal
         /// separator used when formatting values.
         /// </summary>
         private static NumberFormatInfo numberFormat =
-            new CultureInfo(zzd5z.zz1af4zz("Xmcm Tkw."), false).NumberFormat;
+            new CultureInfo(Licensing.Decode("Xmcm Tkw."), false).NumberFormat;
         private static Regex collectionValueRegex =
-            new Regex(zzd5z.zz1af4zz("V1 V0V WwjVFomc1hWVFo mc y k mMl hWI1VsIzZV bCMhVFc2 V iR 1G 1RXG1Yj GyJVbCNVdlVsIx0."), RegexOptions.IgnoreCase);
+            new Regex(Licensing.Decode("V1 V0V WwjVFomc1hWVFo mc y k mMl hWI1VsIzZV bCMhVFc2 V iR 1G 1RXG1Yj GyJVbCNVdlVsIx0."), RegexOptions.IgnoreCase);
         private static Regex typeNameRegex =
-            new Regex(zzd5z.zz1af4zz("V1R aJnM6JlNWVFomc zomUy kmM lhVJ1Yk VF om cz o mUykmM lhWVXQhJyMiVXYd"));
+            new Regex(Licensing.Decode("V1R aJnM6JlNWVFomc zomUy kmM lhVJ1Yk VF om cz o mUykmM lhWVXQhJyMiVXYd"));
         private static Regex valueNoiseRegex =
-            new Regex(zzd5z.zz1af4zz("Vy lxVCk mM lomX1lW dDEld lVs JH RU VxpWJBpUV3ZWJHY."));
+            new Regex(Licensing.Decode("Vy lxVCk mM lomX1lW dDEld lVs JH RU VxpWJBpUV3ZWJHY."));
         private static Regex valuePrefixRegex =
-            new Regex(zzd5z.zz1af4zz("VylxVCkmMl om X1lWdDEldlVsJA.."));
+            new Regex(Licensing.Decode("VylxVCkmMl om X1lWdDEldlVsJA.."));
         private static Regex valueSuffixRegex =
-            new Regex(zzd5z.zz1af4zz("KXFUK SYyWiZf WVZ0 MSV2GSE4 Nn R1G3VFGyI."));
+            new Regex(Licensing.Decode("KXFUK SYyWiZf WVZ0 MSV2GSE4 Nn R1G3VFGyI."));
         private static Regex braceContentRegex =
-            new Regex(zzd5z.zz1af4zz("VVsp cSE4 M yl0L X ZZOCIkIVRaJl8pJjJWJCI."));
+            new Regex(Licensing.Decode("VVsp cSE4 M yl0L X ZZOCIkIVRaJl8pJjJWJCI."));
         private static Regex leadingBraceRegex =
-            new Regex(zzd5z.zz1af4zz("dBkhVFd 2 ViQiGXY."));
+            new Regex(Licensing.Decode("dBkhVFd 2 ViQiGXY."));
 
         private class TagPosition : IComparable               // Helper class to sort tags by position
         {
@@ -129,7 +129,7 @@ namespace IxreLix
 
             try
             {
-                zzebz.zzefz(zzd5z.zz1af4zz("PGhnbG1 rblxt Ym d gGU9aZW5e TVpgYF5rJycn"));
+                zzebz.zzefz(Licensing.Decode("PGhnbG1 rblxt Ym d gGU9aZW5e TVpgYF5rJycn"));
                 // Install an event handler that fires when the text in the buffer changes
                 this.buffer.Changed += this.OnBufferChanged;
 
@@ -139,7 +139,7 @@ namespace IxreLix
                     as ITextDocument;
                 this.fileName = document.FilePath;
 
-                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("G R lfaGsZ d Cl2Jycn"), fileName));
+                zzebz.zzefz(String.Format(Licensing.Decode("G R lfaGsZ d Cl2Jycn"), fileName));
                 dte = IxreLixPackage.zz7ez.zz82z(typeof(SDTE)) as DTE2;
 
                 // Install the handler for when the view is closed
@@ -158,7 +158,7 @@ namespace IxreLix
 
                 // Attempt to kick off the debugger expression parsing
                 IxreLixPackage.zz7ez.zz89z(100);
-                zzebz.zzefz(zzd5z.zz1af4zz("T1plbl5NWmBgXmsZXG hnbG1 rblxtYmhnGV 1 oZ14nJyc."));
+                zzebz.zzefz(Licensing.Decode("T1plbl5NWmBgXmsZXG hnbG1 rblxtYmhnGV 1 oZ14nJyc."));
             }
             catch (Exception ex)
             {
@@ -177,9 +177,9 @@ namespace IxreLix
 
             try
             {
-                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("WF tuX19ea1g8Y VpnY F5dGV 9oaxl0K XYnJyc."), fileName));
+                zzebz.zzefz(String.Format(Licensing.Decode("WF tuX19ea1g8Y VpnY F5dGV 9oaxl0K XYnJyc."), fileName));
                 textChanged = true;
-                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("WFt uX19ea1g 8Y VpnYF5d G V9oaxl0KX YZX2JnYmxhXl0n"), fileName));
+                zzebz.zzefz(String.Format(Licensing.Decode("WFt uX19ea1g 8Y VpnYF5d G V9oaxl0KX YZX2JnYmxhXl0n"), fileName));
             }
             catch (Exception ex)
             {
@@ -198,10 +198,10 @@ namespace IxreLix
 
             try
             {
-                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("WG1ec W 1PYl5wWDxlaGxeXRlfaG s Z dCl2Jycn"), fileName));
+                zzebz.zzefz(String.Format(Licensing.Decode("WG1ec W 1PYl5wWDxlaGxeXRlfaG s Z dCl2Jycn"), fileName));
                 IxreLixPackage.zz7ez.zz86z(fileName);
                 this.buffer.Changed -= this.OnBufferChanged;
-                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("W G1ecW1PYl5wWDxlaG xeXRlfaGsZdCl2GV 9 iZ2JsYV5dJw.."), fileName));
+                zzebz.zzefz(String.Format(Licensing.Decode("W G1ecW1PYl5wWDxlaG xeXRlfaGsZdCl2GV 9 iZ2JsYV5dJw.."), fileName));
             }
             catch (Exception ex)
             {
@@ -229,7 +229,7 @@ namespace IxreLix
         /// </summary>
         public bool WantsLocals()
         {
-            return this.buffer.ContentType.ToString() == zzd5z.zz1af4zz("PCg8JCQ.");
+            return this.buffer.ContentType.ToString() == Licensing.Decode("PCg8JCQ.");
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace IxreLix
 
             try
             {
-                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("SGc ,cWlrX m xsYmhnbD1ia21 yMxl0 KXYzd Cp2M3QrdicnJw.."), fileName, statementLineNumber, statementColumn));
+                zzebz.zzefz(String.Format(Licensing.Decode("SGc ,cWlrX m xsYmhnbD1ia21 yMxl0 KXYzd Cp2M3QrdicnJw.."), fileName, statementLineNumber, statementColumn));
 
                 // We've hit a breakpoint --> make sure that if we have a refresh timer pending, it gets stopped now
                 StopRefreshTimer();
@@ -274,7 +274,7 @@ namespace IxreLix
                 // Don't bother re-processing the range if the line is still inside the one we processed
                 if (!parseStateIsNew && firstLine <= currentLine && currentLine <= lastLine)
                 {
-                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("TFxoaV4Z X2 hr GXQpdhlrX mZa Ymds GW1h Xhl sWmZ eGV9 oaxl lYmdeGXQqdj M ZdCt2GW1oGXQsdg.."), new object[] { this.fileName, this.currentLine, this.firstLine, this.lastLine }));
+                    zzebz.zzefz(String.Format(Licensing.Decode("TFxoaV4Z X2 hr GXQpdhlrX mZa Ymds GW1h Xhl sWmZ eGV9 oaxl lYmdeGXQqdj M ZdCt2GW1oGXQsdg.."), new object[] { this.fileName, this.currentLine, this.firstLine, this.lastLine }));
                 }
                 else
                 {
@@ -289,11 +289,11 @@ namespace IxreLix
                 // Skip asking DTE for the function if that has been slow repeatedly
                 if (firstLine == -1 && zz15cz.zz18cz >= 2)
                 {
-                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("QmB naGt i Z2AZPGhdXj1IRhlfa G sZdCl2GV1 u X hl taBl e cVxebG xib14ZZVpgbCc."), this.fileName));
+                    zzebz.zzefz(String.Format(Licensing.Decode("QmB naGt i Z2AZPGhdXj1IRhlfa G sZdCl2GV1 u X hl taBl e cVxebG xib14ZZVpgbCc."), this.fileName));
                 }
                 else if (firstLine == -1)
                 {
-                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("RWhoZ GJnY BluaR k8a F1ePUh GGV9oaxl0KXYnJyc."), this.fileName));
+                    zzebz.zzefz(String.Format(Licensing.Decode("RWhoZ GJnY BluaR k8a F1ePUh GGV9oaxl0KXYnJyc."), this.fileName));
                     Stopwatch sw2 = Stopwatch.StartNew();
                     try
                     {
@@ -301,7 +301,7 @@ namespace IxreLix
                             null;
 
                         Window window =
-                            dte.ItemOperations.OpenFile(this.fileName, zzd5z.zz1af4zz("dD A vLio6MCk sJi kvPi4mKio9KiYxPj s9JikpO ik8Mik-Ky8,OnY."));
+                            dte.ItemOperations.OpenFile(this.fileName, Licensing.Decode("dD A vLio6MCk sJi kvPi4mKio9KiYxPj s9JikpO ik8Mik-Ky8,OnY."));
 
                         if (window != null)
                         {
@@ -339,17 +339,17 @@ namespace IxreLix
                         }
                         else
                         {
-                            zzebz.zzefz(String.Format(zzd5z.zz1af4zz("Q m 1eZk h pXmtabW J o Z2w nSGleZz9iZV4ZX1piZW5 rXhlfaGsZdCl2"), this.fileName));
+                            zzebz.zzefz(String.Format(Licensing.Decode("Q m 1eZk h pXmtabW J o Z2w nSGleZz9iZV4ZX1piZW5 rXhlfaGsZdCl2"), this.fileName));
                         }
 
                         if (codeElement == null)
                         {
                             if (window != null)
-                                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P GhdXj1I RhllaGh kbmkZX 1 piZ W 5rXhlfaGsZdCl2"), fileName));
+                                zzebz.zzefz(String.Format(Licensing.Decode("P GhdXj1I RhllaGh kbmkZX 1 piZ W 5rXhlfaGsZdCl2"), fileName));
                         }
                         else if (codeElement.Kind != vsCMElement.vsCMElementFunction)
                         {
-                            zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P G hdXj 1I Rhl mYmxmWm1cY RlfaGs Z dCl2M xl0KnYZbW gZdC t2GSFkYmddGXQsdiI."), new object[] { fileName, codeElement.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, codeElement.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, codeElement.Kind.ToString() }));
+                            zzebz.zzefz(String.Format(Licensing.Decode("P G hdXj 1I Rhl mYmxmWm1cY RlfaGs Z dCl2M xl0KnYZbW gZdC t2GSFkYmddGXQsdiI."), new object[] { fileName, codeElement.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, codeElement.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, codeElement.Kind.ToString() }));
                         }
                         else
                         {
@@ -357,7 +357,7 @@ namespace IxreLix
                             lastLine = codeElement.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line;
                             functionName = codeElement.FullName;
 
-                            zzebz.zzefz(String.Format(zzd5z.zz1af4zz("PGhd Xj1 IRh llaGhkbm kZbG5cXF5sbBlf aGsZdCl2M x l0Kn YZbWgZdCt2GSF kY mddGXQsdjMZdC12NBl0LnYi"), new object[] { fileName, firstLine, lastLine, codeElement.Kind.ToString(), codeElement.Name, codeElement.FullName }));
+                            zzebz.zzefz(String.Format(Licensing.Decode("PGhd Xj1 IRh llaGhkbm kZbG5cXF5sbBlf aGsZdCl2M x l0Kn YZbWgZdCt2GSF kY mddGXQsdjMZdC12NBl0LnYi"), new object[] { fileName, firstLine, lastLine, codeElement.Kind.ToString(), codeElement.Name, codeElement.FullName }));
                             // Clamping keeps lastLine a valid line number for
                             // GetLineFromLineNumber.
                             lastLine = Math.Min(lastLine, buffer.CurrentSnapshot.LineCount - 1);
@@ -365,14 +365,14 @@ namespace IxreLix
                     }
                     catch (Exception ex)
                     {
-                        zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P Gh d X j1IRhl laGhkb mkZ XnFcXmlt YmhnGV9oaxl0 KXYzGXQqdg.."), this.fileName, ex.ToString()));
+                        zzebz.zzefz(String.Format(Licensing.Decode("P Gh d X j1IRhl laGhkb mkZ XnFcXmlt YmhnGV9oaxl0 KXYzGXQqdg.."), this.fileName, ex.ToString()));
                     }
 
                     sw2.Stop();
                     long elapsedMilliseconds =
                         sw2.ElapsedTicks * 1000 / Stopwatch.Frequency;
 
-                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("PG hdXj1IRhllaGhkbmkZ X2hrG X QpdhltaGhk GXQqdmZsAw.."), fileName, elapsedMilliseconds));
+                    zzebz.zzefz(String.Format(Licensing.Decode("PG hdXj1IRhllaGhkbmkZ X2hrG X QpdhltaGhk GXQqdmZsAw.."), fileName, elapsedMilliseconds));
                     // Pushing startTime forward by the time spent here keeps a slow lookup from
                     // using up the 20-second retry window.
                     startTime = startTime.AddMilliseconds(elapsedMilliseconds);
@@ -392,13 +392,13 @@ namespace IxreLix
                     zze6z lines = parseState.zzeaz((int)statementLineNumber + 1, numLines);
                     firstLine = lines.zzdaz - 1;
                     lastLine = (lines.zzdbz == -1 ? numLines : lines.zzdbz) - 1;
-                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("SVprb F5rGV9oaxl 0KXYZZWJn Xh l0KnYZ bFpybD MZdCt2G W1oGXQsdg.."), new object[] { fileName, statementLineNumber, firstLine, lastLine }));
+                    zzebz.zzefz(String.Format(Licensing.Decode("SVprb F5rGV9oaxl 0KXYZZWJn Xh l0KnYZ bFpybD MZdCt2G W1oGXQsdg.."), new object[] { fileName, statementLineNumber, firstLine, lastLine }));
                 }
                 if (firstLine == -1)
                 {
                     firstLine = Math.Max(0, currentLine - 40);
                     lastLine = Math.Min(currentLine + 40, buffer.CurrentSnapshot.LineCount - 1);
-                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P1plZV taXG QZ X 2hrGXQpdhll YmdeGXQq djMZ dC t2GW1oGXQsdg.."),
+                    zzebz.zzefz(String.Format(Licensing.Decode("P1plZV taXG QZ X 2hrGXQpdhll YmdeGXQq djMZ dC t2GW1oGXQsdg.."),
                         new object[] { fileName, currentLine, firstLine, lastLine }));
                 }
 
@@ -454,7 +454,7 @@ namespace IxreLix
                             // Records the first line on which each name appears in this position.
                             // A zze5z of 0 counts as not yet set, so only the first such line is
                             // stored on a local.
-                            if (nextToken != null && nextClass == zzd5z.zz1af4zz("Yl1eZ21iX2Jeaw..") && !codeText.EndsWith(zzd5z.zz1af4zz("Jw..")) && !codeText.EndsWith(zzd5z.zz1af4zz("Jjc.")))
+                            if (nextToken != null && nextClass == Licensing.Decode("Yl1eZ21iX2Jeaw..") && !codeText.EndsWith(Licensing.Decode("Jw..")) && !codeText.EndsWith(Licensing.Decode("Jjc.")))
                             {
                                 if (!this.identifierFirstLines.ContainsKey(nextToken))
                                 {
@@ -482,20 +482,20 @@ namespace IxreLix
                                 // zz1acz holds every line the expression appears on. These lines
                                 // are marked dirty when its value is published.
                                 expressionState.zz1acz.Add(lineNumber);
-                                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P 2huZ 10ZdCl2G WhnGWViZ14Zd Cp2Aw.."), ident, lineNumber));
+                                zzebz.zzefz(String.Format(Licensing.Decode("P 2huZ 10ZdCl2G WhnGWViZ14Zd Cp2Aw.."), ident, lineNumber));
 
                                 // Also add the expression the found one is based on
-                                if (ident.EndsWith(zzd5z.zz1af4zz("ISI.")))
+                                if (ident.EndsWith(Licensing.Decode("ISI.")))
                                 {
                                     zz1a9z baseState = GetOrAddExpression(expressionState.zz1aaz, line, lineNumber, ref numIdentifiersFound);
                                     baseState.zz1acz.Add(lineNumber);
-                                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P2 huZ 10ZdCl2GSF bWmxeQ l1eZ 21i X 2JeayI ZaG c ZZWJnXhl0KnYD"), expressionState.zz1aaz, lineNumber));
+                                    zzebz.zzefz(String.Format(Licensing.Decode("P2 huZ 10ZdCl2GSF bWmxeQ l1eZ 21i X 2JeayI ZaG c ZZWJnXhl0KnYD"), expressionState.zz1aaz, lineNumber));
                                 }
                             }
                         }
                     }
 
-                    zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P 2huZ 10Zd Cl2G V5xaW tebG xiaGchbCIZW1 5t cF5eZxl lYmdeG XQqdhl aZ10ZZWJnXhl0K3YD"), numIdentifiersFound, firstLine, lastLine));
+                    zzebz.zzefz(String.Format(Licensing.Decode("P 2huZ 10Zd Cl2G V5xaW tebG xiaGchbCIZW1 5t cF5eZxl lYmdeG XQqdhl aZ10ZZWJnXhl0K3YD"), numIdentifiersFound, firstLine, lastLine));
 
                     // Keep retrying for a while if nothing was found yet
                     keepRetrying &= numIdentifiersFound == 0 && startTime.AddSeconds(20) > DateTime.Now;
@@ -543,7 +543,7 @@ namespace IxreLix
                             expressionState.zz1acz.Add(firstLine);
                             expressionState.zz1adz = firstLine;
                             this.expressions[identifierName] = expressionState;
-                            zzebz.zzefz(String.Format(zzd5z.zz1af4zz("Ol1 dXl0Zbmxea yZe Z21 ea1 5dGWJ d Xmdt Yl 9 iXms ZdCl2GV 9oaxllYmdeGXQqdgM."), identifierName, firstLine));
+                            zzebz.zzefz(String.Format(Licensing.Decode("Ol1 dXl0Zbmxea yZe Z21 ea1 5dGWJ d Xmdt Yl 9 iXms ZdCl2GV 9oaxllYmdeGXQqdgM."), identifierName, firstLine));
                         }
                     }
                 }
@@ -551,7 +551,7 @@ namespace IxreLix
                 // Start evaluating the expressions
                 StartComputation(expressionContext);
 
-                zzebz.zzefz(zzd5z.zz1af4zz("SGc ,cWlrXm xs YmhnbD1ia21yG V9iZ2JsY V5dJw.."));
+                zzebz.zzefz(Licensing.Decode("SGc ,cWlrXm xs YmhnbD1ia21yG V9iZ2JsY V5dJw.."));
             }
 
             catch (Exception ex)
@@ -617,7 +617,7 @@ namespace IxreLix
             if (wpfView != null)
             {
                 IAdornmentLayer adornmentLayer =
-                    wpfView.GetAdornmentLayer(zzd5z.zz1af4zz("P mdta2JaZ 0JnZWJ nXlBabVxh Ol1 oa2dmXmdtRVpyXms."));
+                    wpfView.GetAdornmentLayer(Licensing.Decode("P mdta2JaZ 0JnZWJ nXlBabVxh Ol1 oa2dmXmdtRVpyXms."));
 
                 if (adornmentLayer != null)
                 {
@@ -668,7 +668,7 @@ namespace IxreLix
             if (wpfView != null)
             {
                 IAdornmentLayer adornmentLayer =
-                    wpfView.GetAdornmentLayer(zzd5z.zz1af4zz("P mdta2JaZ0JnZWJnXl BabVxh O l1oa2dmXmdt RVpyXms."));
+                    wpfView.GetAdornmentLayer(Licensing.Decode("P mdta2JaZ0JnZWJnXl BabVxh O l1oa2dmXmdt RVpyXms."));
 
                 if (adornmentLayer != null)
                 {
@@ -702,7 +702,7 @@ namespace IxreLix
             foreach (TagPosition tag in tags)
             {
                 statefulCode = statefulCode.Insert(tag.position + shiftCausedByInsertion,
-                    zzd5z.zz1af4zz("GTU1NRk.") + tag.value + zzd5z.zz1af4zz("G Tc3Nxk."));
+                    Licensing.Decode("GTU1NRk.") + tag.value + Licensing.Decode("G Tc3Nxk."));
                 // The shift must grow by exactly what was just inserted: the value plus both
                 // markers, which this code counts as 10 characters together. If either marker's
                 // length changes, every later tag lands at the wrong offset.
@@ -748,10 +748,10 @@ namespace IxreLix
 
             try
             {
-                zzebz.zzefz(zzd5z.zz1af4zz("SGc ,cWJ t O2 t e WmRGaF1eJycn"));
+                zzebz.zzefz(Licensing.Decode("SGc ,cWJ t O2 t e WmRGaF1eJycn"));
                 CancelComputation();
                 StartRefreshTimer();
-                zzebz.zzefz(zzd5z.zz1af4zz("SGc,cW Jt O2te WmRGaF1eGV9iZ2Js YV5dJw.."));
+                zzebz.zzefz(Licensing.Decode("SGc,cW Jt O2te WmRGaF1eGV9iZ2Js YV5dJw.."));
             }
             catch (Exception ex)
             {
@@ -795,7 +795,7 @@ namespace IxreLix
 
             try
             {
-                zzebz.zzefz(zzd5z.zz1af4zz("T1plb l 5NWmBgX m snWG 1 i Zl5rWE1iXGQ."));
+                zzebz.zzefz(Licensing.Decode("T1plb l 5NWmBgX m snWG 1 i Zl5rWE1iXGQ."));
                 StopRefreshTimer();
                 if (!isStale)
                 {
@@ -841,7 +841,7 @@ namespace IxreLix
 
         private void StartComputation(IDebugExpressionContext2 expressionContext)
         {
-            zzebz.zzefz(zzd5z.zz1af4zz("TG1aa21AXm1PWmVuX mxQ aGtkXmsn"));
+            zzebz.zzefz(Licensing.Decode("TG1aa21AXm1PWmVuX mxQ aGtkXmsn"));
             computeState =
                 new ComputeState(expressionContext);
 
@@ -852,7 +852,7 @@ namespace IxreLix
 
         private void CancelComputation()
         {
-            zzebz.zzefz(zzd5z.zz1af4zz("TG1oaUBebU 9aZW5ebFB oa2 Reayc."));
+            zzebz.zzefz(Licensing.Decode("TG1oaUBebU 9aZW5ebFB oa2 Reayc."));
             this.computeState = null;
         }
 
@@ -875,19 +875,19 @@ namespace IxreLix
                     reentrancyCount++;
                     try
                     {
-                        zzebz.zzefz(zzd5z.zz1af4zz("SG dC XWVeGVxaZW JnYBlAXm1PWmVuXm xQaGtkXmtFaGhpJw.."));
+                        zzebz.zzefz(Licensing.Decode("SG dC XWVeGVxaZW JnYBlAXm1PWmVuXm xQaGtkXmtFaGhpJw.."));
                         EvaluateExpressions();
 
                         // Check to see if this request has been completed
                         if (computeState.processed.Count == expressions.Count)
                         {
-                            zzebz.zzefz(zzd5z.zz1af4zz("SGdCXWV eGVxlXlprYmdgG X Boa2ReaxlsbVptXic."));
+                            zzebz.zzefz(Licensing.Decode("SGdCXWV eGVxlXlprYmdgG X Boa2ReaxlsbVptXic."));
                             // Complete request!
                             computeState = null;
 
                             // The pipe is only fed when this DTE global exists and retrying has
                             // ended.
-                            if (dte.Globals.get_VariableExists(zzd5z.zz1af4zz("Pm dta2JaZ 0J nZWJ nX lBabVxh T V5sbUZoXV4.")) && !this.keepRetrying)
+                            if (dte.Globals.get_VariableExists(Licensing.Decode("Pm dta2JaZ 0J nZWJ nX lBabVxh T V5sbUZoXV4.")) && !this.keepRetrying)
                                 this.pipeTimer.Enabled = true;
                         }
                         else
@@ -943,7 +943,7 @@ namespace IxreLix
                     (computeState.firstPass || expressionState.value == "")
                    )
                 {
-                    if (identifier == zzd5z.zz1af4zz("X GtabGF YXmdta2J aZ1hiZ2ViZ15YcFptXGE."))
+                    if (identifier == Licensing.Decode("X GtabGF YXmdta2J aZ1hiZ2ViZ15YcFptXGE."))
                     {
                         int x = 0;
                         int y = 1;
@@ -973,7 +973,7 @@ namespace IxreLix
                     Stopwatch idsw = Stopwatch.StartNew();
 
                     string exprstr = identifier;
-                    if (identifier.EndsWith(zzd5z.zz1af4zz("I SI.")))
+                    if (identifier.EndsWith(Licensing.Decode("I SI.")))
                     {
                         // The scan starts two characters before the end, so this arithmetic
                         // assumes a two-character suffix. Example: in a 10-character identifier
@@ -998,7 +998,7 @@ namespace IxreLix
                             int m = i + 1;
                             string accessor_prefix = identifier.Substring(m, l - m);
 
-                            if (accessor_prefix == zzd5z.zz1af4zz("Jw..") || accessor_prefix == zzd5z.zz1af4zz("J jc."))
+                            if (accessor_prefix == Licensing.Decode("Jw..") || accessor_prefix == Licensing.Decode("J jc."))
                             {
                                 string core_identifier = identifier.Substring(0, m);
                                 IDebugExpression2 expression;
@@ -1014,7 +1014,7 @@ namespace IxreLix
                                         DEBUG_PROPERTY_INFO[] info = new DEBUG_PROPERTY_INFO[1];
                                         if (debugProperty.GetPropertyInfo(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE | enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE, 10, 250, null, 0u, info) == 0 &&
                                             info[0].bstrType != null && info[0].bstrType != "" && info[0].bstrValue != null &&
-                                            info[0].bstrValue != zzd5z.zz1af4zz("Z25lZQ..") && info[0].bstrValue != zzd5z.zz1af4zz("R2htYW JnYA.."))
+                                            info[0].bstrValue != Licensing.Decode("Z25lZQ..") && info[0].bstrValue != Licensing.Decode("R2htYW JnYA.."))
                                         {
                                             ProcessRuleBasedVisualizer(core_identifier, length_literal, info, ref value, ref fullValue);
                                         }
@@ -1042,7 +1042,7 @@ namespace IxreLix
                         if (computeState.context.ParseText(exprstr, enum_PARSEFLAGS.PARSE_EXPRESSION, 10, out expression, out error, out errorCode) != 0)
                         {
                             // Failed expression
-                            zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P1piZV5 d GW1oG Wlaa2xeG V5xa Wteb GxiaGcZdCl2Jw.."), exprstr));
+                            zzebz.zzefz(String.Format(Licensing.Decode("P1piZV5 d GW1oG Wlaa2xeG V5xa Wteb GxiaGcZdCl2Jw.."), exprstr));
                             continue;
                         }
 
@@ -1055,11 +1055,11 @@ namespace IxreLix
                     {
                         computeState.results[identifier] =
                             new zz1a5z(value, fullValue, type);
-                        zzebz.zzefz(String.Format(zzd5z.zz1af4zz("R1 5 wGW9a ZW5eGV9oaxl0K XYZIXQqdiU ZdCt 2 IjMZd Cx2GWhnGXQtdhllYmdebBk hdC52ZmwiJwM."), new object[] { identifier, type, typeFlags.ToString(zzd5z.zz1af4zz("cQ..")), value, expressionState.zz1acz.Count, idsw.ElapsedMilliseconds }));
+                        zzebz.zzefz(String.Format(Licensing.Decode("R1 5 wGW9a ZW5eGV9oaxl0K XYZIXQqdiU ZdCt 2 IjMZd Cx2GWhnGXQtdhllYmdebBk hdC52ZmwiJwM."), new object[] { identifier, type, typeFlags.ToString(Licensing.Decode("cQ..")), value, expressionState.zz1acz.Count, idsw.ElapsedMilliseconds }));
                     }
                     else
                     {
-                        zzebz.zzefz(String.Format(zzd5z.zz1af4zz("TFpmXhlvWm V uXhlfaGsZdCl2Mxl0KnY ZaGcZd Ct2GWViZ15sGSF0L H ZmbCInAw.."), new object[] { identifier, value, expressionState.zz1acz.Count, idsw.ElapsedMilliseconds }));
+                        zzebz.zzefz(String.Format(Licensing.Decode("TFpmXhlvWm V uXhlfaGsZdCl2Mxl0KnY ZaGcZd Ct2GWViZ15sGSF0L H ZmbCInAw.."), new object[] { identifier, value, expressionState.zz1acz.Count, idsw.ElapsedMilliseconds }));
                     }
                 }
             }
@@ -1126,7 +1126,7 @@ namespace IxreLix
                         SnapshotSpan span =
                             new SnapshotSpan(snapshot, lineStart, lineEnd - lineStart);
 
-                        zzebz.zzefz(String.Format(zzd5z.zz1af4zz("P2JrYm dgGU1a Y Gw8YV pnYF5dG V9oaxll YmdeGXQpdicD"), lineNumber));
+                        zzebz.zzefz(String.Format(Licensing.Decode("P2JrYm dgGU1a Y Gw8YV pnYF5dG V9oaxll YmdeGXQpdicD"), lineNumber));
 
                         handler(this,
                             new SnapshotSpanEventArgs(span));
@@ -1149,9 +1149,9 @@ namespace IxreLix
                 // An empty value means "nothing to show" everywhere else in this class. A rule
                 // that matched but produced nothing therefore gets a placeholder instead.
                 if (value == "")
-                    value = zzd5z.zz1af4zz("Gxs.");
+                    value = Licensing.Decode("Gxs.");
                 if (fullValue == "")
-                    fullValue = zzd5z.zz1af4zz("Gxs.");
+                    fullValue = Licensing.Decode("Gxs.");
             }
 
             return visualizerResult;
@@ -1167,7 +1167,7 @@ namespace IxreLix
 
             try
             {
-                zzebz.zzefz(zzd5z.zz1af4zz("S15maG9eOmVlT VpgbCcnJw.."));
+                zzebz.zzefz(Licensing.Decode("S15maG9eOmVlT VpgbCcnJw.."));
                 CancelComputation();
                 // A full-buffer TagsChanged is raised only if tags could have been shown. Setting
                 // currentLine to -1 makes GetTags return nothing from now on, and nulling the
@@ -1198,7 +1198,7 @@ namespace IxreLix
 
                 StopRefreshTimer();
 
-                zzebz.zzefz(zzd5z.zz1af4zz("S15maG9 eO mVlTV pgbBl fY mdibGFeXSc."));
+                zzebz.zzefz(Licensing.Decode("S15maG9 eO mVlTV pgbBl fY mdibGFeXSc."));
             }
             catch (Exception ex)
             {
@@ -1223,7 +1223,7 @@ namespace IxreLix
             if (currentLine == -1 || firstLine == -1 || zz51z.zz54z)
                 yield break;
 
-            zzebz.zzefz(zzd5z.zz1af4zz("QF5t TVpgbCcn Jw.."));
+            zzebz.zzefz(Licensing.Decode("QF5t TVpgbCcn Jw.."));
 
             zzbcz parser =
                 new zzbcz();
@@ -1234,7 +1234,7 @@ namespace IxreLix
                 ITextSnapshotLine line = span.Start.GetContainingLine();
                 int lineNumber = line.LineNumber;
 
-                zzebz.zzefz(String.Format(zzd5z.zz1af4zz("Q F 5 t TVpg bC UZZWJnXhl0KXYnAw.."), lineNumber));
+                zzebz.zzefz(String.Format(Licensing.Decode("Q F 5 t TVpg bC UZZWJnXhl0KXYnAw.."), lineNumber));
 
                 // Skip lines outside the range we've processed
                 if (lineNumber < firstLine || lineNumber >= lastLine)
@@ -1300,10 +1300,10 @@ namespace IxreLix
                                     }
                                 }
                             }
-                            else if (expressionState != null && identifier.EndsWith(zzd5z.zz1af4zz("ISI.")) &&
+                            else if (expressionState != null && identifier.EndsWith(Licensing.Decode("ISI.")) &&
                                      this.expressions.TryGetValue(expressionState.zz1aaz, out expressionState) && expressionState.value != "")
                             {
-                                codeStart = codeStart.Subtract(identifier.Length - zzd5z.zz1af4zz("I SI.").Length);
+                                codeStart = codeStart.Subtract(identifier.Length - Licensing.Decode("I SI.").Length);
                                 codeEnd = codeStart.Add(expressionState.zz1aaz.Length);
                                 identifier = expressionState.zz1aaz;
                             }
@@ -1346,7 +1346,7 @@ namespace IxreLix
                 }
             }
 
-            zzebz.zzefz(zzd5z.zz1af4zz("QF5tTV pg b Bl fYmd ibGFeXSc."));
+            zzebz.zzefz(Licensing.Decode("QF5tTV pg b Bl fYmd ibGFeXSc."));
         }
 
         private string ProcessExpression(string identifier, IDebugExpression2 expression, int lineNumber, ref string type, ref string fullValue, ref long typeFlags)
@@ -1390,18 +1390,18 @@ namespace IxreLix
                             zz1f0z.zz206z(info[0].bstrType);
 
                         if (zz1f0z.zz207z(info) &&
-                            new Regex(zzd5z.zz1af4zz("VylxK S RVWw..")).Match(info[0].bstrValue.Replace(zzd5z.zz1af4zz("W Q.."), "")).Success)
+                            new Regex(Licensing.Decode("VylxK S RVWw..")).Match(info[0].bstrValue.Replace(Licensing.Decode("W Q.."), "")).Success)
                         {
                             value =
                                 fullValue =
-                                zzd5z.zz1af4zz("Z25lZQ..");
+                                Licensing.Decode("Z25lZQ..");
                             simpleType = false;
                         }
                     }
 
                     // Simple values first go through the rule-based visualizers. If a rule
                     // matches, its output is used instead of the raw debugger value.
-                    if (simpleType && value != zzd5z.zz1af4zz("Z25lZQ..") && info[0].bstrValue != zzd5z.zz1af4zz("Z 25 lZQ..") && info[0].bstrValue != zzd5z.zz1af4zz("R2ht YWJ nYA.."))
+                    if (simpleType && value != Licensing.Decode("Z25lZQ..") && info[0].bstrValue != Licensing.Decode("Z 25 lZQ..") && info[0].bstrValue != Licensing.Decode("R2ht YWJ nYA.."))
                     {
                         simpleType =
                             ProcessRuleBasedVisualizer(identifier, "", info, ref value, ref fullValue) ==
@@ -1459,12 +1459,12 @@ namespace IxreLix
                 }
             } while (checkAgain);
 
-            string marker = value.Replace(zzd5z.zz1af4zz("GQ.."), "");
-            string lazyType = typeNameRegex.Replace(type.Replace(zzd5z.zz1af4zz("GQ.."), ""), zzd5z.zz1af4zz("HSo."));
+            string marker = value.Replace(Licensing.Decode("GQ.."), "");
+            string lazyType = typeNameRegex.Replace(type.Replace(Licensing.Decode("GQ.."), ""), Licensing.Decode("HSo."));
 
             // A value equal to the reduced type name between two fixed strings carries no
             // information and is cleared.
-            if (marker == zzd5z.zz1af4zz("d A..") + lazyType + zzd5z.zz1af4zz("dg.."))
+            if (marker == Licensing.Decode("d A..") + lazyType + Licensing.Decode("dg.."))
                 value = "";
 
             // Strip the value if it merely repeats the member name of the containing object
@@ -1486,10 +1486,10 @@ namespace IxreLix
             value = valueSuffixRegex.Replace(value, "");
 
             if (!usedVisualizer)
-                value = braceContentRegex.Replace(value, zzd5z.zz1af4zz("KXEdKg.."));
+                value = braceContentRegex.Replace(value, Licensing.Decode("KXEdKg.."));
 
             string identifierString =
-                zzd5z.zz1af4zz("IVd1GiIhVFomczomUy kmMlhWJD MzIjg.") + Regex.Escape(identifier) + zzd5z.zz1af4zz("VSE.");
+                Licensing.Decode("IVd1GiIhVFomczomUy kmMlhWJD MzIjg.") + Regex.Escape(identifier) + Licensing.Decode("VSE.");
 
             // Regex.Escape makes characters such as '.' in the identifier match literally. A value
             // that matches this pattern around the identifier is cleared.
@@ -1497,8 +1497,8 @@ namespace IxreLix
                 value = "";
 
             value =
-                new Regex(zzd5z.zz1af4zz("Vw..") + Regex.Escape(identifier) + zzd5z.zz1af4zz("GThVISFVXSQiVSId"))
-                .Replace(value, zzd5z.zz1af4zz("H So."));
+                new Regex(Licensing.Decode("Vw..") + Regex.Escape(identifier) + Licensing.Decode("GThVISFVXSQiVSId"))
+                .Replace(value, Licensing.Decode("H So."));
 
             int quoteIndex = value.IndexOf('"');
             int curlyIndex = value.IndexOf('{');
@@ -1510,13 +1510,13 @@ namespace IxreLix
                 if (quoteIndex == -1 || quoteIndex > curlyIndex)
                 {
                     value =
-                        leadingBraceRegex.Replace(value, zzd5z.zz1af4zz("dB0 qdg.."), 1);
+                        leadingBraceRegex.Replace(value, Licensing.Decode("dB0 qdg.."), 1);
                 }
             }
 
-            value = value.Replace(zzd5z.zz1af4zz("Ag.."), zzd5z.zz1af4zz("VW0."));
+            value = value.Replace(Licensing.Decode("Ag.."), Licensing.Decode("VW0."));
 
-            value = value.Replace(zzd5z.zz1af4zz("B g.."), "").Replace(zzd5z.zz1af4zz("Aw.."), zzd5z.zz1af4zz("VWc."));
+            value = value.Replace(Licensing.Decode("B g.."), "").Replace(Licensing.Decode("Aw.."), Licensing.Decode("VWc."));
             return value;
         }
 
@@ -1540,14 +1540,14 @@ namespace IxreLix
             // Trailing zeros are trimmed only from non-integer values that contain a decimal
             // separator. If trimming leaves the separator last, one character is appended after
             // it.
-            if (m.Success && !integer_number && value.EndsWith(zzd5z.zz1af4zz("K Q..")) && value.IndexOf(numberFormat.NumberDecimalSeparator) != -1)
+            if (m.Success && !integer_number && value.EndsWith(Licensing.Decode("K Q..")) && value.IndexOf(numberFormat.NumberDecimalSeparator) != -1)
             {
                 value =
                     value.TrimEnd(new char[] { '0' });
 
                 if (value.EndsWith(numberFormat.NumberDecimalSeparator))
                     value +=
-                        zzd5z.zz1af4zz("KQ..");
+                        Licensing.Decode("KQ..");
             }
 
             // Values are truncated only when they are longer than zz15cz.zz164z characters.
@@ -1571,24 +1571,24 @@ namespace IxreLix
                     string beginning = value.Substring(0, zz15cz.zz164z - rest_length - 2);
                     string end = value.Substring(integral_part_length);
 
-                    return beginning + zzd5z.zz1af4zz("Jycn") + end;
+                    return beginning + Licensing.Decode("Jycn") + end;
                 }
                 else
                 {
-                    return value.Substring(0, zz15cz.zz164z) + zzd5z.zz1af4zz("Jycn");
+                    return value.Substring(0, zz15cz.zz164z) + Licensing.Decode("Jycn");
                 }
             }
 
             // The collection regex is applied only to long values that are not numbers.
             Match m2 = collectionValueRegex.Match(value);
             if (m2.Success)
-                value = zzd5z.zz1af4zz("d A..") + m2.Groups[1].Value + zzd5z.zz1af4zz("dg..");
+                value = Licensing.Decode("d A..") + m2.Groups[1].Value + Licensing.Decode("dg..");
 
             // Truncate to max size of tag
             if (value.Length <= zz15cz.zz164z)
                 return value;
             else
-                return value.Substring(0, zz15cz.zz164z / 2 - 1) + zzd5z.zz1af4zz("J ycn") +
+                return value.Substring(0, zz15cz.zz164z / 2 - 1) + Licensing.Decode("J ycn") +
                     value.Substring(value.Length - zz15cz.zz164z / 2 + 1);
         }
 

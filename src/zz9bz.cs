@@ -114,8 +114,8 @@ namespace IxreLix
 
             // These are derived from the colours just chosen above, so they must be built after
             // the branch.
-            zza6z = new SolidColorBrush(zz1ddz.zz1f7z(zza0z.Color));
-            zza7z = new SolidColorBrush(zz1ddz.zz1f7z(zza1z.Color));
+            zza6z = new SolidColorBrush(DisplayHelpers.HalfwayToExtreme(zza0z.Color));
+            zza7z = new SolidColorBrush(DisplayHelpers.HalfwayToExtreme(zza1z.Color));
 
             // Freezing lets every adornment share these brushes. They cannot be changed
             // afterwards, which is why theme changes rebuild them.
@@ -134,11 +134,11 @@ namespace IxreLix
                 return;
             try
             {
-                DebugLog.Log(zzcfz.zz1af4zz("SG dFWn J obm08YVpnYF 5dJycn"));
+                DebugLog.Log(Licensing.Decode("SG dFWn J obm08YVpnYF 5dJycn"));
                 // Only new or reformatted lines are visited, and unchanged lines keep their boxes.
                 foreach (var line in e.NewOrReformattedLines)
                     CreateVisuals(line);
-                DebugLog.Log(zzcfz.zz1af4zz("SG dFWn Jo bm0 8YVp nY F5 dG V9iZ2JsYV5dJw.."));
+                DebugLog.Log(Licensing.Decode("SG dFWn Jo bm0 8YVp nY F5 dG V9iZ2JsYV5dJw.."));
             }
             catch (Exception ex)
             {
@@ -186,7 +186,7 @@ namespace IxreLix
                         Child = new TextBlock
                         {
                             Text = text,
-                            FontFamily = new FontFamily(zzcfz.zz1af4zz("PFpl Y ltrYg..")),
+                            FontFamily = new FontFamily(Licensing.Decode("PFpl Y ltrYg..")),
                             FontSize = 12,
                             Foreground = zz9fz,
                             TextAlignment = TextAlignment.Center
@@ -222,7 +222,7 @@ namespace IxreLix
                     var top = bounds.Top - 1;
                     Canvas.SetLeft(graph, left);
                     Canvas.SetTop(graph, top);
-                    DebugLog.Log(string.Format(zzcfz.zz1af4zz("PGteWm1eT 2Js blplbBlaXV1 iZ2AZWl1oa2d mXmdtMxl0KXY ZWm0ZdCp2JRl0K3Y."), text, left, top));
+                    DebugLog.Log(string.Format(Licensing.Decode("PGteWm1eT 2Js blplbBlaXV1 iZ2AZWl1oa2d mXmdtMxl0KXY ZWm0ZdCp2JRl0K3Y."), text, left, top));
                     adornmentLayer.AddAdornment(snapshotSpan, null, graph);
                 }
             }

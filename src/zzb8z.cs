@@ -42,10 +42,10 @@ namespace IxreLix
 				item.End = cs.Span.End;
 				// This override runs after ProcessClassification and replaces its result for these
 				// token texts.
-				if (contentType == zzb1z.zz1af4zz("O1p sYlw."))
+				if (contentType == Licensing.Decode("O1p sYlw."))
 				{
-					if (item.Text == zzb1z.zz1af4zz("Rl4.") || item.Text == zzb1z.zz1af4zz("RnI."))
-						item.ClassName = zzb1z.zz1af4zz("Y l1eZ21iX2 Jeaw..");
+					if (item.Text == Licensing.Decode("Rl4.") || item.Text == Licensing.Decode("RnI."))
+						item.ClassName = Licensing.Decode("Y l1eZ21iX2 Jeaw..");
 				}
 				items.Add(item);
 
@@ -74,8 +74,8 @@ namespace IxreLix
 							// non-blank character. Example: gap "  x " gives lws 2 and token "x".
 							trailing.Start = item.End.Add(lws);
 							trailing.End = trailing.Start.Add(space.Length);
-							if (space == zzb1z.zz1af4zz("Jw..") || space == zzb1z.zz1af4zz("Jjc.") || space == zzb1z.zz1af4zz("VA..") || space == zzb1z.zz1af4zz("Vg..") || space.StartsWith(zzb1z.zz1af4zz("I SI.")))
-								trailing.ClassName = zzb1z.zz1af4zz("aG lea1ptaGs.");
+							if (space == Licensing.Decode("Jw..") || space == Licensing.Decode("Jjc.") || space == Licensing.Decode("VA..") || space == Licensing.Decode("Vg..") || space.StartsWith(Licensing.Decode("I SI.")))
+								trailing.ClassName = Licensing.Decode("aG lea1ptaGs.");
 							else
 								trailing.ClassName = "";
 							items.Add(trailing);
@@ -119,18 +119,18 @@ namespace IxreLix
 			// lowercase.
 			classification = classification.ToLower();
 
-			string cf = zzb1z.zz1af4zz("GQ..") + classification + zzb1z.zz1af4zz("GQ..");
+			string cf = Licensing.Decode("GQ..") + classification + Licensing.Decode("GQ..");
 			if (keywordClassRegex.Match(cf).Success)
-				return zzb1z.zz1af4zz("Yl1eZ2 1iX2Je aw..");
-			else if (cf.Contains(zzb1z.zz1af4zz("GWhp XmtabWhrGQ..")))
-				return zzb1z.zz1af4zz("aG l e a1 ptaGs.");
-			else if (cf.Contains(zzb1z.zz1af4zz("GW d uZlteaxk.")))
-				return zzb1z.zz1af4zz("Z2 5mW15r");
+				return Licensing.Decode("Yl1eZ2 1iX2Je aw..");
+			else if (cf.Contains(Licensing.Decode("GWhp XmtabWhrGQ..")))
+				return Licensing.Decode("aG l e a1 ptaGs.");
+			else if (cf.Contains(Licensing.Decode("GW d uZlteaxk.")))
+				return Licensing.Decode("Z2 5mW15r");
 			else
 				return classification;
 		}
 
-		static Regex keywordClassRegex = new Regex(zzb1z.zz1af4zz("GWJdX mdtYl9 iXmsZdRlc a Wl e Z25mXmtab WhrG X UZXG lpY GV o W1plb1prYlpbZV4 ZdR l caWllaFxaZW9aa2JaW2V eGXUZ XGlpaVprWmZebV 5 rGX UZX G l pZl5mW15rX2 JeZV0ZdRlc aWlsbVptYlxm XmZbXmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
+		static Regex keywordClassRegex = new Regex(Licensing.Decode("GWJdX mdtYl9 iXmsZdRlc a Wl e Z25mXmtab WhrG X UZXG lpY GV o W1plb1prYlpbZV4 ZdR l caWllaFxaZW9aa2JaW2V eGXUZ XGlpaVprWmZebV 5 rGX UZX G l pZl5mW15rX2 JeZV0ZdRlc aWlsbVptYlxm XmZbXmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
 	}
 
 	class LineRange

@@ -20,21 +20,21 @@ namespace IxreLix
         /// </summary>
         Dictionary<string, string> valueCache = new Dictionary<string, string>();
 
-        static Regex placeholderRegex = new Regex(zzb7z.zz1af4zz("IT g1 GlVVIlV0IVRXdHZWJCIhODUaVVUiVXY."));
-        static Regex identifierRegex = new Regex(zzb7z.zz1af4zz("I Tg 1GiV1VSd1Jj d 1 MzN1GyJVWyFUWiZ zWFZUWiZz KSY y WFYjIlVbITgaMzMi"), RegexOptions.IgnoreCase);
-        static Regex digitsRegex = new Regex(zzb7z.zz1af4zz("JVVsI1 UnIVQpJ j JWJCJfHQ.."), RegexOptions.IgnoreCase);
-        static Regex paddingRegex = new Regex(zzb7z.zz1af4zz("JV VsI yFUK SYyViQicR0."), RegexOptions.IgnoreCase);
-        static Regex lengthRegex = new Regex(zzb7z.zz1af4zz("JV Vs IyF UKSYyViQiHQ.."), RegexOptions.IgnoreCase);
-        static Regex ternaryRegex = new Regex(zzb7z.zz1af4zz("V1VsIyFUV zhWJ DgiVWwjVThVbC MbIVR XG1Y jO CIbVWwj M1V sIxshVF cbViM4IhtVbCMd"));
-        static Regex whitespaceRegex = new Regex(zzb7z.zz1af4zz("Vyl xVCkmMlomX1l Wd DEldlVsJA.."));
-        static Regex escapeCodeRegex = new Regex(zzb7z.zz1af4zz("V Vs pcSE4My l0LXZZOC I kIVRaJl 8 pJjJWJCI."));
+        static Regex placeholderRegex = new Regex(Licensing.Decode("IT g1 GlVVIlV0IVRXdHZWJCIhODUaVVUiVXY."));
+        static Regex identifierRegex = new Regex(Licensing.Decode("I Tg 1GiV1VSd1Jj d 1 MzN1GyJVWyFUWiZ zWFZUWiZz KSY y WFYjIlVbITgaMzMi"), RegexOptions.IgnoreCase);
+        static Regex digitsRegex = new Regex(Licensing.Decode("JVVsI1 UnIVQpJ j JWJCJfHQ.."), RegexOptions.IgnoreCase);
+        static Regex paddingRegex = new Regex(Licensing.Decode("JV VsI yFUK SYyViQicR0."), RegexOptions.IgnoreCase);
+        static Regex lengthRegex = new Regex(Licensing.Decode("JV Vs IyF UKSYyViQiHQ.."), RegexOptions.IgnoreCase);
+        static Regex ternaryRegex = new Regex(Licensing.Decode("V1VsIyFUV zhWJ DgiVWwjVThVbC MbIVR XG1Y jO CIbVWwj M1V sIxshVF cbViM4IhtVbCMd"));
+        static Regex whitespaceRegex = new Regex(Licensing.Decode("Vyl xVCkmMlomX1l Wd DEldlVsJA.."));
+        static Regex escapeCodeRegex = new Regex(Licensing.Decode("V Vs pcSE4My l0LXZZOC I kIVRaJl 8 pJjJWJCI."));
 
         public string zze4z(string objectExpression, string format, IDebugExpressionContext2 expressionContext)
         {
             this.objectText = objectExpression;
             this.formatText = format;
 
-            string text = formatText.Replace(zzb7z.zz1af4zz("VWc."), zzb7z.zz1af4zz("A w.."));
+            string text = formatText.Replace(Licensing.Decode("VWc."), Licensing.Decode("A w.."));
             string text2;
             // Passes repeat until one changes nothing, so a placeholder that appears inside a
             // substituted value is expanded on a later pass.
@@ -52,23 +52,23 @@ namespace IxreLix
                     // Escape codes are rewritten only when the placeholder has no padding option,
                     // so padded output keeps its characters.
                     if (!paddingRegex.Match(text5).Success)
-                        value = escapeCodeRegex.Replace(value, zzb7z.zz1af4zz("K X EdKg.."));
+                        value = escapeCodeRegex.Replace(value, Licensing.Decode("K X EdKg.."));
 
                     // The length check keeps Substring(1, Length - 2) valid; a one-character value
                     // would otherwise pass both the start and end tests.
-                    if (value.Length >= 2 && value.StartsWith(zzb7z.zz1af4zz("G w..")) && value.EndsWith(zzb7z.zz1af4zz("Gw.."))) {
-                        value = value.Substring(1, value.Length - 2).Replace(zzb7z.zz1af4zz("VRs."), zzb7z.zz1af4zz("Gw..")).Replace(zzb7z.zz1af4zz("VVU."), zzb7z.zz1af4zz("VQ.."));
+                    if (value.Length >= 2 && value.StartsWith(Licensing.Decode("G w..")) && value.EndsWith(Licensing.Decode("Gw.."))) {
+                        value = value.Substring(1, value.Length - 2).Replace(Licensing.Decode("VRs."), Licensing.Decode("Gw..")).Replace(Licensing.Decode("VVU."), Licensing.Decode("VQ.."));
                     }
 
-                    value = value.Replace(zzb7z.zz1af4zz("dA.."), zzb7z.zz1af4zz("VXQ.")).Replace(zzb7z.zz1af4zz("dg.."), zzb7z.zz1af4zz("V XY."));
+                    value = value.Replace(Licensing.Decode("dA.."), Licensing.Decode("VXQ.")).Replace(Licensing.Decode("dg.."), Licensing.Decode("V XY."));
                     // Regex.Escape makes the expression text match literally, even if it contains
                     // regex metacharacters.
-                    Regex regex = new Regex(zzb7z.zz1af4zz("ITg1Gl VVIlV0") + Regex.Escape(text5) + zzb7z.zz1af4zz("ITg1 Gl V VIlV2"));
-                    text = regex.Replace(text, value.Replace(zzb7z.zz1af4zz("HQ.."), zzb7z.zz1af4zz("HR0.")));
+                    Regex regex = new Regex(Licensing.Decode("ITg1Gl VVIlV0") + Regex.Escape(text5) + Licensing.Decode("ITg1 Gl V VIlV2"));
+                    text = regex.Replace(text, value.Replace(Licensing.Decode("HQ.."), Licensing.Decode("HR0.")));
                 }
             } while (text != text2);
 
-            return text.Replace(zzb7z.zz1af4zz("VXQ."), zzb7z.zz1af4zz("dA..")).Replace(zzb7z.zz1af4zz("VXY."), zzb7z.zz1af4zz("dg.."));
+            return text.Replace(Licensing.Decode("VXQ."), Licensing.Decode("dA..")).Replace(Licensing.Decode("VXY."), Licensing.Decode("dg.."));
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace IxreLix
             if (!valueCache.TryGetValue(cacheKey, out text)) {
                 // This fallback is returned when evaluation fails. The ternary step tests for it
                 // and skips it.
-                text = zzb7z.zz1af4zz("ODg4");
+                text = Licensing.Decode("ODg4");
                 // Trimming first matters because each suffix is removed by cutting match.Length
                 // characters off the end, which assumes the match is at the end.
                 expression = expression.Trim();
@@ -104,7 +104,7 @@ namespace IxreLix
                 match = paddingRegex.Match(expression);
                 if (match.Success) {
                     padding = int.Parse(match.Groups[1].Value);
-                    expression = expression.Substring(0, expression.Length - match.Length) + zzb7z.zz1af4zz("JXE.");
+                    expression = expression.Substring(0, expression.Length - match.Length) + Licensing.Decode("JXE.");
                 }
 
                 string ternaryOptionalExpression = null;
@@ -113,7 +113,7 @@ namespace IxreLix
                 if (match.Success) {
                     // The expression is rewrapped around group 1, and groups 2 and 3 are kept as
                     // the two results to choose between.
-                    expression = zzb7z.zz1af4zz("ISE.") + match.Groups[1].Value + zzb7z.zz1af4zz("Ihk4GSoZM xk pIiVd");
+                    expression = Licensing.Decode("ISE.") + match.Groups[1].Value + Licensing.Decode("Ihk4GSoZM xk pIiVd");
                     ternaryOptionalExpression = match.Groups[2].Value;
                     ternaryOptionalValue = match.Groups[3].Value;
                 }
@@ -134,29 +134,29 @@ namespace IxreLix
                 string text3 = identifierRegex.Replace(expression, (Match found) => {
                     string value = found.Groups[1].Value;
 
-                    if (value == zzb7z.zz1af4zz("WA..")) {
+                    if (value == Licensing.Decode("WA..")) {
                         hasThis = true;
-                        return zzb7z.zz1af4zz("IQ..") + objectText + zzb7z.zz1af4zz("Ig..");
+                        return Licensing.Decode("IQ..") + objectText + Licensing.Decode("Ig..");
                     }
 
-                    if (value == zzb7z.zz1af4zz("Z25lZWltaw.."))
-                        return zzb7z.zz1af4zz("Z25lZW lt aw..");
-                    if (value == zzb7z.zz1af4zz("Z25l ZQ.."))
-                        return zzb7z.zz1af4zz("Z25lZQ..");
-                    if (value == zzb7z.zz1af4zz("R2 htYWJnYA.."))
-                        return zzb7z.zz1af4zz("R2htYWJnYA..");
-                    if (value == zzb7z.zz1af4zz("b2 hiXQ.."))
-                        return zzb7z.zz1af4zz("b2hi XQ..");
-                    if (value == zzb7z.zz1af4zz("W2hoZQ.."))
-                        return zzb7z.zz1af4zz("W 2hoZQ..");
-                    if (value == zzb7z.zz1af4zz("Ymdt"))
-                        return zzb7z.zz1af4zz("Ymdt");
-                    if (value == zzb7z.zz1af4zz("bGFoa 20."))
-                        return zzb7z.zz1af4zz("bGFoa20.");
-                    if (value == zzb7z.zz1af4zz("XGFaaw.."))
-                        return zzb7z.zz1af4zz("XGFa aw..");
+                    if (value == Licensing.Decode("Z25lZWltaw.."))
+                        return Licensing.Decode("Z25lZW lt aw..");
+                    if (value == Licensing.Decode("Z25l ZQ.."))
+                        return Licensing.Decode("Z25lZQ..");
+                    if (value == Licensing.Decode("R2 htYWJnYA.."))
+                        return Licensing.Decode("R2htYWJnYA..");
+                    if (value == Licensing.Decode("b2 hiXQ.."))
+                        return Licensing.Decode("b2hi XQ..");
+                    if (value == Licensing.Decode("W2hoZQ.."))
+                        return Licensing.Decode("W 2hoZQ..");
+                    if (value == Licensing.Decode("Ymdt"))
+                        return Licensing.Decode("Ymdt");
+                    if (value == Licensing.Decode("bGFoa 20."))
+                        return Licensing.Decode("bGFoa20.");
+                    if (value == Licensing.Decode("XGFaaw.."))
+                        return Licensing.Decode("XGFa aw..");
 
-                    return objectText + zzb7z.zz1af4zz("Jw..") + value;
+                    return objectText + Licensing.Decode("Jw..") + value;
                 });
 
                 IDebugProperty2 parentProperty = null;
@@ -181,17 +181,17 @@ namespace IxreLix
                         // A property keeps vStringLength + 1 characters plus a closing character.
                         // For example, with a limit of 5, ten characters become six plus one.
                         if (isProperty)
-                            text = (text.Length <= vStringLength + 1) ? text : (text.Substring(0, vStringLength + 1) + zzb7z.zz1af4zz("Gw.."));
+                            text = (text.Length <= vStringLength + 1) ? text : (text.Substring(0, vStringLength + 1) + Licensing.Decode("Gw.."));
                         else
                             text = (text.Length <= vStringLength) ? text : (text.Substring(0, vStringLength));
                     }
                 }
 
                 // A result is chosen only when evaluation produced one of two fixed texts.
-                if (ternaryOptionalExpression != null && text != zzb7z.zz1af4zz("ODg4"))
+                if (ternaryOptionalExpression != null && text != Licensing.Decode("ODg4"))
                 {
-                    if (text == zzb7z.zz1af4zz("Kg..") || text == zzb7z.zz1af4zz("KQ.."))
-                        text = (text == zzb7z.zz1af4zz("K Q..")) ? ternaryOptionalValue : ternaryOptionalExpression;
+                    if (text == Licensing.Decode("Kg..") || text == Licensing.Decode("KQ.."))
+                        text = (text == Licensing.Decode("K Q..")) ? ternaryOptionalValue : ternaryOptionalExpression;
                 }
 
                 // The ContainsKey check stops Add from throwing on a duplicate key.

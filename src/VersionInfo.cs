@@ -1,13 +1,13 @@
 namespace IxreLix
 {
-    static class zz0z
+    static class VersionInfo
     {
         /// <summary>
         /// The extension's version, as the crash report states it.
         /// </summary>
-        public static string zzbz()
+        public static string GetVersion()
         {
-            return typeof(zz0z).Assembly.GetName().Version.ToString();
+            return typeof(VersionInfo).Assembly.GetName().Version.ToString();
         }
     }
 }

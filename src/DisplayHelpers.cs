@@ -8,12 +8,12 @@ namespace IxreLix
     /// The display's small helpers: the popup's colours and owner, binary digits in groups, and
     /// the distance from the mouse pointer to a box.
     /// </summary>
-    static class zz1ddz
+    static class DisplayHelpers
     {
         /// <summary>
         /// Binary digits in groups of four from the right: "101101" gives "10 1101".
         /// </summary>
-        internal static string zz1f1z(string digits)
+        internal static string GroupBinaryDigits(string digits)
         {
             for (int i = digits.Length - 4; i > 0; i -= 4)
                 digits = digits.Insert(i, " ");
@@ -24,7 +24,7 @@ namespace IxreLix
         /// A colour halfway to white for a light colour, halfway to black for a dark one, so that
         /// a popup stays readable in its theme.
         /// </summary>
-        internal static Color zz1f7z(Color color)
+        internal static Color HalfwayToExtreme(Color color)
         {
             int target = color.R * 299 + color.G * 587 + color.B * 114 >= 128000 ? 255 : 0;
             return Color.FromRgb((byte)((color.R + target) / 2), (byte)((color.G + target) / 2), (byte)((color.B + target) / 2));
@@ -33,7 +33,7 @@ namespace IxreLix
         /// <summary>
         /// The popups' owner: the main window of the host.
         /// </summary>
-        internal static Window zz1fcz()
+        internal static Window PopupOwner()
         {
             return Application.Current.MainWindow;
         }
@@ -41,7 +41,7 @@ namespace IxreLix
         /// <summary>
         /// How far a point lies outside a rectangle; 0 inside it.
         /// </summary>
-        internal static double zz1fez(Rect rect, Point point)
+        internal static double DistanceOutside(Rect rect, Point point)
         {
             double dx = Math.Max(0, Math.Max(rect.Left - point.X, point.X - rect.Right));
             double dy = Math.Max(0, Math.Max(rect.Top - point.Y, point.Y - rect.Bottom));

@@ -1,8 +1,6 @@
-using System.Web;
-
 namespace IxreLix
 {
-    static class zz1f9z
+    static class PackageGuids
     {
         /// <summary>
         /// This value must match the GUID under which the package is registered.
