@@ -1,12 +1,12 @@
 namespace IxreLix
 {
-    static class zz1adz
+    static class StringExtensions
     {
         /// <summary>
         /// Keeps the last iMaxLength characters, and null becomes empty. For example, "abcdef" with
         /// 3 gives "def".
         /// </summary>
-        public static string zz1aez(this string sValue, int iMaxLength)
+        public static string Right(this string sValue, int iMaxLength)
         {
             if ((string.IsNullOrEmpty(sValue)))
                 sValue = string.Empty;
