@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Microsoft.VisualStudio.Debugger.Interop;
 
@@ -31,16 +30,16 @@ namespace IxreLix
         public string Evaluate(string objectExpression, string format, IDebugExpressionContext2 expressionContext) {
             currentObject = objectExpression;
             currentFormat = format;
-            // A marker sequence is turned into a control character before parsing, and line 356
+            // A marker sequence is turned into a control character before parsing, and the return
             // turns it back at the end.
-            string str = currentFormat.Replace(Licensing.Decode("VWc."), Licensing.Decode("Aw.."));
+            string text = currentFormat.Replace(Licensing.Decode("VWc."), Licensing.Decode("Aw.."));
             string previous;
             // Repeats until a pass changes nothing, so placeholders that appear inside inserted
             // values get filled in too. A value that keeps producing new placeholders would keep
             // this loop going.
             do {
-                previous = str;
-                MatchCollection matches = placeholderRegex.Matches(str);
+                previous = text;
+                MatchCollection matches = placeholderRegex.Matches(text);
                 foreach (Match match in matches) {
                     string expression = match.Groups[1].Value;
                     string valueString = EvaluateExpression(expressionContext, expression);
@@ -53,11 +52,11 @@ namespace IxreLix
                     Regex regex = new Regex(Licensing.Decode("IT g1GlVVIlV0") + Regex.Escape(expression) + Licensing.Decode("IT g1GlVVIlV2"));
                     // The value is escaped for use as a regex replacement so that characters in it
                     // are not read as substitution groups.
-                    str = regex.Replace(str, valueString.Replace(Licensing.Decode("HQ.."), Licensing.Decode("H R0.")));
+                    text = regex.Replace(text, valueString.Replace(Licensing.Decode("HQ.."), Licensing.Decode("H R0.")));
                 }
-            } while (str != previous);
+            } while (text != previous);
 
-            return str.Replace(Licensing.Decode("V XQ."), Licensing.Decode("dA..")).Replace(Licensing.Decode("VXY."), Licensing.Decode("dg.."));
+            return text.Replace(Licensing.Decode("V XQ."), Licensing.Decode("dA..")).Replace(Licensing.Decode("VXY."), Licensing.Decode("dg.."));
         }
 
         /// <summary>
@@ -74,12 +73,12 @@ namespace IxreLix
                 // skipped when it is still present.
                 valueString = Licensing.Decode("ODg4");
                 expression = expression.Trim();
-                bool formatAs = Settings.LimitDecimals;
-                int formatLen = Settings.LimitDecimalsTo;
+                bool limitDecimals = Settings.LimitDecimals;
+                int decimals = Settings.LimitDecimalsTo;
                 Match match = formatSuffixRegex.Match(expression);
                 if (match.Success) {
-                    formatAs = true;
-                    formatLen = int.Parse(match.Groups[1].Value);
+                    limitDecimals = true;
+                    decimals = int.Parse(match.Groups[1].Value);
                     expression = expression.Substring(0, expression.Length - match.Length);
                 }
                 int formatMin = -1;
@@ -105,7 +104,7 @@ namespace IxreLix
                 }
                 // Known accessor names stay unchanged; any other accessor becomes a member of the
                 // current object, and the self accessor becomes the whole object.
-                string expression2 = accessorRegex.Replace(expression, (theMatch) => {
+                string fullExpression = accessorRegex.Replace(expression, (theMatch) => {
                     string accessor = theMatch.Groups[1].Value;
                     if (accessor == Licensing.Decode("WA.."))
                         hasThis = true;
@@ -122,28 +121,28 @@ namespace IxreLix
                 });
                 IDebugProperty2 prop = null;
                 DEBUG_PROPERTY_INFO[] propInfo = null;
-                if (ObjectEvaluator.EvaluateExpression(expressionContext, expression2, ref prop, ref propInfo)) {
-                    bool hasMoreToSL = false;
-                    string hasMoreToStr = null;
+                if (ObjectEvaluator.EvaluateExpression(expressionContext, fullExpression, ref prop, ref propInfo)) {
+                    bool isQuoted = false;
+                    string fullValue = null;
                     ObjectEvaluator.RuleResult foundCode = ObjectEvaluator.RuleResult.RuleNotFound;
                     // Rules are looked up only when the self accessor was not used.
                     if (!hasThis)
-                        foundCode = ObjectEvaluator.DeriveValue(expression2, propInfo[0].bstrType, "", expressionContext, ref valueString, false, ref hasMoreToStr);
+                        foundCode = ObjectEvaluator.DeriveValue(fullExpression, propInfo[0].bstrType, "", expressionContext, ref valueString, false, ref fullValue);
                     if (foundCode == ObjectEvaluator.RuleResult.BlankRuleFound) {
                         valueString = "";
                     } else if (foundCode == ObjectEvaluator.RuleResult.RuleNotFound) {
                         valueString = propInfo[0].bstrValue;
-                        hasMoreToSL = ObjectEvaluator.ExpandValue(prop, propInfo, ref valueString, ref hasMoreToStr);
-                        valueString = ObjectEvaluator.ParseByType(valueString, propInfo[0].bstrType, formatAs, formatLen);
+                        isQuoted = ObjectEvaluator.ExpandValue(prop, propInfo, ref valueString, ref fullValue);
+                        valueString = ObjectEvaluator.ParseByType(valueString, propInfo[0].bstrType, limitDecimals, decimals);
                         if (formatMin > 0) {
                             valueString = ObjectEvaluator.ApplyPrecision(valueString, formatMin);
                         }
                     }
                     if (limitLength) {
-                        // When more text is present, one extra character is kept and a marker is
+                        // When the value is quoted text, one extra character is kept and a marker is
                         // appended. Example: with a limit of 4, "abcdefg" becomes "abcde" followed
                         // by the marker.
-                        valueString = (hasMoreToSL ? (valueString.Length <= limitTo + 1 ? valueString : valueString.Substring(0, limitTo + 1) + Licensing.Decode("Gw..")) : (valueString.Length <= limitTo ? valueString : valueString.Substring(0, limitTo)));
+                        valueString = (isQuoted ? (valueString.Length <= limitTo + 1 ? valueString : valueString.Substring(0, limitTo + 1) + Licensing.Decode("Gw..")) : (valueString.Length <= limitTo ? valueString : valueString.Substring(0, limitTo)));
                     }
                 }
                 if (formatTrue != null && valueString != Licensing.Decode("ODg4")) {
