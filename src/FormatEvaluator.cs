@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using EnvDTE;
 using Microsoft.VisualStudio.Debugger.Interop;
-using static IxreLix.zz1f0z;
+using static IxreLix.ObjectEvaluator;
 
 namespace IxreLix
 {
@@ -15,7 +15,7 @@ namespace IxreLix
     {
         static Regex placeholderPattern = new Regex(@"@((?:\w|,|\.)*)@");
         static Regex identifierPattern = new Regex(@"\b(sizeof|new|this|nullptr|null|true|false|TRUE|FALSE|NULL)\b|\b([a-z_|A-Z]\w*)\b", RegexOptions.IgnoreCase);
-        static Regex hexSuffixPattern = new Regex(@"\s*,\s*s\s*(\d+)", RegexOptions.IgnoreCase);
+        static Regex formatSuffixPattern = new Regex(@"\s*,\s*s\s*(\d+)", RegexOptions.IgnoreCase);
         static Regex precisionSuffixPattern = new Regex(@"\s*,\s*sq\s*(\d+)", RegexOptions.IgnoreCase);
         static Regex truncateSuffixPattern = new Regex(@"\s*,\s*sb\s*(\d+)", RegexOptions.IgnoreCase);
         static Regex defaultValuePattern = new Regex(@"(.*)[,0-9 \t]sq?""([^""]*)""", RegexOptions.IgnoreCase);
@@ -74,16 +74,16 @@ namespace IxreLix
 
             result = "#NV";
             expression = expression.Trim();
-            bool addHex = zz15cz.zz165z;
-            int numHexDigits = zz15cz.zz166z;
-            Match match = hexSuffixPattern.Match(expression);
-            if (match.Success) { addHex = true; numHexDigits = int.Parse(match.Groups[1].Value); expression = expression.Substring(0, expression.Length - match.Length); }
+            bool limitDecimals = Settings.LimitDecimals;
+            int decimals = Settings.LimitDecimalsTo;
+            Match match = formatSuffixPattern.Match(expression);
+            if (match.Success) { limitDecimals = true; decimals = int.Parse(match.Groups[1].Value); expression = expression.Substring(0, expression.Length - match.Length); }
 
-            int precisionFloats = -1;
+            int precision = -1;
             match = precisionSuffixPattern.Match(expression);
             if (match.Success)
             {
-                precisionFloats = int.Parse(match.Groups[1].Value);
+                precision = int.Parse(match.Groups[1].Value);
                 // The precision suffix is replaced by ",s" before evaluation.
                 expression = expression.Substring(0, expression.Length - match.Length) + @",s";
             }
@@ -130,26 +130,26 @@ namespace IxreLix
 
             IDebugProperty2 prop = null;
             DEBUG_PROPERTY_INFO[] propInfo = null;
-            if (zz209z(expressionContext, evalString, ref prop, ref propInfo))
+            if (EvaluateExpression(expressionContext, evalString, ref prop, ref propInfo))
             {
-                bool hasExtendedError = false;
-                string extendedError = null;
-                zz1f1z ruleResult = zz1f1z.RuleNotFound;
+                bool isQuoted = false;
+                string fullValue = null;
+                RuleResult ruleResult = RuleResult.RuleNotFound;
                 // Rule lookup is skipped for expressions that use this.
-                if (!hasThis) ruleResult = zz208z(evalString, propInfo[0].bstrType, @"", expressionContext, ref result, false, ref extendedError);
+                if (!hasThis) ruleResult = DeriveValue(evalString, propInfo[0].bstrType, @"", expressionContext, ref result, false, ref fullValue);
 
-                if (ruleResult == zz1f1z.BlankRuleFound) result = "";
-                else if (ruleResult == zz1f1z.RuleNotFound)
+                if (ruleResult == RuleResult.BlankRuleFound) result = "";
+                else if (ruleResult == RuleResult.RuleNotFound)
                 {
                     result = propInfo[0].bstrValue;
-                    hasExtendedError = zz20az(prop, propInfo, ref result, ref extendedError);
-                    result = zz165z(result, propInfo[0].bstrType, addHex, numHexDigits);
-                    if (precisionFloats > 0) result = zz204z(result, precisionFloats);
+                    isQuoted = ExpandValue(prop, propInfo, ref result, ref fullValue);
+                    result = ParseByType(result, propInfo[0].bstrType, limitDecimals, decimals);
+                    if (precision > 0) result = ApplyPrecision(result, precision);
                 }
 
-                // With an extended error, one extra character is kept and an ellipsis added. A
-                // length of 5 turns "abcdefgh" into "abcdef…", or "abcde" without the error.
-                if (truncate) if (hasExtendedError) result = result.Length <= truncateLength + 1 ? result : result.Substring(0, truncateLength + 1) + @"…";
+                // When the value is quoted text, one extra character is kept and an ellipsis added.
+                // A length of 5 turns "abcdefgh" into "abcdef…", or "abcde" when it is not quoted.
+                if (truncate) if (isQuoted) result = result.Length <= truncateLength + 1 ? result : result.Substring(0, truncateLength + 1) + @"…";
                         else result = result.Length <= truncateLength ? result : result.Substring(0, truncateLength);
             }
 
