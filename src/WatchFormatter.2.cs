@@ -90,13 +90,13 @@ namespace IxreLix
 				expression = expression.Trim();
 
 				// check for format specifiers
-				bool valueFormat = zz10bz.zz114z;
-				int valueLimit = zz10bz.zz115z;
+				bool limitDecimals = Settings.LimitDecimals;
+				int decimals = Settings.LimitDecimalsTo;
 				Match match = valueLimitRegex.Match(expression);
 				if (match.Success)
 				{
-					valueFormat = true;
-					valueLimit = int.Parse(match.Groups[1].Value);
+					limitDecimals = true;
+					decimals = int.Parse(match.Groups[1].Value);
 					// The suffix is assumed to end the expression. Example: length 10 and match
 					// length 3 keep the first 7 characters. The order of the three suffix checks
 					// decides which suffix each one sees.
@@ -145,21 +145,21 @@ namespace IxreLix
 
 				Microsoft.VisualStudio.Debugger.Interop.IDebugProperty2 property = null;
 				Microsoft.VisualStudio.Debugger.Interop.DEBUG_PROPERTY_INFO[] pInfos = null;
-				if (zz1a5z.zz1b7z(expressionContext, fullExpression, ref property, ref pInfos))
+				if (ObjectEvaluator.EvaluateExpression(expressionContext, fullExpression, ref property, ref pInfos))
 				{
-					bool expandStrings = false;
-					string objAddress = null;
+					bool isQuoted = false;
+					string fullValue = null;
 					// With hasThis set, short-circuit evaluation skips the call on the right.
-					if (hasThis || zz1a5z.zz1b6z(fullExpression, pInfos[0].bstrType, "", expressionContext, ref value, false, ref objAddress) == 0)
+					if (hasThis || ObjectEvaluator.DeriveValue(fullExpression, pInfos[0].bstrType, "", expressionContext, ref value, false, ref fullValue) == ObjectEvaluator.RuleResult.RuleNotFound)
 					{
 						value = pInfos[0].bstrValue;
-						expandStrings = zz1a5z.zz1b8z(property, pInfos, ref value, ref objAddress);
-						value = zz1a5z.zz114z(value, pInfos[0].bstrType, valueFormat, valueLimit);
+						isQuoted = ObjectEvaluator.ExpandValue(property, pInfos, ref value, ref fullValue);
+						value = ObjectEvaluator.ParseByType(value, pInfos[0].bstrType, limitDecimals, decimals);
 					}
 
 					// note: on non-strings, formatting is applied first, then strFormat
 					if (strFormat)
-						if (expandStrings)
+						if (isQuoted)
 							value = value.Length <= strLimit + 1 ? value : value.Substring(0, strLimit + 1) + Licensing.Decode("Gw..");
 						else
 							value = value.Length <= strLimit ? value : value.Substring(0, strLimit);
