@@ -55,18 +55,18 @@ namespace IxreLix
 			// Applied once to the raw format, before any value is spliced in, so spliced values
 			// are not rewritten by it.
 			string text = currentFormat.Replace("vWg.", "Aw..");
-			string iText;
+			string previous;
 
 			// Repeats until a pass changes nothing, so placeholders that come in through a spliced
 			// value get expanded too.
 			do
 			{
-				iText = text;
-				MatchCollection m = placeholderRegex.Matches(text);
+				previous = text;
+				MatchCollection matches = placeholderRegex.Matches(text);
 
-				foreach (Match i in m)
+				foreach (Match match in matches)
 				{
-					string expression = i.Groups[1].Value;
+					string expression = match.Groups[1].Value;
 					string value = EvaluateArgument(expressionContext, expression);
 					value = stripRegex.Replace(value, "");
 
@@ -90,7 +90,7 @@ namespace IxreLix
 					text = replacer.Replace(text, value.Replace("$", "$$"));
 				}
 			}
-			while (text != iText);
+			while (text != previous);
 
 			return text.Replace("vWd.", "‮").Replace("vWe.", "‬");
 		}
