@@ -10,7 +10,7 @@ namespace IxreLix
     /// Fills placeholders in a format with values the debugger evaluates. Each result is cached per
     /// expression for the lifetime of this instance.
     /// </summary>
-    class zzd8z
+    class FormatEvaluator
     {
         string formatText;
         string objectText;
@@ -29,29 +29,29 @@ namespace IxreLix
         static Regex whitespaceRegex = new Regex(Licensing.Decode("Vyl xVCkmMlomX1l Wd DEldlVsJA.."));
         static Regex escapeCodeRegex = new Regex(Licensing.Decode("V Vs pcSE4My l0LXZZOC I kIVRaJl 8 pJjJWJCI."));
 
-        public string zze4z(string objectExpression, string format, IDebugExpressionContext2 expressionContext)
+        public string Evaluate(string objectExpression, string format, IDebugExpressionContext2 expressionContext)
         {
             this.objectText = objectExpression;
             this.formatText = format;
 
             string text = formatText.Replace(Licensing.Decode("VWc."), Licensing.Decode("A w.."));
-            string text2;
+            string previous;
             // Passes repeat until one changes nothing, so a placeholder that appears inside a
             // substituted value is expanded on a later pass.
             do
             {
-                text2 = text;
+                previous = text;
 
-                MatchCollection matchCollection = placeholderRegex.Matches(text);
-                foreach (Match match in matchCollection)
+                MatchCollection matches = placeholderRegex.Matches(text);
+                foreach (Match match in matches)
                 {
-                    string text5 = match.Groups[1].Value;
-                    string value = EvaluateExpression(expressionContext, text5);
+                    string expression = match.Groups[1].Value;
+                    string value = EvaluateExpression(expressionContext, expression);
                     value = whitespaceRegex.Replace(value, "");
 
                     // Escape codes are rewritten only when the placeholder has no padding option,
                     // so padded output keeps its characters.
-                    if (!paddingRegex.Match(text5).Success)
+                    if (!paddingRegex.Match(expression).Success)
                         value = escapeCodeRegex.Replace(value, Licensing.Decode("K X EdKg.."));
 
                     // The length check keeps Substring(1, Length - 2) valid; a one-character value
@@ -63,10 +63,10 @@ namespace IxreLix
                     value = value.Replace(Licensing.Decode("dA.."), Licensing.Decode("VXQ.")).Replace(Licensing.Decode("dg.."), Licensing.Decode("V XY."));
                     // Regex.Escape makes the expression text match literally, even if it contains
                     // regex metacharacters.
-                    Regex regex = new Regex(Licensing.Decode("ITg1Gl VVIlV0") + Regex.Escape(text5) + Licensing.Decode("ITg1 Gl V VIlV2"));
+                    Regex regex = new Regex(Licensing.Decode("ITg1Gl VVIlV0") + Regex.Escape(expression) + Licensing.Decode("ITg1 Gl V VIlV2"));
                     text = regex.Replace(text, value.Replace(Licensing.Decode("HQ.."), Licensing.Decode("HR0.")));
                 }
-            } while (text != text2);
+            } while (text != previous);
 
             return text.Replace(Licensing.Decode("VXQ."), Licensing.Decode("dA..")).Replace(Licensing.Decode("VXY."), Licensing.Decode("dg.."));
         }
@@ -88,13 +88,13 @@ namespace IxreLix
                 // characters off the end, which assumes the match is at the end.
                 expression = expression.Trim();
 
-                // The zz112z fields supply the defaults, and a digits suffix overrides them.
-                bool present = zz112z.zz11bz;
-                int digits = zz112z.zz11cz;
+                // The settings supply the defaults, and a digits suffix overrides them.
+                bool limitDecimals = Settings.LimitDecimals;
+                int decimals = Settings.LimitDecimalsTo;
                 Match match = digitsRegex.Match(expression);
                 if (match.Success) {
-                    present = true;
-                    digits = int.Parse(match.Groups[1].Value);
+                    limitDecimals = true;
+                    decimals = int.Parse(match.Groups[1].Value);
                     expression = expression.Substring(0, expression.Length - match.Length);
                 }
 
@@ -107,23 +107,23 @@ namespace IxreLix
                     expression = expression.Substring(0, expression.Length - match.Length) + Licensing.Decode("JXE.");
                 }
 
-                string ternaryOptionalExpression = null;
-                string ternaryOptionalValue = null;
+                string formatTrue = null;
+                string formatFalse = null;
                 match = ternaryRegex.Match(expression);
                 if (match.Success) {
                     // The expression is rewrapped around group 1, and groups 2 and 3 are kept as
                     // the two results to choose between.
                     expression = Licensing.Decode("ISE.") + match.Groups[1].Value + Licensing.Decode("Ihk4GSoZM xk pIiVd");
-                    ternaryOptionalExpression = match.Groups[2].Value;
-                    ternaryOptionalValue = match.Groups[3].Value;
+                    formatTrue = match.Groups[2].Value;
+                    formatFalse = match.Groups[3].Value;
                 }
 
-                bool hasVstring = false;
-                int vStringLength = 0;
+                bool limitLength = false;
+                int limitTo = 0;
                 match = lengthRegex.Match(expression);
                 if (match.Success) {
-                    hasVstring = true;
-                    vStringLength = int.Parse(match.Groups[1].Value);
+                    limitLength = true;
+                    limitTo = int.Parse(match.Groups[1].Value);
                     expression = expression.Substring(0, expression.Length - match.Length);
                 }
 
@@ -131,7 +131,7 @@ namespace IxreLix
                 // One identifier is replaced with objectText in wrapping text and sets hasThis. A
                 // fixed list maps to fixed text, and any other identifier gets objectText plus a
                 // separator as a prefix.
-                string text3 = identifierRegex.Replace(expression, (Match found) => {
+                string fullExpression = identifierRegex.Replace(expression, (Match found) => {
                     string value = found.Groups[1].Value;
 
                     if (value == Licensing.Decode("WA..")) {
@@ -161,37 +161,37 @@ namespace IxreLix
 
                 IDebugProperty2 parentProperty = null;
                 DEBUG_PROPERTY_INFO[] propertyInfo = null;
-                if (zz1afz.zz1c7z(expressionContext, text3, ref parentProperty, ref propertyInfo))
+                if (ObjectEvaluator.EvaluateExpression(expressionContext, fullExpression, ref parentProperty, ref propertyInfo))
                 {
-                    bool isProperty = false;
-                    string hexAddress = null;
-                    // When hasThis is set, the zz1c6z call is skipped; otherwise formatting runs
-                    // only when zz1c6z returns 0.
-                    if (hasThis || zz1afz.zz1c6z(text3, propertyInfo[0].bstrType, "", expressionContext, ref text, false, ref hexAddress) == 0)
+                    bool isQuoted = false;
+                    string fullValue = null;
+                    // When hasThis is set, the DeriveValue call is skipped; otherwise formatting
+                    // runs only when it finds no rule.
+                    if (hasThis || ObjectEvaluator.DeriveValue(fullExpression, propertyInfo[0].bstrType, "", expressionContext, ref text, false, ref fullValue) == ObjectEvaluator.RuleResult.RuleNotFound)
                     {
                         text = propertyInfo[0].bstrValue;
-                        isProperty = zz1afz.zz1c8z(parentProperty, propertyInfo, ref text, ref hexAddress);
-                        text = zz1afz.zz11bz(text, propertyInfo[0].bstrType, present, digits);
+                        isQuoted = ObjectEvaluator.ExpandValue(parentProperty, propertyInfo, ref text, ref fullValue);
+                        text = ObjectEvaluator.ParseByType(text, propertyInfo[0].bstrType, limitDecimals, decimals);
                         if (padding > 0)
-                            text = zz1afz.zz1c2z(text, padding);
+                            text = ObjectEvaluator.ApplyPrecision(text, padding);
                     }
 
-                    if (hasVstring)
+                    if (limitLength)
                     {
-                        // A property keeps vStringLength + 1 characters plus a closing character.
+                        // Quoted text keeps limitTo + 1 characters plus a closing character.
                         // For example, with a limit of 5, ten characters become six plus one.
-                        if (isProperty)
-                            text = (text.Length <= vStringLength + 1) ? text : (text.Substring(0, vStringLength + 1) + Licensing.Decode("Gw.."));
+                        if (isQuoted)
+                            text = (text.Length <= limitTo + 1) ? text : (text.Substring(0, limitTo + 1) + Licensing.Decode("Gw.."));
                         else
-                            text = (text.Length <= vStringLength) ? text : (text.Substring(0, vStringLength));
+                            text = (text.Length <= limitTo) ? text : (text.Substring(0, limitTo));
                     }
                 }
 
                 // A result is chosen only when evaluation produced one of two fixed texts.
-                if (ternaryOptionalExpression != null && text != Licensing.Decode("ODg4"))
+                if (formatTrue != null && text != Licensing.Decode("ODg4"))
                 {
                     if (text == Licensing.Decode("Kg..") || text == Licensing.Decode("KQ.."))
-                        text = (text == Licensing.Decode("K Q..")) ? ternaryOptionalValue : ternaryOptionalExpression;
+                        text = (text == Licensing.Decode("K Q..")) ? formatFalse : formatTrue;
                 }
 
                 // The ContainsKey check stops Add from throwing on a duplicate key.
