@@ -130,7 +130,7 @@ namespace IxreLix
             overhang = 0;
             TokenKind kind = Classify(classification);
             // If no branch moves the state and nothing is consumed, the token cannot extend the
-            // expression, and line 182 ends it.
+            // expression, and the check at the end ends it.
             State origState = state;
             bool consumed = false;
             switch (state)
@@ -175,7 +175,7 @@ namespace IxreLix
                         case TokenKind.identifier:
                         case TokenKind.number:
                             Push(token);
-                            // Index contents do not change the state, so consumed stops line 182
+                            // Index contents do not change the state; consumed stops the end check
                             // from ending the expression in the middle of an index.
                             consumed = true;
                             break;
