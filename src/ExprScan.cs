@@ -42,7 +42,7 @@ namespace IxreLix
         /// reported as backtrack.
         /// </summary>
         private int line_count;
-        private int language;
+        private int line_overhang;
         state st;
 
         private last scanClassification(string classification)
@@ -65,7 +65,7 @@ namespace IxreLix
             is_start = true;
             line = new List<string>();
             line_count = 0;
-            language = 0;
+            line_overhang = 0;
             st = state.identifier;
         }
 
@@ -75,14 +75,14 @@ namespace IxreLix
         }
 
         /// <summary>
-        /// Records the current end of the chain. language counts how many characters of token were
-        /// not appended: a 3-character token of which only a 2-character prefix was appended gives
-        /// 1.
+        /// Records the current end of the chain. line_overhang counts how many characters of token
+        /// were not appended: a 3-character token of which only a 2-character prefix was appended
+        /// gives 1.
         /// </summary>
         private void count_line(string token)
         {
             line_count = line.Count;
-            language = token.Length - line.Last().Length;
+            line_overhang = token.Length - line.Last().Length;
         }
 
         /// <summary>
@@ -97,22 +97,22 @@ namespace IxreLix
                (line[line_count - 2] == Licensing.Decode("Jw..") || line[line_count - 2] == Licensing.Decode("Jjc.")))
             {
                 line_count -= 2;
-                language = 0;
+                line_overhang = 0;
             }
             else if(token.StartsWith(Licensing.Decode("IQ..")) && token != Licensing.Decode("I SI.") && line_count == 1)
             {
                 line_count = 0;
-                language = 0;
+                line_overhang = 0;
             }
             else if(line_count == 2 && line[1] == Licensing.Decode("ISI."))
             {
                 line_count = 0;
-                language = 0;
+                line_overhang = 0;
             }
 
             string r = string.Join("", line.ToArray(), 0, line_count);
             backtrack = line.Count - line_count;
-            overhang = language;
+            overhang = line_overhang;
 
             init();
 
@@ -154,8 +154,8 @@ namespace IxreLix
             overhang = 0;
 
             last t = scanClassification(classification);
-            state bf = st;
-            bool once = false;
+            state orig_state = st;
+            bool consumed = false;
 
             // Each state accepts only certain tokens. Any other token leaves st unchanged, which
             // ends the chain below.
@@ -236,14 +236,14 @@ namespace IxreLix
                     break;
 
                 // Identifiers, numbers and closing tokens are taken without a state change, and
-                // once keeps them from ending the chain. A token with the given prefix leaves this
-                // state; two of its forms also append a separator and expect an identifier.
+                // consumed keeps them from ending the chain. A token with the given prefix leaves
+                // this state; two of its forms also append a separator and expect an identifier.
                 case state.close_bracket:
                     {
                         if(t == last.identifier || t == last.number || isClose(token))
                         {
                             append_line(token);
-                            once = true;
+                            consumed = true;
                         }
                         else if(t == last.op && token.StartsWith(Licensing.Decode("V g..")))
                         {
@@ -270,7 +270,7 @@ namespace IxreLix
             
             // An unchanged state means the token did not fit, so the collected chain is returned
             // and the scanner is reset.
-            if(st == bf && !once)
+            if(st == orig_state && !consumed)
                 text = pop_until_end(token, out backtrack, out overhang);
 
             return text;
