@@ -1,4 +1,4 @@
-/* The native parser that CodeScopeMap (Interface.cs) calls: finds the first lines of the top-level
+/* The native parser that CodeScopeMap calls: finds the first lines of the top-level
    blocks of C, C++ or C# code and replaces text. Strings are UTF-16, as .NET passes them. */
 #include <stdint.h>
 #include <stdlib.h>
