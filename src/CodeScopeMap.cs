@@ -36,11 +36,11 @@ namespace IxreLix
                 // remove their text. Pairs whose source is empty are skipped.
                 List<List<string>> replacements = Settings.FilterByLength(Settings.Substitutions, 2, 0);
 
-                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("XGhn bG0."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("X2JnWmU."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("a G 9ea2tiXV4."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("bWFraH A hIg.."), ""})));
-                replacements.Add(new List<string>(new List<string>(new string[]{Licensing.Decode("bW F raH AZISI."), ""})));
+                replacements.Add(new List<string>(new string[]{Licensing.Decode("XGhn bG0."), ""}));
+                replacements.Add(new List<string>(new string[]{Licensing.Decode("X2JnWmU."), ""}));
+                replacements.Add(new List<string>(new string[]{Licensing.Decode("a G 9ea2tiXV4."), ""}));
+                replacements.Add(new List<string>(new string[]{Licensing.Decode("bWFraH A hIg.."), ""}));
+                replacements.Add(new List<string>(new string[]{Licensing.Decode("bW F raH AZISI."), ""}));
 
                 foreach(List<string> l in replacements)
                     if(l[0] != "")
@@ -63,19 +63,18 @@ namespace IxreLix
             // GetTopLevelClassDef falls back to a fixed window.
             if(new_lines != IntPtr.Zero)
             {
-                int[] i = new int[1];
-                Marshal.Copy(new_lines, i, 0, 1);
-                int num_lines = i[0];
-                i = new int[num_lines];
-                // The buffer holds an int count followed by that many ints. Marshal.SizeOf(13) is
-                // the size of an int, so the copy starts right after the count; a count of 3 reads
-                // 16 bytes in all.
-                Marshal.Copy(new_lines + Marshal.SizeOf(13), i, 0, num_lines);
+                int[] start_lines = new int[1];
+                Marshal.Copy(new_lines, start_lines, 0, 1);
+                int num_lines = start_lines[0];
+                start_lines = new int[num_lines];
+                // The buffer holds an int count followed by that many ints, so the copy starts
+                // right after the count; a count of 3 reads 16 bytes in all.
+                Marshal.Copy(new_lines + sizeof(int), start_lines, 0, num_lines);
 
                 // Called only after both copies out of new_lines are done.
                 parser_clear();
 
-                foreach(int l in i)
+                foreach(int l in start_lines)
                 {
                     if(entries.Count > 0)
                         entries.Last().End = l - 1;
