@@ -9,6 +9,6 @@ namespace IxreLix
 	{
 		public int StartLine;
 		public int EndLine;
-		public Dictionary<string, zze2z> Expressions = new Dictionary<string, zze2z>();
+		public Dictionary<string, LocalVariable> Expressions = new Dictionary<string, LocalVariable>();
 	}
 }

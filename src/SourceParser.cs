@@ -12,31 +12,31 @@ namespace IxreLix
 	{
 		public SourceParser(string contentType, string code, string pathname)
 		{
-			zzebz.zzefz(@$"Parsing {pathname} as relic");
+			DebugLog.Log(@$"Parsing {pathname} as relic");
 
 			IntPtr pParser = IntPtr.Zero;
 			if (contentType == "CSharp")
 			{
-				var replacements = zz15cz.zz196z(zz15cz.zz168z, 2, 0);
-				replacements.Add(new List<string>(new List<string> { @"h.", "" }));
-				replacements.Add(new List<string>(new List<string> { @"b.", "" }));
-				replacements.Add(new List<string>(new List<string> { @"ok .up.", "" }));
-				replacements.Add(new List<string>(new List<string> { @"an.om", "" }));
-				replacements.Add(new List<string>(new List<string> { @"an.I.", "" }));
+				var replacements = Settings.FilterByLength(Settings.Substitutions, 2, 0);
+				replacements.Add(new List<string> { @"h.", "" });
+				replacements.Add(new List<string> { @"b.", "" });
+				replacements.Add(new List<string> { @"ok .up.", "" });
+				replacements.Add(new List<string> { @"an.om", "" });
+				replacements.Add(new List<string> { @"an.I.", "" });
 
 				foreach (List<string> r in replacements)
 					if (r[0] != "")
 					{
-						IntPtr p = zz123z.replace(code, r[0], r[1]);
+						IntPtr p = CodeScopeMap.replace(code, r[0], r[1]);
 						code = System.Runtime.InteropServices.Marshal.PtrToStringUni(p);
-						zz123z.free_string(p);
+						CodeScopeMap.free_string(p);
 					}
 
-				pParser = zz123z.parse_c(code);
+				pParser = CodeScopeMap.parse_c(code);
 			}
-			else if (contentType == "C/C++") pParser = zz123z.parse_c(code);
+			else if (contentType == "C/C++") pParser = CodeScopeMap.parse_c(code);
 			else if (contentType != "HTML")
-				zzebz.zzefz(@$"Tried to parse {contentType} with relic; aborting.\n\n");
+				DebugLog.Log(@$"Tried to parse {contentType} with relic; aborting.\n\n");
 
 			if (pParser != IntPtr.Zero)
 			{
@@ -47,9 +47,9 @@ namespace IxreLix
 				start_lines_data = new int[num_functions];
 				// The buffer holds an int count followed by that many start lines. The lines are
 				// read before parser_clear is called.
-				System.Runtime.InteropServices.Marshal.Copy(pParser + System.Runtime.InteropServices.Marshal.SizeOf<int>(13), start_lines_data, 0, num_functions);
+				System.Runtime.InteropServices.Marshal.Copy(pParser + sizeof(int), start_lines_data, 0, num_functions);
 
-				zz123z.parser_clear();
+				CodeScopeMap.parser_clear();
 
 				// Each start line closes the previous function one line earlier. For example,
 				// starts 10 and 25 give a first range of 10–24.
@@ -67,16 +67,16 @@ namespace IxreLix
 			{
 				StartLine = Math.Max(1, lineNumber - 40),
 				EndLine = Math.Min(numLines, lineNumber + 40),
-				Expressions = new Dictionary<string, zze2z>()
+				Expressions = new Dictionary<string, LocalVariable>()
 			};
 
-			var fIt = functions[0];
+			var prev = functions[0];
 			foreach (SourceFunction f in functions)
 			{
-				if (f.StartLine > lineNumber) return fIt;
-				fIt = f;
+				if (f.StartLine > lineNumber) return prev;
+				prev = f;
 			}
-			return fIt;
+			return prev;
 		}
 
 		List<SourceFunction> functions = new List<SourceFunction>();
