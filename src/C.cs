@@ -25,7 +25,6 @@ using System.Security.Cryptography;
 using System.Windows.Media.Converters;
 using Microsoft.VisualStudio.PlatformUI;
 using Microsoft.VisualStudio.Threading;
-using Microsoft.VisualStudio;
 using System.Runtime.CompilerServices;
 
 
@@ -63,7 +62,7 @@ namespace IxreLix
 
     public CodeAnalyzer(string contentType, string code, string pathname)
     {
-      Utils.Trace($"try parse {pathname}");
+      DebugLog.Log($"try parse {pathname}");
       IntPtr ptr = IntPtr.Zero;
 
       // C# text is rewritten through pairs of strings and then parsed by the C parser. Pairs whose
@@ -71,11 +70,11 @@ namespace IxreLix
       if (contentType == "CSharp")
       {
         List<List<string>> pps = Utils.Create2DArray<string>(Utils.CParserPreprocessorTokens, 2, 0);
-        pps.Add(new List<string>(new List<string>() { "class ", "" }));
-        pps.Add(new List<string>(new List<string>() { "temp <", "template<" })); 
-        pps.Add(new List<string>(new List<string>() { "std<", "std::" })); 
-        pps.Add(new List<string>(new List<string>() { "`", "\"" }));
-        pps.Add(new List<string>(new List<string>() { "PLACEHOLDER_TOKEN", "" }));
+        pps.Add(new List<string>() { "class ", "" });
+        pps.Add(new List<string>() { "temp <", "template<" }); 
+        pps.Add(new List<string>() { "std<", "std::" }); 
+        pps.Add(new List<string>() { "`", "\"" });
+        pps.Add(new List<string>() { "PLACEHOLDER_TOKEN", "" });
 
         foreach (List<string> pp in pps)
           if (pp[0] != "")
@@ -91,7 +90,7 @@ namespace IxreLix
       else if (contentType == "C")
         ptr = parse_c(code);
       else if (contentType != "text")
-        Utils.Trace($"Cannot parse these file types (contentType={contentType})");
+        DebugLog.Log($"Cannot parse these file types (contentType={contentType})");
 
       // The result holds a count n followed by n ints, each one a block's begin line.
       if (ptr != IntPtr.Zero)
@@ -100,7 +99,7 @@ namespace IxreLix
         Marshal.Copy(ptr, bs, 0, 1);
         int size = bs[0];
         bs = new int[size];
-        Marshal.Copy(ptr + Marshal.SizeOf<int>(13), bs, 0, size);
+        Marshal.Copy(ptr + sizeof(int), bs, 0, size);
         // The data is cleared only after bs holds a managed copy.
         parser_clear();
         foreach (int b in bs)
