@@ -35,11 +35,11 @@ namespace IxreLix
 			for (int i = 0; i < classifications.Count; i++)
 			{
 				TokenItem item = new TokenItem();
-				ClassificationSpan cs = classifications[i];
-				item.Text = cs.Span.GetText();
-				item.ClassName = ProcessClassification(cs.ClassificationType.Classification);
-				item.Start = cs.Span.Start;
-				item.End = cs.Span.End;
+				ClassificationSpan span = classifications[i];
+				item.Text = span.Span.GetText();
+				item.ClassName = ProcessClassification(span.ClassificationType.Classification);
+				item.Start = span.Span.Start;
+				item.End = span.Span.End;
 				// This override runs after ProcessClassification and replaces its result for these
 				// token texts.
 				if (contentType == Licensing.Decode("O1p sYlw."))
@@ -60,19 +60,18 @@ namespace IxreLix
 					if (nextPos != currEnd + 1 || text[currEnd - startPos] != ' ')
 					{ // ignore single trailing space
 						string space = text.Substring(currEnd - startPos, nextPos - currEnd);
-						string tr1 = space.TrimStart();
-						int lws = space.Length - tr1.Length;
-						space = tr1;
-						tr1 = space.TrimEnd();
-						int tws = space.Length - tr1.Length;
-						space = tr1;
+						string trimmed = space.TrimStart();
+						int leading = space.Length - trimmed.Length;
+						space = trimmed;
+						trimmed = space.TrimEnd();
+						space = trimmed;
 						if (space != "")
 						{
 							TokenItem trailing = new TokenItem();
 							trailing.Text = space;
 							// Offset by the leading whitespace so the token starts at its first
-							// non-blank character. Example: gap "  x " gives lws 2 and token "x".
-							trailing.Start = item.End.Add(lws);
+							// non-blank character. Example: gap "  x " gives leading 2 and token "x".
+							trailing.Start = item.End.Add(leading);
 							trailing.End = trailing.Start.Add(space.Length);
 							if (space == Licensing.Decode("Jw..") || space == Licensing.Decode("Jjc.") || space == Licensing.Decode("VA..") || space == Licensing.Decode("Vg..") || space.StartsWith(Licensing.Decode("I SI.")))
 								trailing.ClassName = Licensing.Decode("aG lea1ptaGs.");
@@ -119,12 +118,12 @@ namespace IxreLix
 			// lowercase.
 			classification = classification.ToLower();
 
-			string cf = Licensing.Decode("GQ..") + classification + Licensing.Decode("GQ..");
-			if (keywordClassRegex.Match(cf).Success)
+			string padded = Licensing.Decode("GQ..") + classification + Licensing.Decode("GQ..");
+			if (keywordClassRegex.Match(padded).Success)
 				return Licensing.Decode("Yl1eZ2 1iX2Je aw..");
-			else if (cf.Contains(Licensing.Decode("GWhp XmtabWhrGQ..")))
+			else if (padded.Contains(Licensing.Decode("GWhp XmtabWhrGQ..")))
 				return Licensing.Decode("aG l e a1 ptaGs.");
-			else if (cf.Contains(Licensing.Decode("GW d uZlteaxk.")))
+			else if (padded.Contains(Licensing.Decode("GW d uZlteaxk.")))
 				return Licensing.Decode("Z2 5mW15r");
 			else
 				return classification;
