@@ -25,7 +25,7 @@ namespace IxreLix
     /// </summary>
     class LineScanner
     {
-        private static Regex omit_regexp = new Regex(Licensing.Decode("GW JdXmdtYl 9i XmsZ dRlca Wl e Z25mXmtab WhrGX UZ XGlpYGV o W 1plb1prYlpbZV4ZdRl caWllaF xaZ W9a a 2Ja W2VeGXUZXGlpaVpr WmZebV 5rGX UZXG lpZ l5 mW15rX 2JeZV0Zd RlcaWlsbVptYlx mXmZbXmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
+        private static Regex identifier_regexp = new Regex(Licensing.Decode("GW JdXmdtYl 9i XmsZ dRlca Wl e Z25mXmtab WhrGX UZ XGlpYGV o W 1plb1prYlpbZV4ZdRl caWllaF xaZ W9a a 2Ja W2VeGXUZXGlpaVpr WmZebV 5rGX UZXG lpZ l5 mW15rX 2JeZV0Zd RlcaWlsbVptYlx mXmZbXmtfYl5lXRl1GVxpaWlraGlea21yGQ.."));
 
         private List<Token> tokens = new List<Token>();
 
@@ -37,71 +37,69 @@ namespace IxreLix
 
             SnapshotSpan span = line.Extent;
 
-            IList<ClassificationSpan> l = classifier.GetClassificationSpans(span);
+            IList<ClassificationSpan> spans = classifier.GetClassificationSpans(span);
 
-            for(int i = 0; i < l.Count; ++i)
+            for(int i = 0; i < spans.Count; ++i)
             {
-                Token t = new Token();
+                Token tok = new Token();
 
-                ClassificationSpan cspan = l[i];
+                ClassificationSpan cspan = spans[i];
 
-                t.token = cspan.Span.GetText();
-                t.classification = normalizeClassification(cspan.ClassificationType.Classification);
+                tok.token = cspan.Span.GetText();
+                tok.classification = normalizeClassification(cspan.ClassificationType.Classification);
 
-                t.start = cspan.Span.Start;
-                t.end = cspan.Span.End;
+                tok.start = cspan.Span.Start;
+                tok.end = cspan.Span.End;
 
                 // For this content type, two specific token texts get a fixed classification
                 // whatever the classifier reported.
                 if(contentType == Licensing.Decode("O 1psYlw."))
-                    if(t.token == Licensing.Decode("Rl4.") || t.token == Licensing.Decode("RnI."))
-                        t.classification = Licensing.Decode("Yl1eZ21iX 2Jeaw..");
+                    if(tok.token == Licensing.Decode("Rl4.") || tok.token == Licensing.Decode("RnI."))
+                        tok.classification = Licensing.Decode("Yl1eZ21iX 2Jeaw..");
 
-                tokens.Add(t);
+                tokens.Add(tok);
 
-                // Despite its name, this is the line's start position. It converts snapshot
-                // positions into indexes into text.
-                int span_end = span.Start.Position;
+                // The line's start position converts snapshot positions into indexes into text.
+                int line_start = span.Start.Position;
                 // The gap after this span runs to the next span's start, or to the end of the line
                 // for the last span.
-                int token_end = i == l.Count - 1 ? text.Length + span_end : l[i + 1].Span.Start.Position;
-                int text_end = t.end.Position;
+                int next_start = i == spans.Count - 1 ? text.Length + line_start : spans[i + 1].Span.Start.Position;
+                int token_end = tok.end.Position;
 
                 // A gap of exactly one space is ignored. Any other gap is trimmed and, if anything
                 // is left, becomes a token of its own.
-                if(token_end != text_end)
-                    if(token_end != text_end + 1 || text[text_end - span_end] != ' ')
+                if(next_start != token_end)
+                    if(next_start != token_end + 1 || text[token_end - line_start] != ' ')
                     {
-                        string t1 = text.Substring(text_end - span_end, token_end - text_end);
+                        string gap = text.Substring(token_end - line_start, next_start - token_end);
 
-                        string t2 = t1.TrimStart(new char[0]);
-                        // f counts the leading whitespace so the new token starts after it. With a
-                        // line starting at 0, a span ending at 5 and a gap of "  x", the token "x"
-                        // runs from 7 to 8.
-                        int f = t1.Length - t2.Length;
-                        t1 = t2;
+                        string trimmed = gap.TrimStart();
+                        // leading counts the whitespace before the text so the new token starts
+                        // after it. With a line starting at 0, a span ending at 5 and a gap of
+                        // "  x", the token "x" runs from 7 to 8.
+                        int leading = gap.Length - trimmed.Length;
+                        gap = trimmed;
                         
-                        t2 = t1.TrimEnd(new char[0]);
-                        int l2 = t1.Length - t2.Length;
-                        t1 = t2;
+                        trimmed = gap.TrimEnd();
+                        gap = trimmed;
 
-                        if(t1 != "")
+                        if(gap != "")
                         {
-                            Token u = new Token();
+                            Token extra = new Token();
 
-                            u.token = t1;
-                            u.start = t.end.Add(f);
-                            u.end = u.start.Add(t1.Length);
+                            extra.token = gap;
+                            extra.start = tok.end.Add(leading);
+                            extra.end = extra.start.Add(gap.Length);
 
                             // Gap text of a few fixed spellings, or starting with the given
                             // prefix, gets the operator-style class; any other gap text gets an
                             // empty class.
-                            if(t1 == Licensing.Decode("Jw..") || t1 == Licensing.Decode("Jjc.") || t1 == Licensing.Decode("VA..") || t1 == Licensing.Decode("Vg..") || t1.StartsWith(Licensing.Decode("ISI.")))
-                                u.classification = Licensing.Decode("a Glea1p taGs.");
+                            if(gap == Licensing.Decode("Jw..") || gap == Licensing.Decode("Jjc.") || gap == Licensing.Decode("VA..") || gap == Licensing.Decode("Vg..") || gap.StartsWith(Licensing.Decode("ISI.")))
+                                extra.classification = Licensing.Decode("a Glea1p taGs.");
                             else
-                                u.classification = "";
+                                extra.classification = "";
 
-                            tokens.Add(u);
+                            tokens.Add(extra);
                         }
                     }
             }
@@ -147,15 +145,15 @@ namespace IxreLix
         private string normalizeClassification(string classification)
         {
             classification = classification.ToLower();
-            string c = Licensing.Decode("GQ..") + classification + Licensing.Decode("GQ..");
+            string padded = Licensing.Decode("GQ..") + classification + Licensing.Decode("GQ..");
 
-            if(omit_regexp.Match(c).Success)
+            if(identifier_regexp.Match(padded).Success)
                 return Licensing.Decode("Yl1eZ21iX 2Je aw..");
             
-            if(c.Contains(Licensing.Decode("GWhpXm tabWhrGQ..")))
+            if(padded.Contains(Licensing.Decode("GWhpXm tabWhrGQ..")))
                 return Licensing.Decode("a Glea1 ptaGs.");
 
-            if(c.Contains(Licensing.Decode("G Wd uZ lteaxk.")))
+            if(padded.Contains(Licensing.Decode("G Wd uZ lteaxk.")))
                 return Licensing.Decode("Z2 5mW15r");
 
             return classification;
