@@ -79,12 +79,12 @@ namespace IxreLix
                     if(entries.Count > 0)
                         entries.Last().End = l - 1;
 
-                    LineRange ep = new LineRange();
+                    LineRange range = new LineRange();
 
-                    ep.Start = l;
-                    ep.End = -1;
+                    range.Start = l;
+                    range.End = -1;
 
-                    entries.Add(ep);
+                    entries.Add(range);
                 }
             }
         }
@@ -93,23 +93,23 @@ namespace IxreLix
         {
             if(entries.Count == 0)
             {
-                LineRange ep = new LineRange();
+                LineRange range = new LineRange();
 
-                ep.Start = Math.Max(1, lineNumber - 40);
-                ep.End = Math.Min(numLines, lineNumber + 40);
-                ep.Variables = new Dictionary<string, LocalVariable>();
+                range.Start = Math.Max(1, lineNumber - 40);
+                range.End = Math.Min(numLines, lineNumber + 40);
+                range.Variables = new Dictionary<string, LocalVariable>();
 
-                return ep;
+                return range;
             }
 
             LineRange prev = entries[0];
 
-            foreach(LineRange ep in entries)
+            foreach(LineRange range in entries)
             {
-                if(ep.Start > lineNumber)
+                if(range.Start > lineNumber)
                     return prev;
 
-                prev = ep;
+                prev = range;
             }
 
             return prev;
