@@ -528,9 +528,9 @@ namespace IxreLix
 				{
 					foreach (IAdornmentLayerElement element in layer.Elements)
 					{
-						zz90z adornment = element.Adornment as zz90z;
+						ValueAdornment adornment = element.Adornment as ValueAdornment;
 						if (adornment != null)
-							adornment.zz9az(isStale);
+							adornment.SetValuesStale(isStale);
 					}
 				}
 			}
@@ -560,9 +560,9 @@ namespace IxreLix
 				{
 					foreach (IAdornmentLayerElement element in layer.Elements)
 					{
-						zz90z adornment = element.Adornment as zz90z;
+						ValueAdornment adornment = element.Adornment as ValueAdornment;
 						if (adornment != null)
-							entries.Add(new AdornmentEntry() { Position = adornment.zz91z._end, value = adornment.zz91z._value });
+							entries.Add(new AdornmentEntry() { Position = adornment.Payload._end, value = adornment.Payload._value });
 					}
 				}
 			}

@@ -353,7 +353,7 @@ namespace IxreLix
         ///
         /// Invoked when a bubble has been highlighted via mouse move.
         /// </summary>
-        internal void zz138z(IxreLix.zz90z bubble, bool bypass_timer)
+        internal void zz138z(IxreLix.ValueAdornment bubble, bool bypass_timer)
         {
             // While a recyclable (unpinned, shown) popup exists, new hover requests are ignored,
             // so at most one temporary popup is on screen. That popup has to be closed by
@@ -362,12 +362,12 @@ namespace IxreLix
             if (recyclablePopup != null || PresentationSource.FromVisual(bubble) == null)
                 return;
 
-            this.currentIdentifier = bubble.zz91z._identifier;
+            this.currentIdentifier = bubble.Payload._identifier;
             // currentValue is one shared object that is overwritten on each hover. Its fields are
             // copied at the time of the hover, not bound to the bubble.
-            this.currentValue.value = bubble.zz91z._value;
-            this.currentValue.FullValue = bubble.zz91z._fullValue;
-            this.currentValue.type = bubble.zz91z._type;
+            this.currentValue.value = bubble.Payload._value;
+            this.currentValue.FullValue = bubble.Payload._fullValue;
+            this.currentValue.type = bubble.Payload._type;
 
             // The rect is in device pixels, because PointToScreen returns physical coordinates.
             // closeTimer compares it against Cursor.Position, which is also in device pixels.
@@ -393,7 +393,7 @@ namespace IxreLix
         /// Stop timer to display small inline popup.
         /// </summary>
         /// <param name="bubble"></param>
-        internal void zz139z(IxreLix.zz90z bubble)
+        internal void zz139z(IxreLix.ValueAdornment bubble)
         {
             showTimer.Stop();
         }

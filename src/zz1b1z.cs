@@ -603,7 +603,7 @@ namespace IxreLix
         }
 
         /// <summary>
-        /// Stores the stale flag and pushes it to every zz90z adornment on the layer and to
+        /// Stores the stale flag and pushes it to every ValueAdornment adornment on the layer and to
         /// zz124z.Instance. Each new break calls this with false.
         /// </summary>
         public void zz9az(bool isStale)
@@ -624,8 +624,8 @@ namespace IxreLix
                     foreach (IAdornmentLayerElement element in
                         adornmentLayer.Elements)
                     {
-                        zz90z adornment =
-                            element.Adornment as zz90z;
+                        ValueAdornment adornment =
+                            element.Adornment as ValueAdornment;
 
                         if (adornment != null)
                             adornment.zz9az(isStale);
@@ -675,15 +675,15 @@ namespace IxreLix
                     foreach (IAdornmentLayerElement element in
                         adornmentLayer.Elements)
                     {
-                        zz90z adornment =
-                            element.Adornment as zz90z;
+                        ValueAdornment adornment =
+                            element.Adornment as ValueAdornment;
 
                         if (adornment != null)
                         {
                             tags.Add(new TagPosition()
                             {
-                                position = adornment.zz91z._tagSpan.GetEndPoint(wpfView.TextSnapshot).Position,
-                                value = adornment.zz91z._value
+                                position = adornment.Payload._tagSpan.GetEndPoint(wpfView.TextSnapshot).Position,
+                                value = adornment.Payload._value
                             });
                         }
                     }

@@ -173,9 +173,9 @@ namespace IxreLix
                     // Background is a clone because the shared brush is frozen and cannot be
                     // animated. The clone also keeps one box's fade from affecting the others.
                     // Width is 4 px less than the tag's width.
-                    var graph = new zz90z
+                    var graph = new ValueAdornment
                     {
-                        zz91z = adornment,
+                        Payload = adornment,
                         BorderThickness = new Thickness(1),
                         Background = (SolidColorBrush)zza0z.Clone(),
                         BorderBrush = zza2z,
@@ -194,7 +194,7 @@ namespace IxreLix
                     };
 
                     if (valueStore.AreValuesStale())
-                        graph.zz9az(true);
+                        graph.SetValuesStale(true);
 
                     // A null result means no fade for this identifier, and the box shows the plain
                     // background.

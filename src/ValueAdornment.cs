@@ -6,18 +6,18 @@ using System.Windows.Input;
 namespace IxreLix
 {
     /// <summary>
-    /// A Border whose Child must be a TextBlock, because zz9az casts it. zz91z must be set before
-    /// any double-click.
+    /// A Border whose Child must be a TextBlock, because SetValuesStale casts it. Payload must be set
+    /// before any double-click.
     /// </summary>
-    class zz90z : Border
+    class ValueAdornment : Border
     {
-        public ValueTagPayload zz91z;
+        public ValueTagPayload Payload;
 
         private bool _isStale;
         private bool _isLeftButtonDown;
         private Point? _mouseEnterPosition;
 
-        public zz90z() {
+        public ValueAdornment() {
             MouseEnter += OnMouseEnter;
             MouseLeave += OnMouseLeave;
             MouseMove += OnMouseMove;
@@ -47,9 +47,9 @@ namespace IxreLix
             try {
                 _isLeftButtonDown = true;
                 // ClickCount is 2 on the second press of a double-click. QuickWatch then opens on
-                // zz91z._identifier.
+                // Payload._identifier.
                 if (e.ClickCount == 2)
-                    Utils.GetDte().ExecuteCommand("Debug.QuickWatch", zz91z._identifier);
+                    Utils.GetDte().ExecuteCommand("Debug.QuickWatch", Payload._identifier);
             } catch (Exception exception) {
                 ErrorReportForm.ReportError(exception);
             }
@@ -71,7 +71,7 @@ namespace IxreLix
                 return;
 
             try {
-                // Motion is handled only while zz149z.zz154z is set and after the pointer has
+                // Motion is handled only while Settings.HoverPopups is set and after the pointer has
                 // entered this element.
                 if (Settings.HoverPopups && _mouseEnterPosition != null) {
                     var position = e.GetPosition(this);
@@ -95,7 +95,7 @@ namespace IxreLix
             }
         }
 
-        internal void zz9az(bool isStale) {
+        internal void SetValuesStale(bool isStale) {
             // Brushes are swapped only on a change. _isStale starts false, so a tag never marked
             // stale keeps its initial brushes.
             if (isStale != _isStale) {
