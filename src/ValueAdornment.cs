@@ -33,7 +33,7 @@ namespace IxreLix
                 // A release acts only if the press also happened here and the pointer has not left
                 // since entering; leaving clears _mouseEnterPosition.
                 if (_isLeftButtonDown && _mouseEnterPosition != null)
-                    zz11dz.Instance.zz138z(this, true);
+                    InlineWatchService.Instance.OnBubbleHighlighted(this, true);
                 _isLeftButtonDown = false;
             } catch (Exception exception) {
                 ErrorReportForm.ReportError(exception);
@@ -76,7 +76,7 @@ namespace IxreLix
                 if (Settings.HoverPopups && _mouseEnterPosition != null) {
                     var position = e.GetPosition(this);
                     if (position != _mouseEnterPosition) // !NOTE! We check for this as MouseMove events are fired when tooltips pop up.
-                        zz11dz.Instance.zz138z(this, false);
+                        InlineWatchService.Instance.OnBubbleHighlighted(this, false);
                 }
             } catch (Exception exception) {
                 ErrorReportForm.ReportError(exception);
@@ -89,7 +89,7 @@ namespace IxreLix
 
             try {
                 _mouseEnterPosition = null;
-                zz11dz.Instance.zz139z(this);
+                InlineWatchService.Instance.OnBubbleLeft(this);
             } catch (Exception exception) {
                 ErrorReportForm.ReportError(exception);
             }

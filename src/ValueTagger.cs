@@ -350,7 +350,7 @@ namespace IxreLix
 					DebugLog.Log(String.Format(Licensing.Decode("P1plZVtaXGQZX2 hrG X Q p dhl lYmdeGXQq djMZdCt2GW1oGXQsdg.."), this.FileName, LastLineNumberEvaluated, MinLineToParse, MaxLineToParse));
 				}
 
-				zz11dz.Instance.zz13bz(this.FileName, this.MethodNameAtLastBreak);
+				InlineWatchService.Instance.SetCurrentMethod(this.FileName, this.MethodNameAtLastBreak);
 
 				#region Locate locals and rebuild map if needed
 
@@ -535,7 +535,7 @@ namespace IxreLix
 				}
 			}
 
-			zz11dz.Instance.zz9az(isStale);
+			InlineWatchService.Instance.SetValuesStale(isStale);
 		}
 
 		private void QAPipeTimerTick(object sender, EventArgs e)
@@ -897,7 +897,7 @@ namespace IxreLix
 				CurrentLocalIdentifierState.IsObject = false;
 				CurrentLocalIdentifierState.DisplayDelayTimeUTC = DateTime.Now;
 
-				zz11dz.Instance.zz13az(CurrentLocalIdentifierState.FormatStringsByKey);
+				InlineWatchService.Instance.SendPackets(CurrentLocalIdentifierState.FormatStringsByKey);
 
 				#region Update all the information
 				foreach (var op in CurrentLocalIdentifierState.FormatStringsByKey)
@@ -989,7 +989,7 @@ namespace IxreLix
 						TagsChanged(this, new SnapshotSpanEventArgs(span));
 					}
 				}
-				zz11dz.Instance.zz13cz();
+				InlineWatchService.Instance.CleanupWatchItems();
 
 				StopRetryingExpressionEvaluations();
 

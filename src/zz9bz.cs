@@ -71,7 +71,7 @@ namespace IxreLix
                 // Brushes are rebuilt after every command, so boxes created later pick up the
                 // current theme.
                 CreateBrushes();
-                zz11dz.Instance.zz137z();
+                InlineWatchService.Instance.CloseAllPopups();
                 IxreLixPackage.Instance.HardResetAll();
                 IxreLixPackage.Instance.Refresh();
             }

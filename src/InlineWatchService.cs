@@ -11,7 +11,7 @@ namespace IxreLix
     /// <summary>
     /// Manages tooltip popup boxes.
     /// </summary>
-    internal class zz11dz
+    internal class InlineWatchService
     {
         #region Private Classes
         /// <summary>
@@ -263,8 +263,8 @@ namespace IxreLix
         /// <summary>
         /// Singleton ensures single-threaded instantiation.
         /// </summary>
-        private static readonly Lazy<zz11dz> instance = new Lazy<zz11dz>(() => new zz11dz());
-        public static zz11dz Instance
+        private static readonly Lazy<InlineWatchService> instance = new Lazy<InlineWatchService>(() => new InlineWatchService());
+        public static InlineWatchService Instance
         {
             get { return instance.Value; }
         }
@@ -324,7 +324,7 @@ namespace IxreLix
         /// <summary>
         /// private constructor for singleton pattern.
         /// </summary>
-        private zz11dz() {
+        private InlineWatchService() {
             showTimer = new DispatcherTimer();
             showTimer.Interval = TimeSpan.FromMilliseconds(100);
             showTimer.Tick += new EventHandler(showTimer_Tick);
@@ -337,7 +337,7 @@ namespace IxreLix
         /// <summary>
         /// Forces popups to close.
         /// </summary>
-        internal void zz137z()
+        internal void CloseAllPopups()
         {
             foreach (PopupWindow it in popups.ToArray())
                 this.ClosePopup(it);
@@ -353,7 +353,7 @@ namespace IxreLix
         ///
         /// Invoked when a bubble has been highlighted via mouse move.
         /// </summary>
-        internal void zz138z(IxreLix.ValueAdornment bubble, bool bypass_timer)
+        internal void OnBubbleHighlighted(IxreLix.ValueAdornment bubble, bool bypass_timer)
         {
             // While a recyclable (unpinned, shown) popup exists, new hover requests are ignored,
             // so at most one temporary popup is on screen. That popup has to be closed by
@@ -393,7 +393,7 @@ namespace IxreLix
         /// Stop timer to display small inline popup.
         /// </summary>
         /// <param name="bubble"></param>
-        internal void zz139z(IxreLix.ValueAdornment bubble)
+        internal void OnBubbleLeft(IxreLix.ValueAdornment bubble)
         {
             showTimer.Stop();
         }
@@ -851,7 +851,7 @@ namespace IxreLix
         /// Represents stale state in popup colors.
         /// </summary>
         /// <param name="isStale"></param>
-        internal void zz9az(bool isStale)
+        internal void SetValuesStale(bool isStale)
         {
             foreach (PopupWindow popup in this.popups)
                 popup.SetStale(isStale);
@@ -860,7 +860,7 @@ namespace IxreLix
         /// <summary>
         /// Removes all popups, e.g. when the debug session ends.
         /// </summary>
-        internal void zz13cz()
+        internal void CleanupWatchItems()
         {
             foreach (var popup in this.popups.ToArray())
                 this.ClosePopup(popup);
@@ -870,7 +870,7 @@ namespace IxreLix
         /// Updates open popups with new values and reopens pinned popups
         ///  based on settings.
         /// </summary>
-        internal void zz13az(Dictionary<string, Operation> values)
+        internal void SendPackets(Dictionary<string, Operation> values)
         {
             Dictionary<string, bool> done = new Dictionary<string, bool>();
 
@@ -946,7 +946,7 @@ namespace IxreLix
         /// <summary>
         /// Updates popup with current scope.
         /// </summary>
-        internal void zz13bz(string sourcePathname, string scopeName)
+        internal void SetCurrentMethod(string sourcePathname, string scopeName)
         {
             if (string.IsNullOrEmpty(scopeName))
                 pinScope = "";
