@@ -63,7 +63,7 @@ namespace IxreLix
             IInlineWatchEnsurePackage svc = ServiceProvider.GlobalProvider.GetService(typeof(SID_InlineWatchEnsurePackageService)) as IInlineWatchEnsurePackage;
             svc.GetSomething();
 
-            zz9bz c = new zz9bz(textView);
+            Controller c = new Controller(textView);
 
             DebugLog.Log(Properties.Resources.AuxSvcsControllerTextViewCreatedEnd);
           }

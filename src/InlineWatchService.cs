@@ -34,12 +34,12 @@ namespace IxreLix
             /// </summary>
             public PopupWindow()
             {
-                var foreground = IxreLixPackage.Instance.IsDarkTheme() ? new SolidColorBrush(Colors.Black) : zz9bz.zz9fz;
+                var foreground = IxreLixPackage.Instance.IsDarkTheme() ? new SolidColorBrush(Colors.Black) : Controller.Text;
                 var border = new Border
                 {
-                    BorderBrush = zz9bz.zza2z,
+                    BorderBrush = Controller.WatchBorder,
                     BorderThickness = new Thickness(1),
-                    Background = zz9bz.zza6z,
+                    Background = Controller.PopupBack,
                     CornerRadius = new CornerRadius(3)
                 };
 
@@ -47,7 +47,7 @@ namespace IxreLix
                 {
                     Padding = new Thickness(5, 3, 5, 3),
                     Foreground = foreground,
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                     FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYlt r Yg..")),
                     FontSize = 14,
                     HorizontalAlignment = HorizontalAlignment.Stretch,
@@ -60,14 +60,14 @@ namespace IxreLix
                 var toolBarTray = new ToolBarTray
                 {
                     Margin = new Thickness(0),
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                 };
                 var toolbar = new ToolBar
                 {
                     Padding = new Thickness(0),
                     BorderThickness = new Thickness(0),
                     Margin = new Thickness(),
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                 };
                 toolbar.Loaded += toolbar_Loaded;
                 ToolBar.SetOverflowMode(toolbar, OverflowMode.Never);
@@ -84,12 +84,12 @@ namespace IxreLix
                     {
                         Text = "📌",
                         Foreground = foreground,
-                        Background = zz9bz.zza7z,
+                        Background = Controller.PopupHighlight,
                         Padding = new Thickness(2, 0, 2, 0),
                         FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYltrYg..")),
                         FontSize = 14,
                     },
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                     BorderThickness = new Thickness(0),
                     Focusable = false,
                 };
@@ -103,13 +103,13 @@ namespace IxreLix
                     {
                         Text = Licensing.Decode("UQ.."),
                         Foreground = foreground,
-                        Background = zz9bz.zza7z,
+                        Background = Controller.PopupHighlight,
                         Padding = new Thickness(4, 0, 4, 0),
                         FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYlt rYg..")),
                         FontWeight = FontWeights.Bold,
                         FontSize = 14,
                     },
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                     BorderThickness = new Thickness(0),
                     Focusable = false,
                 };
@@ -126,8 +126,8 @@ namespace IxreLix
                     Padding = new Thickness(5, 3, 5, 3),
                     FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PF p l Y ltrYg..")),
                     FontSize = 14,
-                    Foreground = zz9bz.zz9fz,
-                    Background = zz9bz.zza6z.Clone(),
+                    Foreground = Controller.Text,
+                    Background = Controller.PopupBack.Clone(),
                     BorderThickness = new Thickness(0),
                     VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
 
@@ -137,7 +137,7 @@ namespace IxreLix
 
                 var titleBar = new DockPanel
                 {
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                 };
                 var topBar = new DockPanel();
 
@@ -177,8 +177,8 @@ namespace IxreLix
                 // assignments on every update.
                 if (isStale != this.isStale)
                 {
-                    Contents.Background = (isStale ? zz9bz.zza4z : zz9bz.zza6z).Clone();
-                    Contents.Foreground = isStale ? zz9bz.zza3z : zz9bz.zz9fz;
+                    Contents.Background = (isStale ? Controller.StaleBack : Controller.PopupBack).Clone();
+                    Contents.Foreground = isStale ? Controller.StaleText : Controller.Text;
                     this.isStale = isStale;
                 }
             }
@@ -541,8 +541,8 @@ namespace IxreLix
             // new state.
             popup.Pinned = pinned;
 
-            (popup.PinButton.Content as TextBlock).Background = pinned ? zz9bz.zza6z : zz9bz.zza7z;
-            (popup.PinButton.Content as TextBlock).Foreground = pinned ? zz9bz.zz9fz : new SolidColorBrush(Color.FromRgb(0, 0, 0));
+            (popup.PinButton.Content as TextBlock).Background = pinned ? Controller.PopupBack : Controller.PopupHighlight;
+            (popup.PinButton.Content as TextBlock).Foreground = pinned ? Controller.Text : new SolidColorBrush(Color.FromRgb(0, 0, 0));
             // Pinned popups keep the size the user gave them; unpinned popups grow and shrink with
             // their content height.
             popup.SizeToContent = pinned ? SizeToContent.Manual : SizeToContent.Height;
@@ -897,12 +897,12 @@ namespace IxreLix
                         animationFunction.EasingMode = EasingMode.EaseInOut;
                         ColorAnimation animation = new ColorAnimation();
                         animation.EasingFunction = animationFunction;
-                        animation.From = zz9bz.zza1z.Color;
-                        animation.To = zz9bz.zza6z.Color;
+                        animation.From = Controller.WatchHighlight.Color;
+                        animation.To = Controller.PopupBack.Color;
                         animation.Duration = TimeSpan.FromSeconds(.4);
                         animation.BeginTime = -TimeSpan.FromSeconds(0);
                         // This animates the popup's own Background brush. It was given a clone in
-                        // the constructor so that the shared zza6z brush is not animated.
+                        // the constructor so that the shared PopupBack brush is not animated.
                         popup.Contents.Background.BeginAnimation(SolidColorBrush.ColorProperty, animation);
                     }
                 }

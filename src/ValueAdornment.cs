@@ -99,9 +99,9 @@ namespace IxreLix
             // Brushes are swapped only on a change. _isStale starts false, so a tag never marked
             // stale keeps its initial brushes.
             if (isStale != _isStale) {
-                Background = (isStale) ? zz9bz.zza4z : zz9bz.zza0z;
-                BorderBrush = (isStale) ? zz9bz.zza5z : zz9bz.zza2z;
-                ((TextBlock)Child).Foreground = (isStale) ? zz9bz.zza3z : zz9bz.zz9fz;
+                Background = (isStale) ? Controller.StaleBack : Controller.WatchBack;
+                BorderBrush = (isStale) ? Controller.StaleBorder : Controller.WatchBorder;
+                ((TextBlock)Child).Foreground = (isStale) ? Controller.StaleText : Controller.Text;
                 _isStale = isStale;
             }
         }

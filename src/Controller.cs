@@ -20,19 +20,19 @@ namespace IxreLix
     /// <summary>
     ///     Places inline watch value adornments in the text view.
     /// </summary>
-    sealed class zz9bz
+    sealed class Controller
     {
-        #region Fields (13)
+        #region Fields
 
-        internal static SolidColorBrush zz9fz; // Text
-        internal static SolidColorBrush zza0z; // WatchBack
-        internal static SolidColorBrush zza1z; // WatchHighlight
-        internal static SolidColorBrush zza2z; // WatchBorder
-        internal static SolidColorBrush zza3z;
-        internal static SolidColorBrush zza4z;
-        internal static SolidColorBrush zza5z;
-        internal static SolidColorBrush zza6z;
-        internal static SolidColorBrush zza7z;
+        internal static SolidColorBrush Text;
+        internal static SolidColorBrush WatchBack;
+        internal static SolidColorBrush WatchHighlight;
+        internal static SolidColorBrush WatchBorder;
+        internal static SolidColorBrush StaleText;
+        internal static SolidColorBrush StaleBack;
+        internal static SolidColorBrush StaleBorder;
+        internal static SolidColorBrush PopupBack;
+        internal static SolidColorBrush PopupHighlight;
 
         private static CommandEvents commandEvents; // The event listener for command completions
         private readonly IAdornmentLayer adornmentLayer;
@@ -41,20 +41,20 @@ namespace IxreLix
 
         #endregion Fields
 
-        #region Methods (4)
+        #region Methods
 
         /// <summary>
         /// Draws the value boxes of one view in the adornment layer that
         /// AdornmentTextViewCreationListener exports, with brushes built once, and rebuilds them
         /// after every command (a theme change is one).
         /// </summary>
-        internal zz9bz(IWpfTextView view)
+        internal Controller(IWpfTextView view)
         {
             textView = view;
             adornmentLayer = view.GetAdornmentLayer(AdornmentTextViewCreationListener.LayerName);
-            if (zz9fz == null)
+            if (Text == null)
                 CreateBrushes();
-            textView.LayoutChanged += zzabz;
+            textView.LayoutChanged += OnLayoutChanged;
             if (commandEvents == null)
             {
                 commandEvents = Utils.GetDte().Events.get_CommandEvents("{00000000-0000-0000-0000-000000000000}", 0);
@@ -89,46 +89,46 @@ namespace IxreLix
             // background, the second only the text.
             if (IxreLixPackage.Instance.IsDarkTheme())
             {
-                zz9fz = new SolidColorBrush(Color.FromRgb(255, 255, 255));
-                zza0z = SystemParameters.HighContrast
+                Text = new SolidColorBrush(Color.FromRgb(255, 255, 255));
+                WatchBack = SystemParameters.HighContrast
                     ? new SolidColorBrush(Color.FromRgb(32, 21, 0))
                     : new SolidColorBrush(Color.FromRgb(112, 80, 0));
-                zza1z = new SolidColorBrush(Color.FromRgb(255, 192, 0));
-                zza2z = new SolidColorBrush(Color.FromRgb(208, 144, 64));
-                zza3z = new SolidColorBrush(Color.FromRgb(128, 128, 192));
-                zza4z = new SolidColorBrush(Color.FromRgb(80, 64, 32));
-                zza5z = new SolidColorBrush(Color.FromRgb(160, 128, 96));
+                WatchHighlight = new SolidColorBrush(Color.FromRgb(255, 192, 0));
+                WatchBorder = new SolidColorBrush(Color.FromRgb(208, 144, 64));
+                StaleText = new SolidColorBrush(Color.FromRgb(128, 128, 192));
+                StaleBack = new SolidColorBrush(Color.FromRgb(80, 64, 32));
+                StaleBorder = new SolidColorBrush(Color.FromRgb(160, 128, 96));
             }
             else
             {
-                zz9fz = SystemParameters.HighContrast
+                Text = SystemParameters.HighContrast
                     ? new SolidColorBrush(Color.FromRgb(0, 0, 0))
                     : new SolidColorBrush(Color.FromRgb(32, 32, 128));
-                zza0z = new SolidColorBrush(Color.FromRgb(255, 255, 184));
-                zza1z = new SolidColorBrush(Color.FromRgb(255, 192, 0));
-                zza2z = new SolidColorBrush(Color.FromRgb(224, 192, 0));
-                zza3z = new SolidColorBrush(Color.FromRgb(64, 64, 128));
-                zza4z = new SolidColorBrush(Color.FromRgb(244, 244, 224));
-                zza5z = new SolidColorBrush(Color.FromRgb(208, 192, 128));
+                WatchBack = new SolidColorBrush(Color.FromRgb(255, 255, 184));
+                WatchHighlight = new SolidColorBrush(Color.FromRgb(255, 192, 0));
+                WatchBorder = new SolidColorBrush(Color.FromRgb(224, 192, 0));
+                StaleText = new SolidColorBrush(Color.FromRgb(64, 64, 128));
+                StaleBack = new SolidColorBrush(Color.FromRgb(244, 244, 224));
+                StaleBorder = new SolidColorBrush(Color.FromRgb(208, 192, 128));
             }
 
             // These are derived from the colours just chosen above, so they must be built after
             // the branch.
-            zza6z = new SolidColorBrush(DisplayHelpers.HalfwayToExtreme(zza0z.Color));
-            zza7z = new SolidColorBrush(DisplayHelpers.HalfwayToExtreme(zza1z.Color));
+            PopupBack = new SolidColorBrush(DisplayHelpers.HalfwayToExtreme(WatchBack.Color));
+            PopupHighlight = new SolidColorBrush(DisplayHelpers.HalfwayToExtreme(WatchHighlight.Color));
 
             // Freezing lets every adornment share these brushes. They cannot be changed
             // afterwards, which is why theme changes rebuild them.
-            zz9fz.Freeze();
-            zza0z.Freeze();
-            zza1z.Freeze();
-            zza2z.Freeze();
-            zza3z.Freeze();
-            zza4z.Freeze();
-            zza5z.Freeze();
+            Text.Freeze();
+            WatchBack.Freeze();
+            WatchHighlight.Freeze();
+            WatchBorder.Freeze();
+            StaleText.Freeze();
+            StaleBack.Freeze();
+            StaleBorder.Freeze();
         }
 
-        internal void zzabz(object sender, TextViewLayoutChangedEventArgs e)
+        internal void OnLayoutChanged(object sender, TextViewLayoutChangedEventArgs e)
         {
             if (ErrorReportForm.IsDisabled)
                 return;
@@ -177,8 +177,8 @@ namespace IxreLix
                     {
                         Payload = adornment,
                         BorderThickness = new Thickness(1),
-                        Background = (SolidColorBrush)zza0z.Clone(),
-                        BorderBrush = zza2z,
+                        Background = WatchBack.Clone(),
+                        BorderBrush = WatchBorder,
                         Padding = new Thickness(3, 0, 3, 0),
                         CornerRadius = new CornerRadius(7),
                         Opacity = SystemParameters.HighContrast ? 0.95 : 0.7,
@@ -188,7 +188,7 @@ namespace IxreLix
                             Text = text,
                             FontFamily = new FontFamily(Licensing.Decode("PFpl Y ltrYg..")),
                             FontSize = 12,
-                            Foreground = zz9fz,
+                            Foreground = Text,
                             TextAlignment = TextAlignment.Center
                         }
                     };
@@ -205,8 +205,8 @@ namespace IxreLix
                         var brushAnim = new ColorAnimation
                         {
                             EasingFunction = easing,
-                            From = zza1z.Color,
-                            To = zza0z.Color,
+                            From = WatchHighlight.Color,
+                            To = WatchBack.Color,
                             Duration = new Duration(valueStore.StaleValuePeriodSeconds),
                             BeginTime = -(valueStore.StaleValuePeriodSeconds - startAt)
                         };
