@@ -67,7 +67,7 @@ namespace IxreLix
 	interface IExpressionListener
 	{
 		bool WantsLocals();
-		void OnExpressionsDirty(uint LineNumber, uint Column, Microsoft.VisualStudio.Debugger.Interop.IDebugExpressionContext2 expressionContext, zzbez[] localVariables);
+		void OnExpressionsDirty(uint LineNumber, uint Column, Microsoft.VisualStudio.Debugger.Interop.IDebugExpressionContext2 expressionContext, LocalVariable[] localVariables);
 		void OnExitBreakMode();
 		void RemoveAllTags();
 
