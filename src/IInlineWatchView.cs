@@ -9,7 +9,7 @@ namespace IxreLix
 	interface IInlineWatchView
 	{
 		bool WantsLocals();
-		void OnExpressionsDirty(uint LineNumber, uint Column, IDebugExpressionContext2 expressionContext, zze2z[] localVariables);
+		void OnExpressionsDirty(uint LineNumber, uint Column, IDebugExpressionContext2 expressionContext, LocalVariable[] localVariables);
 		void OnExitBreakMode();
 		void RemoveAllTags();
 		void HardReset();

@@ -8,7 +8,7 @@ using System.ComponentModel.Composition;
 
 namespace IxreLix
 {
-    interface zz1d5z
+    interface IExpressionsHandler
     {
         /// <summary>
         /// Tells the caller whether localVariables should be supplied to OnExpressionsDirty.
@@ -17,7 +17,7 @@ namespace IxreLix
         /// <summary>
         /// Receives the position, context and locals from which to re-evaluate expressions.
         /// </summary>
-        void OnExpressionsDirty(uint LineNumber, uint Column, IDebugExpressionContext2 expressionContext, zzc4z[] localVariables);
+        void OnExpressionsDirty(uint LineNumber, uint Column, IDebugExpressionContext2 expressionContext, LocalVariable[] localVariables);
         void OnExitBreakMode();
         void RemoveAllTags();
         void HardReset();
