@@ -21,7 +21,7 @@ namespace IxreLix
     /// <summary>
     /// This tagger shows the debugger's values of expressions inline in a code view.
     /// </summary>
-    class zz1b1z : ITagger<ValueTag>, zz104z, IDisposable
+    class ValueTagger : ITagger<ValueTag>, IExpressionsHandler, IDisposable
     {
         private IClassifier classifier;                      // The syntax highlighting classifier which can split code into tokens
         private ITextBuffer buffer;                          // The buffer (document) containing the code
@@ -29,9 +29,9 @@ namespace IxreLix
         private DTE2 dte;                                    // DTE instance for accessing devenv in general
         private string fileName;                             // The name of the file backing the view
         private bool isStale;                                // True if the shown values are stale (debugger not in break mode)
-        private Dictionary<string, zze2z> shadowedLocals;    // Dictionary of varname->vardata for local variables
+        private Dictionary<string, LocalVariable> shadowedLocals;    // Dictionary of varname->vardata for local variables
         private Dictionary<string, int> identifierFirstLines; // Dictionary of identifiername->first line number found
-        private zze8z parseState;                            // State related to the current file
+        private CodeScopeMap parseState;                     // State related to the current file
         private bool textChanged;                            // True if the text in the buffer has possibly changed since our last parse of it
         private System.Windows.Forms.Timer refreshTimer;     // The timer after which we mark the values stale or remove them
         private ComputeState computeState;                   // Active state for evaluating the expressions
@@ -41,21 +41,21 @@ namespace IxreLix
 
         public event EventHandler<SnapshotSpanEventArgs> TagsChanged;
 
-        internal TimeSpan zz1bdz =                           // How long a freshly fetched value counts as recent
+        internal TimeSpan StaleValuePeriodSeconds =          // How long a freshly fetched value counts as recent
             TimeSpan.FromSeconds(0.4);
         private int currentLine = -1;                        // The line currently executed on, -1 if debugger not in break mode
         private int currentColumn = -1;                      // The column currently executed on
         private int firstLine = -1;                          // The first line processed, -1 if not yet known
         private int lastLine = -1;                           // Last + 1 line processed, -1 if not yet known
         private string functionName = "";                    // Full name of the function the processed expressions are in
-        private Dictionary<string, zz1a9z> expressions =     // Dictionary of all expressions mapped to what we know about their value
-            new Dictionary<string, zz1a9z>();
+        private Dictionary<string, InlineWatchItem> expressions =     // Dictionary of all expressions mapped to what we know about their value
+            new Dictionary<string, InlineWatchItem>();
         private DateTime startTime = DateTime.Now;           // When we started looking for expressions in this file
         private bool keepRetrying = true;                    // True while no expressions have been found and we're still retrying
 
         private static Regex lineFlagRegex =
             new Regex(Licensing.Decode("V1V sJF9o a1VsI1Uh"));
-        public static zz1edz zz1bcz = new zz1edz();
+        public static EmptyComponent SharedState = new EmptyComponent();
         private static int lastSentLine = -1;               // The line whose tagged code was last written to the QA pipe
         private static Regex stringValueRegex =
             new Regex(Licensing.Decode("ISlxVCk mMlo mX1lWJF VsIyI4VXQhODMnIzYnIz Z1 VSdVJ1UnVXYi"));
@@ -100,7 +100,7 @@ namespace IxreLix
         private class ComputeState                            // State of an evaluation of the expressions
         {
             public IDebugExpressionContext2 context;
-            public Dictionary<string, zz1a5z> results = new Dictionary<string, zz1a5z>();
+            public Dictionary<string, Operation> results = new Dictionary<string, Operation>();
             public HashSet<int> dirtyLines = new HashSet<int>();
             public HashSet<string> processed = new HashSet<string>();
             public bool firstPass = true;
@@ -118,18 +118,18 @@ namespace IxreLix
         /// <param name="classifier">The classifier used to syntax-color code. We need it to detect what 'variables' are in the code.</param>
         /// <param name="textView">The view of the code (document) we're analyzing and drawing tags for.</param>
         /// <param name="buffer">The buffer (document) we're analyzing and drawing tags for.</param>
-        internal zz1b1z(IClassifier classifier, ITextView textView, ITextBuffer buffer)
+        internal ValueTagger(IClassifier classifier, ITextView textView, ITextBuffer buffer)
         {
             this.classifier = classifier;
             this.buffer = buffer;
             this.view = textView;
 
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
-                zzebz.zzefz(Licensing.Decode("PGhnbG1 rblxt Ym d gGU9aZW5e TVpgYF5rJycn"));
+                DebugLog.Log(Licensing.Decode("PGhnbG1 rblxt Ym d gGU9aZW5e TVpgYF5rJycn"));
                 // Install an event handler that fires when the text in the buffer changes
                 this.buffer.Changed += this.OnBufferChanged;
 
@@ -139,8 +139,8 @@ namespace IxreLix
                     as ITextDocument;
                 this.fileName = document.FilePath;
 
-                zzebz.zzefz(String.Format(Licensing.Decode("G R lfaGsZ d Cl2Jycn"), fileName));
-                dte = IxreLixPackage.zz7ez.zz82z(typeof(SDTE)) as DTE2;
+                DebugLog.Log(String.Format(Licensing.Decode("G R lfaGsZ d Cl2Jycn"), fileName));
+                dte = IxreLixPackage.Instance.GetServiceObject(typeof(SDTE)) as DTE2;
 
                 // Install the handler for when the view is closed
                 this.view.Closed += new EventHandler(OnViewClosed);
@@ -154,15 +154,15 @@ namespace IxreLix
                 pipeTimer.Enabled = false;
 
                 // Register ourselves with the package central tracker object
-                IxreLixPackage.zz7ez.zz85z(fileName, this);
+                IxreLixPackage.Instance.ForceNewExpressionHandler(fileName, this);
 
                 // Attempt to kick off the debugger expression parsing
-                IxreLixPackage.zz7ez.zz89z(100);
-                zzebz.zzefz(Licensing.Decode("T1plbl5NWmBgXmsZXG hnbG1 rblxtYmhnGV 1 oZ14nJyc."));
+                IxreLixPackage.Instance.ConnectToPipe(100);
+                DebugLog.Log(Licensing.Decode("T1plbl5NWmBgXmsZXG hnbG1 rblxtYmhnGV 1 oZ14nJyc."));
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -172,18 +172,18 @@ namespace IxreLix
         /// </summary>
         private void OnBufferChanged(object sender, TextContentChangedEventArgs e)
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
-                zzebz.zzefz(String.Format(Licensing.Decode("WF tuX19ea1g8Y VpnY F5dGV 9oaxl0K XYnJyc."), fileName));
+                DebugLog.Log(String.Format(Licensing.Decode("WF tuX19ea1g8Y VpnY F5dGV 9oaxl0K XYnJyc."), fileName));
                 textChanged = true;
-                zzebz.zzefz(String.Format(Licensing.Decode("WFt uX19ea1g 8Y VpnYF5d G V9oaxl0KX YZX2JnYmxhXl0n"), fileName));
+                DebugLog.Log(String.Format(Licensing.Decode("WFt uX19ea1g 8Y VpnYF5d G V9oaxl0KX YZX2JnYmxhXl0n"), fileName));
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -193,32 +193,32 @@ namespace IxreLix
         /// </summary>
         private void OnViewClosed(object sender, EventArgs e)
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
-                zzebz.zzefz(String.Format(Licensing.Decode("WG1ec W 1PYl5wWDxlaGxeXRlfaG s Z dCl2Jycn"), fileName));
-                IxreLixPackage.zz7ez.zz86z(fileName);
+                DebugLog.Log(String.Format(Licensing.Decode("WG1ec W 1PYl5wWDxlaGxeXRlfaG s Z dCl2Jycn"), fileName));
+                IxreLixPackage.Instance.UnForceExpressionHandler(fileName);
                 this.buffer.Changed -= this.OnBufferChanged;
-                zzebz.zzefz(String.Format(Licensing.Decode("W G1ecW1PYl5wWDxlaG xeXRlfaGsZdCl2GV 9 iZ2JsYV5dJw.."), fileName));
+                DebugLog.Log(String.Format(Licensing.Decode("W G1ecW1PYl5wWDxlaG xeXRlfaGsZdCl2GV 9 iZ2JsYV5dJw.."), fileName));
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
         // If the value of the given expression was fetched only recently, return how long it
         // still counts as recent. Otherwise return null.
-        public TimeSpan? zz1dez(string identifier)
+        public TimeSpan? StaleValuePeriod(string identifier)
         {
-            zz1a9z state;
+            InlineWatchItem state;
             // Example: a value fetched 0.1 s ago with a 0.4 s window returns 0.3 s. From 0.4 s on
             // this returns null, as it does for an unknown expression.
-            if (expressions.TryGetValue(identifier, out state) && DateTime.Now - state.zz1abz < zz1bdz)
+            if (expressions.TryGetValue(identifier, out state) && DateTime.Now - state.LastEvaluated < StaleValuePeriodSeconds)
             {
-                return state.zz1abz + zz1bdz - DateTime.Now;
+                return state.LastEvaluated + StaleValuePeriodSeconds - DateTime.Now;
             }
 
             return null;
@@ -241,18 +241,18 @@ namespace IxreLix
         /// <param name="statementColumn">Current column the IP is on.</param>
         /// <param name="expressionContext">Debugger API specifics.</param>
         /// <param name="localVariables">List of local variables.</param>
-        public void OnExpressionsDirty(uint statementLineNumber, uint statementColumn, IDebugExpressionContext2 expressionContext, zze2z[] localVariables)
+        public void OnExpressionsDirty(uint statementLineNumber, uint statementColumn, IDebugExpressionContext2 expressionContext, LocalVariable[] localVariables)
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
-                zzebz.zzefz(String.Format(Licensing.Decode("SGc ,cWlrX m xsYmhnbD1ia21 yMxl0 KXYzd Cp2M3QrdicnJw.."), fileName, statementLineNumber, statementColumn));
+                DebugLog.Log(String.Format(Licensing.Decode("SGc ,cWlrX m xsYmhnbD1ia21 yMxl0 KXYzd Cp2M3QrdicnJw.."), fileName, statementLineNumber, statementColumn));
 
                 // We've hit a breakpoint --> make sure that if we have a refresh timer pending, it gets stopped now
                 StopRefreshTimer();
-                zz9az(false);
+                SetValuesStale(false);
                 // Dropping the old state means a still-queued ProcessComputation call finds either
                 // null or the new state made by StartComputation, never the previous break's
                 // results.
@@ -263,7 +263,7 @@ namespace IxreLix
                 // parse state is reused.
                 if (parseState == null || textChanged)
                 {
-                    parseState = new zze8z(this.buffer.ContentType.ToString(), buffer.CurrentSnapshot.GetText(), this.fileName);
+                    parseState = new CodeScopeMap(this.buffer.ContentType.ToString(), buffer.CurrentSnapshot.GetText(), this.fileName);
                     textChanged = false;
                     parseStateIsNew = true;
                 }
@@ -274,7 +274,7 @@ namespace IxreLix
                 // Don't bother re-processing the range if the line is still inside the one we processed
                 if (!parseStateIsNew && firstLine <= currentLine && currentLine <= lastLine)
                 {
-                    zzebz.zzefz(String.Format(Licensing.Decode("TFxoaV4Z X2 hr GXQpdhlrX mZa Ymds GW1h Xhl sWmZ eGV9 oaxl lYmdeGXQqdj M ZdCt2GW1oGXQsdg.."), new object[] { this.fileName, this.currentLine, this.firstLine, this.lastLine }));
+                    DebugLog.Log(String.Format(Licensing.Decode("TFxoaV4Z X2 hr GXQpdhlrX mZa Ymds GW1h Xhl sWmZ eGV9 oaxl lYmdeGXQqdj M ZdCt2GW1oGXQsdg.."), new object[] { this.fileName, this.currentLine, this.firstLine, this.lastLine }));
                 }
                 else
                 {
@@ -283,17 +283,17 @@ namespace IxreLix
                     functionName = "";
                 }
 
-                zzbcz parser;
+                ExpressionParser parser;
                 Dictionary<string, PinnedPopup> pinnedPopups;
 
                 // Skip asking DTE for the function if that has been slow repeatedly
-                if (firstLine == -1 && zz15cz.zz18cz >= 2)
+                if (firstLine == -1 && Settings.PendingPinnedPopups >= 2)
                 {
-                    zzebz.zzefz(String.Format(Licensing.Decode("QmB naGt i Z2AZPGhdXj1IRhlfa G sZdCl2GV1 u X hl taBl e cVxebG xib14ZZVpgbCc."), this.fileName));
+                    DebugLog.Log(String.Format(Licensing.Decode("QmB naGt i Z2AZPGhdXj1IRhlfa G sZdCl2GV1 u X hl taBl e cVxebG xib14ZZVpgbCc."), this.fileName));
                 }
                 else if (firstLine == -1)
                 {
-                    zzebz.zzefz(String.Format(Licensing.Decode("RWhoZ GJnY BluaR k8a F1ePUh GGV9oaxl0KXYnJyc."), this.fileName));
+                    DebugLog.Log(String.Format(Licensing.Decode("RWhoZ GJnY BluaR k8a F1ePUh GGV9oaxl0KXYnJyc."), this.fileName));
                     Stopwatch sw2 = Stopwatch.StartNew();
                     try
                     {
@@ -339,17 +339,17 @@ namespace IxreLix
                         }
                         else
                         {
-                            zzebz.zzefz(String.Format(Licensing.Decode("Q m 1eZk h pXmtabW J o Z2w nSGleZz9iZV4ZX1piZW5 rXhlfaGsZdCl2"), this.fileName));
+                            DebugLog.Log(String.Format(Licensing.Decode("Q m 1eZk h pXmtabW J o Z2w nSGleZz9iZV4ZX1piZW5 rXhlfaGsZdCl2"), this.fileName));
                         }
 
                         if (codeElement == null)
                         {
                             if (window != null)
-                                zzebz.zzefz(String.Format(Licensing.Decode("P GhdXj1I RhllaGh kbmkZX 1 piZ W 5rXhlfaGsZdCl2"), fileName));
+                                DebugLog.Log(String.Format(Licensing.Decode("P GhdXj1I RhllaGh kbmkZX 1 piZ W 5rXhlfaGsZdCl2"), fileName));
                         }
                         else if (codeElement.Kind != vsCMElement.vsCMElementFunction)
                         {
-                            zzebz.zzefz(String.Format(Licensing.Decode("P G hdXj 1I Rhl mYmxmWm1cY RlfaGs Z dCl2M xl0KnYZbW gZdC t2GSFkYmddGXQsdiI."), new object[] { fileName, codeElement.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, codeElement.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, codeElement.Kind.ToString() }));
+                            DebugLog.Log(String.Format(Licensing.Decode("P G hdXj 1I Rhl mYmxmWm1cY RlfaGs Z dCl2M xl0KnYZbW gZdC t2GSFkYmddGXQsdiI."), new object[] { fileName, codeElement.GetStartPoint(vsCMPart.vsCMPartWholeWithAttributes).Line - 1, codeElement.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line, codeElement.Kind.ToString() }));
                         }
                         else
                         {
@@ -357,7 +357,7 @@ namespace IxreLix
                             lastLine = codeElement.GetEndPoint(vsCMPart.vsCMPartWholeWithAttributes).Line;
                             functionName = codeElement.FullName;
 
-                            zzebz.zzefz(String.Format(Licensing.Decode("PGhd Xj1 IRh llaGhkbm kZbG5cXF5sbBlf aGsZdCl2M x l0Kn YZbWgZdCt2GSF kY mddGXQsdjMZdC12NBl0LnYi"), new object[] { fileName, firstLine, lastLine, codeElement.Kind.ToString(), codeElement.Name, codeElement.FullName }));
+                            DebugLog.Log(String.Format(Licensing.Decode("PGhd Xj1 IRh llaGhkbm kZbG5cXF5sbBlf aGsZdCl2M x l0Kn YZbWgZdCt2GSF kY mddGXQsdjMZdC12NBl0LnYi"), new object[] { fileName, firstLine, lastLine, codeElement.Kind.ToString(), codeElement.Name, codeElement.FullName }));
                             // Clamping keeps lastLine a valid line number for
                             // GetLineFromLineNumber.
                             lastLine = Math.Min(lastLine, buffer.CurrentSnapshot.LineCount - 1);
@@ -365,56 +365,56 @@ namespace IxreLix
                     }
                     catch (Exception ex)
                     {
-                        zzebz.zzefz(String.Format(Licensing.Decode("P Gh d X j1IRhl laGhkb mkZ XnFcXmlt YmhnGV9oaxl0 KXYzGXQqdg.."), this.fileName, ex.ToString()));
+                        DebugLog.Log(String.Format(Licensing.Decode("P Gh d X j1IRhl laGhkb mkZ XnFcXmlt YmhnGV9oaxl0 KXYzGXQqdg.."), this.fileName, ex.ToString()));
                     }
 
                     sw2.Stop();
                     long elapsedMilliseconds =
                         sw2.ElapsedTicks * 1000 / Stopwatch.Frequency;
 
-                    zzebz.zzefz(String.Format(Licensing.Decode("PG hdXj1IRhllaGhkbmkZ X2hrG X QpdhltaGhk GXQqdmZsAw.."), fileName, elapsedMilliseconds));
+                    DebugLog.Log(String.Format(Licensing.Decode("PG hdXj1IRhllaGhkbmkZ X2hrG X QpdhltaGhk GXQqdmZsAw.."), fileName, elapsedMilliseconds));
                     // Pushing startTime forward by the time spent here keeps a slow lookup from
                     // using up the 20-second retry window.
                     startTime = startTime.AddMilliseconds(elapsedMilliseconds);
-                    // Each lookup over 10 s counts toward zz15cz.zz18cz. From two such lookups on,
-                    // the DTE lookup above is skipped for every tagger.
+                    // Each lookup over 10 s counts toward Settings.PendingPinnedPopups. From two
+                    // such lookups on, the DTE lookup above is skipped for every tagger.
                     if (elapsedMilliseconds > 10000)
-                        zz15cz.zz18cz++;
+                        Settings.PendingPinnedPopups++;
                 }
 
                 if (firstLine == -1)
                 {
                     int numLines = buffer.CurrentSnapshot.LineCount;
                     // The parse state is asked with a 1-based line, and its results are converted
-                    // to 0-based. A zzdbz of -1 means up to the end of the buffer: with 300 lines,
-                    // lastLine becomes 299. A zzdaz of 0 leaves firstLine at -1, so the fallback
+                    // to 0-based. An End of -1 means up to the end of the buffer: with 300 lines,
+                    // lastLine becomes 299. A Start of 0 leaves firstLine at -1, so the fallback
                     // window below is used.
-                    zze6z lines = parseState.zzeaz((int)statementLineNumber + 1, numLines);
-                    firstLine = lines.zzdaz - 1;
-                    lastLine = (lines.zzdbz == -1 ? numLines : lines.zzdbz) - 1;
-                    zzebz.zzefz(String.Format(Licensing.Decode("SVprb F5rGV9oaxl 0KXYZZWJn Xh l0KnYZ bFpybD MZdCt2G W1oGXQsdg.."), new object[] { fileName, statementLineNumber, firstLine, lastLine }));
+                    LineRange lines = parseState.GetTopLevelClassDef((int)statementLineNumber + 1, numLines);
+                    firstLine = lines.Start - 1;
+                    lastLine = (lines.End == -1 ? numLines : lines.End) - 1;
+                    DebugLog.Log(String.Format(Licensing.Decode("SVprb F5rGV9oaxl 0KXYZZWJn Xh l0KnYZ bFpybD MZdCt2G W1oGXQsdg.."), new object[] { fileName, statementLineNumber, firstLine, lastLine }));
                 }
                 if (firstLine == -1)
                 {
                     firstLine = Math.Max(0, currentLine - 40);
                     lastLine = Math.Min(currentLine + 40, buffer.CurrentSnapshot.LineCount - 1);
-                    zzebz.zzefz(String.Format(Licensing.Decode("P1plZV taXG QZ X 2hrGXQpdhll YmdeGXQq djMZ dC t2GW1oGXQsdg.."),
+                    DebugLog.Log(String.Format(Licensing.Decode("P1plZV taXG QZ X 2hrGXQpdhll YmdeGXQq djMZ dC t2GW1oGXQsdg.."),
                         new object[] { fileName, currentLine, firstLine, lastLine }));
                 }
 
-                zz124z.Instance.zz14dz(fileName, functionName);
+                InlineWatchService.Instance.SetCurrentMethod(fileName, functionName);
 
                 // Cache all local variables
                 if (shadowedLocals == null || parseStateIsNew)
                 {
-                    shadowedLocals = new Dictionary<string, zze2z>();
-                    foreach (zze2z localVar in localVariables)
+                    shadowedLocals = new Dictionary<string, LocalVariable>();
+                    foreach (LocalVariable localVar in localVariables)
                     {
-                        shadowedLocals[localVar.zze3z] = localVar;
+                        shadowedLocals[localVar.Expression] = localVar;
                     }
                 }
 
-                parser = new zzbcz();
+                parser = new ExpressionParser();
 
                 // The function is scanned only while no expressions are known. RemoveAllTags
                 // empties the dictionary, so the next break after the tags are removed scans
@@ -435,11 +435,11 @@ namespace IxreLix
                         ITextSnapshotLine line =
                             this.buffer.CurrentSnapshot.GetLineFromLineNumber(lineNumber);
 
-                        zzdcz tokens =
-                            new zzdcz(line, this.classifier, this.buffer.ContentType.ToString());
+                        ScopeParser tokens =
+                            new ScopeParser(line, this.classifier, this.buffer.ContentType.ToString());
 
                         for (int i = 0;
-                             i < tokens.zzddz;
+                             i < tokens.Count;
                              i++)
                         {
                             SnapshotPoint codeStart;
@@ -449,10 +449,10 @@ namespace IxreLix
                             string nextToken;
                             string nextClass;
 
-                            tokens.zzdfz(i, out codeStart, out codeEnd, out codeText, out tokenClass, out nextToken, out nextClass);
+                            tokens.GetTokenParseInfo(i, out codeStart, out codeEnd, out codeText, out tokenClass, out nextToken, out nextClass);
 
-                            // Records the first line on which each name appears in this position.
-                            // A zze5z of 0 counts as not yet set, so only the first such line is
+                            // Records the first line on which each name appears in this position. A
+                            // FirstLine of 0 counts as not yet set, so only the first such line is
                             // stored on a local.
                             if (nextToken != null && nextClass == Licensing.Decode("Yl1eZ21iX2Jeaw..") && !codeText.EndsWith(Licensing.Decode("Jw..")) && !codeText.EndsWith(Licensing.Decode("Jjc.")))
                             {
@@ -461,9 +461,9 @@ namespace IxreLix
                                     this.identifierFirstLines[nextToken] = lineNumber;
                                 }
 
-                                zze2z localVar;
-                                if (this.shadowedLocals.TryGetValue(nextToken, out localVar) && localVar.zze5z == 0)
-                                    localVar.zze5z = lineNumber;
+                                LocalVariable localVar;
+                                if (this.shadowedLocals.TryGetValue(nextToken, out localVar) && localVar.FirstLine == 0)
+                                    localVar.FirstLine = lineNumber;
                             }
 
                             int backtrackCount = 0;
@@ -474,76 +474,76 @@ namespace IxreLix
                                 if (backtrackCount != 0)             // Restart the loop at the earlier token
                                 {
                                     i -= backtrackCount;
-                                    tokens.zzdfz(i, out codeStart, out codeEnd, out codeText, out tokenClass, out nextToken, out nextClass);
+                                    tokens.GetTokenParseInfo(i, out codeStart, out codeEnd, out codeText, out tokenClass, out nextToken, out nextClass);
                                 }
 
-                                zz1a9z expressionState;
+                                InlineWatchItem expressionState;
                                 expressionState = GetOrAddExpression(ident, line, lineNumber, ref numIdentifiersFound);
-                                // zz1acz holds every line the expression appears on. These lines
-                                // are marked dirty when its value is published.
-                                expressionState.zz1acz.Add(lineNumber);
-                                zzebz.zzefz(String.Format(Licensing.Decode("P 2huZ 10ZdCl2G WhnGWViZ14Zd Cp2Aw.."), ident, lineNumber));
+                                // SpanLineNumbers holds every line the expression appears on. These
+                                // lines are marked dirty when its value is published.
+                                expressionState.SpanLineNumbers.Add(lineNumber);
+                                DebugLog.Log(String.Format(Licensing.Decode("P 2huZ 10ZdCl2G WhnGWViZ14Zd Cp2Aw.."), ident, lineNumber));
 
                                 // Also add the expression the found one is based on
                                 if (ident.EndsWith(Licensing.Decode("ISI.")))
                                 {
-                                    zz1a9z baseState = GetOrAddExpression(expressionState.zz1aaz, line, lineNumber, ref numIdentifiersFound);
-                                    baseState.zz1acz.Add(lineNumber);
-                                    zzebz.zzefz(String.Format(Licensing.Decode("P2 huZ 10ZdCl2GSF bWmxeQ l1eZ 21i X 2JeayI ZaG c ZZWJnXhl0KnYD"), expressionState.zz1aaz, lineNumber));
+                                    InlineWatchItem baseState = GetOrAddExpression(expressionState.MainIdentifier, line, lineNumber, ref numIdentifiersFound);
+                                    baseState.SpanLineNumbers.Add(lineNumber);
+                                    DebugLog.Log(String.Format(Licensing.Decode("P2 huZ 10ZdCl2GSF bWmxeQ l1eZ 21i X 2JeayI ZaG c ZZWJnXhl0KnYD"), expressionState.MainIdentifier, lineNumber));
                                 }
                             }
                         }
                     }
 
-                    zzebz.zzefz(String.Format(Licensing.Decode("P 2huZ 10Zd Cl2G V5xaW tebG xiaGchbCIZW1 5t cF5eZxl lYmdeG XQqdhl aZ10ZZWJnXhl0K3YD"), numIdentifiersFound, firstLine, lastLine));
+                    DebugLog.Log(String.Format(Licensing.Decode("P 2huZ 10Zd Cl2G V5xaW tebG xiaGchbCIZW1 5t cF5eZxl lYmdeG XQqdhl aZ10ZZWJnXhl0K3YD"), numIdentifiersFound, firstLine, lastLine));
 
                     // Keep retrying for a while if nothing was found yet
                     keepRetrying &= numIdentifiersFound == 0 && startTime.AddSeconds(20) > DateTime.Now;
                     if (keepRetrying)
                     {
-                        IxreLixPackage.zz7ez.zz89z(250);
+                        IxreLixPackage.Instance.ConnectToPipe(250);
                     }
                 }
                 else
                 {
                     // Locals the debugger reports later get the first line recorded during the
-                    // scan. A local with zze4z set that is already an expression also has that
+                    // scan. A local with Modified set that is already an expression also has that
                     // line added, and its start line lowered to it.
-                    foreach (zze2z localVar in localVariables)
+                    foreach (LocalVariable localVar in localVariables)
                     {
                         int lineNumber;
-                        if (!shadowedLocals.ContainsKey(localVar.zze3z) &&
-                            identifierFirstLines.TryGetValue(localVar.zze3z, out lineNumber))
+                        if (!shadowedLocals.ContainsKey(localVar.Expression) &&
+                            identifierFirstLines.TryGetValue(localVar.Expression, out lineNumber))
                         {
-                            localVar.zze5z = lineNumber;
-                            shadowedLocals[localVar.zze3z] = localVar;
+                            localVar.FirstLine = lineNumber;
+                            shadowedLocals[localVar.Expression] = localVar;
 
-                            zz1a9z expressionState;
-                            if (localVar.zze4z && expressions.TryGetValue(localVar.zze3z, out expressionState))
+                            InlineWatchItem expressionState;
+                            if (localVar.Modified && expressions.TryGetValue(localVar.Expression, out expressionState))
                             {
-                                expressionState.zz1acz.Add(lineNumber);
-                                expressionState.zz1adz = Math.Min(expressionState.zz1adz, lineNumber);
+                                expressionState.SpanLineNumbers.Add(lineNumber);
+                                expressionState.FirstLineUsed = Math.Min(expressionState.FirstLineUsed, lineNumber);
                             }
                         }
                     }
                 }
 
-                if (zz15cz.zz16fz.TryGetValue(zz1f0z.zz203z(this.fileName, functionName), out pinnedPopups))
+                if (Settings.PinnedPopups.TryGetValue(ObjectEvaluator.PinScope(this.fileName, functionName), out pinnedPopups))
                 {
                     foreach (KeyValuePair<string, PinnedPopup> k in pinnedPopups)
                     {
                         string identifierName = k.Value.identifier;
-                        zz1a9z expressionState;
+                        InlineWatchItem expressionState;
                         // User-entered pinned expressions that do not occur in the code are
                         // anchored to firstLine, so they are still evaluated.
                         if (k.Value.isUserEntered && !this.expressions.TryGetValue(identifierName, out expressionState))
                         {
-                            expressionState = new zz1a9z(identifierName);
-                            expressionState.zz1acz = new HashSet<int>();
-                            expressionState.zz1acz.Add(firstLine);
-                            expressionState.zz1adz = firstLine;
+                            expressionState = new InlineWatchItem(identifierName);
+                            expressionState.SpanLineNumbers = new HashSet<int>();
+                            expressionState.SpanLineNumbers.Add(firstLine);
+                            expressionState.FirstLineUsed = firstLine;
                             this.expressions[identifierName] = expressionState;
-                            zzebz.zzefz(String.Format(Licensing.Decode("Ol1 dXl0Zbmxea yZe Z21 ea1 5dGWJ d Xmdt Yl 9 iXms ZdCl2GV 9oaxllYmdeGXQqdgM."), identifierName, firstLine));
+                            DebugLog.Log(String.Format(Licensing.Decode("Ol1 dXl0Zbmxea yZe Z21 ea1 5dGWJ d Xmdt Yl 9 iXms ZdCl2GV 9oaxllYmdeGXQqdgM."), identifierName, firstLine));
                         }
                     }
                 }
@@ -551,12 +551,12 @@ namespace IxreLix
                 // Start evaluating the expressions
                 StartComputation(expressionContext);
 
-                zzebz.zzefz(Licensing.Decode("SGc ,cWlrXm xs YmhnbD1ia21yG V9iZ2JsY V5dJw.."));
+                DebugLog.Log(Licensing.Decode("SGc ,cWlrXm xs YmhnbD1ia21yG V9iZ2JsY V5dJw.."));
             }
 
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -564,29 +564,29 @@ namespace IxreLix
         /// Returns the existing entry if there is one; numIdentifiersFound counts only entries
         /// created here.
         /// </summary>
-        private zz1a9z GetOrAddExpression(string expression, ITextSnapshotLine line, int lineNumber, ref int numIdentifiersFound)
+        private InlineWatchItem GetOrAddExpression(string expression, ITextSnapshotLine line, int lineNumber, ref int numIdentifiersFound)
         {
-            zz1a9z expressionState;
+            InlineWatchItem expressionState;
             if (!expressions.TryGetValue(expression, out expressionState))
             {
-                expressionState = new zz1a9z(expression);
-                expressionState.zz1acz = new HashSet<int>();
+                expressionState = new InlineWatchItem(expression);
+                expressionState.SpanLineNumbers = new HashSet<int>();
 
                 // A derived expression starts where its base does, or at firstLine when the base
-                // is not known yet. A plain one starts on its own line and takes zz1aez from a
+                // is not known yet. A plain one starts on its own line and takes LocalFound from a
                 // regex match on that line's text.
-                if (expressionState.zz1aaz != expression)
+                if (expressionState.MainIdentifier != expression)
                 {
-                    zz1a9z baseState;
-                    if (expressions.TryGetValue(expressionState.zz1aaz, out baseState))
-                        expressionState.zz1adz = baseState.zz1adz;
+                    InlineWatchItem baseState;
+                    if (expressions.TryGetValue(expressionState.MainIdentifier, out baseState))
+                        expressionState.FirstLineUsed = baseState.FirstLineUsed;
                     else
-                        expressionState.zz1adz = firstLine;
+                        expressionState.FirstLineUsed = firstLine;
                 }
                 else
                 {
-                    expressionState.zz1adz = lineNumber;
-                    expressionState.zz1aez = lineFlagRegex.Match(line.Extent.GetText()).Success;
+                    expressionState.FirstLineUsed = lineNumber;
+                    expressionState.LocalFound = lineFlagRegex.Match(line.Extent.GetText()).Success;
                 }
 
                 this.expressions[expression] = expressionState;
@@ -597,16 +597,16 @@ namespace IxreLix
             return expressionState;
         }
 
-        public bool zz1e0z()
+        public bool AreValuesStale()
         {
             return this.isStale;
         }
 
         /// <summary>
-        /// Stores the stale flag and pushes it to every ValueAdornment adornment on the layer and to
-        /// zz124z.Instance. Each new break calls this with false.
+        /// Stores the stale flag and pushes it to every ValueAdornment on the layer and to
+        /// InlineWatchService.Instance. Each new break calls this with false.
         /// </summary>
-        public void zz9az(bool isStale)
+        public void SetValuesStale(bool isStale)
         {
             this.isStale = isStale;
 
@@ -628,27 +628,27 @@ namespace IxreLix
                             element.Adornment as ValueAdornment;
 
                         if (adornment != null)
-                            adornment.zz9az(isStale);
+                            adornment.SetValuesStale(isStale);
                     }
                 }
             }
 
-            zz124z.Instance.zz9az(isStale);
+            InlineWatchService.Instance.SetValuesStale(isStale);
         }
 
         void OnPipeTimerTick(object sender, EventArgs e)
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
                 this.pipeTimer.Enabled = false;
-                this.zz1e2z();
+                this.WriteValuesToQAPipe();
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -657,7 +657,7 @@ namespace IxreLix
         /// the end position of its tag. It then writes that copy to the QA pipe, at most once per
         /// current line.
         /// </summary>
-        public void zz1e2z()
+        public void WriteValuesToQAPipe()
         {
             List<TagPosition> tags =
                 new List<TagPosition>();
@@ -709,9 +709,9 @@ namespace IxreLix
                 shiftCausedByInsertion += tag.value.Length + 10;
             }
 
-            if (!IxreLixPackage.zz7ez.QAPipe.IsConnected)
+            if (!IxreLixPackage.Instance.QAPipe.IsConnected)
             {
-                IxreLixPackage.zz7ez.QAPipe.Connect();
+                IxreLixPackage.Instance.QAPipe.Connect();
             }
 
             // lastSentLine is static, so this compares against the last write by any tagger
@@ -727,8 +727,8 @@ namespace IxreLix
                 Byte[] codeLengthBytes =
                     BitConverter.GetBytes(statefulCodeBytes.Length);
 
-                IxreLixPackage.zz7ez.QAPipe.Write(codeLengthBytes, 0, codeLengthBytes.Length);
-                IxreLixPackage.zz7ez.QAPipe.Write(statefulCodeBytes, 0, statefulCodeBytes.Length);
+                IxreLixPackage.Instance.QAPipe.Write(codeLengthBytes, 0, codeLengthBytes.Length);
+                IxreLixPackage.Instance.QAPipe.Write(statefulCodeBytes, 0, statefulCodeBytes.Length);
             }
 
             // This is updated even when nothing was written, so repeated ticks on one line never
@@ -743,19 +743,19 @@ namespace IxreLix
         /// </summary>
         public void OnExitBreakMode()
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
-                zzebz.zzefz(Licensing.Decode("SGc ,cWJ t O2 t e WmRGaF1eJycn"));
+                DebugLog.Log(Licensing.Decode("SGc ,cWJ t O2 t e WmRGaF1eJycn"));
                 CancelComputation();
                 StartRefreshTimer();
-                zzebz.zzefz(Licensing.Decode("SGc,cW Jt O2te WmRGaF1eGV9iZ2Js YV5dJw.."));
+                DebugLog.Log(Licensing.Decode("SGc,cW Jt O2te WmRGaF1eGV9iZ2Js YV5dJw.."));
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -790,16 +790,16 @@ namespace IxreLix
         /// </summary>
         void OnRefreshTimerTick(object sender, EventArgs e)
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
-                zzebz.zzefz(Licensing.Decode("T1plb l 5NWmBgX m snWG 1 i Zl5rWE1iXGQ."));
+                DebugLog.Log(Licensing.Decode("T1plb l 5NWmBgX m snWG 1 i Zl5rWE1iXGQ."));
                 StopRefreshTimer();
                 if (!isStale)
                 {
-                    zz9az(true);
+                    SetValuesStale(true);
                     StartRefreshTimer();
                 }
                 else
@@ -807,7 +807,7 @@ namespace IxreLix
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -823,25 +823,25 @@ namespace IxreLix
         /// <param name="overhang">Number of chars to remove from the end of the expression's span.</param>
         /// <returns>Empty string if this token starts no expression, otherwise the full
         /// expression</returns>
-        private string GetIdentifier(zzbcz parser, int lineNumber, string token, string className, string nextToken, string nextClassName, out int backtrack, out int overhang)
+        private string GetIdentifier(ExpressionParser parser, int lineNumber, string token, string className, string nextToken, string nextClassName, out int backtrack, out int overhang)
         {
-            zze2z localVar = null;
-            // A local on the line where its name was first seen, with zze4z set, is taken as an
-            // expression by itself and is not passed through zzd2z.
-            if (shadowedLocals.TryGetValue(token, out localVar) && localVar.zze4z && lineNumber == localVar.zze5z)
+            LocalVariable localVar = null;
+            // A local on the line where its name was first seen, with Modified set, is taken as an
+            // expression by itself and is not passed through ParseExpression.
+            if (shadowedLocals.TryGetValue(token, out localVar) && localVar.Modified && lineNumber == localVar.FirstLine)
             {
                 backtrack = 0;
                 overhang = 0;
-                parser.zzcez();
+                parser.RetryExpression();
                 return token;
             }
 
-            return parser.zzd2z(token, className, nextToken, nextClassName, out backtrack, out overhang);
+            return parser.ParseExpression(token, className, nextToken, nextClassName, out backtrack, out overhang);
         }
 
         private void StartComputation(IDebugExpressionContext2 expressionContext)
         {
-            zzebz.zzefz(Licensing.Decode("TG1aa21AXm1PWmVuX mxQ aGtkXmsn"));
+            DebugLog.Log(Licensing.Decode("TG1aa21AXm1PWmVuX mxQ aGtkXmsn"));
             computeState =
                 new ComputeState(expressionContext);
 
@@ -852,13 +852,13 @@ namespace IxreLix
 
         private void CancelComputation()
         {
-            zzebz.zzefz(Licensing.Decode("TG1oaUBebU 9aZW5ebFB oa2 Reayc."));
+            DebugLog.Log(Licensing.Decode("TG1oaUBebU 9aZW5ebFB oa2 Reayc."));
             this.computeState = null;
         }
 
         private void ProcessComputation()
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
@@ -875,13 +875,13 @@ namespace IxreLix
                     reentrancyCount++;
                     try
                     {
-                        zzebz.zzefz(Licensing.Decode("SG dC XWVeGVxaZW JnYBlAXm1PWmVuXm xQaGtkXmtFaGhpJw.."));
+                        DebugLog.Log(Licensing.Decode("SG dC XWVeGVxaZW JnYBlAXm1PWmVuXm xQaGtkXmtFaGhpJw.."));
                         EvaluateExpressions();
 
                         // Check to see if this request has been completed
                         if (computeState.processed.Count == expressions.Count)
                         {
-                            zzebz.zzefz(Licensing.Decode("SGdCXWV eGVxlXlprYmdgG X Boa2ReaxlsbVptXic."));
+                            DebugLog.Log(Licensing.Decode("SGdCXWV eGVxlXlprYmdgG X Boa2ReaxlsbVptXic."));
                             // Complete request!
                             computeState = null;
 
@@ -908,7 +908,7 @@ namespace IxreLix
             catch (Exception ex)
             {
                 computeState = null;
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -919,7 +919,7 @@ namespace IxreLix
                 Stopwatch.StartNew();
 
             // Process the compute request entry by entry
-            foreach (KeyValuePair<string, zz1a9z> kvp in expressions)
+            foreach (KeyValuePair<string, InlineWatchItem> kvp in expressions)
             {
                 // Each dispatcher call works for about 12 ms at most. The re-queued
                 // ProcessComputation picks up the rest, which keeps the editor responsive while
@@ -934,7 +934,7 @@ namespace IxreLix
                 string identifier =
                     kvp.Key;
 
-                zz1a9z expressionState =
+                InlineWatchItem expressionState =
                     kvp.Value;
 
                 // The first pass refreshes known values, later passes fetch the unknown ones
@@ -953,16 +953,16 @@ namespace IxreLix
 
                     // Until execution reaches the expression's line, a local it is based on holds
                     // no meaningful value, so an empty result is stored and no tag is shown. With
-                    // zz1afz set, the line itself counts as reached; otherwise execution must be
-                    // past it. Example: with zz1adz 12 and currentLine 12, the result is empty
-                    // unless zz1afz is set.
-                    if (expressionState.zz1afz && currentLine < expressionState.zz1adz ||
-                        !expressionState.zz1afz && currentLine <= expressionState.zz1adz)
+                    // LocalCalculated set, the line itself counts as reached; otherwise execution
+                    // must be past it. Example: with FirstLineUsed 12 and currentLine 12, the
+                    // result is empty unless LocalCalculated is set.
+                    if (expressionState.LocalCalculated && currentLine < expressionState.FirstLineUsed ||
+                        !expressionState.LocalCalculated && currentLine <= expressionState.FirstLineUsed)
                     {
-                        if (shadowedLocals.ContainsKey(expressionState.zz1aaz))
+                        if (shadowedLocals.ContainsKey(expressionState.MainIdentifier))
                         {
                             computeState.results[identifier] =
-                                new zz1a5z("", "", "");
+                                new Operation("", "", "");
                             continue;
                         }
                     }
@@ -987,7 +987,7 @@ namespace IxreLix
                         int l = i + 1;
 
                         string length_literal = identifier.Substring(l, identifier.Length - i - 3);
-                        if (zz15cz.zz19az(length_literal))
+                        if (Settings.IsAccessor(length_literal))
                         {
                             // After the literal, the scan steps back over '.', '-' and '>'
                             // characters. accessor_prefix is what was stepped over, and
@@ -1009,7 +1009,7 @@ namespace IxreLix
                                     IDebugProperty2 debugProperty = null;
                                     // The same 500 ms as in ProcessExpression, so a stalled object
                                     // cannot freeze the editor.
-                                    if (expression.EvaluateSync(zz1f0z.zz1fdz, 500, null, out debugProperty) == 0)
+                                    if (expression.EvaluateSync(ObjectEvaluator.EvalFlags, 500, null, out debugProperty) == 0)
                                     {
                                         DEBUG_PROPERTY_INFO[] info = new DEBUG_PROPERTY_INFO[1];
                                         if (debugProperty.GetPropertyInfo(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE | enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE, 10, 250, null, 0u, info) == 0 &&
@@ -1042,7 +1042,7 @@ namespace IxreLix
                         if (computeState.context.ParseText(exprstr, enum_PARSEFLAGS.PARSE_EXPRESSION, 10, out expression, out error, out errorCode) != 0)
                         {
                             // Failed expression
-                            zzebz.zzefz(String.Format(Licensing.Decode("P1piZV5 d GW1oG Wlaa2xeG V5xa Wteb GxiaGcZdCl2Jw.."), exprstr));
+                            DebugLog.Log(String.Format(Licensing.Decode("P1piZV5 d GW1oG Wlaa2xeG V5xa Wteb GxiaGcZdCl2Jw.."), exprstr));
                             continue;
                         }
 
@@ -1051,15 +1051,15 @@ namespace IxreLix
 
                     // Only changed full values become results, so an unchanged expression neither
                     // marks its lines dirty nor raises TagsChanged.
-                    if (fullValue != expressionState.zz1a6z)
+                    if (fullValue != expressionState.FullValue)
                     {
                         computeState.results[identifier] =
-                            new zz1a5z(value, fullValue, type);
-                        zzebz.zzefz(String.Format(Licensing.Decode("R1 5 wGW9a ZW5eGV9oaxl0K XYZIXQqdiU ZdCt 2 IjMZd Cx2GWhnGXQtdhllYmdebBk hdC52ZmwiJwM."), new object[] { identifier, type, typeFlags.ToString(Licensing.Decode("cQ..")), value, expressionState.zz1acz.Count, idsw.ElapsedMilliseconds }));
+                            new Operation(value, fullValue, type);
+                        DebugLog.Log(String.Format(Licensing.Decode("R1 5 wGW9a ZW5eGV9oaxl0K XYZIXQqdiU ZdCt 2 IjMZd Cx2GWhnGXQtdhllYmdebBk hdC52ZmwiJwM."), new object[] { identifier, type, typeFlags.ToString(Licensing.Decode("cQ..")), value, expressionState.SpanLineNumbers.Count, idsw.ElapsedMilliseconds }));
                     }
                     else
                     {
-                        zzebz.zzefz(String.Format(Licensing.Decode("TFpmXhlvWm V uXhlfaGsZdCl2Mxl0KnY ZaGcZd Ct2GWViZ15sGSF0L H ZmbCInAw.."), new object[] { identifier, value, expressionState.zz1acz.Count, idsw.ElapsedMilliseconds }));
+                        DebugLog.Log(String.Format(Licensing.Decode("TFpmXhlvWm V uXhlfaGsZdCl2Mxl0KnY ZaGcZd Ct2GWViZ15sGSF0L H ZmbCInAw.."), new object[] { identifier, value, expressionState.SpanLineNumbers.Count, idsw.ElapsedMilliseconds }));
                     }
                 }
             }
@@ -1073,30 +1073,30 @@ namespace IxreLix
                 // to the empty entries.
                 computeState.firstPass = false;
                 computeState.lastPublished = DateTime.Now;
-                zz124z.Instance.zz14cz(computeState.results);
+                InlineWatchService.Instance.SendPackets(computeState.results);
 
-                foreach (KeyValuePair<string, zz1a5z> kvp in computeState.results)
+                foreach (KeyValuePair<string, Operation> kvp in computeState.results)
                 {
                     string identifier =
                         kvp.Key;
                     string value =
                         kvp.Value.value;
                     string fullValue =
-                        kvp.Value.zz1a6z;
+                        kvp.Value.FullValue;
                     string type =
                         kvp.Value.type;
 
-                    zz1a9z expressionState;
+                    InlineWatchItem expressionState;
                     expressionState = expressions[identifier];
                     expressionState.value = value;
-                    expressionState.zz1a6z = fullValue;
+                    expressionState.FullValue = fullValue;
                     expressionState.type = type;
 
                     // Note when it was fetched
-                    expressionState.zz1abz = DateTime.Now;
+                    expressionState.LastEvaluated = DateTime.Now;
 
                     // Mark its lines as needing an update
-                    computeState.dirtyLines.UnionWith(expressionState.zz1acz);
+                    computeState.dirtyLines.UnionWith(expressionState.SpanLineNumbers);
                 }
                 computeState.results.Clear();
 
@@ -1126,7 +1126,7 @@ namespace IxreLix
                         SnapshotSpan span =
                             new SnapshotSpan(snapshot, lineStart, lineEnd - lineStart);
 
-                        zzebz.zzefz(String.Format(Licensing.Decode("P2JrYm dgGU1a Y Gw8YV pnYF5dG V9oaxll YmdeGXQpdicD"), lineNumber));
+                        DebugLog.Log(String.Format(Licensing.Decode("P2JrYm dgGU1a Y Gw8YV pnYF5dG V9oaxll YmdeGXQpdicD"), lineNumber));
 
                         handler(this,
                             new SnapshotSpanEventArgs(span));
@@ -1139,12 +1139,12 @@ namespace IxreLix
         /// <summary>
         /// Returns the visualizer's result so that the caller can tell whether a rule was found.
         /// </summary>
-        private zz1f0z.zz1f1z ProcessRuleBasedVisualizer(string objectExpression, string accessor, DEBUG_PROPERTY_INFO[] info, ref string value, ref string fullValue)
+        private ObjectEvaluator.RuleResult ProcessRuleBasedVisualizer(string objectExpression, string accessor, DEBUG_PROPERTY_INFO[] info, ref string value, ref string fullValue)
         {
-            zz1f0z.zz1f1z visualizerResult =
-                zz1f0z.zz208z(objectExpression, info[0].bstrType, accessor, computeState.context, ref value, true, ref fullValue);
+            ObjectEvaluator.RuleResult visualizerResult =
+                ObjectEvaluator.DeriveValue(objectExpression, info[0].bstrType, accessor, computeState.context, ref value, true, ref fullValue);
 
-            if (visualizerResult == zz1f0z.zz1f1z.RuleFound)
+            if (visualizerResult == ObjectEvaluator.RuleResult.RuleFound)
             {
                 // An empty value means "nothing to show" everywhere else in this class. A rule
                 // that matched but produced nothing therefore gets a placeholder instead.
@@ -1162,12 +1162,12 @@ namespace IxreLix
         /// </summary>
         public void RemoveAllTags()
         {
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
             try
             {
-                zzebz.zzefz(Licensing.Decode("S15maG9eOmVlT VpgbCcnJw.."));
+                DebugLog.Log(Licensing.Decode("S15maG9eOmVlT VpgbCcnJw.."));
                 CancelComputation();
                 // A full-buffer TagsChanged is raised only if tags could have been shown. Setting
                 // currentLine to -1 makes GetTags return nothing from now on, and nulling the
@@ -1194,15 +1194,15 @@ namespace IxreLix
                     }
                 }
 
-                zz124z.Instance.zz14fz();
+                InlineWatchService.Instance.CleanupWatchItems();
 
                 StopRefreshTimer();
 
-                zzebz.zzefz(Licensing.Decode("S15maG9 eO mVlTV pgbBl fY mdibGFeXSc."));
+                DebugLog.Log(Licensing.Decode("S15maG9 eO mVlTV pgbBl fY mdibGFeXSc."));
             }
             catch (Exception ex)
             {
-                zz51z.zz67z(ex);
+                ErrorReportForm.ReportError(ex);
             }
         }
 
@@ -1220,13 +1220,13 @@ namespace IxreLix
         IEnumerable<ITagSpan<ValueTag>> ITagger<ValueTag>.GetTags(NormalizedSnapshotSpanCollection spans)
         {
             // No tags are produced outside break mode or before a range is known.
-            if (currentLine == -1 || firstLine == -1 || zz51z.zz54z)
+            if (currentLine == -1 || firstLine == -1 || ErrorReportForm.IsDisabled)
                 yield break;
 
-            zzebz.zzefz(Licensing.Decode("QF5t TVpgbCcn Jw.."));
+            DebugLog.Log(Licensing.Decode("QF5t TVpgbCcn Jw.."));
 
-            zzbcz parser =
-                new zzbcz();
+            ExpressionParser parser =
+                new ExpressionParser();
 
             foreach (SnapshotSpan span in spans)
             {
@@ -1234,19 +1234,19 @@ namespace IxreLix
                 ITextSnapshotLine line = span.Start.GetContainingLine();
                 int lineNumber = line.LineNumber;
 
-                zzebz.zzefz(String.Format(Licensing.Decode("Q F 5 t TVpg bC UZZWJnXhl0KXYnAw.."), lineNumber));
+                DebugLog.Log(String.Format(Licensing.Decode("Q F 5 t TVpg bC UZZWJnXhl0KXYnAw.."), lineNumber));
 
                 // Skip lines outside the range we've processed
                 if (lineNumber < firstLine || lineNumber >= lastLine)
                     continue;
 
                 // Do line breaking and format identification
-                zzdcz list =
-                    new zzdcz(line, this.classifier, this.buffer.ContentType.ToString());
+                ScopeParser list =
+                    new ScopeParser(line, this.classifier, this.buffer.ContentType.ToString());
 
                 // For each expression on the line (possibly with dupes)
                 for (int i = 0;
-                     i < list.zzddz;
+                     i < list.Count;
                      i++)
                 {
                     TagSpan<ValueTag> freshTag = null;
@@ -1262,7 +1262,7 @@ namespace IxreLix
                     // the tag is held in freshTag and yielded after the try.
                     try
                     {
-                        list.zzdfz(i, out codeStart, out codeEnd, out code, out codeClass, out nextToken, out nextClass);
+                        list.GetTokenParseInfo(i, out codeStart, out codeEnd, out code, out codeClass, out nextToken, out nextClass);
 
                         int backtrackCount = 0;
                         int overhangCount = 0;
@@ -1272,7 +1272,7 @@ namespace IxreLix
                             if (backtrackCount != 0)             // Restart the loop at the earlier token
                             {
                                 i -= backtrackCount;
-                                list.zzdfz(i, out codeStart, out codeEnd, out code, out codeClass, out nextToken, out nextClass);
+                                list.GetTokenParseInfo(i, out codeStart, out codeEnd, out code, out codeClass, out nextToken, out nextClass);
                             }
 
                             if (overhangCount != 0)              // Remove the overhang from rendering
@@ -1280,7 +1280,7 @@ namespace IxreLix
                                 codeEnd = codeEnd.Subtract(overhangCount);
                             }
 
-                            zz1a9z expressionState = null;
+                            InlineWatchItem expressionState = null;
 
                             int nextChar = 0;
                             if (this.expressions.TryGetValue(identifier, out expressionState) && expressionState.value != "")
@@ -1289,9 +1289,9 @@ namespace IxreLix
                                     lineText = line.GetText();
 
                                 // Count the spaces up to the next token
-                                if (i < list.zzddz - 1)
+                                if (i < list.Count - 1)
                                 {
-                                    SnapshotPoint codeEnd2 = list.zze0z(i + 1);
+                                    SnapshotPoint codeEnd2 = list.GetTokenStart(i + 1);
                                     for (int j = (int)codeEnd; j < (int)codeEnd2; j++)
                                     {
                                         if (lineText[j - line.Start.Position] != ' ')
@@ -1301,17 +1301,17 @@ namespace IxreLix
                                 }
                             }
                             else if (expressionState != null && identifier.EndsWith(Licensing.Decode("ISI.")) &&
-                                     this.expressions.TryGetValue(expressionState.zz1aaz, out expressionState) && expressionState.value != "")
+                                     this.expressions.TryGetValue(expressionState.MainIdentifier, out expressionState) && expressionState.value != "")
                             {
                                 codeStart = codeStart.Subtract(identifier.Length - Licensing.Decode("I SI.").Length);
-                                codeEnd = codeStart.Add(expressionState.zz1aaz.Length);
-                                identifier = expressionState.zz1aaz;
+                                codeEnd = codeStart.Add(expressionState.MainIdentifier.Length);
+                                identifier = expressionState.MainIdentifier;
                             }
 
                             if (expressionState != null && expressionState.value != "" && codeEnd > span.Start && codeStart < span.End)
                             {
                                 string value = expressionState.value;
-                                value = zz1b1z.zz1ecz(value, expressionState.type);
+                                value = ValueTagger.SimplifyExpressionEvaluations(value, expressionState.type);
                                 // A zero-length span at the end of the expression places the value
                                 // right after the code. The tracking span covers the expression
                                 // itself so that it follows edits.
@@ -1320,22 +1320,22 @@ namespace IxreLix
                                 ITrackingSpan trackSpan = line.Snapshot.CreateTrackingSpan((new SnapshotSpan(codeStart, codeEnd)).Span, SpanTrackingMode.EdgeInclusive);
 
                                 ValueTagPayload payload =
-                                    new ValueTagPayload(identifier, value, expressionState.zz1a6z, expressionState.type, nextChar, trackSpan);
+                                    new ValueTagPayload(identifier, value, expressionState.FullValue, expressionState.type, nextChar, trackSpan);
 
                                 freshTag =
                                     new TagSpan<ValueTag>(tagSpan,
                                         new ValueTag(payload));
 
-                                // zz1afz takes zz1aez only once a tag has been produced. This
-                                // changes the check in EvaluateExpressions from "at or before the
-                                // line" to "before the line" for this expression.
-                                expressionState.zz1afz = expressionState.zz1aez;
+                                // LocalCalculated takes LocalFound only once a tag has been
+                                // produced. This changes the check in EvaluateExpressions from "at
+                                // or before the line" to "before the line" for this expression.
+                                expressionState.LocalCalculated = expressionState.LocalFound;
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        zz51z.zz67z(ex);
+                        ErrorReportForm.ReportError(ex);
                         // One failing token ends this GetTags call. Tags already yielded stand;
                         // the rest of the spans get none.
                         yield break;
@@ -1346,7 +1346,7 @@ namespace IxreLix
                 }
             }
 
-            zzebz.zzefz(Licensing.Decode("QF5tTV pg b Bl fYmd ibGFeXSc."));
+            DebugLog.Log(Licensing.Decode("QF5tTV pg b Bl fYmd ibGFeXSc."));
         }
 
         private string ProcessExpression(string identifier, IDebugExpression2 expression, int lineNumber, ref string type, ref string fullValue, ref long typeFlags)
@@ -1366,7 +1366,7 @@ namespace IxreLix
                     IDebugProperty2 debugProperty = null;
                     // An evaluation that fails or exceeds 500 ms yields an empty value, which
                     // hides the tag.
-                    if (expression.EvaluateSync(zz1f0z.zz1fdz, 500, null, out debugProperty) != 0)
+                    if (expression.EvaluateSync(ObjectEvaluator.EvalFlags, 500, null, out debugProperty) != 0)
                         return "";
 
                     DEBUG_PROPERTY_INFO[] info = new DEBUG_PROPERTY_INFO[1];
@@ -1387,9 +1387,9 @@ namespace IxreLix
                     if (simpleType)
                     {
                         type =
-                            zz1f0z.zz206z(info[0].bstrType);
+                            ObjectEvaluator.CleanTypeName(info[0].bstrType);
 
-                        if (zz1f0z.zz207z(info) &&
+                        if (ObjectEvaluator.IsPointer(info) &&
                             new Regex(Licensing.Decode("VylxK S RVWw..")).Match(info[0].bstrValue.Replace(Licensing.Decode("W Q.."), "")).Success)
                         {
                             value =
@@ -1405,7 +1405,7 @@ namespace IxreLix
                     {
                         simpleType =
                             ProcessRuleBasedVisualizer(identifier, "", info, ref value, ref fullValue) ==
-                                zz1f0z.zz1f1z.RuleNotFound;
+                                ObjectEvaluator.RuleResult.RuleNotFound;
 
                         usedVisualizer =
                             !simpleType;
@@ -1422,8 +1422,8 @@ namespace IxreLix
                             stringValueRegex.Match(info[0].bstrValue);
 
                         // Values the regex does not match are shown as the debugger gives them.
-                        // Matched ones show only the trimmed first group when zz15cz.zz161z is
-                        // set, and nothing otherwise.
+                        // Matched ones show only the trimmed first group when
+                        // Settings.ShowRawPointers is set, and nothing otherwise.
                         if (!match.Success)
                         {
                             value =
@@ -1431,11 +1431,11 @@ namespace IxreLix
                                 info[0].bstrValue;
 
                             type =
-                                zz1f0z.zz206z(info[0].bstrType);
+                                ObjectEvaluator.CleanTypeName(info[0].bstrType);
 
-                            zz1f0z.zz20az(debugProperty, info, ref value, ref fullValue);
+                            ObjectEvaluator.ExpandValue(debugProperty, info, ref value, ref fullValue);
                         }
-                        else if (match.Groups[1].Success && zz15cz.zz161z)
+                        else if (match.Groups[1].Success && Settings.ShowRawPointers)
                         {
                             fullValue =
                                 info[0].bstrValue;
@@ -1443,7 +1443,7 @@ namespace IxreLix
                                 match.Groups[1].Value.Trim();
 
                             type =
-                                zz1f0z.zz206z(info[0].bstrType);
+                                ObjectEvaluator.CleanTypeName(info[0].bstrType);
                         }
                         else
                         {
@@ -1527,10 +1527,10 @@ namespace IxreLix
         /// <param name="value">The value.</param>
         /// <param name="type">Its type, used for a little extra processing.</param>
         /// <returns>The string to display.</returns>
-        internal static string zz1ecz(string value, string type)
+        internal static string SimplifyExpressionEvaluations(string value, string type)
         {
-            value = zz1f0z.zz165z(value, type, zz15cz.zz165z, zz15cz.zz166z);
-            Match m = zz1f0z.zz1f9z.Match(value);
+            value = ObjectEvaluator.ParseByType(value, type, Settings.LimitDecimals, Settings.LimitDecimalsTo);
+            Match m = ObjectEvaluator.ArrayValueRegex.Match(value);
             // A value counts as an integer number when group 1 matched past the start; its index
             // is the length of the leading part.
             bool integer_number =
@@ -1550,8 +1550,8 @@ namespace IxreLix
                         Licensing.Decode("KQ..");
             }
 
-            // Values are truncated only when they are longer than zz15cz.zz164z characters.
-            if (value.Length <= zz15cz.zz164z)
+            // Values are truncated only when they are longer than Settings.MaxWidth characters.
+            if (value.Length <= Settings.MaxWidth)
                 return value;
 
             if (m.Success)
@@ -1568,14 +1568,14 @@ namespace IxreLix
                     // with a limit of 20 and group 1 at index 25 of a 30-character value,
                     // rest_length is 5, so the result is the first 13 characters, the marker, then
                     // the last 5.
-                    string beginning = value.Substring(0, zz15cz.zz164z - rest_length - 2);
+                    string beginning = value.Substring(0, Settings.MaxWidth - rest_length - 2);
                     string end = value.Substring(integral_part_length);
 
                     return beginning + Licensing.Decode("Jycn") + end;
                 }
                 else
                 {
-                    return value.Substring(0, zz15cz.zz164z) + Licensing.Decode("Jycn");
+                    return value.Substring(0, Settings.MaxWidth) + Licensing.Decode("Jycn");
                 }
             }
 
@@ -1585,11 +1585,11 @@ namespace IxreLix
                 value = Licensing.Decode("d A..") + m2.Groups[1].Value + Licensing.Decode("dg..");
 
             // Truncate to max size of tag
-            if (value.Length <= zz15cz.zz164z)
+            if (value.Length <= Settings.MaxWidth)
                 return value;
             else
-                return value.Substring(0, zz15cz.zz164z / 2 - 1) + Licensing.Decode("J ycn") +
-                    value.Substring(value.Length - zz15cz.zz164z / 2 + 1);
+                return value.Substring(0, Settings.MaxWidth / 2 - 1) + Licensing.Decode("J ycn") +
+                    value.Substring(value.Length - Settings.MaxWidth / 2 + 1);
         }
 
         public void Dispose()
