@@ -41,7 +41,7 @@ namespace IxreLix
         /// layer.
         /// </summary>
         [Export(typeof(AdornmentLayerDefinition))]
-        [Name("IxreLixAdornmentLayer")]
+        [Name(LayerName)]
         [Order(After = PredefinedAdornmentLayers.Caret)]
         AdornmentLayerDefinition editorAdornmentLayer;
 

@@ -10,7 +10,7 @@ namespace IxreLix
         /// gives 0.
         /// </summary>
         public ValueTag(ValueTagPayload payload)
-            : base(Math.Max(0, payload._width - payload._whitespace_width),  0, 0, 0, 0, PositionAffinity.Successor, payload, (object)ValueTagger._tagId)
+            : base(Math.Max(0, payload._width - payload._whitespace_width),  0, 0, 0, 0, PositionAffinity.Successor, payload, ValueTagger._dummy_ui)
         {       }
     }
 }

@@ -47,7 +47,7 @@ namespace IxreLix
                     () =>
                     {
                         IClassifier classifier = AggregatorService.GetClassifier(buffer);
-                        return (object)new ValueTagger(classifier, textView, buffer) as ITagger<T>;
+                        return new ValueTagger(classifier, textView, buffer) as ITagger<T>;
                     });
                 }
                 else

@@ -72,7 +72,7 @@ namespace IxreLix
 				// There is one tagger per buffer. A second view on the same buffer gets the tagger
 				// made for the first view, which is bound to that first view.
 				return buffer.Properties.GetOrCreateSingletonProperty(
-					"InlineWatchValueTagger",
+					TaggerKey,
 					() =>
 					{
 						IClassifier classifier = AggregatorService.GetClassifier(buffer);
