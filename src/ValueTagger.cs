@@ -207,7 +207,7 @@ namespace IxreLix
 				DebugLog.Log(String.Format(Licensing.Decode("SGc, cWlrXmxs YmhnbD 1ia21 y Mxl0KX YzdC p2 M3QrdicnJw.."), this.FileName, statementLineNumber, statementColumn));
 
 				// Start with a clean slate
-				StopRetryingExpressionEvaluations();
+				StopStaleTimer();
 				SetValuesStale(false);
 				DoneWithExpressionEvaluations();
 
@@ -388,7 +388,7 @@ namespace IxreLix
 
 							scopeParser.GetTokenParseInfo(n, out start, out end, out tokenText, out fullClassifcationType, out modifier, out mappedClassification);
 
-							LocalVariable var;
+							LocalVariable local;
 							if (modifier != null && mappedClassification == Licensing.Decode("Yl 1e Z21iX2Jeaw..")
 								&& !tokenText.EndsWith(Licensing.Decode("Jw..")) && !tokenText.EndsWith(Licensing.Decode("Jjc.")))
 							{
@@ -397,8 +397,8 @@ namespace IxreLix
 								if (!LocalVariablesByName.ContainsKey(modifier))
 									LocalVariablesByName[modifier] = i;
 
-								if(LocalVariables.TryGetValue(modifier, out var) && var.FirstLine == 0)
-									var.FirstLine = i;
+								if(LocalVariables.TryGetValue(modifier, out local) && local.FirstLine == 0)
+									local.FirstLine = i;
 							}
 
 							int backtrack = 0, overhang = 0;
@@ -623,7 +623,7 @@ namespace IxreLix
 		private void StartStaleTimer()
 		{
 			// The previous timer is disposed first, so only one stale timer ever ticks.
-			StopRetryingExpressionEvaluations();
+			StopStaleTimer();
 
 			this.StaleTimer = new Timer();
 			// Exiting break mode arms 400 ms before values are marked stale. The second arming,
@@ -634,7 +634,7 @@ namespace IxreLix
 			this.StaleTimer.Enabled = true;
 		}
 
-		private void StopRetryingExpressionEvaluations()
+		private void StopStaleTimer()
 		{
 			if (this.StaleTimer != null)
 			{
@@ -648,7 +648,7 @@ namespace IxreLix
 		{
 			DebugLog.Log(Licensing.Decode("T1plbl 5NWmBgXmsnW G1i Zl5r WE1iXGQ."));
 			// Forms timers repeat, so each tick stops its own timer before acting.
-			StopRetryingExpressionEvaluations();
+			StopStaleTimer();
 
 			// First mark the values as stale, then remove them on the next tick
 			if (!this.ValuesStale)
@@ -763,11 +763,11 @@ namespace IxreLix
 					continue;
 
 				// The first pass refreshes items that already have values
-				if (CurrentLocalIdentifierState.IsObject && item.value == "")
+				if (CurrentLocalIdentifierState.FirstPass && item.value == "")
 					continue;
 
 				// Later passes only handle items that have no value yet
-				if (!CurrentLocalIdentifierState.IsObject && item.value != "")
+				if (!CurrentLocalIdentifierState.FirstPass && item.value != "")
 					continue;
 
 				// Deliberately throws to exercise the error handling
@@ -889,13 +889,13 @@ namespace IxreLix
 			// Results are published when a slice finished without being cut short. During the
 			// second pass they are also published when something is queued and either every item
 			// is done or 500 ms have passed since the last publish.
-			if (!cbCalled || (!CurrentLocalIdentifierState.IsObject && CurrentLocalIdentifierState.FormatStringsByKey.Count > 0 &&
+			if (!cbCalled || (!CurrentLocalIdentifierState.FirstPass && CurrentLocalIdentifierState.FormatStringsByKey.Count > 0 &&
 				(CurrentLocalIdentifierState.EvaluatedKeys.Count == WatchItems.Count ||
-				(CurrentLocalIdentifierState.DisplayDelayTimeUTC.AddMilliseconds(500) < DateTime.Now))))
+				(CurrentLocalIdentifierState.LastPublished.AddMilliseconds(500) < DateTime.Now))))
 			{
 				// After the first publish, the round switches to items that still have no value.
-				CurrentLocalIdentifierState.IsObject = false;
-				CurrentLocalIdentifierState.DisplayDelayTimeUTC = DateTime.Now;
+				CurrentLocalIdentifierState.FirstPass = false;
+				CurrentLocalIdentifierState.LastPublished = DateTime.Now;
 
 				InlineWatchService.Instance.SendPackets(CurrentLocalIdentifierState.FormatStringsByKey);
 
@@ -922,8 +922,8 @@ namespace IxreLix
 				#endregion
 				#region Tell the spans to re-evaluate their tags
 
-				EventHandler<SnapshotSpanEventArgs> h = TagsChanged;
-				if(h != null && CurrentLocalIdentifierState.TagDependencies.Count > 0)
+				EventHandler<SnapshotSpanEventArgs> handler = TagsChanged;
+				if(handler != null && CurrentLocalIdentifierState.TagDependencies.Count > 0)
 				{
 					foreach(int affectedTagLine in CurrentLocalIdentifierState.TagDependencies)
 					{
@@ -934,7 +934,7 @@ namespace IxreLix
 						int end = tagLineSnapshot.End.Position;
 						SnapshotSpan span = new SnapshotSpan(snapshot, start, end - start);
 						DebugLog.Log(String.Format(Licensing.Decode("P 2JrYmd gGU1aYGw8Y VpnYF5dGV9oax llYm deGXQpdicD"), affectedTagLine));
-						h(this, new SnapshotSpanEventArgs(span));
+						handler(this, new SnapshotSpanEventArgs(span));
 					}
 					CurrentLocalIdentifierState.TagDependencies.Clear();
 				}
@@ -982,8 +982,8 @@ namespace IxreLix
 
 				if (changed)
 				{
-					EventHandler<SnapshotSpanEventArgs> h = TagsChanged;
-					if (h != null)
+					EventHandler<SnapshotSpanEventArgs> handler = TagsChanged;
+					if (handler != null)
 					{
 						SnapshotSpan span = new SnapshotSpan(this.TextBuffer.CurrentSnapshot, 0, TextBuffer.CurrentSnapshot.Length);
 						TagsChanged(this, new SnapshotSpanEventArgs(span));
@@ -991,7 +991,7 @@ namespace IxreLix
 				}
 				InlineWatchService.Instance.CleanupWatchItems();
 
-				StopRetryingExpressionEvaluations();
+				StopStaleTimer();
 
 				DebugLog.Log(Licensing.Decode("S 15maG9e OmVlTVpgb Bl fYm dibGFeXSc."));
 			}
@@ -1043,7 +1043,7 @@ namespace IxreLix
 
 				for (int n = 0; n < lexScope.Count; n++)
 				{
-					TagSpan<ValueTag> span1 = null;
+					TagSpan<ValueTag> freshTag = null;
 					try
 					{
 						SnapshotPoint start, end;
@@ -1108,7 +1108,7 @@ namespace IxreLix
 								// The tag is a single character at the end of the expression.
 								SnapshotSpan tagSpan = new SnapshotSpan(end, 1);
 								ValueTagPayload tag = new ValueTagPayload(expression, htmlMangledValue, item.FullValue, item.type, length, (int)start, (int)end);
-								span1 = new TagSpan<ValueTag>(tagSpan, new ValueTag(tag));
+								freshTag = new TagSpan<ValueTag>(tagSpan, new ValueTag(tag));
 								// Once a value has been displayed, LocalFound decides whether the
 								// first-use check in evaluateParseStatement is strict.
 								item.LocalCalculated = item.LocalFound;
@@ -1122,9 +1122,9 @@ namespace IxreLix
 						yield break;
 					}
 
-					if (span1 != null)
+					if (freshTag != null)
 					{
-						yield return span1;
+						yield return freshTag;
 					}
 				}
 			}
@@ -1299,7 +1299,7 @@ namespace IxreLix
 
 		public void Dispose()
 		{
-			StopRetryingExpressionEvaluations();
+			StopStaleTimer();
 		}
 
 		public event EventHandler<SnapshotSpanEventArgs> TagsChanged;
@@ -1330,8 +1330,8 @@ namespace IxreLix
 			/// <summary>
 			/// True during the first pass, which refreshes items that already have values.
 			/// </summary>
-			public bool IsObject = true;
-			public DateTime DisplayDelayTimeUTC = DateTime.Now;
+			public bool FirstPass = true;
+			public DateTime LastPublished = DateTime.Now;
 
 			public LocalIdentifierState(IDebugExpressionContext2 context)
 			{ Context = context; }
