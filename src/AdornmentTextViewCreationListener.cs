@@ -63,7 +63,7 @@ namespace IxreLix
             IInlineWatchEnsurePackage svc = ServiceProvider.GlobalProvider.GetService(typeof(SID_InlineWatchEnsurePackageService)) as IInlineWatchEnsurePackage;
             svc.GetSomething();
 
-            Controller c = new Controller(textView);
+            new Controller(textView);
 
             DebugLog.Log(Properties.Resources.AuxSvcsControllerTextViewCreatedEnd);
           }
