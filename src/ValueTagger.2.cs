@@ -37,7 +37,14 @@ namespace IxreLix
         private ComputeState computeState;                   // Active state for evaluating the expressions
         private int reentrancyCount;                         // Reentrancy counter for ProcessComputation
         private System.Windows.Forms.Timer pipeTimer;        // The timer after which the tagged code is written to the QA pipe
-        private const enum_DBG_ATTRIB_FLAGS ExcludeTypes = (enum_DBG_ATTRIB_FLAGS)274877906944032UL;
+        private const enum_DBG_ATTRIB_FLAGS ExcludeTypes =
+            enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_VALUE_ERROR |
+            enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_METHOD |
+            enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_CLASS |
+            enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_BASECLASS |
+            enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_INTERFACE |
+            enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_INNERCLASS |
+            enum_DBG_ATTRIB_FLAGS.DBG_ATTRIB_MOSTDERIVEDCLASS;
 
         public event EventHandler<SnapshotSpanEventArgs> TagsChanged;
 
