@@ -41,7 +41,7 @@ namespace IxreLix
         /// layer.
         /// </summary>
         [Export(typeof(AdornmentLayerDefinition))]
-        [Name("IxreLixAdornmentLayer")]
+        [Name(LayerName)]
         [Order(After = PredefinedAdornmentLayers.Caret)]
         AdornmentLayerDefinition editorAdornmentLayer;
 
@@ -63,7 +63,7 @@ namespace IxreLix
             IInlineWatchEnsurePackage svc = ServiceProvider.GlobalProvider.GetService(typeof(SID_InlineWatchEnsurePackageService)) as IInlineWatchEnsurePackage;
             svc.GetSomething();
 
-            zz9bz c = new zz9bz(textView);
+            new Controller(textView);
 
             DebugLog.Log(Properties.Resources.AuxSvcsControllerTextViewCreatedEnd);
           }

@@ -11,7 +11,7 @@ namespace IxreLix
     /// <summary>
     /// Manages tooltip popup boxes.
     /// </summary>
-    internal class zz11dz
+    internal class InlineWatchService
     {
         #region Private Classes
         /// <summary>
@@ -34,12 +34,12 @@ namespace IxreLix
             /// </summary>
             public PopupWindow()
             {
-                var foreground = IxreLixPackage.Instance.IsDarkTheme() ? new SolidColorBrush(Colors.Black) : zz9bz.zz9fz;
+                var foreground = IxreLixPackage.Instance.IsDarkTheme() ? new SolidColorBrush(Colors.Black) : Controller.Text;
                 var border = new Border
                 {
-                    BorderBrush = zz9bz.zza2z,
+                    BorderBrush = Controller.WatchBorder,
                     BorderThickness = new Thickness(1),
-                    Background = zz9bz.zza6z,
+                    Background = Controller.PopupBack,
                     CornerRadius = new CornerRadius(3)
                 };
 
@@ -47,7 +47,7 @@ namespace IxreLix
                 {
                     Padding = new Thickness(5, 3, 5, 3),
                     Foreground = foreground,
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                     FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYlt r Yg..")),
                     FontSize = 14,
                     HorizontalAlignment = HorizontalAlignment.Stretch,
@@ -60,14 +60,14 @@ namespace IxreLix
                 var toolBarTray = new ToolBarTray
                 {
                     Margin = new Thickness(0),
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                 };
                 var toolbar = new ToolBar
                 {
                     Padding = new Thickness(0),
                     BorderThickness = new Thickness(0),
                     Margin = new Thickness(),
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                 };
                 toolbar.Loaded += toolbar_Loaded;
                 ToolBar.SetOverflowMode(toolbar, OverflowMode.Never);
@@ -84,12 +84,12 @@ namespace IxreLix
                     {
                         Text = "📌",
                         Foreground = foreground,
-                        Background = zz9bz.zza7z,
+                        Background = Controller.PopupHighlight,
                         Padding = new Thickness(2, 0, 2, 0),
                         FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYltrYg..")),
                         FontSize = 14,
                     },
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                     BorderThickness = new Thickness(0),
                     Focusable = false,
                 };
@@ -103,13 +103,13 @@ namespace IxreLix
                     {
                         Text = Licensing.Decode("UQ.."),
                         Foreground = foreground,
-                        Background = zz9bz.zza7z,
+                        Background = Controller.PopupHighlight,
                         Padding = new Thickness(4, 0, 4, 0),
                         FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PFplYlt rYg..")),
                         FontWeight = FontWeights.Bold,
                         FontSize = 14,
                     },
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                     BorderThickness = new Thickness(0),
                     Focusable = false,
                 };
@@ -126,8 +126,8 @@ namespace IxreLix
                     Padding = new Thickness(5, 3, 5, 3),
                     FontFamily = new System.Windows.Media.FontFamily(Licensing.Decode("PF p l Y ltrYg..")),
                     FontSize = 14,
-                    Foreground = zz9bz.zz9fz,
-                    Background = zz9bz.zza6z.Clone(),
+                    Foreground = Controller.Text,
+                    Background = Controller.PopupBack.Clone(),
                     BorderThickness = new Thickness(0),
                     VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
 
@@ -137,7 +137,7 @@ namespace IxreLix
 
                 var titleBar = new DockPanel
                 {
-                    Background = zz9bz.zza7z,
+                    Background = Controller.PopupHighlight,
                 };
                 var topBar = new DockPanel();
 
@@ -177,8 +177,8 @@ namespace IxreLix
                 // assignments on every update.
                 if (isStale != this.isStale)
                 {
-                    Contents.Background = (isStale ? zz9bz.zza4z : zz9bz.zza6z).Clone();
-                    Contents.Foreground = isStale ? zz9bz.zza3z : zz9bz.zz9fz;
+                    Contents.Background = (isStale ? Controller.StaleBack : Controller.PopupBack).Clone();
+                    Contents.Foreground = isStale ? Controller.StaleText : Controller.Text;
                     this.isStale = isStale;
                 }
             }
@@ -263,8 +263,8 @@ namespace IxreLix
         /// <summary>
         /// Singleton ensures single-threaded instantiation.
         /// </summary>
-        private static readonly Lazy<zz11dz> instance = new Lazy<zz11dz>(() => new zz11dz());
-        public static zz11dz Instance
+        private static readonly Lazy<InlineWatchService> instance = new Lazy<InlineWatchService>(() => new InlineWatchService());
+        public static InlineWatchService Instance
         {
             get { return instance.Value; }
         }
@@ -324,7 +324,7 @@ namespace IxreLix
         /// <summary>
         /// private constructor for singleton pattern.
         /// </summary>
-        private zz11dz() {
+        private InlineWatchService() {
             showTimer = new DispatcherTimer();
             showTimer.Interval = TimeSpan.FromMilliseconds(100);
             showTimer.Tick += new EventHandler(showTimer_Tick);
@@ -337,7 +337,7 @@ namespace IxreLix
         /// <summary>
         /// Forces popups to close.
         /// </summary>
-        internal void zz137z()
+        internal void CloseAllPopups()
         {
             foreach (PopupWindow it in popups.ToArray())
                 this.ClosePopup(it);
@@ -353,7 +353,7 @@ namespace IxreLix
         ///
         /// Invoked when a bubble has been highlighted via mouse move.
         /// </summary>
-        internal void zz138z(IxreLix.zz90z bubble, bool bypass_timer)
+        internal void OnBubbleHighlighted(IxreLix.ValueAdornment bubble, bool bypass_timer)
         {
             // While a recyclable (unpinned, shown) popup exists, new hover requests are ignored,
             // so at most one temporary popup is on screen. That popup has to be closed by
@@ -362,12 +362,12 @@ namespace IxreLix
             if (recyclablePopup != null || PresentationSource.FromVisual(bubble) == null)
                 return;
 
-            this.currentIdentifier = bubble.zz91z._identifier;
+            this.currentIdentifier = bubble.Payload._identifier;
             // currentValue is one shared object that is overwritten on each hover. Its fields are
             // copied at the time of the hover, not bound to the bubble.
-            this.currentValue.value = bubble.zz91z._value;
-            this.currentValue.FullValue = bubble.zz91z._fullValue;
-            this.currentValue.type = bubble.zz91z._type;
+            this.currentValue.value = bubble.Payload._value;
+            this.currentValue.FullValue = bubble.Payload._fullValue;
+            this.currentValue.type = bubble.Payload._type;
 
             // The rect is in device pixels, because PointToScreen returns physical coordinates.
             // closeTimer compares it against Cursor.Position, which is also in device pixels.
@@ -393,7 +393,7 @@ namespace IxreLix
         /// Stop timer to display small inline popup.
         /// </summary>
         /// <param name="bubble"></param>
-        internal void zz139z(IxreLix.zz90z bubble)
+        internal void OnBubbleLeft(IxreLix.ValueAdornment bubble)
         {
             showTimer.Stop();
         }
@@ -541,8 +541,8 @@ namespace IxreLix
             // new state.
             popup.Pinned = pinned;
 
-            (popup.PinButton.Content as TextBlock).Background = pinned ? zz9bz.zza6z : zz9bz.zza7z;
-            (popup.PinButton.Content as TextBlock).Foreground = pinned ? zz9bz.zz9fz : new SolidColorBrush(Color.FromRgb(0, 0, 0));
+            (popup.PinButton.Content as TextBlock).Background = pinned ? Controller.PopupBack : Controller.PopupHighlight;
+            (popup.PinButton.Content as TextBlock).Foreground = pinned ? Controller.Text : new SolidColorBrush(Color.FromRgb(0, 0, 0));
             // Pinned popups keep the size the user gave them; unpinned popups grow and shrink with
             // their content height.
             popup.SizeToContent = pinned ? SizeToContent.Manual : SizeToContent.Height;
@@ -851,7 +851,7 @@ namespace IxreLix
         /// Represents stale state in popup colors.
         /// </summary>
         /// <param name="isStale"></param>
-        internal void zz9az(bool isStale)
+        internal void SetValuesStale(bool isStale)
         {
             foreach (PopupWindow popup in this.popups)
                 popup.SetStale(isStale);
@@ -860,7 +860,7 @@ namespace IxreLix
         /// <summary>
         /// Removes all popups, e.g. when the debug session ends.
         /// </summary>
-        internal void zz13cz()
+        internal void CleanupWatchItems()
         {
             foreach (var popup in this.popups.ToArray())
                 this.ClosePopup(popup);
@@ -870,7 +870,7 @@ namespace IxreLix
         /// Updates open popups with new values and reopens pinned popups
         ///  based on settings.
         /// </summary>
-        internal void zz13az(Dictionary<string, Operation> values)
+        internal void SendPackets(Dictionary<string, Operation> values)
         {
             Dictionary<string, bool> done = new Dictionary<string, bool>();
 
@@ -897,12 +897,12 @@ namespace IxreLix
                         animationFunction.EasingMode = EasingMode.EaseInOut;
                         ColorAnimation animation = new ColorAnimation();
                         animation.EasingFunction = animationFunction;
-                        animation.From = zz9bz.zza1z.Color;
-                        animation.To = zz9bz.zza6z.Color;
+                        animation.From = Controller.WatchHighlight.Color;
+                        animation.To = Controller.PopupBack.Color;
                         animation.Duration = TimeSpan.FromSeconds(.4);
                         animation.BeginTime = -TimeSpan.FromSeconds(0);
                         // This animates the popup's own Background brush. It was given a clone in
-                        // the constructor so that the shared zza6z brush is not animated.
+                        // the constructor so that the shared PopupBack brush is not animated.
                         popup.Contents.Background.BeginAnimation(SolidColorBrush.ColorProperty, animation);
                     }
                 }
@@ -946,7 +946,7 @@ namespace IxreLix
         /// <summary>
         /// Updates popup with current scope.
         /// </summary>
-        internal void zz13bz(string sourcePathname, string scopeName)
+        internal void SetCurrentMethod(string sourcePathname, string scopeName)
         {
             if (string.IsNullOrEmpty(scopeName))
                 pinScope = "";
