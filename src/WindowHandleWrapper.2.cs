@@ -6,11 +6,11 @@ namespace IxreLix
     /// <summary>
     /// Wraps a raw window handle so it can be passed where WinForms expects an IWin32Window.
     /// </summary>
-    class zz1d1z : IWin32Window
+    class WindowHandleWrapper : IWin32Window
     {
         IntPtr handle;
 
-        public zz1d1z(IntPtr handle)
+        public WindowHandleWrapper(IntPtr handle)
         {
             this.handle = handle;
         }
