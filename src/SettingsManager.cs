@@ -112,33 +112,33 @@ namespace IxreLix
                         Directory.CreateDirectory(directoryName);
                     }
                     streamWriter = new StreamWriter(settingsPath);
-                    var environmentSetting = new _Settings();
-                    environmentSetting.key = LicenseKey;
+                    var settings = new _Settings();
+                    settings.key = LicenseKey;
                     // Always stored as false, so any load after a successful save no longer counts
                     // as a first run.
-                    environmentSetting.isFirstRun = false;
-                    environmentSetting.isEnabled = IsEnabled;
-                    environmentSetting.showRawPointers = ShowRawPointers;
-                    environmentSetting.done086Upgrade = Done086Upgrade;
-                    environmentSetting.done095Upgrade = Done095Upgrade;
-                    environmentSetting.maxWidth = MaxWidth;
-                    environmentSetting.limitDecimals = LimitDecimals;
-                    environmentSetting.limitDecimalsTo = LimitDecimalsTo;
-                    environmentSetting.hoverPopups = HoverPopups;
+                    settings.isFirstRun = false;
+                    settings.isEnabled = IsEnabled;
+                    settings.showRawPointers = ShowRawPointers;
+                    settings.done086Upgrade = Done086Upgrade;
+                    settings.done095Upgrade = Done095Upgrade;
+                    settings.maxWidth = MaxWidth;
+                    settings.limitDecimals = LimitDecimals;
+                    settings.limitDecimalsTo = LimitDecimalsTo;
+                    settings.hoverPopups = HoverPopups;
                     // Popups are flattened into one list. Load regroups them by each popup's own
                     // scope and identifier, so those fields must be set on every stored popup.
                     foreach (var outer in PinnedPopups)
                     {
                         foreach (var inner in outer.Value)
                         {
-                            environmentSetting.pinnedPopups.Add(inner.Value);
+                            settings.pinnedPopups.Add(inner.Value);
                         }
                     }
-                    environmentSetting.substitutions = Substitutions;
-                    environmentSetting.accessors = Accessors;
-                    environmentSetting.formats = Formats;
-                    var environmentSetting2 = new XmlSerializer(typeof(_Settings));
-                    environmentSetting2.Serialize(streamWriter, environmentSetting);
+                    settings.substitutions = Substitutions;
+                    settings.accessors = Accessors;
+                    settings.formats = Formats;
+                    var serializer = new XmlSerializer(typeof(_Settings));
+                    serializer.Serialize(streamWriter, settings);
                     // Closed and nulled before the licence check so the finally block does not
                     // close it again.
                     streamWriter.Close();
@@ -187,26 +187,26 @@ namespace IxreLix
                     {
                         return;
                     }
-                    var environmentSetting = new XmlSerializer(typeof(_Settings));
-                    var environmentSetting2 = (_Settings)environmentSetting.Deserialize(streamReader);
+                    var serializer = new XmlSerializer(typeof(_Settings));
+                    var settings = (_Settings)serializer.Deserialize(streamReader);
                     streamReader.Close();
                     streamReader = null;
-                    LicenseKey = environmentSetting2.key.Replace(LicenseChecker.Decode("Bg.."), "")
+                    LicenseKey = settings.key.Replace(LicenseChecker.Decode("Bg.."), "")
                         .Replace(LicenseChecker.Decode("Aw.."), LicenseChecker.Decode("BgM."));
-                    IsFirstRun = environmentSetting2.isFirstRun;
-                    IsEnabled = environmentSetting2.isEnabled;
-                    ShowRawPointers = environmentSetting2.showRawPointers;
-                    Done086Upgrade = environmentSetting2.done086Upgrade;
-                    Done095Upgrade = environmentSetting2.done095Upgrade;
+                    IsFirstRun = settings.isFirstRun;
+                    IsEnabled = settings.isEnabled;
+                    ShowRawPointers = settings.showRawPointers;
+                    Done086Upgrade = settings.done086Upgrade;
+                    Done095Upgrade = settings.done095Upgrade;
                     // Widths below 8 are raised to 8.
-                    MaxWidth = Math.Max(8, environmentSetting2.maxWidth);
-                    LimitDecimals = environmentSetting2.limitDecimals;
-                    LimitDecimalsTo = environmentSetting2.limitDecimalsTo;
-                    HoverPopups = environmentSetting2.hoverPopups;
+                    MaxWidth = Math.Max(8, settings.maxWidth);
+                    LimitDecimals = settings.limitDecimals;
+                    LimitDecimalsTo = settings.limitDecimalsTo;
+                    HoverPopups = settings.hoverPopups;
                     // Popups are rebuilt from scratch. A later entry with the same scope and
                     // identifier replaces an earlier one.
                     PinnedPopups.Clear();
-                    foreach (PinnedPopup popup in environmentSetting2.pinnedPopups)
+                    foreach (PinnedPopup popup in settings.pinnedPopups)
                     {
                         if (!PinnedPopups.ContainsKey(popup.scope))
                         {
@@ -214,12 +214,12 @@ namespace IxreLix
                         }
                         PinnedPopups[popup.scope][popup.identifier] = popup;
                     }
-                    Substitutions = environmentSetting2.substitutions;
-                    Accessors = environmentSetting2.accessors;
-                    Formats = environmentSetting2.formats;
+                    Substitutions = settings.substitutions;
+                    Accessors = settings.accessors;
+                    Formats = settings.formats;
                     // Captured before RebuildAccessors and RebuildFormats, which set both upgrade
                     // flags to true. Taking it afterwards would never re-save an upgraded file.
-                    bool flag = !Done086Upgrade || !Done095Upgrade;
+                    bool upgradingSettings = !Done086Upgrade || !Done095Upgrade;
                     // Before the 0.95 upgrade a stored width of 15 is moved to the current default
                     // of 20.
                     if (!Done095Upgrade && MaxWidth == 15)
@@ -231,7 +231,7 @@ namespace IxreLix
                     CheckLicense();
                     // Writes the upgraded rows and flags back once, so the upgrades are not
                     // applied again on the next load.
-                    if (flag)
+                    if (upgradingSettings)
                     {
                         Save();
                     }
@@ -279,15 +279,15 @@ namespace IxreLix
         /// </summary>
         public static List<List<string>> FilterByLength(List<List<string>> setting, int length, int optional)
         {
-            var list = new List<List<string>>();
-            foreach (List<string> list2 in setting)
+            var result = new List<List<string>>();
+            foreach (List<string> item in setting)
             {
-                if (list2.Count >= length && list2.Count <= length + optional)
+                if (item.Count >= length && item.Count <= length + optional)
                 {
-                    list.Add(list2);
+                    result.Add(item);
                 }
             }
-            return list;
+            return result;
         }
 
         public static void SetSubstitutions(List<List<string>> newSubstitutions)
@@ -310,18 +310,18 @@ namespace IxreLix
         /// </summary>
         public static string GetAccessor(string type, string accessor)
         {
-            string text;
-            if (!AccessorLookup.TryGetValue(type + LicenseChecker.Decode("Mw..") + accessor, out text))
+            string expression;
+            if (!AccessorLookup.TryGetValue(type + LicenseChecker.Decode("Mw..") + accessor, out expression))
             {
-                int num = type.IndexOf('<');
+                int genericStart = type.IndexOf('<');
                 // Greater than zero, not -1, so a type that starts with '<' gets no fallback.
-                if (num > 0)
+                if (genericStart > 0)
                 {
-                    string text2 = type.Substring(0, num);
-                    AccessorLookup.TryGetValue(text2 + LicenseChecker.Decode("Mw..") + accessor, out text);
+                    string baseType = type.Substring(0, genericStart);
+                    AccessorLookup.TryGetValue(baseType + LicenseChecker.Decode("Mw..") + accessor, out expression);
                 }
             }
-            return text;
+            return expression;
         }
 
         public static bool IsAccessor(string accessor)
@@ -337,13 +337,13 @@ namespace IxreLix
         {
             AccessorLookup.Clear();
             AccessorNames.Clear();
-            foreach (List<string> list in FilterByLength(Accessors, 3, 0))
+            foreach (List<string> item in FilterByLength(Accessors, 3, 0))
             {
                 // Writes the upgraded text back into the Accessors row, so the next Save persists
                 // it.
-                list[2] = UpgradeAccessor(list[2]);
-                AccessorLookup[list[0] + LicenseChecker.Decode("Mw..") + list[1]] = list[2];
-                AccessorNames.Add(list[1]);
+                item[2] = UpgradeAccessor(item[2]);
+                AccessorLookup[item[0] + LicenseChecker.Decode("Mw..") + item[1]] = item[2];
+                AccessorNames.Add(item[1]);
             }
             // Set only after the loop, because UpgradeAccessor checks this flag for every row.
             Done095Upgrade = true;
@@ -362,33 +362,33 @@ namespace IxreLix
         /// </summary>
         public static string GetFormat(string type, bool isFullValue)
         {
-            string text = null;
-            Dictionary<string, string> dictionary = isFullValue ? FullValueFormatLookup : FormatLookup;
-            if (!dictionary.TryGetValue(type, out text))
+            string format = null;
+            Dictionary<string, string> lookup = isFullValue ? FullValueFormatLookup : FormatLookup;
+            if (!lookup.TryGetValue(type, out format))
             {
-                int num = type.IndexOf('<');
-                if (num > 0)
+                int genericStart = type.IndexOf('<');
+                if (genericStart > 0)
                 {
-                    string text2 = type.Substring(0, num);
-                    dictionary.TryGetValue(text2, out text);
+                    string baseType = type.Substring(0, genericStart);
+                    lookup.TryGetValue(baseType, out format);
                 }
             }
-            return text;
+            return format;
         }
 
         private static void RebuildFormats()
         {
             FormatLookup.Clear();
             FullValueFormatLookup.Clear();
-            foreach (List<string> list in FilterByLength(Formats, 2, 1))
+            foreach (List<string> item in FilterByLength(Formats, 2, 1))
             {
                 // Upgrades the stored row in place, as in RebuildAccessors; the third entry is not
                 // upgraded.
-                list[1] = UpgradeFormat(list[1]);
-                FormatLookup[list[0]] = list[1];
-                if (list.Count >= 3)
+                item[1] = UpgradeFormat(item[1]);
+                FormatLookup[item[0]] = item[1];
+                if (item.Count >= 3)
                 {
-                    FullValueFormatLookup[list[0]] = list[2];
+                    FullValueFormatLookup[item[0]] = item[2];
                 }
             }
             Done086Upgrade = true;
