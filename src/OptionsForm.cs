@@ -17,10 +17,10 @@ internal class OptionsForm : Form {
     private TabControl tabControl;
     private TabPage generalTabPage;
     private Label titleLabel;
-    private TabPage variableColumnTabPage;
-    private TabPage threeColumnTabPage;
-    private Label variableColumnIntroLabel;
-    private Label threeColumnIntroLabel;
+    private TabPage formatsTabPage;
+    private TabPage accessorsTabPage;
+    private Label formatsIntroLabel;
+    private Label accessorsIntroLabel;
     private TabPage logTabPage;
     private TextBox logTextBox;
     private LinkLabel websiteLinkLabel;
@@ -32,34 +32,34 @@ internal class OptionsForm : Form {
     private LinkLabel contactLinkLabel;
     private Label linkJoinLabel;
     private Label linkSeparatorLabel;
-    private TabPage twoColumnTabPage;
-    private Label twoColumnDescriptionLabel;
-    private Label twoColumnIntroLabel;
-    private TextBox twoColumnTextBox;
-    private Label twoColumnFormatLabel;
-    private Label threeColumnFormatLabel;
-    private Label threeColumnDescriptionLabel;
-    private TextBox threeColumnTextBox;
-    private TextBox variableColumnTextBox;
-    private Label variableColumnFormatLabel;
-    private Label variableColumnDescriptionLabel;
-    private Label variableColumnDetailLabel;
-    private Label threeColumnHintLabel;
-    private Label twoColumnHintLabel;
-    private Label variableColumnHintLabel;
+    private TabPage substitutionsTabPage;
+    private Label substitutionsDescriptionLabel;
+    private Label substitutionsIntroLabel;
+    private TextBox substitutionsTextBox;
+    private Label substitutionsFormatLabel;
+    private Label accessorsFormatLabel;
+    private Label accessorsDescriptionLabel;
+    private TextBox accessorsTextBox;
+    private TextBox formatsTextBox;
+    private Label formatsFormatLabel;
+    private Label formatsDescriptionLabel;
+    private Label formatsDetailLabel;
+    private Label accessorsHintLabel;
+    private Label substitutionsHintLabel;
+    private Label formatsHintLabel;
     private Label secondNoticeLabel;
     private Label firstNoticeLabel;
-    private Label variableColumnExampleLabel;
+    private Label formatsExampleLabel;
     private TabPage settingsTabPage;
-    private Label limitUnitsLabel;
-    private TextBox limitTextBox;
-    private Label limitLabel;
-    private CheckBox firstOptionCheckBox;
-    private Label variableColumnNoteLabel;
-    private Label countUnitsLabel;
-    private NumericUpDown countUpDown;
-    private CheckBox countCheckBox;
-    private CheckBox lastOptionCheckBox;
+    private Label maxWidthUnitsLabel;
+    private TextBox maxWidthTextBox;
+    private Label maxWidthLabel;
+    private CheckBox showRawPointersCheckBox;
+    private Label formatsNoteLabel;
+    private Label decimalsUnitsLabel;
+    private NumericUpDown decimalsUpDown;
+    private CheckBox limitDecimalsCheckBox;
+    private CheckBox hoverPopupsCheckBox;
     private Button licenseButton;
     private Button okButton;
     // Whether the last OnApplyClick found every value valid and saved them.
@@ -68,7 +68,7 @@ internal class OptionsForm : Form {
     /// showCmd 4, used by every link handler, is SW_SHOWNOACTIVATE.
     /// </summary>
     [DllImport("shell32.dll", EntryPoint = "ShellExecuteA")]
-    public static extern IntPtr ShellExecuteA(IntPtr hwnd, string operation, string file, string paramaters,
+    public static extern IntPtr ShellExecuteA(IntPtr hwnd, string operation, string file, string parameters,
                                               string directory, int showCmd);
     /// <summary>
     /// Keeps a single modeless dialog. A second call brings the open one forward instead of
@@ -87,16 +87,16 @@ internal class OptionsForm : Form {
         InitializeComponent();
         Settings.Load();
         enabledCheckBox.Checked = Settings.IsEnabled;
-        limitTextBox.Text = string.Format(Licensing.Decode("dCl2"), Settings.MaxWidth);
-        firstOptionCheckBox.Checked = Settings.ShowRawPointers;
-        countCheckBox.Checked = Settings.LimitDecimals;
-        // countUpDown allows 0 to 30, so a stored Count outside that range makes this assignment
-        // throw.
-        countUpDown.Value = Settings.LimitDecimalsTo;
-        lastOptionCheckBox.Checked = Settings.HoverPopups;
+        maxWidthTextBox.Text = string.Format(Licensing.Decode("dCl2"), Settings.MaxWidth);
+        showRawPointersCheckBox.Checked = Settings.ShowRawPointers;
+        limitDecimalsCheckBox.Checked = Settings.LimitDecimals;
+        // decimalsUpDown allows 0 to 30, so a stored LimitDecimalsTo outside that range makes this
+        // assignment throw.
+        decimalsUpDown.Value = Settings.LimitDecimalsTo;
+        hoverPopupsCheckBox.Checked = Settings.HoverPopups;
         logTextBox.Text = DebugLog.GetAll();
         licenseButton.Text = Licensing.Decode("G Q..") + Settings.LicenseStatus;
-        // Both notices are shown only when LicenseState is 2 or more.
+        // Both notices are shown only when PendingPinnedPopups is 2 or more.
         firstNoticeLabel.Visible = secondNoticeLabel.Visible = Settings.PendingPinnedPopups >= 2;
         var shortcutText = "";
         var commands = (Commands2)Utils.GetDte().Commands;
@@ -129,62 +129,62 @@ internal class OptionsForm : Form {
             var line = string.Join(Licensing.Decode("Ag.."), row) + Licensing.Decode("BgM.");
             builder.Append(line);
         }
-        twoColumnTextBox.Text = builder.ToString();
+        substitutionsTextBox.Text = builder.ToString();
         builder.Clear();
         foreach (List<string> row in Settings.Accessors) {
             var line = string.Join(Licensing.Decode("Ag.."), row) + Licensing.Decode("BgM.");
             builder.Append(line);
         }
-        threeColumnTextBox.Text = builder.ToString();
+        accessorsTextBox.Text = builder.ToString();
         builder.Clear();
         foreach (List<string> row in Settings.Formats) {
             var line = string.Join(Licensing.Decode("Ag.."), row) + Licensing.Decode("BgM.");
             builder.Append(line);
         }
-        variableColumnTextBox.Text = builder.ToString();
+        formatsTextBox.Text = builder.ToString();
         Settings.CheckTrial(false, true);
     }
     private void OnApplyClick(object sender, EventArgs e) {
-        // All three tables and the limit are checked before anything is written to Settings, so
+        // All three tables and the width are checked before anything is written to Settings, so
         // the first failure leaves the stored settings unchanged.
         applied = false;
-        List<List<string>> twoColumnRows = ParseRows(twoColumnTextBox, 2, 0, twoColumnTabPage);
-        if (twoColumnRows == null)
+        List<List<string>> substitutions = ParseRows(substitutionsTextBox, 2, 0, substitutionsTabPage);
+        if (substitutions == null)
             return;
-        List<List<string>> threeColumnRows = ParseRows(threeColumnTextBox, 3, 0, threeColumnTabPage);
-        if (threeColumnRows == null)
+        List<List<string>> accessors = ParseRows(accessorsTextBox, 3, 0, accessorsTabPage);
+        if (accessors == null)
             return;
-        List<List<string>> variableColumnRows = ParseRows(variableColumnTextBox, 1, 2, variableColumnTabPage);
-        if (variableColumnRows == null)
+        List<List<string>> formats = ParseRows(formatsTextBox, 1, 2, formatsTabPage);
+        if (formats == null)
             return;
-        int limit;
-        if (!int.TryParse(limitTextBox.Text, out limit)) {
+        int maxWidth;
+        if (!int.TryParse(maxWidthTextBox.Text, out maxWidth)) {
             tabControl.SelectedTab = settingsTabPage;
             Utils.ShowError(
                   Licensing.Decode("TWFeGW ZacW Jmb mYZcGJ d bWEZZ15eXWwZ bWgZW 14ZWhlnbmZbXmsn"));
-            limitTextBox.Focus();
+            maxWidthTextBox.Focus();
             return;
         }
-        // Limits below 8 are refused.
-        if (limit < 8) {
+        // Widths below 8 are refused.
+        if (maxWidth < 8) {
             tabControl.SelectedTab = settingsTabPage;
             Utils.ShowError(
                   Licensing.Decode("TWFeGWZa cWJ mbm YZcGJd b WEZZ1 5eXWwZ bW gZW14ZWm0 ZZV5abG0ZMSc."));
-            limitTextBox.Focus();
+            maxWidthTextBox.Focus();
             return;
         }
         // Reloads first, so settings this form does not edit keep their stored values when saved.
         Settings.Load();
         Settings.CheckTrial(false, true);
-        Settings.MaxWidth = limit;
-        Settings.ShowRawPointers = firstOptionCheckBox.Checked;
-        Settings.LimitDecimals = countCheckBox.Checked;
-        Settings.LimitDecimalsTo = (int)countUpDown.Value;
-        Settings.HoverPopups = lastOptionCheckBox.Checked;
+        Settings.MaxWidth = maxWidth;
+        Settings.ShowRawPointers = showRawPointersCheckBox.Checked;
+        Settings.LimitDecimals = limitDecimalsCheckBox.Checked;
+        Settings.LimitDecimalsTo = (int)decimalsUpDown.Value;
+        Settings.HoverPopups = hoverPopupsCheckBox.Checked;
         Settings.SetEnabled(enabledCheckBox.Checked);
-        Settings.SetSubstitutions(twoColumnRows);
-        Settings.SetAccessors(threeColumnRows);
-        Settings.SetFormats(variableColumnRows);
+        Settings.SetSubstitutions(substitutions);
+        Settings.SetAccessors(accessors);
+        Settings.SetFormats(formats);
         Settings.Save();
         applied = true;
     }
@@ -206,7 +206,7 @@ internal class OptionsForm : Form {
     /// <summary>
     /// Returns one row per line, or null after showing an error and selecting errorTab. Blank lines
     /// become empty rows, so an empty box yields one empty row rather than none. A line may hold
-    /// numColumns to numColumns + optionalColumns tab-separated cells. For the variable table (1,
+    /// numColumns to numColumns + optionalColumns tab-separated cells. For the formats table (1,
     /// 2) that means 1 to 3 cells.
     /// </summary>
     private List<List<string>> ParseRows(TextBox textBox, int numColumns, int optionalColumns, TabPage errorTab) {
@@ -273,14 +273,14 @@ internal class OptionsForm : Form {
                       Licensing.Decode("ZlpiZW1oM2xuaWloa20 5Xm d ta2JaZydcaGY."), "", "",
                       4);
     }
-    private void OnTwoColumnTextChanged(object sender, EventArgs e) {
-        SetTabStops(twoColumnTextBox);
+    private void OnSubstitutionsTextChanged(object sender, EventArgs e) {
+        SetTabStops(substitutionsTextBox);
     }
-    private void OnThreeColumnTextChanged(object sender, EventArgs e) {
-        SetTabStops(threeColumnTextBox);
+    private void OnAccessorsTextChanged(object sender, EventArgs e) {
+        SetTabStops(accessorsTextBox);
     }
-    private void OnVariableColumnTextChanged(object sender, EventArgs e) {
-        SetTabStops(variableColumnTextBox);
+    private void OnFormatsTextChanged(object sender, EventArgs e) {
+        SetTabStops(formatsTextBox);
     }
     /// <summary>
     /// Sets three tab stops on the box from the widest text in each of its first three
@@ -324,7 +324,7 @@ internal class OptionsForm : Form {
     }
     private void OnLicenseClick(object sender, EventArgs e) {
         Utils.ShowDialog(new FormatEditorForm());
-        // Refreshed because the licence dialog can change LicenseText.
+        // Refreshed because the licence dialog can change LicenseStatus.
         licenseButton.Text = Licensing.Decode("GQ..") + Settings.LicenseStatus;
     }
     protected override void Dispose(bool disposing) {
@@ -353,35 +353,35 @@ internal class OptionsForm : Form {
         descriptionLabel = new Label();
         titleLabel = new Label();
         settingsTabPage = new TabPage();
-        lastOptionCheckBox = new CheckBox();
-        countUnitsLabel = new Label();
-        countUpDown = new NumericUpDown();
-        countCheckBox = new CheckBox();
-        firstOptionCheckBox = new CheckBox();
-        limitUnitsLabel = new Label();
-        limitTextBox = new TextBox();
-        limitLabel = new Label();
-        variableColumnTabPage = new TabPage();
-        variableColumnNoteLabel = new Label();
-        variableColumnExampleLabel = new Label();
-        variableColumnHintLabel = new Label();
-        variableColumnDetailLabel = new Label();
-        variableColumnTextBox = new TextBox();
-        variableColumnFormatLabel = new Label();
-        variableColumnDescriptionLabel = new Label();
-        variableColumnIntroLabel = new Label();
-        threeColumnTabPage = new TabPage();
-        threeColumnHintLabel = new Label();
-        threeColumnFormatLabel = new Label();
-        threeColumnDescriptionLabel = new Label();
-        threeColumnTextBox = new TextBox();
-        threeColumnIntroLabel = new Label();
-        twoColumnTabPage = new TabPage();
-        twoColumnHintLabel = new Label();
-        twoColumnTextBox = new TextBox();
-        twoColumnFormatLabel = new Label();
-        twoColumnDescriptionLabel = new Label();
-        twoColumnIntroLabel = new Label();
+        hoverPopupsCheckBox = new CheckBox();
+        decimalsUnitsLabel = new Label();
+        decimalsUpDown = new NumericUpDown();
+        limitDecimalsCheckBox = new CheckBox();
+        showRawPointersCheckBox = new CheckBox();
+        maxWidthUnitsLabel = new Label();
+        maxWidthTextBox = new TextBox();
+        maxWidthLabel = new Label();
+        formatsTabPage = new TabPage();
+        formatsNoteLabel = new Label();
+        formatsExampleLabel = new Label();
+        formatsHintLabel = new Label();
+        formatsDetailLabel = new Label();
+        formatsTextBox = new TextBox();
+        formatsFormatLabel = new Label();
+        formatsDescriptionLabel = new Label();
+        formatsIntroLabel = new Label();
+        accessorsTabPage = new TabPage();
+        accessorsHintLabel = new Label();
+        accessorsFormatLabel = new Label();
+        accessorsDescriptionLabel = new Label();
+        accessorsTextBox = new TextBox();
+        accessorsIntroLabel = new Label();
+        substitutionsTabPage = new TabPage();
+        substitutionsHintLabel = new Label();
+        substitutionsTextBox = new TextBox();
+        substitutionsFormatLabel = new Label();
+        substitutionsDescriptionLabel = new Label();
+        substitutionsIntroLabel = new Label();
         logTabPage = new TabPage();
         logTextBox = new TextBox();
         websiteLinkLabel = new LinkLabel();
@@ -392,10 +392,10 @@ internal class OptionsForm : Form {
         tabControl.SuspendLayout();
         generalTabPage.SuspendLayout();
         settingsTabPage.SuspendLayout();
-        ((ISupportInitialize)countUpDown).BeginInit();
-        variableColumnTabPage.SuspendLayout();
-        threeColumnTabPage.SuspendLayout();
-        twoColumnTabPage.SuspendLayout();
+        ((ISupportInitialize)decimalsUpDown).BeginInit();
+        formatsTabPage.SuspendLayout();
+        accessorsTabPage.SuspendLayout();
+        substitutionsTabPage.SuspendLayout();
         logTabPage.SuspendLayout();
         ((ISupportInitialize)logoPictureBox).BeginInit();
         SuspendLayout();
@@ -428,9 +428,9 @@ internal class OptionsForm : Form {
         tabControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         tabControl.Controls.Add(generalTabPage);
         tabControl.Controls.Add(settingsTabPage);
-        tabControl.Controls.Add(variableColumnTabPage);
-        tabControl.Controls.Add(threeColumnTabPage);
-        tabControl.Controls.Add(twoColumnTabPage);
+        tabControl.Controls.Add(formatsTabPage);
+        tabControl.Controls.Add(accessorsTabPage);
+        tabControl.Controls.Add(substitutionsTabPage);
         tabControl.Controls.Add(logTabPage);
         tabControl.Location = new Point(100, 41);
         tabControl.Name = Licensing.Decode("Zlpi Z01a Wz xoZ21raGU.");
@@ -529,14 +529,14 @@ internal class OptionsForm : Form {
         titleLabel.Size = new Size(177, 24);
         titleLabel.TabIndex = 0;
         titleLabel.Text = Licensing.Decode("P m dta2JaZxlCZ2ViZ14 Z UFptXGE.");
-        settingsTabPage.Controls.Add(lastOptionCheckBox);
-        settingsTabPage.Controls.Add(countUnitsLabel);
-        settingsTabPage.Controls.Add(countUpDown);
-        settingsTabPage.Controls.Add(countCheckBox);
-        settingsTabPage.Controls.Add(firstOptionCheckBox);
-        settingsTabPage.Controls.Add(limitUnitsLabel);
-        settingsTabPage.Controls.Add(limitTextBox);
-        settingsTabPage.Controls.Add(limitLabel);
+        settingsTabPage.Controls.Add(hoverPopupsCheckBox);
+        settingsTabPage.Controls.Add(decimalsUnitsLabel);
+        settingsTabPage.Controls.Add(decimalsUpDown);
+        settingsTabPage.Controls.Add(limitDecimalsCheckBox);
+        settingsTabPage.Controls.Add(showRawPointersCheckBox);
+        settingsTabPage.Controls.Add(maxWidthUnitsLabel);
+        settingsTabPage.Controls.Add(maxWidthTextBox);
+        settingsTabPage.Controls.Add(maxWidthLabel);
         settingsTabPage.Location = new Point(4, 22);
         settingsTabPage.Name = Licensing.Decode("bF 5tb W Jn YGxNWls.");
         settingsTabPage.Padding = new Padding(3);
@@ -544,237 +544,237 @@ internal class OptionsForm : Form {
         settingsTabPage.TabIndex = 5;
         settingsTabPage.Text = Licensing.Decode("TF5tb WJnYGw.");
         settingsTabPage.UseVisualStyleBackColor = true;
-        lastOptionCheckBox.AutoSize = true;
-        lastOptionCheckBox.Location = new Point(19, 102);
-        lastOptionCheckBox.Name = Licensing.Decode("YWhv XmtJaGlua Ww8YV5 cZD tocQ..");
-        lastOptionCheckBox.Size = new Size(464, 17);
-        lastOptionCheckBox.TabIndex = 9;
-        lastOptionCheckBox.Text = Licensing.Decode(
+        hoverPopupsCheckBox.AutoSize = true;
+        hoverPopupsCheckBox.Location = new Point(19, 102);
+        hoverPopupsCheckBox.Name = Licensing.Decode("YWhv XmtJaGlua Ww8YV5 cZD tocQ..");
+        hoverPopupsCheckBox.Size = new Size(464, 17);
+        hoverPopupsCheckBox.TabIndex = 9;
+        hoverPopupsCheckBox.Text = Licensing.Decode(
                                             "TGFocB lfbmVlJm9aZW5eGWloaW5pbBlwYV5nG WFob15rYmdgGW hnGVo Zb1plb l4ZIVxlY lxkYmdgGVo Z b1plbl4Z Wm VwWnJ sGW xha HB sGW1hXhlpaGluaSI.");
-        lastOptionCheckBox.UseVisualStyleBackColor = true;
-        countUnitsLabel.AutoSize = true;
-        countUnitsLabel.Location = new Point(304, 77);
-        countUnitsLabel.Name = Licensing.Decode("ZVpbXmUrMA..");
-        countUnitsLabel.Size = new Size(80, 13);
-        countUnitsLabel.TabIndex = 8;
-        countUnitsLabel.Text = Licensing.Decode("X V5cYmZa ZRlpZ V pcXmwn");
-        countUpDown.Location = new Point(250, 75);
-        countUpDown.Maximum = 30;
-        countUpDown.Name = Licensing.Decode("ZW JmYm09XlxiZlp l bE5pPWhwZw..");
-        countUpDown.Size = new Size(51, 20);
-        countUpDown.TabIndex = 7;
-        countUpDown.Value = 4;
-        countCheckBox.AutoSize = true;
-        countCheckBox.Location = new Point(19, 76);
-        countCheckBox.Margin = new Padding(0, 3, 0, 3);
-        countCheckBox.Name = Licensing.Decode("Z WJmYm09XlxiZl plbDxhXl xkO2hx");
-        countCheckBox.Size = new Size(229, 17);
-        countCheckBox.TabIndex = 4;
-        countCheckBox.Text = Licensing.Decode(
+        hoverPopupsCheckBox.UseVisualStyleBackColor = true;
+        decimalsUnitsLabel.AutoSize = true;
+        decimalsUnitsLabel.Location = new Point(304, 77);
+        decimalsUnitsLabel.Name = Licensing.Decode("ZVpbXmUrMA..");
+        decimalsUnitsLabel.Size = new Size(80, 13);
+        decimalsUnitsLabel.TabIndex = 8;
+        decimalsUnitsLabel.Text = Licensing.Decode("X V5cYmZa ZRlpZ V pcXmwn");
+        decimalsUpDown.Location = new Point(250, 75);
+        decimalsUpDown.Maximum = 30;
+        decimalsUpDown.Name = Licensing.Decode("ZW JmYm09XlxiZlp l bE5pPWhwZw..");
+        decimalsUpDown.Size = new Size(51, 20);
+        decimalsUpDown.TabIndex = 7;
+        decimalsUpDown.Value = 4;
+        limitDecimalsCheckBox.AutoSize = true;
+        limitDecimalsCheckBox.Location = new Point(19, 76);
+        limitDecimalsCheckBox.Margin = new Padding(0, 3, 0, 3);
+        limitDecimalsCheckBox.Name = Licensing.Decode("Z WJmYm09XlxiZl plbDxhXl xkO2hx");
+        limitDecimalsCheckBox.Size = new Size(229, 17);
+        limitDecimalsCheckBox.TabIndex = 4;
+        limitDecimalsCheckBox.Text = Licensing.Decode(
                                             "S2hu Z10ZX 2VoWm1sGVpnXRlda G 5 bZV5sGW1oGVoZZl pxYmZ uZhloXzM.");
-        countCheckBox.UseVisualStyleBackColor = true;
-        firstOptionCheckBox.AutoSize = true;
-        firstOptionCheckBox.Location = new Point(19, 50);
-        firstOptionCheckBox.Name = Licensing.Decode("a1p wSWhiZ21ea2w8Y V5cZDt ocQ..");
-        firstOptionCheckBox.Size = new Size(628, 17);
-        firstOptionCheckBox.TabIndex = 3;
-        firstOptionCheckBox.Text = Licensing.Decode(
+        limitDecimalsCheckBox.UseVisualStyleBackColor = true;
+        showRawPointersCheckBox.AutoSize = true;
+        showRawPointersCheckBox.Location = new Point(19, 50);
+        showRawPointersCheckBox.Name = Licensing.Decode("a1p wSWhiZ21ea2w8Y V5cZDt ocQ..");
+        showRawPointersCheckBox.Size = new Size(628, 17);
+        showRawPointersCheckBox.TabIndex = 3;
+        showRawPointersCheckBox.Text = Licensing.Decode(
                                             "Qm cZPC QkJR ldY mxpZ VpyGWtacBlpa GJnbV5r GW9aZW5ebBl wYV 5nGW1 hXmteIGwZZ2gZ W 15tbV 5rGVplbV5r Z1ptYm9e G SFn bmV lGWloYmdtXmts GVprXhlaZXBacm wZX WJsaWVacl5dJRlrXmB aa11 lXmxsGWhfGW1hYmwZbF5tbWJnYCI.");
-        firstOptionCheckBox.UseVisualStyleBackColor = true;
-        limitUnitsLabel.AutoSize = true;
-        limitUnitsLabel.Location = new Point(210, 21);
-        limitUnitsLabel.Name = Licensing.Decode("ZVpbXm UrLQ..");
-        limitUnitsLabel.Size = new Size(113, 13);
-        limitUnitsLabel.TabIndex = 2;
-        limitUnitsLabel.Text = Licensing.Decode("XGFaa1pc bV5rb BkhX V5fWm5lb RkrKSI.");
-        limitTextBox.Location = new Point(150, 18);
-        limitTextBox.Name = Licensing.Decode("cGJdbWFNXnFtO2hx");
-        limitTextBox.Size = new Size(58, 20);
-        limitTextBox.TabIndex = 1;
-        limitTextBox.TextAlign = HorizontalAlignment.Right;
-        limitLabel.AutoSize = true;
-        limitLabel.Location = new Point(15, 21);
-        limitLabel.Name = Licensing.Decode("ZVpb XmUr LA..");
-        limitLabel.Size = new Size(132, 13);
-        limitLabel.TabIndex = 0;
-        limitLabel.Text = Licensing.Decode("Rlpx YmZ uZ hl wYl 1 tYRloXxla GW9aZW5eMw..");
-        variableColumnTabPage.Controls.Add(variableColumnNoteLabel);
-        variableColumnTabPage.Controls.Add(variableColumnExampleLabel);
-        variableColumnTabPage.Controls.Add(variableColumnHintLabel);
-        variableColumnTabPage.Controls.Add(variableColumnDetailLabel);
-        variableColumnTabPage.Controls.Add(variableColumnTextBox);
-        variableColumnTabPage.Controls.Add(variableColumnFormatLabel);
-        variableColumnTabPage.Controls.Add(variableColumnDescriptionLabel);
-        variableColumnTabPage.Controls.Add(variableColumnIntroLabel);
-        variableColumnTabPage.Location = new Point(4, 22);
-        variableColumnTabPage.Name = Licensing.Decode("aFtjXlxt TVp bSVp gXg..");
-        variableColumnTabPage.Padding = new Padding(3);
-        variableColumnTabPage.Size = new Size(769, 366);
-        variableColumnTabPage.TabIndex = 1;
-        variableColumnTabPage.Text = Licensing.Decode("SFtjXlxtGV1ibGllWnI.");
-        variableColumnTabPage.UseVisualStyleBackColor = true;
-        variableColumnNoteLabel.AutoSize = true;
-        variableColumnNoteLabel.Location = new Point(47, 73);
-        variableColumnNoteLabel.Name = Licensing.Decode("ZV pbXmUrLg..");
-        variableColumnNoteLabel.Size = new Size(561, 13);
-        variableColumnNoteLabel.TabIndex = 8;
-        variableColumnNoteLabel.Text = Licensing.Decode(
+        showRawPointersCheckBox.UseVisualStyleBackColor = true;
+        maxWidthUnitsLabel.AutoSize = true;
+        maxWidthUnitsLabel.Location = new Point(210, 21);
+        maxWidthUnitsLabel.Name = Licensing.Decode("ZVpbXm UrLQ..");
+        maxWidthUnitsLabel.Size = new Size(113, 13);
+        maxWidthUnitsLabel.TabIndex = 2;
+        maxWidthUnitsLabel.Text = Licensing.Decode("XGFaa1pc bV5rb BkhX V5fWm5lb RkrKSI.");
+        maxWidthTextBox.Location = new Point(150, 18);
+        maxWidthTextBox.Name = Licensing.Decode("cGJdbWFNXnFtO2hx");
+        maxWidthTextBox.Size = new Size(58, 20);
+        maxWidthTextBox.TabIndex = 1;
+        maxWidthTextBox.TextAlign = HorizontalAlignment.Right;
+        maxWidthLabel.AutoSize = true;
+        maxWidthLabel.Location = new Point(15, 21);
+        maxWidthLabel.Name = Licensing.Decode("ZVpb XmUr LA..");
+        maxWidthLabel.Size = new Size(132, 13);
+        maxWidthLabel.TabIndex = 0;
+        maxWidthLabel.Text = Licensing.Decode("Rlpx YmZ uZ hl wYl 1 tYRloXxla GW9aZW5eMw..");
+        formatsTabPage.Controls.Add(formatsNoteLabel);
+        formatsTabPage.Controls.Add(formatsExampleLabel);
+        formatsTabPage.Controls.Add(formatsHintLabel);
+        formatsTabPage.Controls.Add(formatsDetailLabel);
+        formatsTabPage.Controls.Add(formatsTextBox);
+        formatsTabPage.Controls.Add(formatsFormatLabel);
+        formatsTabPage.Controls.Add(formatsDescriptionLabel);
+        formatsTabPage.Controls.Add(formatsIntroLabel);
+        formatsTabPage.Location = new Point(4, 22);
+        formatsTabPage.Name = Licensing.Decode("aFtjXlxt TVp bSVp gXg..");
+        formatsTabPage.Padding = new Padding(3);
+        formatsTabPage.Size = new Size(769, 366);
+        formatsTabPage.TabIndex = 1;
+        formatsTabPage.Text = Licensing.Decode("SFtjXlxtGV1ibGllWnI.");
+        formatsTabPage.UseVisualStyleBackColor = true;
+        formatsNoteLabel.AutoSize = true;
+        formatsNoteLabel.Location = new Point(47, 73);
+        formatsNoteLabel.Name = Licensing.Decode("ZV pbXmUrLg..");
+        formatsNoteLabel.Size = new Size(561, 13);
+        formatsNoteLabel.TabIndex = 8;
+        formatsNoteLabel.Text = Licensing.Decode(
                                             "UmhuGVxaZxll YmZibRltY V4ZZ25 mW1 5r G WhfG V1eXGJm WmUZaWVaXF5sGWJ nGV9 laFpt bBlaZ1 0ZXW huW2Ve bDM ZdGZeZ lteay UnK192GXBiZ WUZZWJmYm0Z bWF e GV1ib G llWnIZbWgZKxldXlxiZlplGWllWlxebCc.");
-        variableColumnExampleLabel.AutoSize = true;
-        variableColumnExampleLabel.Location = new Point(22, 57);
-        variableColumnExampleLabel.Name = Licensing.Decode("ZV p bXmUrKw..");
-        variableColumnExampleLabel.Size = new Size(595, 13);
-        variableColumnExampleLabel.TabIndex = 7;
-        variableColumnExampleLabel.Text = Licensing.Decode(
+        formatsExampleLabel.AutoSize = true;
+        formatsExampleLabel.Location = new Point(22, 57);
+        formatsExampleLabel.Name = Licensing.Decode("ZV p bXmUrKw..");
+        formatsExampleLabel.Size = new Size(595, 13);
+        formatsExampleLabel.TabIndex = 7;
+        formatsExampleLabel.Text = Licensing.Decode(
                                             "QW JnbTMZUmhu GVxaZxl ubF4ZT0 wZ XV5 bbmAZ X 2hrZ l ptGWxpXlx iX2J ea2wZYV5rXiUZXmA nGXRmXm Z b X m slXXYZbWgZXW Js aW VachliZxldXlx i ZlplJ Rli YGdoa2JnYBltYV4ZXV5 bbmBgXmsgbBlBXnEZbF5tbWJnYCc.");
-        variableColumnHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        variableColumnHintLabel.AutoSize = true;
-        variableColumnHintLabel.Location = new Point(614, 100);
-        variableColumnHintLabel.Name = Licensing.Decode("ZVpbXmUrK g..");
-        variableColumnHintLabel.Size = new Size(149, 13);
-        variableColumnHintLabel.TabIndex = 6;
-        variableColumnHintLabel.Text = Licensing.Decode(
+        formatsHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        formatsHintLabel.AutoSize = true;
+        formatsHintLabel.Location = new Point(614, 100);
+        formatsHintLabel.Name = Licensing.Decode("ZVpbXmUrK g..");
+        formatsHintLabel.Size = new Size(149, 13);
+        formatsHintLabel.TabIndex = 6;
+        formatsHintLabel.Text = Licensing.Decode(
                                             "H Bk8aGZ mX mdtGWViZ1 5 s GWVoaGQZZ WJkXh ltYWJsJw..");
-        variableColumnDetailLabel.AutoSize = true;
-        variableColumnDetailLabel.Location = new Point(22, 41);
-        variableColumnDetailLabel.Name = Licensing.Decode("ZV pb XmUqMQ..");
-        variableColumnDetailLabel.Size = new Size(572, 13);
-        variableColumnDetailLabel.TabIndex = 4;
-        variableColumnDetailLabel.Text = Licensing.Decode(
+        formatsDetailLabel.AutoSize = true;
+        formatsDetailLabel.Location = new Point(22, 41);
+        formatsDetailLabel.Name = Licensing.Decode("ZV pb XmUqMQ..");
+        formatsDetailLabel.Size = new Size(572, 13);
+        formatsDetailLabel.TabIndex = 4;
+        formatsDetailLabel.Text = Licensing.Decode(
                                             "QWJnbT MZTmxeGW1hXhlPTBlQW m1 cYRlwYmdd aHAZbW gZX2J nXRlo bm0Z bWFeG W 1 yaV4ZJhlwYVptGXJo b hltYWJ nZBlib BlaG Us ,PE0lGW 1hXhldXltuYGB eaxlmYmBhbR ltYWJnZBlibBlaGW1aYEs,PE0n");
-        variableColumnTextBox.AcceptsReturn = true;
-        variableColumnTextBox.AcceptsTab = true;
-        variableColumnTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        variableColumnTextBox.Location = new Point(10, 120);
-        variableColumnTextBox.Multiline = true;
-        variableColumnTextBox.Name = Licensing.Decode("X2hrZ lptbE 1e cW07aHE.");
-        variableColumnTextBox.ScrollBars = ScrollBars.Both;
-        variableColumnTextBox.Size = new Size(753, 239);
-        variableColumnTextBox.TabIndex = 3;
-        variableColumnTextBox.WordWrap = false;
-        variableColumnTextBox.TextChanged += OnVariableColumnTextChanged;
-        variableColumnFormatLabel.AutoSize = true;
-        variableColumnFormatLabel.Location = new Point(7, 100);
-        variableColumnFormatLabel.Name = Licensing.Decode("ZVpbXmUqMA..");
-        variableColumnFormatLabel.Size = new Size(446, 13);
-        variableColumnFormatLabel.TabIndex = 2;
-        variableColumnFormatLabel.Text = Licensing.Decode(
+        formatsTextBox.AcceptsReturn = true;
+        formatsTextBox.AcceptsTab = true;
+        formatsTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+        formatsTextBox.Location = new Point(10, 120);
+        formatsTextBox.Multiline = true;
+        formatsTextBox.Name = Licensing.Decode("X2hrZ lptbE 1e cW07aHE.");
+        formatsTextBox.ScrollBars = ScrollBars.Both;
+        formatsTextBox.Size = new Size(753, 239);
+        formatsTextBox.TabIndex = 3;
+        formatsTextBox.WordWrap = false;
+        formatsTextBox.TextChanged += OnFormatsTextChanged;
+        formatsFormatLabel.AutoSize = true;
+        formatsFormatLabel.Location = new Point(7, 100);
+        formatsFormatLabel.Name = Licensing.Decode("ZVpbXmUqMA..");
+        formatsFormatLabel.Size = new Size(446, 13);
+        formatsFormatLabel.TabIndex = 2;
+        formatsFormatLabel.Text = Licensing.Decode(
                                             "Pn F aZmllX jM ZPEl o Ymd t GTVtW ls3GVV0 dHE lX XY lGXRyJV12 VXY ZbGFocGwZP EloYmdt GWJ nb G1 aZ1xebB labBl0Kisl GSwtdhkhWmVwWnJsGWJnGV1eXGJmWmUi");
-        variableColumnDescriptionLabel.AutoSize = true;
-        variableColumnDescriptionLabel.Location = new Point(7, 25);
-        variableColumnDescriptionLabel.Name = Licensing.Decode("Z Vp bXmUqLw..");
-        variableColumnDescriptionLabel.Size = new Size(735, 13);
-        variableColumnDescriptionLabel.TabIndex = 1;
-        variableColumnDescriptionLabel.Text = Licensing.Decode(
+        formatsDescriptionLabel.AutoSize = true;
+        formatsDescriptionLabel.Location = new Point(7, 25);
+        formatsDescriptionLabel.Name = Licensing.Decode("Z Vp bXmUqLw..");
+        formatsDescriptionLabel.Size = new Size(735, 13);
+        formatsDescriptionLabel.TabIndex = 1;
+        formatsDescriptionLabel.Text = Licensing.Decode(
                                             "bmxiZ 2 AZdGZeZltea3Y ZbWgZXWJsaWVac hlaGWZeZ lteaxlvWm tiWltlXhlvWmV uXiUZWmd dGSFo aW 1ia GdaZWVyI hlaZxlaZ W1 ea2d abW JvXhlf aGtmWm0ZX2hr GWl oaW 5pbCcZGVJobhlcWmcZa15 fX msZbWgZbWF eGW hbY 15cbRl i bWxeZ V8ZbmxiZ2AZWmcZbmddXmtsXGhrXic.");
-        variableColumnIntroLabel.AutoSize = true;
-        variableColumnIntroLabel.Location = new Point(6, 9);
-        variableColumnIntroLabel.Name = Licensing.Decode("ZV pbXmUu");
-        variableColumnIntroLabel.Size = new Size(740, 13);
-        variableColumnIntroLabel.TabIndex = 0;
-        variableColumnIntroLabel.Text = Licensing.Decode(
+        formatsIntroLabel.AutoSize = true;
+        formatsIntroLabel.Location = new Point(6, 9);
+        formatsIntroLabel.Name = Licensing.Decode("ZV pbXmUu");
+        formatsIntroLabel.Size = new Size(740, 13);
+        formatsIntroLabel.TabIndex = 0;
+        formatsIntroLabel.Text = Licensing.Decode(
                                             "TWgZXWJsaW VachlvWmVuX mwZX2 hrGWJn bG1aZ1x ebBloXxla GW1yaV4 lGV 1eX2JnXhla GV1 i bGllWn I Za25lXhl bXmVo cC cZG U5sXhltcGgZaGsZbWFr Xl4ZbVp b Jmxe aVprWm1 eX RlcaGVuZmd sMxl tYV4ZbX J pXhkh Ym dcZW5d YmdgGVp nchlnWmZebGlaXF4iJRlaGV9oa2ZabQ..");
-        threeColumnTabPage.Controls.Add(threeColumnHintLabel);
-        threeColumnTabPage.Controls.Add(threeColumnFormatLabel);
-        threeColumnTabPage.Controls.Add(threeColumnDescriptionLabel);
-        threeColumnTabPage.Controls.Add(threeColumnTextBox);
-        threeColumnTabPage.Controls.Add(threeColumnIntroLabel);
-        threeColumnTabPage.Location = new Point(4, 22);
-        threeColumnTabPage.Name = Licensing.Decode("W lxcXmxsaGt NW ltJWmBe");
-        threeColumnTabPage.Padding = new Padding(3);
-        threeColumnTabPage.Size = new Size(769, 366);
-        threeColumnTabPage.TabIndex = 2;
-        threeColumnTabPage.Text = Licensing.Decode("Ol xcXm xs a GsZZl5tYWhdbA..");
-        threeColumnTabPage.UseVisualStyleBackColor = true;
-        threeColumnHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        threeColumnHintLabel.AutoSize = true;
-        threeColumnHintLabel.Location = new Point(614, 49);
-        threeColumnHintLabel.Name = Licensing.Decode("ZVpbXmUq Mg..");
-        threeColumnHintLabel.Size = new Size(149, 13);
-        threeColumnHintLabel.TabIndex = 5;
-        threeColumnHintLabel.Text = Licensing.Decode(
+        accessorsTabPage.Controls.Add(accessorsHintLabel);
+        accessorsTabPage.Controls.Add(accessorsFormatLabel);
+        accessorsTabPage.Controls.Add(accessorsDescriptionLabel);
+        accessorsTabPage.Controls.Add(accessorsTextBox);
+        accessorsTabPage.Controls.Add(accessorsIntroLabel);
+        accessorsTabPage.Location = new Point(4, 22);
+        accessorsTabPage.Name = Licensing.Decode("W lxcXmxsaGt NW ltJWmBe");
+        accessorsTabPage.Padding = new Padding(3);
+        accessorsTabPage.Size = new Size(769, 366);
+        accessorsTabPage.TabIndex = 2;
+        accessorsTabPage.Text = Licensing.Decode("Ol xcXm xs a GsZZl5tYWhdbA..");
+        accessorsTabPage.UseVisualStyleBackColor = true;
+        accessorsHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        accessorsHintLabel.AutoSize = true;
+        accessorsHintLabel.Location = new Point(614, 49);
+        accessorsHintLabel.Name = Licensing.Decode("ZVpbXmUq Mg..");
+        accessorsHintLabel.Size = new Size(149, 13);
+        accessorsHintLabel.TabIndex = 5;
+        accessorsHintLabel.Text = Licensing.Decode(
                                             "HB k8 aGZm X mdtGWViZ15 s GWVoaG QZZ WJkX hltYWJsJw..");
-        threeColumnFormatLabel.AutoSize = true;
-        threeColumnFormatLabel.Location = new Point(7, 49);
-        threeColumnFormatLabel.Name = Licensing.Decode("ZVpbX mUqLg..");
-        threeColumnFormatLabel.Size = new Size(222, 13);
-        threeColumnFormatLabel.TabIndex = 4;
-        threeColumnFormatLabel.Text = Licensing.Decode(
+        accessorsFormatLabel.AutoSize = true;
+        accessorsFormatLabel.Location = new Point(7, 49);
+        accessorsFormatLabel.Name = Licensing.Decode("ZVpbX mUqLg..");
+        accessorsFormatLabel.Size = new Size(222, 13);
+        accessorsFormatLabel.TabIndex = 4;
+        accessorsFormatLabel.Text = Licensing.Decode(
                                             "PnFaZmllX jMZPEteXG0ZNW1aW zcZUGJd bWEZNW1aW zcZdGt i Y GFtJmVeX212");
-        threeColumnDescriptionLabel.AutoSize = true;
-        threeColumnDescriptionLabel.Location = new Point(7, 25);
-        threeColumnDescriptionLabel.Name = Licensing.Decode("Z Vpb XmUqLQ..");
-        threeColumnDescriptionLabel.Size = new Size(536, 13);
-        threeColumnDescriptionLabel.TabIndex = 3;
-        threeColumnDescriptionLabel.Text = Licensing.Decode(
+        accessorsDescriptionLabel.AutoSize = true;
+        accessorsDescriptionLabel.Location = new Point(7, 25);
+        accessorsDescriptionLabel.Name = Licensing.Decode("Z Vpb XmUqLQ..");
+        accessorsDescriptionLabel.Size = new Size(536, 13);
+        accessorsDescriptionLabel.TabIndex = 3;
+        accessorsDescriptionLabel.Text = Licensing.Decode(
                                             "IWJn XGVu XWJnYBla Z 3IZZ1 pmXmxpWlxeIiUZ bWFeGVpcXF 5sbGhrGWdaZl4lGVpnXRlaZxlIW 2NeX G0 ZPWJs aWVa chl e c WlrXmxs YmhnGSFsX l 4ZbWFeGRtI W2N eXG0ZXWJsaWVachsZbVpbIic.");
-        threeColumnTextBox.AcceptsReturn = true;
-        threeColumnTextBox.AcceptsTab = true;
-        threeColumnTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        threeColumnTextBox.Location = new Point(10, 67);
-        threeColumnTextBox.Multiline = true;
-        threeColumnTextBox.Name = Licensing.Decode("Wl xcXm xsaG tN X nFtO2hx");
-        threeColumnTextBox.ScrollBars = ScrollBars.Vertical;
-        threeColumnTextBox.Size = new Size(753, 292);
-        threeColumnTextBox.TabIndex = 2;
-        threeColumnTextBox.TextChanged += OnThreeColumnTextChanged;
-        threeColumnIntroLabel.AutoSize = true;
-        threeColumnIntroLabel.Location = new Point(6, 9);
-        threeColumnIntroLabel.Name = Licensing.Decode("ZVpbXmUv");
-        threeColumnIntroLabel.Size = new Size(708, 13);
-        threeColumnIntroLabel.TabIndex = 1;
-        threeColumnIntroLabel.Text = Licensing.Decode(
+        accessorsTextBox.AcceptsReturn = true;
+        accessorsTextBox.AcceptsTab = true;
+        accessorsTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+        accessorsTextBox.Location = new Point(10, 67);
+        accessorsTextBox.Multiline = true;
+        accessorsTextBox.Name = Licensing.Decode("Wl xcXm xsaG tN X nFtO2hx");
+        accessorsTextBox.ScrollBars = ScrollBars.Vertical;
+        accessorsTextBox.Size = new Size(753, 292);
+        accessorsTextBox.TabIndex = 2;
+        accessorsTextBox.TextChanged += OnAccessorsTextChanged;
+        accessorsIntroLabel.AutoSize = true;
+        accessorsIntroLabel.Location = new Point(6, 9);
+        accessorsIntroLabel.Name = Licensing.Decode("ZVpbXmUv");
+        accessorsIntroLabel.Size = new Size(708, 13);
+        accessorsIntroLabel.TabIndex = 1;
+        accessorsIntroLabel.Text = Licensing.Decode(
                                             "TWgZXWJsa W Vach laGW9aZW 5eGV9oaxlaZxlaXFxe bGxoaxlmXm1haF0ZXFp lZ SUZZW JkXhloW 2MnZ1pmXiEiGW hrGWkmN2o hIiUZbF 5t GW 5pGVoZa25lXhlbX mVocCcZGU5sX h ltYWteXhltWlsmbF5pWmta bV 5dG VxoZW5m Z2wzGW1hXhl tcmleGWhfGW1hXhloW2NeXG0.");
-        twoColumnTabPage.Controls.Add(twoColumnHintLabel);
-        twoColumnTabPage.Controls.Add(twoColumnTextBox);
-        twoColumnTabPage.Controls.Add(twoColumnFormatLabel);
-        twoColumnTabPage.Controls.Add(twoColumnDescriptionLabel);
-        twoColumnTabPage.Controls.Add(twoColumnIntroLabel);
-        twoColumnTabPage.Location = new Point(4, 22);
-        twoColumnTabPage.Name = Licensing.Decode("aWteaWt oXF 5sbGhrT VpbSVpgXg..");
-        twoColumnTabPage.Padding = new Padding(3);
-        twoColumnTabPage.Size = new Size(769, 366);
-        twoColumnTabPage.TabIndex = 4;
-        twoColumnTabPage.Text = Licensing.Decode("PCg8 JCQZSW t ea Wto XF5sbGhr");
-        twoColumnTabPage.UseVisualStyleBackColor = true;
-        twoColumnHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        twoColumnHintLabel.AutoSize = true;
-        twoColumnHintLabel.Location = new Point(614, 49);
-        twoColumnHintLabel.Name = Licensing.Decode("Z VpbXm UrKQ..");
-        twoColumnHintLabel.Size = new Size(149, 13);
-        twoColumnHintLabel.TabIndex = 6;
-        twoColumnHintLabel.Text = Licensing.Decode(
+        substitutionsTabPage.Controls.Add(substitutionsHintLabel);
+        substitutionsTabPage.Controls.Add(substitutionsTextBox);
+        substitutionsTabPage.Controls.Add(substitutionsFormatLabel);
+        substitutionsTabPage.Controls.Add(substitutionsDescriptionLabel);
+        substitutionsTabPage.Controls.Add(substitutionsIntroLabel);
+        substitutionsTabPage.Location = new Point(4, 22);
+        substitutionsTabPage.Name = Licensing.Decode("aWteaWt oXF 5sbGhrT VpbSVpgXg..");
+        substitutionsTabPage.Padding = new Padding(3);
+        substitutionsTabPage.Size = new Size(769, 366);
+        substitutionsTabPage.TabIndex = 4;
+        substitutionsTabPage.Text = Licensing.Decode("PCg8 JCQZSW t ea Wto XF5sbGhr");
+        substitutionsTabPage.UseVisualStyleBackColor = true;
+        substitutionsHintLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        substitutionsHintLabel.AutoSize = true;
+        substitutionsHintLabel.Location = new Point(614, 49);
+        substitutionsHintLabel.Name = Licensing.Decode("Z VpbXm UrKQ..");
+        substitutionsHintLabel.Size = new Size(149, 13);
+        substitutionsHintLabel.TabIndex = 6;
+        substitutionsHintLabel.Text = Licensing.Decode(
                                             "HBk8a GZmX mdt GWViZ 15sGWVoaGQZZW JkXhltYWJsJw..");
-        twoColumnTextBox.AcceptsReturn = true;
-        twoColumnTextBox.AcceptsTab = true;
-        twoColumnTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        twoColumnTextBox.Location = new Point(10, 67);
-        twoColumnTextBox.Multiline = true;
-        twoColumnTextBox.Name = Licensing.Decode("aWt eaWtoXF5sbGhrTV 5 xb TtocQ..");
-        twoColumnTextBox.ScrollBars = ScrollBars.Vertical;
-        twoColumnTextBox.Size = new Size(753, 293);
-        twoColumnTextBox.TabIndex = 3;
-        twoColumnTextBox.TextChanged += OnTwoColumnTextChanged;
-        twoColumnFormatLabel.AutoSize = true;
-        twoColumnFormatLabel.Location = new Point(7, 49);
-        twoColumnFormatLabel.Name = Licensing.Decode("ZV pbX m UqLA..");
-        twoColumnFormatLabel.Size = new Size(194, 13);
-        twoColumnFormatLabel.TabIndex = 2;
-        twoColumnFormatLabel.Text = Licensing.Decode(
+        substitutionsTextBox.AcceptsReturn = true;
+        substitutionsTextBox.AcceptsTab = true;
+        substitutionsTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+        substitutionsTextBox.Location = new Point(10, 67);
+        substitutionsTextBox.Multiline = true;
+        substitutionsTextBox.Name = Licensing.Decode("aWt eaWtoXF5sbGhrTV 5 xb TtocQ..");
+        substitutionsTextBox.ScrollBars = ScrollBars.Vertical;
+        substitutionsTextBox.Size = new Size(753, 293);
+        substitutionsTextBox.TabIndex = 3;
+        substitutionsTextBox.TextChanged += OnSubstitutionsTextChanged;
+        substitutionsFormatLabel.AutoSize = true;
+        substitutionsFormatLabel.Location = new Point(7, 49);
+        substitutionsFormatLabel.Name = Licensing.Decode("ZV pbX m UqLA..");
+        substitutionsFormatLabel.Size = new Size(194, 13);
+        substitutionsFormatLabel.TabIndex = 2;
+        substitutionsFormatLabel.Text = Licensing.Decode(
                                             "NWxo bmtc XhltX nFt N x k1b V p bN xk1a15pZV pcXm ZeZ20ZbV5xbTc.");
-        twoColumnDescriptionLabel.AutoSize = true;
-        twoColumnDescriptionLabel.Location = new Point(7, 25);
-        twoColumnDescriptionLabel.Name = Licensing.Decode("ZV p bXmU qKw..");
-        twoColumnDescriptionLabel.Size = new Size(544, 13);
-        twoColumnDescriptionLabel.TabIndex = 1;
-        twoColumnDescriptionLabel.Text = Licensing.Decode(
+        substitutionsDescriptionLabel.AutoSize = true;
+        substitutionsDescriptionLabel.Location = new Point(7, 25);
+        substitutionsDescriptionLabel.Name = Licensing.Decode("ZV p bXmU qKw..");
+        substitutionsDescriptionLabel.Size = new Size(544, 13);
+        substitutionsDescriptionLabel.TabIndex = 1;
+        substitutionsDescriptionLabel.Text = Licensing.Decode(
                                             "Tmxe GW 1waBlt W lsZbF5pWmtabV5dGV xoZW5mZ2w lGW1hXhllXl9tJ mFa Z10ZbGJd Xh lgXm 1s GWteaWVaXF5dGVtyGW1hX h lrYmBhbSZh Wm d dGWxiXV4ZcGFeZxlpWmtsYmdgGTwoPCQkGVxoXV4n");
-        twoColumnIntroLabel.AutoSize = true;
-        twoColumnIntroLabel.Location = new Point(6, 9);
-        twoColumnIntroLabel.Name = Licensing.Decode("ZVpbXmUqKg..");
-        twoColumnIntroLabel.Size = new Size(628, 13);
-        twoColumnIntroLabel.TabIndex = 0;
-        twoColumnIntroLabel.Text = Licensing.Decode(
+        substitutionsIntroLabel.AutoSize = true;
+        substitutionsIntroLabel.Location = new Point(6, 9);
+        substitutionsIntroLabel.Name = Licensing.Decode("ZVpbXmUqKg..");
+        substitutionsIntroLabel.Size = new Size(628, 13);
+        substitutionsIntroLabel.TabIndex = 0;
+        substitutionsIntroLabel.Text = Licensing.Decode(
                                             "Ql8Zc mh ua xk 8KDwkJBlcaF 1eGW5sXm wZHF1eX2JnXm wZ b WFabRlc aG dfbmxe G W1h Xhk,Z2 1r YlpnG UJnZW JnXhlQ Wm1 cYRlpWmts XmslGXJob hl cWmcZbF 5 tGW5 pG W xobmtcX h lca F 1eGWteaWVaXF5mXmdtGWtuZV5sGWFea14n");
         logTabPage.Controls.Add(logTextBox);
         logTabPage.Location = new Point(4, 22);
@@ -889,13 +889,13 @@ internal class OptionsForm : Form {
         generalTabPage.PerformLayout();
         settingsTabPage.ResumeLayout(false);
         settingsTabPage.PerformLayout();
-        ((ISupportInitialize)countUpDown).EndInit();
-        variableColumnTabPage.ResumeLayout(false);
-        variableColumnTabPage.PerformLayout();
-        threeColumnTabPage.ResumeLayout(false);
-        threeColumnTabPage.PerformLayout();
-        twoColumnTabPage.ResumeLayout(false);
-        twoColumnTabPage.PerformLayout();
+        ((ISupportInitialize)decimalsUpDown).EndInit();
+        formatsTabPage.ResumeLayout(false);
+        formatsTabPage.PerformLayout();
+        accessorsTabPage.ResumeLayout(false);
+        accessorsTabPage.PerformLayout();
+        substitutionsTabPage.ResumeLayout(false);
+        substitutionsTabPage.PerformLayout();
         logTabPage.ResumeLayout(false);
         logTabPage.PerformLayout();
         ((ISupportInitialize)logoPictureBox).EndInit();

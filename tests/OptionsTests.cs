@@ -79,15 +79,15 @@ namespace IxreLix.Tests
             WithOptions(form =>
             {
                 Assert.True(form.Visible);
-                Assert.Equal("33", Field<TextBox>(form, "limitTextBox").Text);
+                Assert.Equal("33", Field<TextBox>(form, "maxWidthTextBox").Text);
                 Assert.True(Field<CheckBox>(form, "enabledCheckBox").Checked);
-                Assert.True(Field<CheckBox>(form, "firstOptionCheckBox").Checked);
-                Assert.False(Field<CheckBox>(form, "countCheckBox").Checked);
-                Assert.Equal(2, Field<NumericUpDown>(form, "countUpDown").Value);
-                Assert.False(Field<CheckBox>(form, "lastOptionCheckBox").Checked);
-                Assert.Contains("self.", Field<TextBox>(form, "twoColumnTextBox").Text);
-                Assert.Contains("size()", Field<TextBox>(form, "threeColumnTextBox").Text);
-                Assert.Contains("{x}", Field<TextBox>(form, "variableColumnTextBox").Text);
+                Assert.True(Field<CheckBox>(form, "showRawPointersCheckBox").Checked);
+                Assert.False(Field<CheckBox>(form, "limitDecimalsCheckBox").Checked);
+                Assert.Equal(2, Field<NumericUpDown>(form, "decimalsUpDown").Value);
+                Assert.False(Field<CheckBox>(form, "hoverPopupsCheckBox").Checked);
+                Assert.Contains("self.", Field<TextBox>(form, "substitutionsTextBox").Text);
+                Assert.Contains("size()", Field<TextBox>(form, "accessorsTextBox").Text);
+                Assert.Contains("{x}", Field<TextBox>(form, "formatsTextBox").Text);
                 Assert.Contains("options test mark", Field<TextBox>(form, "logTextBox").Text);
                 Host.Host.Command(ExtensionCommands.IxreLixConfigure).Invoke();
                 Assert.Same(form, Field<OptionsForm>(null, "instance"));
@@ -100,12 +100,12 @@ namespace IxreLix.Tests
         {
             WithOptions(form =>
             {
-                Field<TextBox>(form, "limitTextBox").Text = "40";
-                Field<CheckBox>(form, "countCheckBox").Checked = true;
-                Field<CheckBox>(form, "lastOptionCheckBox").Checked = true;
-                Field<TextBox>(form, "twoColumnTextBox").Text = "a\tb\r\n";
-                Field<TextBox>(form, "threeColumnTextBox").Text = "Map\tsize\tcount()\r\n";
-                Field<TextBox>(form, "variableColumnTextBox").Text = "Point\t{x}\t{x}, {y}\r\nSize\r\n";
+                Field<TextBox>(form, "maxWidthTextBox").Text = "40";
+                Field<CheckBox>(form, "limitDecimalsCheckBox").Checked = true;
+                Field<CheckBox>(form, "hoverPopupsCheckBox").Checked = true;
+                Field<TextBox>(form, "substitutionsTextBox").Text = "a\tb\r\n";
+                Field<TextBox>(form, "accessorsTextBox").Text = "Map\tsize\tcount()\r\n";
+                Field<TextBox>(form, "formatsTextBox").Text = "Point\t{x}\t{x}, {y}\r\nSize\r\n";
                 Ui.Answering(Field<Button>(form, "applyButton").PerformClick);
                 Settings.MaxWidth = 50;
                 Settings.LimitDecimals = Settings.HoverPopups = false;
@@ -130,18 +130,18 @@ namespace IxreLix.Tests
                 var settingsTab = Field<TabPage>(form, "settingsTabPage");
                 var cases = new[]
                 {
-                    Tuple.Create("limitTextBox", "wide", settingsTab),
-                    Tuple.Create("limitTextBox", "7", settingsTab),
-                    Tuple.Create("twoColumnTextBox", "a\tb\r\nc\r\n", Field<TabPage>(form, "twoColumnTabPage")),
-                    Tuple.Create("threeColumnTextBox", "Map\tsize\r\n", Field<TabPage>(form, "threeColumnTabPage")),
-                    Tuple.Create("variableColumnTextBox", "Point\ta\tb\tc\r\n", Field<TabPage>(form, "variableColumnTabPage")),
+                    Tuple.Create("maxWidthTextBox", "wide", settingsTab),
+                    Tuple.Create("maxWidthTextBox", "7", settingsTab),
+                    Tuple.Create("substitutionsTextBox", "a\tb\r\nc\r\n", Field<TabPage>(form, "substitutionsTabPage")),
+                    Tuple.Create("accessorsTextBox", "Map\tsize\r\n", Field<TabPage>(form, "accessorsTabPage")),
+                    Tuple.Create("formatsTextBox", "Point\ta\tb\tc\r\n", Field<TabPage>(form, "formatsTabPage")),
                 };
                 var errors = new List<string>();
                 foreach (var bad in cases)
                 {
                     var box = Field<TextBox>(form, bad.Item1);
                     var good = box.Text;
-                    Field<TextBox>(form, "limitTextBox").Text = "40";
+                    Field<TextBox>(form, "maxWidthTextBox").Text = "40";
                     tabs.SelectedIndex = 0;
                     box.Text = bad.Item2;
                     var opened = Ui.Answering(Field<Button>(form, "applyButton").PerformClick);
@@ -152,10 +152,10 @@ namespace IxreLix.Tests
                 Assert.Equal(Licensing.Decode("TWFeGW ZacW Jmb mYZcGJ d bWEZZ15eXWwZ bWgZW 14ZWhlnbmZbXmsn"), errors[0]);
                 Assert.Equal(Licensing.Decode("TWFeGWZa cWJ mbm YZcGJd b WEZZ1 5eXWwZ bW gZW14ZWm0 ZZV5abG0ZMSc."), errors[1]);
                 Assert.Equal(5, errors.Distinct().Count());
-                Field<TextBox>(form, "limitTextBox").Text = "wide";
+                Field<TextBox>(form, "maxWidthTextBox").Text = "wide";
                 Ui.Answering(Field<Button>(form, "okButton").PerformClick);
                 Assert.True(form.Visible);
-                Assert.Equal("wide", Field<TextBox>(form, "limitTextBox").Text);
+                Assert.Equal("wide", Field<TextBox>(form, "maxWidthTextBox").Text);
                 Ui.Answering(Settings.Load);
                 Assert.Equal(33, Settings.MaxWidth);
                 Assert.Equal(new[] { "this->|self." }, Rows(Settings.Substitutions));
@@ -167,8 +167,8 @@ namespace IxreLix.Tests
         {
             WithOptions(form =>
             {
-                Field<TextBox>(form, "limitTextBox").Text = "40";
-                Field<TextBox>(form, "twoColumnTextBox").Text = "a\tb\r\n";
+                Field<TextBox>(form, "maxWidthTextBox").Text = "40";
+                Field<TextBox>(form, "substitutionsTextBox").Text = "a\tb\r\n";
                 Ui.Answering(Field<Button>(form, "cancelButton").PerformClick);
                 Assert.True(form.IsDisposed);
                 Assert.Null(Field<OptionsForm>(null, "instance"));
