@@ -102,11 +102,11 @@ namespace IxreLix
 					settings.limitDecimalsTo = limitDecimalsTo;
 					settings.hoverPopups = hoverPopups;
 					// flatten the pinned popups for serialization
-					foreach (var d1 in pinnedPopups)
+					foreach (var scope in pinnedPopups)
 					{
-						foreach (var d2 in d1.Value)
+						foreach (var popup in scope.Value)
 						{
-							settings.pinnedPopups.Add(d2.Value);
+							settings.pinnedPopups.Add(popup.Value);
 						}
 					}
 					settings.substitutions = substitutions;
@@ -184,14 +184,14 @@ namespace IxreLix
 					limitDecimalsTo = settings.limitDecimalsTo;
 					hoverPopups = settings.hoverPopups;
 					pinnedPopups.Clear();
-					foreach (var d in settings.pinnedPopups)
+					foreach (var popup in settings.pinnedPopups)
 					{
-                        if (!pinnedPopups.ContainsKey(d.scope))
-                            pinnedPopups[d.scope] = new Dictionary<string, PinnedPopup>();
+                        if (!pinnedPopups.ContainsKey(popup.scope))
+                            pinnedPopups[popup.scope] = new Dictionary<string, PinnedPopup>();
 
                         // If two popups share a scope and an identifier, the later one replaces
                         // the earlier one.
-                        pinnedPopups[d.scope][d.identifier] = d;
+                        pinnedPopups[popup.scope][popup.identifier] = popup;
 					}
 					substitutions = settings.substitutions;
 					accessors = settings.accessors;

@@ -123,8 +123,8 @@ namespace IxreLix
           newSettings.hoverPopups = HoverPopups;
 
           // Copy pinned popups
-          foreach(KeyValuePair<string, Dictionary<string, PinnedPopup>> line in PinnedPopups)
-            foreach(KeyValuePair<string, PinnedPopup> popup in line.Value)
+          foreach(KeyValuePair<string, Dictionary<string, PinnedPopup>> scope in PinnedPopups)
+            foreach(KeyValuePair<string, PinnedPopup> popup in scope.Value)
               newSettings.pinnedPopups.Add(popup.Value);
 
           // Copy substitutions
@@ -303,13 +303,13 @@ namespace IxreLix
       // This keeps inner lists whose Count lies from length to length + optional. For example, (2,
       // 1) keeps lists of 2 or 3 items. The inner lists are the same objects, so edits made
       // through the result change the setting itself.
-      List<List<string>> newList = new List<List<string>>();
-      foreach(List<string> ss in setting)
+      List<List<string>> result = new List<List<string>>();
+      foreach(List<string> item in setting)
       {
-        if(ss.Count >= length && ss.Count <= length + optional)
-          newList.Add(ss);
+        if(item.Count >= length && item.Count <= length + optional)
+          result.Add(item);
       }
-      return newList;
+      return result;
     }
 
     public static void SetSubstitutions(List<List<string>> newSubstitutions)
@@ -398,22 +398,22 @@ namespace IxreLix
 
     public static string GetFormat(string type, bool isFullValue)
     {
-      // Look for marker by component
-      string component;
-      Dictionary<string, string> list = isFullValue ? FullValueFormatLookup : FormatLookup;
-      if(!list.TryGetValue(type, out component))
+      // Look for format by type
+      string format;
+      Dictionary<string, string> lookup = isFullValue ? FullValueFormatLookup : FormatLookup;
+      if(!lookup.TryGetValue(type, out format))
       {
         // Try without the template
         int lt = type.IndexOf('<');
         if(lt > 0)
         {
           string newType = type.Substring(0, lt);
-          list.TryGetValue(newType, out component);
+          lookup.TryGetValue(newType, out format);
         }
       }
 
       // Return the result
-      return component;
+      return format;
     }
 
     private static void ProcessFormats()

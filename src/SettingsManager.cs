@@ -127,11 +127,11 @@ namespace IxreLix
                     settings.hoverPopups = HoverPopups;
                     // Popups are flattened into one list. Load regroups them by each popup's own
                     // scope and identifier, so those fields must be set on every stored popup.
-                    foreach (var outer in PinnedPopups)
+                    foreach (var scope in PinnedPopups)
                     {
-                        foreach (var inner in outer.Value)
+                        foreach (var popup in scope.Value)
                         {
-                            settings.pinnedPopups.Add(inner.Value);
+                            settings.pinnedPopups.Add(popup.Value);
                         }
                     }
                     settings.substitutions = Substitutions;
