@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace IxreLix
 {
     /// <summary>
-    /// Window for editing the watch expressions. Each edit is saved and evaluated again, and the
+    /// Another version's licence-key dialog. Each edit is saved and checked again, and the
     /// result or error is shown in the two labels.
     /// </summary>
     class Form1 : Form

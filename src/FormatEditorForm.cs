@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace IxreLix
 {
 	/// <summary>
-	/// Format editing dialog whose preview labels are refreshed on every change to the text box.
+	/// The licence-key dialog, whose two result labels are refreshed on every change to the key box.
 	/// </summary>
 	class FormatEditorForm : Form
 	{
