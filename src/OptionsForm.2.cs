@@ -247,8 +247,7 @@ namespace IxreLix {
 		}
 
 		void OnScriptClick(object sender, EventArgs e) {
-			var form = new ScriptForm();
-			Utils.ShowDialog(form);
+			Utils.ShowDialog(new ScriptForm());
 		}
 
 		void OnWebsiteLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {

@@ -248,8 +248,7 @@ internal class OptionsForm : Form {
         return rows;
     }
     private void OnScriptClick(object sender, EventArgs e) {
-        ScriptForm scriptForm = new ScriptForm();
-        Utils.ShowDialog(scriptForm);
+        Utils.ShowDialog(new ScriptForm());
     }
     private void OnWebsiteLinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
         ShellExecuteA(IntPtr.Zero, Licensing.Decode("aGle Zw.."),
