@@ -10,11 +10,11 @@ namespace IxreLix
         /// this callback, sets up the refresh timer and hooks the solution and DTE events, which
         /// are kept in fields so that they stay connected.
         /// </summary>
-        internal void zz115z()
+        internal void Connect()
         {
-            if (flag)
+            if (connected)
                 return;
-            flag = true;
+            connected = true;
             dte = owner.GetServiceObject(typeof(SDTE)) as DTE2;
             vsDebugger = owner.GetServiceObject(typeof(SVsShellDebugger)) as IVsDebugger;
             vsDebugger.AdviseDebugEventCallback(this);

@@ -40,7 +40,7 @@ namespace IxreLix
         IDebugThread2 activeThread;
         Guid lastEventGuid;
 
-        bool flag;
+        bool connected;
 
         public DebuggerEventListener(IxreLixPackage owner)
         {
@@ -50,7 +50,7 @@ namespace IxreLix
 
         internal bool IsDarkTheme()
         {
-            zz115z();
+            Connect();
             EnvDTE.FontsAndColorsItems fontsAndColorsItems;
             uint lSDKElementTypeTextBackground;
             Color bgColor;

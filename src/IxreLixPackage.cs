@@ -57,12 +57,12 @@ namespace IxreLix
         /// </summary>
         public void EnsureInitialized()
         {
-            listener.zz115z();
+            listener.Connect();
         }
 
         public void EnsureEventsRegistered()
         {
-            listener.zz115z();
+            listener.Connect();
         }
 
         /// <summary>
