@@ -81,7 +81,7 @@ namespace IxreLix
         /// <summary>
         /// Refreshes the values once, after the given delay.
         /// </summary>
-        public void ConnectToPipe(int milliseconds)
+        public void StartRefreshTimer(int milliseconds)
         {
             listener.StartRefreshTimer(milliseconds);
         }

@@ -131,7 +131,7 @@ namespace IxreLix
 
 				// Registers this tagger for the file; ViewClosed removes the registration.
 				IxreLixPackage.Instance.ForceNewExpressionHandler(this.FileName, this);
-				IxreLixPackage.Instance.ConnectToPipe(100);
+				IxreLixPackage.Instance.StartRefreshTimer(100);
 
 				DebugLog.Log(Licensing.Decode("T1p lbl5NWm BgXms ZX GhnbG1rbl xtYmhnGV1oZ14nJyc."));
 			}
@@ -442,7 +442,7 @@ namespace IxreLix
 					// within 20 s of FunctionStartTime.
 					this.CanMakeOneStepExecutionThisCallstack &= (numIdentifiersFound == 0 && FunctionStartTime.AddSeconds(20) > DateTime.Now);
 					if (this.CanMakeOneStepExecutionThisCallstack)
-						IxreLixPackage.Instance.ConnectToPipe(250);
+						IxreLixPackage.Instance.StartRefreshTimer(250);
 				}
 				else
 				{

@@ -135,7 +135,7 @@ namespace IxreLix.Tests
         public void TheRefreshTimerRefreshesOncePerStart() => WithHandlers(new[] { @"C:\a.cs" }, h =>
         {
             Debugger.Break(new Frame(@"C:\a.cs", "F", 1, 0));
-            Host.Host.Package.ConnectToPipe(50);
+            Host.Host.Package.StartRefreshTimer(50);
             for (int i = 0; i < 20; i++)
             {
                 Application.DoEvents();
