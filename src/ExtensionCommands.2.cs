@@ -7,7 +7,7 @@ namespace IxreLix
     /// <summary>
     /// Command handler
     /// </summary>
-    internal sealed class zzaez
+    internal sealed class ExtensionCommands
     {
         /// <summary>
         /// Command ID.
@@ -18,7 +18,7 @@ namespace IxreLix
         /// <summary>
         /// Command menu group (command set GUID).
         /// </summary>
-        public static readonly Guid zzb1z = new Guid("{6f32b682-71d3-40fc-ad86-d8dcec3f04e6}");
+        public static readonly Guid CommandSet = new Guid("{6f32b682-71d3-40fc-ad86-d8dcec3f04e6}");
 
         /// <summary>
         /// VS Package that provides this command, not null.
@@ -26,11 +26,11 @@ namespace IxreLix
         private readonly Package _package;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="zzaez"/> class.
+        /// Initializes a new instance of the <see cref="ExtensionCommands"/> class.
         /// Adds our command handlers for menu (commands must exist in the command table file)
         /// </summary>
         /// <param name="package">Owner package, not null.</param>
-        private zzaez(Package package)
+        private ExtensionCommands(Package package)
         {
             if (package == null)
             {
@@ -39,58 +39,58 @@ namespace IxreLix
 
             _package = package;
 
-            // When zz51z.zz54z is set, no commands are registered, so neither menu item exists or
+            // When ErrorReportForm.IsDisabled is set, no commands are registered, so neither menu item exists or
             // gets a handler.
-            if (zz51z.zz54z)
+            if (ErrorReportForm.IsDisabled)
                 return;
 
-            // A failure here is passed to zz51z.zz67z and not thrown, so package load goes on; a
+            // A failure here is passed to ErrorReportForm.ReportError and not thrown, so package load goes on; a
             // command added before the failure stays registered.
             try {
                 OleMenuCommandService commandService = this.ServiceProvider.GetService(typeof(IMenuCommandService)) as OleMenuCommandService;
                 if (commandService != null) {
-                    zze5z.zze9z("Adding ToggleDisplay command!");
-                    var menuCommandID = new CommandID(zzb1z, IxreLixToggleDisplay);
+                    DebugLog.Log("Adding ToggleDisplay command!");
+                    var menuCommandID = new CommandID(CommandSet, IxreLixToggleDisplay);
                     var menuItem = new OleMenuCommand(ToggleDisplayCallback, menuCommandID);
                     commandService.AddCommand(menuItem);
 
-                    // The check mark is not stored on the command. It is read from zz149z.zz14dz
+                    // The check mark is not stored on the command. It is read from Settings.IsEnabled
                     // each time the menu asks for status.
                     menuItem.BeforeQueryStatus += (object sender, EventArgs evt) => {
-                        if (zz51z.zz54z)
+                        if (ErrorReportForm.IsDisabled)
                             return;
 
                         try {
                             // The sender is always the toggle command, because this handler is
                             // attached only to it.
                             var command = (OleMenuCommand)sender;
-                            command.Checked = zz149z.zz14dz;
+                            command.Checked = Settings.IsEnabled;
                         } catch (System.Exception exception) {
-                            zz51z.zz67z(exception);
+                            ErrorReportForm.ReportError(exception);
                         }
                     };
 
                     // The locals are reused for the second command. It has no status handler, so
                     // its check mark never changes.
-                    menuCommandID = new CommandID(zzb1z, IxreLixConfigure);
+                    menuCommandID = new CommandID(CommandSet, IxreLixConfigure);
                     menuItem = new OleMenuCommand(ConfigureCallback, menuCommandID);
                     commandService.AddCommand(menuItem);
-                    zze5z.zze9z("Completed adding IxreLixConfigure command!");
+                    DebugLog.Log("Completed adding IxreLixConfigure command!");
 
                 } else {
                     // Without the service, neither command is added and nothing is thrown; this
                     // log line is the only trace.
-                    zze5z.zze9z("WARNING!: OleMenuCommandService could not be located!");
+                    DebugLog.Log("WARNING!: OleMenuCommandService could not be located!");
                 }
             } catch (System.Exception exception) {
-				zz51z.zz67z(exception);
+				ErrorReportForm.ReportError(exception);
 			}
         }
 
         /// <summary>
         /// Gets the instance of the command.
         /// </summary>
-        public static zzaez Instance
+        public static ExtensionCommands Instance
         {
             get;
             private set;
@@ -105,11 +105,11 @@ namespace IxreLix
         /// Initializes the singleton instance of the command.
         /// </summary>
         /// <param name="package">Owner package, not null.</param>
-        public static void zzb3z(Package package)
+        public static void Initialize(Package package)
         {
             // Each call builds a new instance that registers the commands again and replaces the
             // previous Instance.
-            Instance = new zzaez(package);
+            Instance = new ExtensionCommands(package);
         }
 
         /// <summary>
@@ -121,11 +121,11 @@ namespace IxreLix
         /// <param name="e">Event args.</param>
         private void ConfigureCallback(object sender, EventArgs e)
         {
-            zze5z.zze9z("Configure() command invoked!");
+            DebugLog.Log("Configure() command invoked!");
 
-            zzfz.zz41z();
+            OptionsForm.ShowOptions();
 
-            zze5z.zze9z("Configure() command completed!");
+            DebugLog.Log("Configure() command completed!");
         }
 
         /// <summary>
@@ -137,19 +137,19 @@ namespace IxreLix
         /// <param name="e">Event args.</param>
         private void ToggleDisplayCallback(object sender, EventArgs e)
         {
-            zze5z.zze9z("Toggling display!");
+            DebugLog.Log("Toggling display!");
 
-            // The toggle does nothing while zz51z.zz65z() returns true; only the two log lines
+            // The toggle does nothing while ErrorReportForm.CheckDisabled() returns true; only the two log lines
             // appear.
-            if (!zz51z.zz65z()) {
-                zz149z.zz180z();
-                // zz14dz is inverted only between zz180z and zz17fz. The menu check mark shows the
+            if (!ErrorReportForm.CheckDisabled()) {
+                Settings.Load();
+                // IsEnabled is inverted only between Load and Save. The menu check mark shows the
                 // new value the next time the menu opens.
-                zz149z.zz182z(!zz149z.zz14dz);
-                zz149z.zz17fz();
+                Settings.SetEnabled(!Settings.IsEnabled);
+                Settings.Save();
             }
 
-            zze5z.zze9z("Display Toggled!");
+            DebugLog.Log("Display Toggled!");
         }
     }
 }
