@@ -1,6 +1,6 @@
 namespace IxreLix
 {
-    class zz1d4z : SID_InlineWatchEnsurePackageService, IInlineWatchEnsurePackage
+    class EnsurePackageService : SID_InlineWatchEnsurePackageService, IInlineWatchEnsurePackage
     {
         /// <summary>
         /// Returns 1 on every call.
