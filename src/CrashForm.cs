@@ -61,13 +61,13 @@ namespace IxreLix
 		}
 		public static void ReportFatal (Exception e)
 		{
-			zzc7z.zzccz (Licensing.Decode("TGFocDxr WmxhPWJaZWhgWD 9abVplISI."));
+			DebugLog.Log (Licensing.Decode("TGFocDxr WmxhPWJaZWhgWD 9abVplISI."));
 			Report (e, true);
 		}
 
 		public static void ReportNonFatal (Exception e)
 		{
-			zzc7z.zzccz (Licensing.Decode("T GFocD xrWmxhP WJaZ Whg WEd oZ z9abVplISI."));
+			DebugLog.Log (Licensing.Decode("T GFocD xrWmxhP WJaZ Whg WEd oZ z9abVplISI."));
 			Report (e, false);
 		}
 
@@ -105,7 +105,7 @@ namespace IxreLix
 				form.disableCheckBox.Text = Licensing.Decode("Pmdta2JaZxlC Z 2ViZ14ZU Fpt XGEZ cG JlZR lnaHAZW14 ZX WJsWl t lXl 0ZX 2hrGW 1hYm w ZbF 5sbGJoZxkhW 1 5cWm5 sX h lt YV4ZXGta bGEZcFpsGVoZX1ptWmUZaGdeIg..");
 			}
 
-			zz1a5z.zz1baz (form);
+			Utils.ShowDialog (form);
 		}
 
 		protected CrashForm (Exception e, StackTrace parentStack, string crashingThreadName)
@@ -171,7 +171,7 @@ namespace IxreLix
 
 			detailText += Licensing.Decode("BgM6W2hubRk, Z21rYlpnGUJnZWJnXhl QWm1 cYTMGAw..") + VersionInfo.GetVersion ();
 
-			detailText += Licensing.Decode("BgNL XlxeZ 2 0Z XV 5 bb mA ZZWhgGV5nbWtiXmwzBgM.") + zzc7z.zzcez ();
+			detailText += Licensing.Decode("BgNL XlxeZ 2 0Z XV 5 bb mA ZZWhgGV5nbWtiXmwzBgM.") + DebugLog.GetRecent ();
 
 			crashTextBox.Text = detailText;
 		}
@@ -275,7 +275,7 @@ namespace IxreLix
 
 		private void CrashForm_Paint (object sender, PaintEventArgs e)
 		{
-			zz1a5z.zz1b1z (sender, e);
+			Utils.PaintBackground (sender, e);
 		}
 
 		protected override void Dispose (bool disposing)
