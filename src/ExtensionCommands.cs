@@ -59,9 +59,7 @@ namespace IxreLix
 					CommandID menuCommandIDToggleDisplay =
 						new CommandID(CommandSet, IxreLixToggleDisplay);
 
-					EventHandler toggleDisplayEh = this.OnToggleDisplay;
-
-					var toggleDisplayCmd = new OleMenuCommand(toggleDisplayEh, menuCommandIDToggleDisplay);
+					var toggleDisplayCmd = new OleMenuCommand(this.OnToggleDisplay, menuCommandIDToggleDisplay);
 					commandService.AddCommand(toggleDisplayCmd);
 
 					// Reads the setting each time the menu queries status, so the check mark
@@ -83,10 +81,8 @@ namespace IxreLix
 
 					CommandID menuCommandID = new CommandID(CommandSet, IxreLixConfigure);
 
-					EventHandler eh = this.OnConfigure;
-
-					var cmd2 = new OleMenuCommand(eh, menuCommandID);
-					commandService.AddCommand(cmd2);
+					var configureCmd = new OleMenuCommand(this.OnConfigure, menuCommandID);
+					commandService.AddCommand(configureCmd);
 
 					DebugLog.Log("Initialized ExtensionCommands.");
 				}
@@ -95,7 +91,7 @@ namespace IxreLix
 			}
 			catch (Exception e)
 			{
-				// Registration failures go to HandleException instead of escaping; commands added
+				// Registration failures go to ErrorReportForm.ReportError instead of escaping; commands added
 				// before the failure stay registered.
 				ErrorReportForm.ReportError(e);
 			}
