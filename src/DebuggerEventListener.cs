@@ -380,7 +380,7 @@ namespace IxreLix
             // then read and used to size the buffer.
             result = stackFrame.EnumProperties(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME | enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE, 10, ref filter, 1000, out propCount, out propertyInfoEnum);
 
-            if (result != (Int32)VSConstants.S_OK)
+            if (result != VSConstants.S_OK)
             {
                 DebugLog.Log(string.Format(
                     Licensing.Decode("P 1piZV5dGW1oGWB ebRl CPm duZj 1e W25gSW toaV5 r bXJ C Z19o KzMZKXF0KTNRdic."),
@@ -388,7 +388,7 @@ namespace IxreLix
                 return new LocalVariable[0];
             }
 
-            if (propertyInfoEnum.GetCount(out propCount) != (Int32)VSConstants.S_OK)
+            if (propertyInfoEnum.GetCount(out propCount) != VSConstants.S_OK)
             {
                 DebugLog.Log(Licensing.Decode("P1piZV5 dGW1 oGW BebR lCPmduZj1eW2 5gSWtoaV5rbX JCZ19oKx k8aG5nbSc."));
                 return new LocalVariable[0];
@@ -396,7 +396,7 @@ namespace IxreLix
 
             DEBUG_PROPERTY_INFO[] propInfo = new DEBUG_PROPERTY_INFO[propCount];
 
-            if (propertyInfoEnum.Next(propCount, propInfo, out actualPropCount) != (Int32)VSConstants.S_OK)
+            if (propertyInfoEnum.Next(propCount, propInfo, out actualPropCount) != VSConstants.S_OK)
             {
                 DebugLog.Log(Licensing.Decode("P 1piZV5dG W1oGW JtXmtabV4ZQ j5nbmY9XltuY El raGlea2 1yQmdfaCsn"));
                 return new LocalVariable[0];
