@@ -218,9 +218,8 @@ namespace IxreLix
 					reqStream.Write (bytes, 0, bytes.Length);
 
 				string txt;
-				var encoding2 = Encoding.GetEncoding (1252);
 				using (var webResponse = (HttpWebResponse)request.GetResponse ())
-				using (var reader = new StreamReader (webResponse.GetResponseStream (), encoding2))
+				using (var reader = new StreamReader (webResponse.GetResponseStream (), encoding))
 					txt = reader.ReadToEnd ();
 
 				MessageBox.Show (txt, Licensing.Decode("P mdta2JaZxlCZ2ViZ14ZUFptXGE."), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
