@@ -126,14 +126,14 @@ namespace IxreLix
 
         internal void RemoveAllTags()
         {
-            foreach (IExpressionsHandler a in taggers.Values)
-                a.RemoveAllTags();
+            foreach (IExpressionsHandler tagger in taggers.Values)
+                tagger.RemoveAllTags();
         }
 
         internal void HardResetAll()
         {
-            foreach (IExpressionsHandler a in taggers.Values)
-                a.HardReset();
+            foreach (IExpressionsHandler tagger in taggers.Values)
+                tagger.HardReset();
         }
 
         /// <summary>
@@ -314,8 +314,8 @@ namespace IxreLix
 
             string caretFileName = null;
 
-            TEXT_POSITION[] des = new TEXT_POSITION[1];
-            TEXT_POSITION[] dee = new TEXT_POSITION[1];
+            TEXT_POSITION[] statementStart = new TEXT_POSITION[1];
+            TEXT_POSITION[] statementEnd = new TEXT_POSITION[1];
             IDebugDocumentContext2 documentContext;
 
             // A missing document context is only logged; the caret file then stays null, no tagger
@@ -325,7 +325,7 @@ namespace IxreLix
                 DebugLog.Log(Licensing.Decode("R2g ZX W hcbmZeZ20Z XGhnbV5xbSc."));
             else
             {
-                if (documentContext.GetStatementRange(des, dee) != VSConstants.S_OK)
+                if (documentContext.GetStatementRange(statementStart, statementEnd) != VSConstants.S_OK)
                 {
                     DebugLog.Log(Licensing.Decode("R2gZbG1 abV5mXmdtGWtaZ2Be Jw.."));
                     return 0;
@@ -357,7 +357,7 @@ namespace IxreLix
                 if (lastEventGuid == runEventGuid || lastEventGuid == runEventGuid2)
                     tagger.OnExitBreakMode();
                 else
-                    tagger.OnExpressionsDirty(des[0].dwLine, des[0].dwColumn, expressionContext,
+                    tagger.OnExpressionsDirty(statementStart[0].dwLine, statementStart[0].dwColumn, expressionContext,
                         tagger.WantsLocals() ? GetLocals(currentStackFrame) : new LocalVariable[0]);
 
             lastFunctionID = currentFunctionID;
