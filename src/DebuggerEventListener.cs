@@ -40,7 +40,7 @@ namespace IxreLix
         IDebugThread2 activeThread;
         Guid lastEventGuid;
 
-        bool flag;
+        bool connected;
 
         public DebuggerEventListener(IxreLixPackage owner)
         {
@@ -50,7 +50,7 @@ namespace IxreLix
 
         internal bool IsDarkTheme()
         {
-            zz115z();
+            Connect();
             EnvDTE.FontsAndColorsItems fontsAndColorsItems;
             uint lSDKElementTypeTextBackground;
             Color bgColor;
@@ -126,14 +126,14 @@ namespace IxreLix
 
         internal void RemoveAllTags()
         {
-            foreach (IExpressionsHandler a in taggers.Values)
-                a.RemoveAllTags();
+            foreach (IExpressionsHandler tagger in taggers.Values)
+                tagger.RemoveAllTags();
         }
 
         internal void HardResetAll()
         {
-            foreach (IExpressionsHandler a in taggers.Values)
-                a.HardReset();
+            foreach (IExpressionsHandler tagger in taggers.Values)
+                tagger.HardReset();
         }
 
         /// <summary>
@@ -314,8 +314,8 @@ namespace IxreLix
 
             string caretFileName = null;
 
-            TEXT_POSITION[] des = new TEXT_POSITION[1];
-            TEXT_POSITION[] dee = new TEXT_POSITION[1];
+            TEXT_POSITION[] statementStart = new TEXT_POSITION[1];
+            TEXT_POSITION[] statementEnd = new TEXT_POSITION[1];
             IDebugDocumentContext2 documentContext;
 
             // A missing document context is only logged; the caret file then stays null, no tagger
@@ -325,7 +325,7 @@ namespace IxreLix
                 DebugLog.Log(Licensing.Decode("R2g ZX W hcbmZeZ20Z XGhnbV5xbSc."));
             else
             {
-                if (documentContext.GetStatementRange(des, dee) != VSConstants.S_OK)
+                if (documentContext.GetStatementRange(statementStart, statementEnd) != VSConstants.S_OK)
                 {
                     DebugLog.Log(Licensing.Decode("R2gZbG1 abV5mXmdtGWtaZ2Be Jw.."));
                     return 0;
@@ -357,7 +357,7 @@ namespace IxreLix
                 if (lastEventGuid == runEventGuid || lastEventGuid == runEventGuid2)
                     tagger.OnExitBreakMode();
                 else
-                    tagger.OnExpressionsDirty(des[0].dwLine, des[0].dwColumn, expressionContext,
+                    tagger.OnExpressionsDirty(statementStart[0].dwLine, statementStart[0].dwColumn, expressionContext,
                         tagger.WantsLocals() ? GetLocals(currentStackFrame) : new LocalVariable[0]);
 
             lastFunctionID = currentFunctionID;
@@ -380,7 +380,7 @@ namespace IxreLix
             // then read and used to size the buffer.
             result = stackFrame.EnumProperties(enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME | enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE, 10, ref filter, 1000, out propCount, out propertyInfoEnum);
 
-            if (result != (Int32)VSConstants.S_OK)
+            if (result != VSConstants.S_OK)
             {
                 DebugLog.Log(string.Format(
                     Licensing.Decode("P 1piZV5dGW1oGWB ebRl CPm duZj 1e W25gSW toaV5 r bXJ C Z19o KzMZKXF0KTNRdic."),
@@ -388,7 +388,7 @@ namespace IxreLix
                 return new LocalVariable[0];
             }
 
-            if (propertyInfoEnum.GetCount(out propCount) != (Int32)VSConstants.S_OK)
+            if (propertyInfoEnum.GetCount(out propCount) != VSConstants.S_OK)
             {
                 DebugLog.Log(Licensing.Decode("P1piZV5 dGW1 oGW BebR lCPmduZj1eW2 5gSWtoaV5rbX JCZ19oKx k8aG5nbSc."));
                 return new LocalVariable[0];
@@ -396,7 +396,7 @@ namespace IxreLix
 
             DEBUG_PROPERTY_INFO[] propInfo = new DEBUG_PROPERTY_INFO[propCount];
 
-            if (propertyInfoEnum.Next(propCount, propInfo, out actualPropCount) != (Int32)VSConstants.S_OK)
+            if (propertyInfoEnum.Next(propCount, propInfo, out actualPropCount) != VSConstants.S_OK)
             {
                 DebugLog.Log(Licensing.Decode("P 1piZV5dG W1oGW JtXmtabV4ZQ j5nbmY9XltuY El raGlea2 1yQmdfaCsn"));
                 return new LocalVariable[0];

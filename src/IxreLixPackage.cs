@@ -57,12 +57,12 @@ namespace IxreLix
         /// </summary>
         public void EnsureInitialized()
         {
-            listener.zz115z();
+            listener.Connect();
         }
 
         public void EnsureEventsRegistered()
         {
-            listener.zz115z();
+            listener.Connect();
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace IxreLix
         /// <summary>
         /// Refreshes the values once, after the given delay.
         /// </summary>
-        public void ConnectToPipe(int milliseconds)
+        public void StartRefreshTimer(int milliseconds)
         {
             listener.StartRefreshTimer(milliseconds);
         }
